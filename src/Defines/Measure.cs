@@ -1,0 +1,10 @@
+namespace uEye.Defines
+{
+    /// <summary>
+    /// Only one preset is defined.
+    /// </summary>
+    public enum Measure : int
+    {
+        AoiPreset1 = 1,
+    }
+}

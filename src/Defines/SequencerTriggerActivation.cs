@@ -1,0 +1,10 @@
+namespace uEye.Defines
+{
+    /// <summary>
+    /// Only Off is defined.
+    /// </summary>
+    public enum SequencerTriggerActivation : int
+    {
+        Off = 0
+    }
+}

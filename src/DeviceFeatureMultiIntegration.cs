@@ -1,0 +1,247 @@
+using System;
+using System.Linq;
+using System.Runtime.InteropServices;
+using Interface = uEye.Interface;
+using uEye.Types;
+using uEye.Defines;
+
+namespace uEye
+{
+   /// <summary>
+   /// Helper class to handle Multi Integration device feature.
+   /// This class should not be used directly.
+   /// </summary>
+   public class DeviceFeatureMultiIntegration : IBaseSubCamera
+   {
+      public DeviceFeatureMultiIntegration(Camera camParent) : base(camParent) { }
+
+      internal DeviceFeatureMultiIntegration() { }
+
+      /// <summary>
+      /// Checks whether or not feature is supported by device.
+      /// </summary>
+      public bool Supported
+      {
+         get
+         {
+            bool supported;
+            // The status is discarded; a failed query reads as not supported.
+            GetSupported(out supported);
+            return supported;
+         }
+      }
+
+      /// <summary>
+      /// Sets Multi Integration Operation Mode.
+      /// </summary>
+      /// <param name="mode">Multi Integration Operation mode.</param>
+      unsafe public Defines.Status SetMode(MultiIntegrationMode mode)
+      {
+          uint command = 76;
+          // The mode is passed as a four-byte int, so the enum values must fit the driver's
+          // expected width.
+          int iMode = (int)mode;
+          uint sizeOfParam = (uint)Marshal.SizeOf(iMode);
+          return (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, command, (void*)&iMode, sizeOfParam);
+      }
+
+      /// <summary>
+      /// Returns the current multi integration mode.
+      /// </summary>
+      /// <param name="mode">Receives Multi Integration Operation mode.</param>
+      /// <returns>Any error code or success.</returns>
+      unsafe public Defines.Status GetMode(out MultiIntegrationMode mode)
+      {
+          Defines.Status status = Defines.Status.Success;
+          uint command = 75;
+          int iMode = (int)0;
+          uint sizeOfParam = (uint)Marshal.SizeOf(iMode);
+
+          status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, command, (void*)&iMode, sizeOfParam);
+          // On failure the out value falls back to the zero enum value rather than a stale read.
+          mode = (status == Defines.Status.Success) ? (MultiIntegrationMode)iMode : (MultiIntegrationMode)0;
+          return status;
+      }
+
+      /// <summary>
+      /// Returns the default multi integration mode.
+      /// </summary>
+      /// <param name="mode">Receives Multi Integration Operation mode.</param>
+      /// <returns>Any error code or success.</returns>
+      unsafe public Defines.Status GetModeDefault(out MultiIntegrationMode mode)
+      {
+          Defines.Status status = Defines.Status.Success;
+          uint command = 74;
+          int iMode = (int)0;
+          uint sizeOfParam = (uint)Marshal.SizeOf(iMode);
+
+          status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, command, (void*)&iMode, sizeOfParam);
+          mode = (status == Defines.Status.Success) ? (MultiIntegrationMode)iMode : (MultiIntegrationMode)0;
+          return status;
+      }
+
+      /// <summary>
+      /// Check if multi integration mode is supported by device.
+      /// </summary>
+      /// <param name="supported">receives true if supported, false otherwise</param>
+      /// <returns>Any error code or success.</returns>
+      unsafe public Defines.Status GetSupported(out bool supported)
+      {
+          Defines.Status status = Defines.Status.Success;
+          supported = false;
+          uint m_Supported;
+          status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, 1, (void*)&m_Supported, (uint)Marshal.SizeOf(m_Supported));
+          // Both a successful call and bit 0x00080000 in the feature mask are required for true.
+          supported = (status == Defines.Status.Success && (m_Supported & 0x00080000u) == 0x00080000u);
+          return status;
+      }
+
+      /// <summary>
+      /// Returns the scope of multi integration.
+      /// </summary>
+      /// <param name="scope">receives multi integration scope, null if operation fails.</param>
+      /// <remarks>If current device does not support multi integration null is returned together with an error code.</remarks>
+      /// <returns>Any error code or success.</returns>
+      unsafe public Defines.Status GetScope(out MultiIntegrationScope scope)
+      {
+          // Scope stays null on any driver error, so callers must check the status before use.
+          scope = null;
+          uint cmd = 71;
+          Interface.DeviceFeature.Types.IS_MULTI_INTEGRATION_SCOPE miScope = new Interface.DeviceFeature.Types.IS_MULTI_INTEGRATION_SCOPE();
+          uint size = (uint)Marshal.SizeOf(miScope);
+          int status = Interface.DeviceFeature.Func(m_CameraHandle, cmd, (void*)&miScope, size);
+          // The raw int is compared with 0 here, which matches Defines.Status.Success being cast
+          // from the same code elsewhere.
+          if (status == 0)
+          {
+              scope = new MultiIntegrationScope();
+              scope.Cycle_ms = new Range<double>();
+              scope.Cycle_ms.Minimum = miScope.dblMinCycle_ms;
+              scope.Cycle_ms.Maximum = miScope.dblMaxCycle_ms;
+              scope.Integration_ms = new Range<double>();
+              scope.Integration_ms.Minimum = miScope.dblMinIntegration_ms;
+              scope.Integration_ms.Maximum = miScope.dblMaxIntegration_ms;
+              scope.Pause_ms = new Range<double>();
+              scope.Pause_ms.Minimum = miScope.dblMinPause_ms;
+              scope.Pause_ms.Maximum = miScope.dblMaxPause_ms;
+              scope.IntegrationGranularity_ms = miScope.dblIntegrationGranularity_ms;
+              scope.PauseGranularity_ms = miScope.dblPauseGranularity_ms;
+              scope.CycleGranularity_ms = miScope.dblCycleGranularity_ms;
+              scope.NumberOfCycles = new Range<uint>();
+              scope.NumberOfCycles.Minimum = miScope.nMinNumberOfCycles;
+              scope.NumberOfCycles.Maximum = miScope.nMaxNumberOfCycles;
+          }
+          return (Defines.Status)status;
+      }
+
+      /// <summary>
+      /// Setup multi integration cycles
+      /// </summary>
+      /// <param name="cycles">array of integration / pause cycles</param>
+      /// <remarks>
+      /// Number of cycles must be between scope min/max value.
+      /// </remarks>
+      /// <returns>Any error code or success.</returns>
+      unsafe public Defines.Status SetParams(MultiIntegrationCycles[] cycles)
+      {
+          Defines.Status status = Defines.Status.Success;
+          MultiIntegrationScope miScope;
+          status = GetScope(out miScope);
+          // Without a valid scope the cycle count limits are unknown, so nothing is sent and the
+          // scope error is returned.
+          if (status == 0)
+          {
+              // An empty array is accepted regardless of the minimum, sending an all-zero buffer
+              // that clears the cycles.
+              if (cycles.Count() == 0 ||
+                 (cycles.Count() >= miScope.NumberOfCycles.Minimum && cycles.Count() <= miScope.NumberOfCycles.Maximum)
+                 )
+              {
+                  // The buffer is always sized to the scope maximum; unused entries stay zero. For
+                  // example, 3 cycles with a maximum of 8 send 8 entries, 5 of them zero.
+                  Interface.DeviceFeature.Types.IS_MULTI_INTEGRATION_CYCLES[] cyclesDynamic = new Interface.DeviceFeature.Types.IS_MULTI_INTEGRATION_CYCLES[miScope.NumberOfCycles.Maximum];
+                  for (int i = 0; i < cycles.Count(); i++)
+                  {
+                      if (cycles[i] == null)
+                      {
+                          // A null entry ends the copy, so it and every later entry are sent as
+                          // zero.
+                          break;
+                      }
+
+                      cyclesDynamic[i] = new Interface.DeviceFeature.Types.IS_MULTI_INTEGRATION_CYCLES();
+                      cyclesDynamic[i].dblIntegration_ms = cycles[i].Integration_ms;
+                      cyclesDynamic[i].dblPause_ms = cycles[i].Pause_ms;
+                  }
+                  uint cmd = 73;
+                  // Size in bytes is the struct size times the full buffer length, not the
+                  // caller's cycle count.
+                  uint size = (uint)(sizeof(Interface.DeviceFeature.Types.IS_MULTI_INTEGRATION_CYCLES) * cyclesDynamic.Count());
+                  // Pinning keeps the managed array from moving while the driver writes or reads
+                  // through the pointer.
+                  fixed (void* pMem = &cyclesDynamic[0])
+                  {
+                      status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, cmd, pMem, size);
+                  }
+              }
+              else
+              {
+                  status = Defines.Status.InvalidParameter;
+              }
+          }
+          return status;
+      }
+
+      /// <summary>
+      /// Returns multi integration cycles
+      /// </summary>
+      /// <param name="cycles">receives array of integration / pause cycles, null if operation fails.</param>
+      /// <remarks>
+      /// If current device does not support multi integration null is returned together with an error code.
+      /// </remarks>
+      /// <returns>Any error code or success.</returns>
+      unsafe public Defines.Status GetParams(out MultiIntegrationCycles[] cycles)
+      {
+          Defines.Status status = Defines.Status.Success;
+          cycles = null;
+          MultiIntegrationScope miScope;
+          status = GetScope(out miScope);
+
+          if (status == 0)
+          {
+              // The driver fills a buffer sized to the scope maximum, matching what SetParams
+              // sends.
+              Interface.DeviceFeature.Types.IS_MULTI_INTEGRATION_CYCLES[] cyclesDynamic = new Interface.DeviceFeature.Types.IS_MULTI_INTEGRATION_CYCLES[miScope.NumberOfCycles.Maximum];
+              uint cmd = 72;
+              uint size = (uint)(sizeof(Interface.DeviceFeature.Types.IS_MULTI_INTEGRATION_CYCLES) * cyclesDynamic.Count());
+              fixed (void* pMem = &cyclesDynamic[0])
+              {
+                  status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, cmd, pMem, size);
+              }
+
+              if (status == 0)
+              {
+                  int j = 0;
+                  cycles = new MultiIntegrationCycles[cyclesDynamic.Count()];
+                  for (int i = 0; i < cyclesDynamic.Count(); i++)
+                  {
+                      // Entries with a zero integration or zero pause time are treated as unused
+                      // and dropped.
+                      if (cyclesDynamic[i].dblIntegration_ms != 0.0 && cyclesDynamic[i].dblPause_ms != 0.0)
+                      {
+                          j++;
+                          cycles[i] = new MultiIntegrationCycles();
+                          cycles[i].Integration_ms = cyclesDynamic[i].dblIntegration_ms;
+                          cycles[i].Pause_ms = cyclesDynamic[i].dblPause_ms;
+                      }
+                  }
+                  // Trimming to j keeps the first j slots, which holds only while the valid
+                  // entries come first; a zero entry between valid ones leaves a null and loses a
+                  // later cycle.
+                  Array.Resize(ref cycles, j);
+              }
+          }
+          return status;
+      }
+   }
+}

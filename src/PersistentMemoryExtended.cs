@@ -1,0 +1,121 @@
+using System;
+using System.Linq;
+using uEye.Defines;
+using System.Runtime.InteropServices;
+using uEye.Interface;
+
+namespace uEye
+{
+    /// <summary>
+    /// Extended persistent memory related methods
+    /// </summary> 
+    public class PersistentMemoryExtended : IBaseSubCamera
+    {
+        public PersistentMemoryExtended(Camera camParent)
+            : base(camParent) { }
+
+        internal PersistentMemoryExtended()
+            : base() { }
+
+        /// <summary>
+        /// Writes data to the camera's nonvolatile memory (NVM).
+        /// </summary>
+        /// <param name="data">Buffer with the data to be written to camera's nonvolatile memory.</param>
+        /// <param name="offset">Start offset within the buffer to be accessed.</param>
+        /// <returns>Status Code</returns>
+        public Status Write(byte[] data, uint offset = 0)
+        {
+            // Set the amount of bytes to write
+            uint cnt = (uint)data.Length;
+
+            // Prepare structure / Pass the pointer to the Buffer
+            Interface.PersistentMemory.Types.IS_PERSISTENT_MEMORY persistentMemory;
+            uint sizeofStruct;
+
+            // Uses codes 1 to 3: 2 writes, 1 reads and 3 queries the size. The basic accessor uses
+            // 4 to 6 instead.
+            uint mode = 2;
+
+            unsafe
+            {
+                fixed (void* pData = data)
+                {
+                    persistentMemory = new Interface.PersistentMemory.Types.IS_PERSISTENT_MEMORY();
+                    persistentMemory.pu8Memory = (char*)pData;
+                    persistentMemory.u32Count = cnt;
+                    persistentMemory.u32Offset = offset;
+
+                    sizeofStruct = (uint)Marshal.SizeOf(persistentMemory);
+
+                    // Write data to NVM
+                    return Interface.PersistentMemory.Func(m_CameraHandle, mode, &persistentMemory, sizeofStruct);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reads data from the camera's nonvolatile memory (NVM).
+        /// </summary>
+        /// <param name="data">Buffer for the data to be read from the camera's nonvolatile memory.</param>
+        /// <param name="offset">Start offset within the buffer to be accessed.</param>
+        /// <returns>Status Code</returns>
+        public Status Read(out byte[] data, uint offset = 0)
+        {
+            Status suc = Status.Success;
+            uint Size;
+
+            // The buffer is sized from the memory size the driver reports, and that many bytes are
+            // requested from the offset on.
+            suc = GetSize(out Size);
+
+            if (suc == Status.Success)
+            {
+                data = new byte[(int)Size];
+
+                // Set the amount of bytes to read
+                uint cnt = (uint)Size;
+
+                // Prepare structure / Pass the pointer to the Buffer
+                Interface.PersistentMemory.Types.IS_PERSISTENT_MEMORY persistentMemory;
+                uint sizeofStruct;
+
+                uint mode = 1;
+
+                unsafe
+                {
+                    fixed (void* pData = data)
+                    {
+                        persistentMemory = new Interface.PersistentMemory.Types.IS_PERSISTENT_MEMORY();
+                        persistentMemory.pu8Memory = (char*)pData;
+                        persistentMemory.u32Count = cnt;
+                        persistentMemory.u32Offset = offset;
+
+                        sizeofStruct = (uint)Marshal.SizeOf(persistentMemory);
+
+                        suc = Interface.PersistentMemory.Func(m_CameraHandle, mode, &persistentMemory, sizeofStruct);
+                    }
+                }
+            }
+            else
+            {
+                // A failed size query returns an empty array and skips the read entirely.
+                data = new byte[0];
+            }
+
+            return suc;
+        }
+
+        public unsafe Status GetSize(out uint Size)
+        {
+            uint size = 0;
+            uint sizeofsize = (uint)Marshal.SizeOf(size);
+            uint mode = 3;
+
+            Status ret = Interface.PersistentMemory.Func(m_CameraHandle, mode, &size, sizeofsize);
+
+            Size = size;
+
+            return ret;
+        }
+    }
+}
