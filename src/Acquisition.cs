@@ -70,7 +70,7 @@ namespace uEye
         {
             // Convert.ToInt32 on the enum yields its underlying numeric value, which the driver
             // reads as the wait mode or timeout.
-            return Capture(Convert.ToInt32(param));
+            return Capture(System.Convert.ToInt32(param));
         }
 
         /// <summary>
@@ -131,7 +131,7 @@ namespace uEye
         /// <returns>Returns the result of the command.</returns>
         public Status Freeze(DeviceParameter param)
         {
-            return Freeze(Convert.ToInt32(param));
+            return Freeze(System.Convert.ToInt32(param));
         }
 
         /// <summary>
@@ -191,7 +191,7 @@ namespace uEye
         [Obsolete("Use Stop() instead.")]
         public Status Stop(DeviceParameter param)
         {
-            return Stop(Convert.ToInt32(param));
+            return Stop(System.Convert.ToInt32(param));
         }
 
         /// <summary>
@@ -223,7 +223,7 @@ namespace uEye
             Int32 s32Status = ApiWrapper.HasVideoFinished(m_CameraHandle, out s32Finished);
 
             // Any nonzero value counts as true.
-            finished = Convert.ToBoolean(s32Finished);
+            finished = System.Convert.ToBoolean(s32Finished);
 
             return (Status)s32Status;
         }
@@ -240,7 +240,7 @@ namespace uEye
             // Same pattern as IsFinished. Only the status code says whether the flag is valid.
             Int32 s32Status = ApiWrapper.HasVideoStarted(m_CameraHandle, out s32Started);
 
-            started = Convert.ToBoolean(s32Started);
+            started = System.Convert.ToBoolean(s32Started);
 
             return (Status)s32Status;
         }

@@ -46,7 +46,7 @@ namespace uEye
         {
             // False unless the info read succeeds and every bit of the flag is set.
             supported = false;
-            AutoFeature.Information info;
+            Types.AutoFeature.Information info;
             Defines.Status status = m_CamParent.AutoFeatures.GetInfo(out info);
             if (status == Defines.Status.Success)
             {
@@ -129,7 +129,7 @@ namespace uEye
         public Defines.Status GetSupported(out bool supported)
         {
             supported = false;
-            AutoFeature.Information info;
+            Types.AutoFeature.Information info;
             Defines.Status status = m_CamParent.AutoFeatures.GetInfo(out info);
             if (status == Defines.Status.Success)
             {
@@ -315,7 +315,7 @@ namespace uEye
         public Defines.Status GetSupported(out bool supported)
         {
             supported = false;
-            AutoFeature.Information info;
+            Types.AutoFeature.Information info;
             Defines.Status status = m_CamParent.AutoFeatures.GetInfo(out info);
             if (status == Defines.Status.Success)
             {
@@ -512,7 +512,7 @@ namespace uEye
             cbSizeOfParam = (System.UInt32)Marshal.SizeOf(n);
             status = uEye.Interface.AutoParameter.Func(m_CameraHandle, cmd, &n, cbSizeOfParam);
             // Any non-zero value reads as enabled, so a device value of 2 also gives true.
-            enable = (status == Defines.Status.Success ? Convert.ToBoolean(n) : false);
+            enable = (status == Defines.Status.Success ? System.Convert.ToBoolean(n) : false);
             return status;
         }
 
@@ -534,13 +534,13 @@ namespace uEye
                 peakConfiguration.nHysteresis = configuration.Hysteresis;
                 peakConfiguration.nReference = configuration.Reference;
                 // convert AesPeakChannel to UINT
-                peakConfiguration.nChannel = Convert.ToUInt32(configuration.Channel);
+                peakConfiguration.nChannel = System.Convert.ToUInt32(configuration.Channel);
                 peakConfiguration.f64Minimum = configuration.ShutterRange.Minimum;
                 peakConfiguration.f64Maximum = configuration.ShutterRange.Maximum;
                 // convert AesPeakMode to UINT
-                peakConfiguration.nMode = Convert.ToUInt32(configuration.Mode);
+                peakConfiguration.nMode = System.Convert.ToUInt32(configuration.Mode);
                 // convert AesGranularity to UINT
-                peakConfiguration.nGranularity = Convert.ToUInt32(configuration.Granularity);
+                peakConfiguration.nGranularity = System.Convert.ToUInt32(configuration.Granularity);
                 // Only reached after a successful read, so the struct sent here always starts from
                 // the device's own values.
                 status = SetInternalConfiguration(peakConfiguration);
@@ -756,7 +756,7 @@ namespace uEye
             UInt32 cbSizeOfParam;
             cbSizeOfParam = (System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(n);
             status = uEye.Interface.AutoParameter.Func(m_CameraHandle, cmd, &n, cbSizeOfParam);
-            enable = (status == Defines.Status.Success ? Convert.ToBoolean(n) : false);
+            enable = (status == Defines.Status.Success ? System.Convert.ToBoolean(n) : false);
             return status;
         }
 
@@ -772,7 +772,7 @@ namespace uEye
                 peakWhiteConfiguration.f64Minimum = configuration.ShutterRange.Minimum;
                 peakWhiteConfiguration.f64Maximum = configuration.ShutterRange.Maximum;
                 // convert AesPeakWhiteChannel to UINT
-                peakWhiteConfiguration.nChannel = Convert.ToUInt32(configuration.Channel);
+                peakWhiteConfiguration.nChannel = System.Convert.ToUInt32(configuration.Channel);
                 peakWhiteConfiguration.nFrameSkip = configuration.FrameSkip;
                 peakWhiteConfiguration.nHysteresis = configuration.Hysteresis;
                 peakWhiteConfiguration.nReference = configuration.Reference;
@@ -1101,7 +1101,7 @@ namespace uEye
         public Defines.Status GetSupported(out bool supported)
         {
             supported = false;
-            AutoFeature.Information info;
+            Types.AutoFeature.Information info;
             Defines.Status status = m_CamParent.AutoFeatures.GetInfo(out info);
             if (status == Defines.Status.Success)
             {

@@ -1,6 +1,5 @@
 using System;
 using uEye.Defines;
-using uEye.Defines.Bitmask;
 using uEye.Interface;
 using uEye.Types;
 using uEye.Types.AutoFeature;

@@ -1,7 +1,6 @@
 using System;
 using uEye.Interface;
 using uEye.Defines;
-using uEye.Defines.Bitmask;
 using uEye.Types;
 using uEye.Types.AutoFeature;
 

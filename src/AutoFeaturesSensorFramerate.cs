@@ -1,7 +1,6 @@
 using System;
 using uEye.Interface;
 using uEye.Defines;
-using uEye.Defines.Bitmask;
 using uEye.Types;
 using uEye.Types.AutoFeature;
 
@@ -42,7 +41,7 @@ namespace uEye
             // The camera expects 1 for on and 0 for off, passed as a double.
             dbValue = enable ? 1 : 0;
 
-            return SetAutoParameter.Func(m_CameraHandle, (int)FeatureCommand.IS_SET_ENABLE_AUTO_SENSOR_FRAMERATE, &dbValue);
+            return SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_SET_ENABLE_AUTO_SENSOR_FRAMERATE, &dbValue);
         }
 
         /// <summary>
@@ -55,7 +54,7 @@ namespace uEye
             Status statusRet = Status.Success;
 
             double dbEnable = 0;
-            statusRet = SetAutoParameter.Func(m_CameraHandle, (int)FeatureCommand.IS_GET_ENABLE_AUTO_SENSOR_FRAMERATE, &dbEnable);
+            statusRet = SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_GET_ENABLE_AUTO_SENSOR_FRAMERATE, &dbEnable);
             // Reports false when the call fails, and also for any value other than exactly 1.
             enable = statusRet == Status.Success && dbEnable == 1;
 

@@ -2,7 +2,6 @@ using System;
 using uEye.Defines.Whitebalance;
 using uEye.Interface;
 using uEye.Defines;
-using uEye.Defines.Bitmask;
 using uEye.Types;
 using uEye.Types.AutoFeature;
 
@@ -40,7 +39,7 @@ namespace uEye
             // The camera expects 1 for on and 0 for off, passed as a double.
             dbValue = enable ? 1 : 0;
 
-            return SetAutoParameter.Func(m_CameraHandle, (int)FeatureCommand.IS_SET_ENABLE_AUTO_SENSOR_GAIN, &dbValue);
+            return SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_SET_ENABLE_AUTO_SENSOR_GAIN, &dbValue);
         }
 
         /// <summary>
@@ -53,7 +52,7 @@ namespace uEye
             Status statusRet = Status.Success;
 
             double dbEnable = 0;
-            statusRet = SetAutoParameter.Func(m_CameraHandle, (int)FeatureCommand.IS_GET_ENABLE_AUTO_SENSOR_GAIN, &dbEnable);
+            statusRet = SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_GET_ENABLE_AUTO_SENSOR_GAIN, &dbEnable);
             // True only on success with exactly 1, so a failed call looks like disabled.
             enable = statusRet == Status.Success && dbEnable == 1;
 

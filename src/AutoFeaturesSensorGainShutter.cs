@@ -1,7 +1,6 @@
 using System;
 using uEye.Interface;
 using uEye.Defines;
-using uEye.Defines.Bitmask;
 using uEye.Types;
 using uEye.Types.AutoFeature;
 
@@ -41,7 +40,7 @@ namespace uEye
             // The camera expects 1 for on and 0 for off, passed as a double.
             dbValue = enable ? 1 : 0;
 
-            return SetAutoParameter.Func(m_CameraHandle, (int)FeatureCommand.IS_SET_ENABLE_AUTO_SENSOR_GAIN_SHUTTER, &dbValue);
+            return SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_SET_ENABLE_AUTO_SENSOR_GAIN_SHUTTER, &dbValue);
         }
 
         /// <summary>
@@ -54,7 +53,7 @@ namespace uEye
             Status statusRet = Status.Success;
 
             double dbEnable = 0;
-            statusRet = SetAutoParameter.Func(m_CameraHandle, (int)FeatureCommand.IS_GET_ENABLE_AUTO_SENSOR_GAIN_SHUTTER, &dbEnable);
+            statusRet = SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_GET_ENABLE_AUTO_SENSOR_GAIN_SHUTTER, &dbEnable);
             // Reports false on failure, and also for any value other than exactly 1.
             enable = statusRet == Status.Success && dbEnable == 1;
 

@@ -2,7 +2,6 @@ using System;
 using uEye.Defines.Whitebalance;
 using uEye.Interface;
 using uEye.Defines;
-using uEye.Defines.Bitmask;
 using uEye.Types;
 using uEye.Types.AutoFeature;
 
@@ -41,7 +40,7 @@ namespace uEye
             // The camera expects 1 for on and 0 for off, passed as a double.
             dbValue = enable ? 1 : 0;
 
-            return SetAutoParameter.Func(m_CameraHandle, (int)FeatureCommand.IS_SET_ENABLE_AUTO_SENSOR_SHUTTER, &dbValue);
+            return SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_SET_ENABLE_AUTO_SENSOR_SHUTTER, &dbValue);
         }
 
         /// <summary>
@@ -54,7 +53,7 @@ namespace uEye
             Status statusRet = Status.Success;
 
             double dbEnable = 0;
-            statusRet = SetAutoParameter.Func(m_CameraHandle, (int)FeatureCommand.IS_GET_ENABLE_AUTO_SENSOR_SHUTTER, &dbEnable);
+            statusRet = SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_GET_ENABLE_AUTO_SENSOR_SHUTTER, &dbEnable);
             // Only a successful call that returns exactly 1 counts as enabled.
             enable = statusRet == Status.Success && dbEnable == 1;
 

@@ -2,7 +2,6 @@ using System;
 using uEye.Defines.Whitebalance;
 using uEye.Interface;
 using uEye.Defines;
-using uEye.Defines.Bitmask;
 using uEye.Types;
 using uEye.Types.AutoFeature;
 
@@ -41,7 +40,7 @@ namespace uEye
             // The mode is sent as-is, so modes other than on and off pass straight through to the
             // camera.
             dbValue = (double)wbMode;
-            return SetAutoParameter.Func(m_CameraHandle, (int)FeatureCommand.IS_SET_ENABLE_AUTO_SENSOR_WHITEBALANCE, &dbValue);
+            return SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_SET_ENABLE_AUTO_SENSOR_WHITEBALANCE, &dbValue);
         }
 
         /// <summary>
@@ -65,9 +64,9 @@ namespace uEye
             Status statusRet = Status.Success;
 
             double dbValue = 0;
-            statusRet = SetAutoParameter.Func(m_CameraHandle, (int)FeatureCommand.IS_GET_ENABLE_AUTO_SENSOR_WHITEBALANCE, &dbValue);
+            statusRet = SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_GET_ENABLE_AUTO_SENSOR_WHITEBALANCE, &dbValue);
             // Off is reported whenever the call fails.
-            wbMode = statusRet == Status.Success ? (WhiteBalanceMode)dbValue : WhiteBalanceMode.Off;
+            wbMode = statusRet == Status.Success ? (WhiteBalanceMode)dbValue : WhiteBalanceMode.Disable;
 
             return statusRet;
         }
@@ -84,7 +83,7 @@ namespace uEye
             WhiteBalanceMode wbMode;
             statusRet = GetEnable(out wbMode);
             // Any mode other than Off counts as enabled. Failure yields false.
-            enable = statusRet == Status.Success ? wbMode != WhiteBalanceMode.Off : false;
+            enable = statusRet == Status.Success ? wbMode != WhiteBalanceMode.Disable : false;
 
             return statusRet;
         }

@@ -105,7 +105,7 @@ namespace uEye
         public Defines.Status Set(Defines.BinningMode mode)
         {
             // Convert.ToInt32 on the enum yields its numeric value.
-            return this.Set(Convert.ToInt32(mode));
+            return this.Set(System.Convert.ToInt32(mode));
         }
 
         #endregion

@@ -95,7 +95,7 @@ namespace uEye
       // Any nonzero result counts as supported; a driver error code would also read as true here.
       s32Supported = ApiWrapper.GainBoost( m_CameraHandle, (Int32)ApiWrapper.Command.IS_GET_SUPPORTED_GAINBOOST );
 
-      bSupported = Convert.ToBoolean( s32Supported );
+      bSupported = System.Convert.ToBoolean( s32Supported );
 
       // Always Success; the native return value is consumed as the support flag.
       return (Defines.Status)statRet;

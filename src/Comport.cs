@@ -75,7 +75,7 @@ namespace uEye
                 int s32Cam,
                 out UInt32 s32Num )
             {
-                Int32 ret = (int)Status.Error;
+                Int32 ret = (int)Status.NoSuccess;
                 // The value is copied out after the call whether or not the call succeeded. If the
                 // native side wrote nothing, it is undefined.
                 UInt32 num;

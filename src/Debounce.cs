@@ -114,7 +114,7 @@ namespace uEye
         {
             // Convert.ToUInt32 on an enum goes through its underlying numeric value, so the enum
             // numbers must equal the driver's mode values.
-            return Set(Convert.ToUInt32(mode));
+            return Set(System.Convert.ToUInt32(mode));
         }
 
         /// <summary>

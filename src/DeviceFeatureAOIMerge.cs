@@ -80,7 +80,7 @@ namespace uEye
 
                 return (Defines.Status)Interface.DeviceFeature.Func(
                     m_CameraHandle,
-                    (uint)Command.IS_DEVICE_FEATURE_CMD_SET_VERTICAL_AOI_MERGE_MODE,
+                    (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_SET_VERTICAL_AOI_MERGE_MODE,
                     &dwMode,
                     (uint)Marshal.SizeOf(dwMode));
             }
@@ -98,7 +98,7 @@ namespace uEye
 
                 int retVal = Interface.DeviceFeature.Func(
                     m_CameraHandle,
-                    (uint)Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_MODE,
+                    (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_MODE,
                     &dwMode,
                     (uint)Marshal.SizeOf(dwMode));
 
@@ -123,7 +123,7 @@ namespace uEye
 
                 int retVal = Interface.DeviceFeature.Func(
                     m_CameraHandle,
-                    (uint)Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_DEFAULT_MODE,
+                    (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_MODE_DEFAULT,
                     &dwMode,
                     (uint)Marshal.SizeOf(dwMode));
 
@@ -146,13 +146,13 @@ namespace uEye
                 uint supportedInfo = 0;
                 retVal = (Defines.Status)Interface.DeviceFeature.Func(
                     m_CameraHandle,
-                    (uint)Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES,
+                    (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES,
                     &supportedInfo,
                     (uint)Marshal.SizeOf(supportedInfo));
 
                 // Supported is true only if the call succeeded and every bit of the
                 // VerticalAOIMerge flag is set in the feature mask.
-                supported = ((int)retVal == (int)Defines.Status.Success) && ((supportedInfo & (uint)Capabilities.VerticalAOIMerge) == (uint)Capabilities.VerticalAOIMerge);
+                supported = ((int)retVal == (int)Defines.Status.Success) && ((supportedInfo & (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_VERTICAL_AOI_MERGE) == (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_VERTICAL_AOI_MERGE);
 
                 return retVal;
             }
@@ -168,7 +168,7 @@ namespace uEye
                 uint Lines = 0;
                 retVal = (Defines.Status)Interface.DeviceFeature.Func(
                     m_CameraHandle,
-                    (uint)Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_VERTICAL_AOI_MERGE_LINE_TRIGGER_MODES,
+                    (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_MODE_SUPPORTED_LINE_MODES,
                     &Lines,
                     (uint)Marshal.SizeOf(Lines));
 
@@ -242,7 +242,7 @@ namespace uEye
                 // caller's variable is never written.
                 return (Defines.Status)Interface.DeviceFeature.Func(
                     m_CameraHandle,
-                    (uint)Command.IS_DEVICE_FEATURE_CMD_SET_VERTICAL_AOI_MERGE_POSITION,
+                    (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_SET_VERTICAL_AOI_MERGE_POSITION,
                     &position,
                     (uint)Marshal.SizeOf(position));
             }
@@ -258,7 +258,7 @@ namespace uEye
                 position = 0;
                 int retVal = Interface.DeviceFeature.Func(
                     m_CameraHandle,
-                    (uint)Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_POSITION,
+                    (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_POSITION,
                     &dwPosition,
                     (uint)Marshal.SizeOf(dwPosition));
 
@@ -281,7 +281,7 @@ namespace uEye
                 position = 0;
                 int retVal = Interface.DeviceFeature.Func(
                     m_CameraHandle,
-                    (uint)Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_POSITION_DEFAULT,
+                    (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_POSITION_DEFAULT,
                     &dwPosition,
                     (uint)Marshal.SizeOf(dwPosition));
 
@@ -305,7 +305,7 @@ namespace uEye
                 Interface.Types.IS_RANGE_S32 dwRange;
                 int retVal = Interface.DeviceFeature.Func(
                     m_CameraHandle,
-                    (uint)Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_POSITION_RANGE,
+                    (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_POSITION_RANGE,
                     &dwRange,
                     (uint)Marshal.SizeOf(dwRange));
 
@@ -374,7 +374,7 @@ namespace uEye
             {
                 return (Defines.Status)Interface.DeviceFeature.Func(
                     m_CameraHandle,
-                    (uint)Command.IS_DEVICE_FEATURE_CMD_SET_VERTICAL_AOI_MERGE_ADDITIONAL_POSITION,
+                    (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_SET_VERTICAL_AOI_MERGE_ADDITIONAL_POSITION,
                     &position,
                     (uint)Marshal.SizeOf(position));
             }
@@ -390,7 +390,7 @@ namespace uEye
                 position = 0;
                 int retVal = Interface.DeviceFeature.Func(
                     m_CameraHandle,
-                    (uint)Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_ADDITIONAL_POSITION,
+                    (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_ADDITIONAL_POSITION,
                     &dwPosition,
                     (uint)Marshal.SizeOf(dwPosition));
 
@@ -413,7 +413,7 @@ namespace uEye
                 position = 0;
                 int retVal = Interface.DeviceFeature.Func(
                     m_CameraHandle,
-                    (uint)Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_ADDITIONAL_POSITION_DEFAULT,
+                    (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_ADDITIONAL_POSITION_DEFAULT,
                     &dwPosition,
                     (uint)Marshal.SizeOf(dwPosition));
 
@@ -436,7 +436,7 @@ namespace uEye
                 range = null;
                 int retVal = Interface.DeviceFeature.Func(
                     m_CameraHandle,
-                    (uint)Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_ADDITIONAL_POSITION_RANGE,
+                    (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_ADDITIONAL_POSITION_RANGE,
                     &dwRange,
                     (uint)Marshal.SizeOf(dwRange));
 
@@ -505,7 +505,7 @@ namespace uEye
             {
                 return (Defines.Status)Interface.DeviceFeature.Func(
                      m_CameraHandle,
-                     (uint)Command.IS_DEVICE_FEATURE_CMD_SET_VERTICAL_AOI_MERGE_HEIGHT,
+                     (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_SET_VERTICAL_AOI_MERGE_HEIGHT,
                      &height,
                      (uint)Marshal.SizeOf(height));
             }
@@ -521,7 +521,7 @@ namespace uEye
                 height = 0;
                 int retVal = Interface.DeviceFeature.Func(
                     m_CameraHandle,
-                    (uint)Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_HEIGHT,
+                    (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_HEIGHT,
                     &dwHeight,
                     (uint)Marshal.SizeOf(dwHeight));
 
@@ -544,7 +544,7 @@ namespace uEye
                 height = 0;
                 int retVal = Interface.DeviceFeature.Func(
                     m_CameraHandle,
-                    (uint)Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_HEIGHT_DEFAULT,
+                    (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_HEIGHT_DEFAULT,
                     &dwHeight,
                     (uint)Marshal.SizeOf(dwHeight));
 
@@ -585,7 +585,7 @@ namespace uEye
                         {
                             retval = (Defines.Status)Interface.DeviceFeature.Func(
                                     m_CameraHandle,
-                                    (uint)Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_HEIGHT_LIST,
+                                    (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_HEIGHT_LIST,
                                     srcPointer,
                                     (uint)(sizeof(uint) * number));
                         }
@@ -606,7 +606,7 @@ namespace uEye
                 number = 0;
                 int retVal = Interface.DeviceFeature.Func(
                     m_CameraHandle,
-                    (uint)Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_HEIGHT_NUMBER,
+                    (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_VERTICAL_AOI_MERGE_HEIGHT_NUMBER,
                     &dwNumberr,
                     (uint)Marshal.SizeOf(dwNumberr));
 

@@ -23,7 +23,7 @@ namespace uEye
 
             return (Status)Interface.DeviceFeature.Func(
                 m_CameraHandle,
-                (uint)Command.IS_DEVICE_FEATURE_CMD_SET_BLACKREF_MODE,
+                (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_SET_BLACK_REFERENCE_MODE,
                 &blackReferenceMode,
                 (uint)Marshal.SizeOf(blackReferenceMode));
         }
@@ -35,7 +35,7 @@ namespace uEye
 
             int retVal = Interface.DeviceFeature.Func(
                             m_CameraHandle,
-                            (uint)Command.IS_DEVICE_FEATURE_CMD_GET_BLACKREF_MODE,
+                            (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_BLACK_REFERENCE_MODE,
                             &blackReferenceMode,
                             (uint)Marshal.SizeOf(blackReferenceMode));
 
@@ -55,7 +55,7 @@ namespace uEye
 
             int retVal = Interface.DeviceFeature.Func(
                             m_CameraHandle,
-                            (uint)Command.IS_DEVICE_FEATURE_CMD_GET_BLACKREF_MODE_DEFAULT,
+                            (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_BLACK_REFERENCE_MODE_DEFAULT,
                             &blackReferenceMode,
                             (uint)Marshal.SizeOf(blackReferenceMode));
 
@@ -74,12 +74,12 @@ namespace uEye
             uint supportedInfo = 0;
             retVal = (Status)Interface.DeviceFeature.Func(
                 m_CameraHandle,
-                (uint)Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES,
+                (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES,
                 &supportedInfo,
                 (uint)Marshal.SizeOf(supportedInfo));
 
             // Requires a successful call and the BlackReferenceCorrection bit in the feature mask.
-            supported = ((int)retVal == (int)Status.Success) && ((supportedInfo & (uint)Capabilities.BlackReferenceCorrection) == (uint)Capabilities.BlackReferenceCorrection);
+            supported = ((int)retVal == (int)Status.Success) && ((supportedInfo & (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_BLACK_REFERENCE) == (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_BLACK_REFERENCE);
 
             return retVal;
         }
@@ -90,7 +90,7 @@ namespace uEye
             uint modes = 0;
             retVal = (Status)Interface.DeviceFeature.Func(
                 m_CameraHandle,
-                (uint)Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_BLACKREF_MODES,
+                (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_BLACK_REFERENCE_MODES,
                 &modes,
                 (uint)Marshal.SizeOf(modes));
 

@@ -24,12 +24,12 @@
             uint supportedInfo = 0;
             retVal = (Status)Interface.DeviceFeature.Func(
                 m_CameraHandle,
-                (uint)Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES,
+                (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES,
                 &supportedInfo,
                 (uint)Marshal.SizeOf(supportedInfo));
 
             // True only on a successful call with the SensorEndOfExposureInformation bit set.
-            supported = ((int)retVal == (int)Status.Success) && ((supportedInfo & (uint)Capabilities.SensorEndOfExposureInformation) == (uint)Capabilities.SensorEndOfExposureInformation);
+            supported = ((int)retVal == (int)Status.Success) && ((supportedInfo & (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_END_OF_EXPOSURE) == (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_END_OF_EXPOSURE);
 
             return retVal;
         }

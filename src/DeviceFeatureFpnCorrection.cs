@@ -106,7 +106,7 @@ namespace uEye
             uint uFeatureCaps = 0;
 
             uint sizeGet = (uint)System.Runtime.InteropServices.Marshal.SizeOf(uFeatureCaps);
-            status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_CALIBRATED, ref uFeatureCaps, sizeGet);
+            status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_FPN_CORRECTION_IS_CALIBRATED, ref uFeatureCaps, sizeGet);
 			calibrated = (status == Defines.Status.Success) && ((uFeatureCaps & (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_FPN_CORRECTION) == (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_FPN_CORRECTION);
 
 			return status;
@@ -133,7 +133,7 @@ namespace uEye
             uint uMode = (uint)mode;
 
             var sizeSet = (uint)System.Runtime.InteropServices.Marshal.SizeOf(uMode);
-            status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_SET_FPN_CORRECTION_DATA_LOADING_MODE, ref uMode, sizeSet);
+            status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_SET_FPN_CORRECTION_DATA_LOADING, ref uMode, sizeSet);
 
             return status;
         }
@@ -144,7 +144,7 @@ namespace uEye
             mode = Defines.FPNCorrectionDataLoadingMode.Off;
             uint uMode = 0;
 
-            int status = Interface.DeviceFeature.Func(m_CameraHandle, (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_FPN_CORRECTION_DATA_LOADING_MODE, ref uMode, (uint)System.Runtime.InteropServices.Marshal.SizeOf(uMode));
+            int status = Interface.DeviceFeature.Func(m_CameraHandle, (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_FPN_CORRECTION_DATA_LOADING, ref uMode, (uint)System.Runtime.InteropServices.Marshal.SizeOf(uMode));
 
             if (status == (int)Defines.Status.Success)
             {
@@ -158,7 +158,7 @@ namespace uEye
             mode = Defines.FPNCorrectionDataLoadingMode.Off;
             uint uMode = 0;
 
-            int status = Interface.DeviceFeature.Func(m_CameraHandle, (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_FPN_CORRECTION_DATA_LOADING_MODE_MODE_DEFAULT, ref uMode, (uint)System.Runtime.InteropServices.Marshal.SizeOf(uMode));
+            int status = Interface.DeviceFeature.Func(m_CameraHandle, (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_FPN_CORRECTION_DATA_LOADING_DEFAULT, ref uMode, (uint)System.Runtime.InteropServices.Marshal.SizeOf(uMode));
 
             if (status == (int)Defines.Status.Success)
             {

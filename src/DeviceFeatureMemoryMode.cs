@@ -92,7 +92,7 @@ namespace uEye
               // Only bit 0x01000000 is checked, so the result is either Enable or Off, never any
               // other mode.
               mode = ((uiCapabilities & 0x01000000u) == 0x01000000u) ?
-                     MemoryMode.Enable :
+                     MemoryMode.On :
                      MemoryMode.Off;
           }
 

@@ -34,7 +34,7 @@ namespace uEye
       unsafe public Defines.Status SetEnable(bool enable)
       {
           // Convert.ToUInt32 maps true to 1 and false to 0, the four-byte flag the driver reads.
-          UInt32 uiEnable = Convert.ToUInt32(enable);
+          UInt32 uiEnable = System.Convert.ToUInt32(enable);
           uint command = 86;
           uint sizeOfParam = (uint)Marshal.SizeOf(uiEnable);
           return (Defines.Status)Interf.Func( m_CameraHandle, command, (void*)&uiEnable, sizeOfParam);
@@ -56,7 +56,7 @@ namespace uEye
 
           status = (Defines.Status)Interf.Func(m_CameraHandle, command, (void*)&uiEnable, sizeOfParam);
           // Any nonzero value from the driver counts as enabled.
-          enabled = (status == Defines.Status.Success) ? Convert.ToBoolean(uiEnable) : false;
+          enabled = (status == Defines.Status.Success) ? System.Convert.ToBoolean(uiEnable) : false;
 
           return status;
       }
@@ -75,7 +75,7 @@ namespace uEye
           uint sizeOfParam = (uint)Marshal.SizeOf(uiEnable);
 
           status = (Defines.Status)Interf.Func(m_CameraHandle, command, (void*)&uiEnable, sizeOfParam);
-          enabled = (status == Defines.Status.Success) ? Convert.ToBoolean(uiEnable) : false;
+          enabled = (status == Defines.Status.Success) ? System.Convert.ToBoolean(uiEnable) : false;
 
           return status;
       }
@@ -99,7 +99,7 @@ namespace uEye
           {
               // Bit 0x00400000 of the feature mask marks support; the out value stays false on
               // error.
-              supported = Convert.ToBoolean(Supported & 0x00400000u);
+              supported = System.Convert.ToBoolean(Supported & 0x00400000u);
           }
           return status;
       }

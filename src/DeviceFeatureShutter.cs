@@ -265,12 +265,12 @@ namespace uEye
             // The status of the sensor info query is ignored; the check relies on whatever
             // SensorID the struct holds afterwards.
             m_CamParent.Information.GetSensorInfo(out camSensorInfo);
-            if (Sensor.UI148X_C == camSensorInfo.SensorID ||
-                Sensor.UI148X_M == camSensorInfo.SensorID || 
-                Sensor.UI1483_C == camSensorInfo.SensorID ||
-                Sensor.UI1483_M == camSensorInfo.SensorID ||
-                Sensor.UI1485_C == camSensorInfo.SensorID ||
-                Sensor.UI1485_M == camSensorInfo.SensorID)
+            if (Defines.Sensor.UI148X_C == camSensorInfo.SensorID ||
+                Defines.Sensor.UI148X_M == camSensorInfo.SensorID || 
+                Defines.Sensor.UI1483_C == camSensorInfo.SensorID ||
+                Defines.Sensor.UI1483_M == camSensorInfo.SensorID ||
+                Defines.Sensor.UI1485_C == camSensorInfo.SensorID ||
+                Defines.Sensor.UI1485_M == camSensorInfo.SensorID)
             {
                return true;
             }
@@ -284,10 +284,10 @@ namespace uEye
          {                 
             SensorInfo camSensorInfo;
             m_CamParent.Information.GetSensorInfo(out camSensorInfo);
-            if (Sensor.UI1580_C == camSensorInfo.SensorID || 
-                Sensor.UI1580_M == camSensorInfo.SensorID ||
-                Sensor.UI1580LE_C == camSensorInfo.SensorID ||
-                Sensor.UI1580LE_M == camSensorInfo.SensorID)
+            if (Defines.Sensor.UI1580_C == camSensorInfo.SensorID || 
+                Defines.Sensor.UI1580_M == camSensorInfo.SensorID ||
+                Defines.Sensor.UI1580LE_C == camSensorInfo.SensorID ||
+                Defines.Sensor.UI1580LE_M == camSensorInfo.SensorID)
             {
                return true;
             }

@@ -13,7 +13,7 @@ namespace uEye
     /// Sub-object of a camera for reading its temperature; it also holds a status sub-object that
     /// shares the same camera parent.
     /// </summary>
-    public class DeviceFeatureTemperature : uEye.Utility.IBaseSubCamera
+    public class DeviceFeatureTemperature : IBaseSubCamera
 
     {
 
@@ -122,7 +122,7 @@ namespace uEye
             // must match what the command expects.
             nRet = uEye.Interface.DeviceFeature.Func(m_CameraHandle,
 
-                (uint)uEye.Defines.DeviceFeatureCommand.DeviceFeatureCmd.GetTemperature,
+                (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_TEMPERATURE,
 
                 (void*)(&dTemperature),
 
@@ -173,7 +173,7 @@ namespace uEye
 
             nRet = uEye.Interface.DeviceFeature.Func(m_CameraHandle,
 
-                (uint)uEye.Defines.DeviceFeatureCommand.DeviceFeatureCmd.GetTemperatureNumerical,
+                (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SENSOR_TEMPERATURE_NUMERICAL_VALUE,
 
                 (void*)(&iDiffToNominalNumerical),
 
@@ -216,7 +216,7 @@ namespace uEye
 
             status = (uEye.Defines.Status)uEye.Interface.DeviceFeature.Func(m_CameraHandle,
 
-                        (uint)uEye.Defines.DeviceFeatureCommand.DeviceFeatureCmd.GetSupported,
+                        (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES,
 
                         (void*)(&caps),
 

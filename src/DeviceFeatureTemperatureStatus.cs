@@ -12,7 +12,7 @@ namespace uEye
     /// <summary>
     /// Sub-object for the camera's coarse temperature status, as opposed to the numeric reading.
     /// </summary>
-    public class DeviceFeatureTemperatureStatus : uEye.Utility.IBaseSubCamera
+    public class DeviceFeatureTemperatureStatus : IBaseSubCamera
 
     {
 
@@ -73,7 +73,7 @@ namespace uEye
 
             nRet = uEye.Interface.DeviceFeature.Func(m_CameraHandle,
 
-                (uint)uEye.Defines.DeviceFeatureCommand.DeviceFeatureCmd.GetTemperatureStatus,
+                (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_TEMPERATURE_STATUS,
 
                 (void*)(&uiTemperatureStatus),
 
@@ -115,7 +115,7 @@ namespace uEye
 
             status = (uEye.Defines.Status)uEye.Interface.DeviceFeature.Func(m_CameraHandle,
 
-                        (uint)uEye.Defines.DeviceFeatureCommand.DeviceFeatureCmd.GetSupported,
+                        (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES,
 
                         (void*)(&caps),
 

@@ -13,7 +13,7 @@ namespace uEye
     /// Sub-object for the camera's relative frame timestamp timer: it resets the timer, configures
     /// it and queries its configuration.
     /// </summary>
-    public class DeviceFeatureTimestamp : uEye.Utility.IBaseSubCamera
+    public class DeviceFeatureTimestamp : IBaseSubCamera
 
     {
 
@@ -82,7 +82,7 @@ namespace uEye
 
             return (Defines.Status)uEye.Interface.DeviceFeature.Func(m_CameraHandle,
 
-                 (uint)uEye.Defines.DeviceFeatureCommand.DeviceFeatureCmd.SetTimestampConfiguration,
+                 (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_SET_TIMESTAMP_CONFIGURATION,
 
                  (void*)(&temeperatureConfiguration),
 
@@ -148,7 +148,7 @@ namespace uEye
 
             return (Defines.Status)uEye.Interface.DeviceFeature.Func(m_CameraHandle,
 
-                 (uint)uEye.Defines.DeviceFeatureCommand.DeviceFeatureCmd.SetTimestampConfiguration,
+                 (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_SET_TIMESTAMP_CONFIGURATION,
 
                  (void*)(&temeperatureConfiguration),
 
@@ -183,7 +183,7 @@ namespace uEye
 
             int nRet = uEye.Interface.DeviceFeature.Func(m_CameraHandle,
 
-                 (uint)uEye.Defines.DeviceFeatureCommand.DeviceFeatureCmd.GetTimestampConfiguration,
+                 (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_TIMESTAMP_CONFIGURATION,
 
                  (void*)(&temeperatureConfiguration),
 
@@ -278,7 +278,7 @@ namespace uEye
 
             status = (uEye.Defines.Status)uEye.Interface.DeviceFeature.Func(m_CameraHandle,
 
-                        (uint)uEye.Defines.DeviceFeatureCommand.DeviceFeatureCmd.GetSupported,
+                        (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES,
 
                         (void*)(&caps),
 

@@ -13,7 +13,7 @@ namespace uEye
     /// Sub-object for switching the sensor's wide dynamic range mode on and off and for reading its
     /// current and default state.
     /// </summary>
-    public class DeviceFeatureWideDynamicRange : uEye.Utility.IBaseSubCamera
+    public class DeviceFeatureWideDynamicRange : IBaseSubCamera
 
     {
 
@@ -67,7 +67,7 @@ namespace uEye
 
             uint uiWDRMode = 0;
 
-            uint uiCommand = (uint)uEye.Defines.DeviceFeatureCommand.DeviceFeatureCmd.GetSupported;
+            uint uiCommand = (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES;
 
             uint uiSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(uiWDRMode);
 
@@ -76,7 +76,7 @@ namespace uEye
                 m_CameraHandle, uiCommand, (void*)(&uiWDRMode), uiSizeOfParam);
             // Support needs both a successful call and every bit of the SupportWdr capability set;
             // on error this is false.
-            supported = (status == uEye.Defines.Status.Success) && ((uiWDRMode & (uint)(uEye.Defines.DeviceFeatureCapabilities.SupportWdr)) == (uint)(uEye.Defines.DeviceFeatureCapabilities.SupportWdr));
+            supported = (status == uEye.Defines.Status.Success) && ((uiWDRMode & (uint)(uEye.Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_WIDE_DYNAMIC_RANGE)) == (uint)(uEye.Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_WIDE_DYNAMIC_RANGE));
             return status;
 
         }
@@ -101,7 +101,7 @@ namespace uEye
             // sent is 4 bytes.
             uint uiWDRMode = enable ? (uint)1 : (uint)0;
 
-            uint uiCommand = (uint)uEye.Defines.DeviceFeatureCommand.DeviceFeatureCmd.SetWdrMode;
+            uint uiCommand = (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_SET_WIDE_DYNAMIC_RANGE_MODE;
 
             uint uiSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(uiWDRMode);
 
@@ -133,7 +133,7 @@ namespace uEye
 
             uint uiWDRMode = 0;
 
-            uint uiCommand = (uint)uEye.Defines.DeviceFeatureCommand.DeviceFeatureCmd.GetWdrMode;
+            uint uiCommand = (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_WIDE_DYNAMIC_RANGE_MODE;
 
             uint uiSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(uiWDRMode);
 
@@ -146,7 +146,7 @@ namespace uEye
 
 
             // Any non-zero value reads as enabled; on failure the result is forced to false.
-            enable = (status == uEye.Defines.Status.Success) ? (Convert.ToBoolean(uiWDRMode)) : false;
+            enable = (status == uEye.Defines.Status.Success) ? (System.Convert.ToBoolean(uiWDRMode)) : false;
 
 
 
@@ -172,7 +172,7 @@ namespace uEye
 
             uint uiWDRMode = 0;
 
-            uint uiCommand = (uint)uEye.Defines.DeviceFeatureCommand.DeviceFeatureCmd.GetWdrModeDefault;
+            uint uiCommand = (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_WIDE_DYNAMIC_RANGE_MODE_DEFAULT;
 
             uint uiSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(uiWDRMode);
 
@@ -184,7 +184,7 @@ namespace uEye
 
             // The default is read the same way as the current state: non-zero means enabled, and a
             // failed call gives false.
-            enable = (status == uEye.Defines.Status.Success) ? (Convert.ToBoolean(uiWDRMode)) : false;
+            enable = (status == uEye.Defines.Status.Success) ? (System.Convert.ToBoolean(uiWDRMode)) : false;
 
 
 

@@ -8,7 +8,7 @@ namespace uEye
     /// Sub-object for the preferred sensor speed mode. Unlike the other feature classes here, it
     /// calls the native entry point through its own private wrapper.
     /// </summary>
-    public class DeviceFeatureXSHSMode : uEye.Utility.IBaseSubCamera
+    public class DeviceFeatureXSHSMode : IBaseSubCamera
     {
         #region Internal
         /// <summary>
@@ -37,7 +37,7 @@ namespace uEye
         {
             // The mode goes over as a 32-bit unsigned value, so the enum must fit in a uint.
             uint uiXSHSMode = (uint)mode;
-            uint uiCommand = (uint)uEye.Defines.DeviceFeatureCommand.DeviceFeatureCmd.SetPreferredXsHsMode;
+            uint uiCommand = (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_SET_PREFER_XS_HS_MODE;
             uint uiSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(uiXSHSMode);
             // The call goes through the private wrapper, which picks the native library by process
             // bitness.
@@ -54,7 +54,7 @@ namespace uEye
             // Zero is the out value on any failure, which is also the value of an empty mode set.
             mode = 0;
             uint uiXSHSMode = 0;
-            uint uiCommand = (uint)uEye.Defines.DeviceFeatureCommand.DeviceFeatureCmd.GetPreferredXsHsMode;
+            uint uiCommand = (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_PREFER_XS_HS_MODE;
             uint uiSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(uiXSHSMode);
             int retVal = ApiWrapper.DeviceFeature(m_CameraHandle, uiCommand, (void*)(&uiXSHSMode), uiSizeOfParam);
             if (retVal == (int)uEye.Defines.Status.Success)
@@ -73,7 +73,7 @@ namespace uEye
         {
             mode = 0;
             uint uiXSHSMode = 0;
-            uint uiCommand = (uint)uEye.Defines.DeviceFeatureCommand.DeviceFeatureCmd.GetDefaultPreferXsHsMode;
+            uint uiCommand = (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_DEFAULT_PREFER_XS_HS_MODE;
             uint uiSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(uiXSHSMode);
             int retVal = ApiWrapper.DeviceFeature(m_CameraHandle,
                 uiCommand, (void*)(&uiXSHSMode), uiSizeOfParam);
@@ -93,7 +93,7 @@ namespace uEye
         {
             mode = 0;
             uint uiXSHSMode = 0;
-            uint uiCommand = (uint)uEye.Defines.DeviceFeatureCommand.DeviceFeatureCmd.GetSupported;
+            uint uiCommand = (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES;
             uint uiSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(uiXSHSMode);
 
             int retVal = ApiWrapper.DeviceFeature(m_CameraHandle, uiCommand, (void*)(&uiXSHSMode), uiSizeOfParam);
@@ -101,7 +101,7 @@ namespace uEye
             {
                 // Only the SupportXsHsMode bits of the capability word are kept, so the result is
                 // the set of supported modes as flags; other feature bits are dropped.
-                mode = (uEye.Defines.XSMode)(uiXSHSMode & (uint)(uEye.Defines.DeviceFeatureCapabilities.SupportXsHsMode));
+                mode = (uEye.Defines.XSMode)(uiXSHSMode & (uint)(uEye.Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_PREFER_XS_HS_MODE));
             }
             return (Defines.Status)retVal;
         }

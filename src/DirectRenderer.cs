@@ -14,7 +14,7 @@ namespace uEye
     /// scaling, vsync and frame copying. Each call maps to one numbered command of the native
     /// is_DirectRenderer function.
     /// </summary>
-    public class DirectRenderer : uEye.Utility.IBaseSubCamera
+    public class DirectRenderer : IBaseSubCamera
 
     {
 

@@ -13,7 +13,7 @@ namespace uEye
     /// Display sub-object of a camera: it holds the mode, position and auto-render settings and
     /// draws image memories into a window.
     /// </summary>
-    public class Display : uEye.Utility.IBaseSubCamera
+    public class Display : IBaseSubCamera
 
     {
 

@@ -4,7 +4,7 @@ using uEye.Defines;
 using System.Threading;
 using System.Runtime.InteropServices;
 using uEye.Interface;
-using uEye.Interface.Types;
+using static uEye.Interface.Types;
 using System.Linq;
 
 namespace uEye

@@ -51,7 +51,7 @@ namespace uEye
 			// BlackLevelMode values pass through as their numeric value, so they must match the
 			// driver's codes.
 			int command = (int)mode;
-			uint nCommand = (uint)Interface.Blacklevel.Command.SetMode;
+			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_SET_MODE;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
 			// The blacklevel entry point takes a command, a buffer pointer and the buffer size in
 			// bytes. Here that is one 4-byte int holding the mode's numeric value.
@@ -75,7 +75,7 @@ namespace uEye
 			// The caller sees Off if the driver call fails.
 			mode = BlackLevelMode.Off;
 			int command = 0;
-			uint nCommand = (uint)Interface.Blacklevel.Command.GetMode;
+			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_MODE;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
 
 			Status retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
@@ -102,7 +102,7 @@ namespace uEye
 		{
 			Status retVal = Status.Success;
 			int command = 0;
-			uint nCommand = (uint)Interface.Blacklevel.Command.GetModeDefault;
+			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_MODE_DEFAULT;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
 			retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
 			// On failure the mode is cast from 0, whatever the enum member with value 0 is.
@@ -127,7 +127,7 @@ namespace uEye
 		{
 			Status retVal;
 			int command = 0;
-			uint nCommand = (uint)Interface.Blacklevel.Command.GetModeSupported;
+			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_CAPS;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
 			retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
 			// Auto support is a single bit of the capability flags. The Offset bit is checked
@@ -152,11 +152,11 @@ namespace uEye
 		{
 			Status retVal = Status.Success;
 			int command = 0;
-			uint nCommand = (uint)Interface.Blacklevel.Command.GetModeSupported;
+			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_CAPS;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
 			retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
-			// On failure the caller gets BlackLevelCap.None rather than a partly filled value.
-			mode = ((Status)retVal == Status.Success ? (BlackLevelCap)command : BlackLevelCap.None);
+			// On failure the caller gets BlackLevelCap.Invalid rather than a partly filled value.
+			mode = ((Status)retVal == Status.Success ? (BlackLevelCap)command : BlackLevelCap.Invalid);
 			return retVal;
 		}
 		/// <summary>
@@ -175,7 +175,7 @@ namespace uEye
 		[Obsolete]
 		public unsafe Status SetOffset(int s32Offset)
 		{
-			uint nCommand = (uint)Interface.Blacklevel.Command.SetOffset;
+			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_SET_OFFSET;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(s32Offset);
 
 			// The address of the parameter itself is passed, which is possible because a by-value
@@ -200,7 +200,7 @@ namespace uEye
 		{
 			Status retVal;
 			int command = 0;
-			uint nCommand = (uint)Interface.Blacklevel.Command.GetOffset;
+			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_OFFSET;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
 			retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
 			// The offset is 0 when the call fails, which is also a possible valid offset. Check
@@ -234,7 +234,7 @@ namespace uEye
 			// The driver fills three consecutive ints in the order min, max, increment. Their
 			// total size of 12 bytes is passed so the driver knows the buffer length.
 			int[] param = new int[3];
-			uint nCommand = (uint)Interface.Blacklevel.Command.GetOffsetRange;
+			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_OFFSET_RANGE;
 			uint nSizeOfParam = (uint)(Marshal.SizeOf(param[0]) * param.Length);
 			Status retVal;
 			// The managed array must be pinned while the driver writes into it, or the garbage
@@ -299,7 +299,7 @@ namespace uEye
 		{
 			Status retVal = Status.Success;
 			int command = 0;
-			uint nCommand = (uint)Interface.Blacklevel.Command.GetOffsetDefault;
+			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_OFFSET_DEFAULT;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
 			retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
 			// 0 on failure, so check the status.
@@ -327,7 +327,7 @@ namespace uEye
 			int command = 0;
 			// Offset support comes from the same capability query as mode support, using the
 			// Offset bit.
-			uint nCommand = (uint)Interface.Blacklevel.Command.GetModeSupported;
+			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_CAPS;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
 			Status retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
 			// bSupported is true only when the query succeeds and the Offset bit is set. Either
@@ -399,7 +399,7 @@ namespace uEye
 		/// </returns>
 		public unsafe Status Set(int offset)
 		{
-			uint nCommand = (uint)Interface.Blacklevel.Command.SetOffset;
+			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_SET_OFFSET;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(offset);
 
 			// The offset is passed as a 4-byte int through the parameter's own address. The driver
@@ -423,7 +423,7 @@ namespace uEye
 		{
 			Status retVal;
 			int command = 0;
-			uint nCommand = (uint)Interface.Blacklevel.Command.GetOffset;
+			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_OFFSET;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
 			retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
 			// 0 on failure, so check the status.
@@ -454,7 +454,7 @@ namespace uEye
 			min = max = inc = 0;
 			// Three ints in the order min, max, increment, 12 bytes in all, as the driver expects.
 			int[] param = new int[3];
-			uint nCommand = (uint)Interface.Blacklevel.Command.GetOffsetRange;
+			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_OFFSET_RANGE;
 			uint nSizeOfParam = (uint)(Marshal.SizeOf(param[0]) * param.Length);
 			Status retVal;
 			// Pinned so the driver writes to a stable address.
@@ -515,7 +515,7 @@ namespace uEye
 		{
 			Status retVal = Status.Success;
 			int command = 0;
-			uint nCommand = (uint)Interface.Blacklevel.Command.GetOffsetDefault;
+			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_OFFSET_DEFAULT;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
 			retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
 			// 0 on failure.
@@ -541,7 +541,7 @@ namespace uEye
 		{
 			Status retVal = Status.Success;
 			int command = 0;
-			uint nCommand = (uint)Interface.Blacklevel.Command.GetModeSupported;
+			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_CAPS;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
 			retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
 			// Tests only the Offset capability bit. It is false whenever the query fails.

@@ -39,7 +39,7 @@ namespace uEye
 			value = speed;
 			// For set commands the second parameter pointer is null, because only one value is
 			// passed.
-			return (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.SetSpeedSoftware, &value, null);
+			return (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_SET_AUTO_SPEED, &value, null);
 		}
 
 		/// <summary>
@@ -60,7 +60,7 @@ namespace uEye
 			// The get command goes through the same SetAutoParameter entry point as the set
 			// command. The command code alone decides the direction, and the driver writes into
 			// value.
-			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.GetSpeedSoftware, &value, null);
+			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_SPEED, &value, null);
 			if (statRet == Status.Success)
 			{
 				// Casting the double to uint truncates toward zero, so 49.9 becomes 49. A negative
@@ -266,7 +266,7 @@ namespace uEye
 			// The driver reads a 32-bit unsigned value through Vparams, and uiParams tells it that
 			// size (4 bytes). Changing uiCommand to another type changes both the buffer and the
 			// size the driver sees.
-			return (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.SetEnableSoftware, Vparams, uiParams);
+			return (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_SET_ENABLE, Vparams, uiParams);
 		}
 
 		/// <summary>
@@ -295,7 +295,7 @@ namespace uEye
 			uiParams = (uint)Marshal.SizeOf(uiCommand);
 			Vparams = &uiCommand;
 
-			return (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.SetEnableSoftware, Vparams, uiParams);
+			return (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_SET_ENABLE, Vparams, uiParams);
 		}
 
 		/// <summary>
@@ -325,7 +325,7 @@ namespace uEye
 			Vparams = &uiCommand;
 			uiParams = (uint)Marshal.SizeOf(uiCommand);
 
-			statRet = (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.GetEnableSoftware, Vparams, uiParams);
+			statRet = (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_GET_ENABLE, Vparams, uiParams);
 			if (statRet == Status.Success)
 			{
 				// Any nonzero value the driver writes counts as active, not just 1.
@@ -361,7 +361,7 @@ namespace uEye
 			Vparams = &uiCommand;
 			uiParams = (uint)Marshal.SizeOf(uiCommand);
 
-			statRet = (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.GetEnableSoftware, Vparams, uiParams);
+			statRet = (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_GET_ENABLE, Vparams, uiParams);
 			if (statRet == Status.Success)
 			{
 				// The raw driver value is cast without a range check. A value that no ActivateMode
@@ -385,7 +385,7 @@ namespace uEye
 		/// + Status.NOT SUPPORTED: The function is not supported.
 		/// + Status.Invalid Parameter
 		/// </returns>
-		public unsafe Status SetType(Whitebalance.Type type)
+		public unsafe Status SetType(Defines.Whitebalance.Type type)
 		{
 			int iCommand;
 			uint uiParams;
@@ -395,7 +395,7 @@ namespace uEye
 			uiParams = (uint)Marshal.SizeOf(iCommand);
 			Vparams = &iCommand;
 
-			return (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.SetWhiteboardType, Vparams, uiParams);
+			return (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_SET_TYPE, Vparams, uiParams);
 		}
 
 		/// <summary>
@@ -412,7 +412,7 @@ namespace uEye
 		/// + Status.NOT SUPPORTED: The function is not supported.
 		/// + Status.Invalid Parameter
 		/// </returns>
-		public unsafe Status GetType(out Whitebalance.Type type)
+		public unsafe Status GetType(out Defines.Whitebalance.Type type)
 		{
 			int iRetCommand = 0;
 			void* Vparams;
@@ -422,10 +422,10 @@ namespace uEye
 			Vparams = &iRetCommand;
 			uiParams = (uint)Marshal.SizeOf(iRetCommand);
 
-			statRet = (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.GetWhiteboardType, Vparams, uiParams);
+			statRet = (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_GET_TYPE, Vparams, uiParams);
 			// type is assigned even when the call fails. In that case it holds whatever is in the
 			// buffer, which is 0 unless the driver wrote to it.
-			type = (Whitebalance.Type)iRetCommand;
+			type = (Defines.Whitebalance.Type)iRetCommand;
 			return statRet;
 		}
 
@@ -443,7 +443,7 @@ namespace uEye
 		/// + Status.NOT SUPPORTED: The function is not supported.
 		/// + Status.Invalid Parameter
 		/// </returns>
-		public unsafe Status GetSupportedType(out Whitebalance.Type supported)
+		public unsafe Status GetSupportedType(out Defines.Whitebalance.Type supported)
 		{
 			int iRetCommand = 0;
 			void* Vparams;
@@ -453,10 +453,10 @@ namespace uEye
 			Vparams = &iRetCommand;
 			uiParams = (uint)Marshal.SizeOf(iRetCommand);
 
-			statRet = (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.GetSupportedWhiteboardType, Vparams, uiParams);
+			statRet = (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_GET_SUPPORTED_TYPES, Vparams, uiParams);
 			// As in GetType, the value is assigned whatever the status. Callers must check the
 			// return value before trusting it.
-			supported = (Whitebalance.Type)iRetCommand;
+			supported = (Defines.Whitebalance.Type)iRetCommand;
 			return statRet;
 		}
 
@@ -485,7 +485,7 @@ namespace uEye
 			uiParams = (uint)Marshal.SizeOf(iCommand);
 			Vparams = &iCommand;
 
-			return (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.SetRgbColorModel, Vparams, uiParams);
+			return (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_SET_RGB_COLOR_MODEL, Vparams, uiParams);
 
 		}
 
@@ -513,7 +513,7 @@ namespace uEye
 			Vparams = &iRetCommand;
 			uiParams = (uint)Marshal.SizeOf(iRetCommand);
 
-			statRet = (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.GetRgbColorModel, Vparams, uiParams);
+			statRet = (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_GET_RGB_COLOR_MODEL, Vparams, uiParams);
 			// The color model is cast from the buffer whether or not the driver succeeded. It is 0
 			// unless the driver wrote to it.
 			colorMode = (ColorTemperatureRgbMode)iRetCommand;
@@ -544,7 +544,7 @@ namespace uEye
 			Vparams = &iRetCommand;
 			uiParams = (uint)Marshal.SizeOf(iRetCommand);
 
-			statRet = (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.GetSupportedRgbColorModel, Vparams, uiParams);
+			statRet = (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_GET_SUPPORTED_RGB_COLOR_MODELS, Vparams, uiParams);
 			// The supported-model value is cast even on failure, so check the status first. It may
 			// hold several flags combined.
 			colorModeSupported = (ColorTemperatureRgbMode)iRetCommand;
@@ -586,7 +586,7 @@ namespace uEye
 		/// </returns>
 		public Status GetSupported(out bool supported)
 		{
-			AutoFeature.Information aufoSupp;
+			Types.AutoFeature.Information aufoSupp;
 			Status iRet;
 
 			supported = false;
@@ -653,7 +653,7 @@ namespace uEye
 			double value = 0;
 
 			value = frameSkip;
-			return (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.SetFrameSkipSoftware, &value, null);
+			return (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_SET_AUTO_WB_SKIPFRAMES, &value, null);
 		}
 
 		/// <summary>
@@ -673,7 +673,7 @@ namespace uEye
 
 			// The get and set commands both go through the same entry point. Only the command code
 			// differs.
-			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.GetFrameSkipSoftware, &value, null);
+			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_SKIPFRAMES, &value, null);
 			if (statRet == Status.Success)
 			{
 				// Truncates toward zero. The result stays 0 on failure.
@@ -707,7 +707,7 @@ namespace uEye
 			Status statRet = Status.NoSuccess;
 
 			// The driver writes the minimum into MinValue and the maximum into MaxValue.
-			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.GetFrameSkipDefaultRange, &MinValue, &MaxValue);
+			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_SKIPFRAMES_RANGE, &MinValue, &MaxValue);
 			if (statRet == Status.Success)
 			{
 				min = (uint)MinValue;
@@ -786,7 +786,7 @@ namespace uEye
 			double MinValue = min;
 			double MaxValue = max;
 
-			return (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.SetReferenceRange, &MinValue, &MaxValue);
+			return (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_SET_AUTO_WB_GAIN_RANGE, &MinValue, &MaxValue);
 		}
 
 		/// <summary>
@@ -832,7 +832,7 @@ namespace uEye
 			Status statRet = Status.NoSuccess;
 
 			// This queries the default reference range rather than the range set with SetRange.
-			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.GetReferenceDefaultRange, &MinValue, &MaxValue);
+			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_GAIN_RANGE, &MinValue, &MaxValue);
 			if (statRet == Status.Success)
 			{
 				// Truncating casts turn a fractional limit such as 127.6 into 127.
@@ -906,7 +906,7 @@ namespace uEye
 
 			// Hysteresis is passed to the driver as a double. Any uint value converts exactly.
 			value = hysteresis;
-			return (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.SetHysteresisSoftware, &value, null);
+			return (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_SET_AUTO_WB_HYSTERESIS, &value, null);
 		}
 
 		/// <summary>
@@ -928,7 +928,7 @@ namespace uEye
 			hysteresis = 0;
 
 			// Reads through the shared auto-parameter entry point with the get command.
-			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.GetHysteresisSoftware, &value, null);
+			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_HYSTERESIS, &value, null);
 			if (statRet == Status.Success)
 			{
 				// Truncation toward zero. The result stays 0 on failure.
@@ -961,7 +961,7 @@ namespace uEye
 
 			// The range comes from the driver. Only min and max are written, and the step is fixed
 			// to 1.
-			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.GetHysteresisDefaultRange, &MinValue, &MaxValue);
+			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_HYSTERESIS_RANGE, &MinValue, &MaxValue);
 			if (statRet == Status.Success)
 			{
 				min = (uint)MinValue;
@@ -1036,7 +1036,7 @@ namespace uEye
          double BlueValue = blueOffset;
 			// No range check is made here. The driver decides what to do with values outside -50
 			// to 50.
-			return (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.SetOffsetSoftware, &RedValue, &BlueValue);
+			return (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_SET_AUTO_WB_OFFSET, &RedValue, &BlueValue);
       }
 
       /// <summary>
@@ -1058,7 +1058,7 @@ namespace uEye
 
 			// The driver writes red into the first buffer and blue into the second, matching the
 			// order used by Set.
-			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.GetOffsetSoftware, &RedValue, &BlueValue);
+			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_OFFSET, &RedValue, &BlueValue);
          if (statRet == Status.Success)
          {
             // Truncating casts. Both outputs stay 0 if the call fails.
@@ -1146,7 +1146,7 @@ namespace uEye
 			offsetRed = offsetBlue = 0;
 			// The driver supplies the per-channel defaults, red in the first buffer and blue in
 			// the second.
-			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.GetOffsetDefault, &RedOffsetValue, &BlueOffsetValue);
+			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_OFFSET_DEF, &RedOffsetValue, &BlueOffsetValue);
          if (statRet == Status.Success)
          {
             // Only assigned on success. Otherwise both stay 0.
@@ -1181,11 +1181,11 @@ namespace uEye
 			// Both out parameters are assigned before any driver call, because C# requires every
 			// out parameter to be set on every path.
 			rangeRed = rangeBlue = (new Range<int>());
-			// Red and blue ranges come from two separate driver queries, each filling a minimum
-			// and a maximum through ref parameters. Both queries always run, even when the first
-			// one fails.
-			statRetRed = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.GetOffsetDefaultRedRange, ref minRedVal, ref maxRedVal);
-			statRetBlue = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (uint)AutoFeature.Command.GetOffsetDefaultBlueRange, ref minBlueVal, ref maxBlueVal);
+			// The minima and the maxima come from two separate driver queries, each filling the red
+			// and the blue value through ref parameters. Both queries always run, even when the
+			// first one fails.
+			statRetRed = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_OFFSET_MIN, ref minRedVal, ref minBlueVal);
+			statRetBlue = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_OFFSET_MAX, ref maxRedVal, ref maxBlueVal);
 			// Both ranges are filled only when both queries succeed. Otherwise they keep the
 			// freshly constructed defaults, and the Increment field is never set from driver data
 			// here.

@@ -120,7 +120,7 @@ namespace uEye
             ret = (uEye.Defines.Status)uEye.Interface.Focus.Func(m_CameraHandle, nCommand, &nParam, nSizeOfParam);
             // On failure the status output is FAILED rather than the raw value, so callers can
             // tell it apart from a real reading only by the returned status.
-            status = (ret == uEye.Defines.Status.Success ? (uEye.Defines.FocusStatus)nParam : uEye.Defines.FocusStatus.FAILED);
+            status = (ret == uEye.Defines.Status.Success ? (uEye.Defines.FocusStatus)nParam : uEye.Defines.FocusStatus.Error);
             return ret;
         }
 

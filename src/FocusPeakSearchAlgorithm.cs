@@ -40,7 +40,7 @@ namespace uEye
                 nSizeOfParam);
             // On failure the output is FULL, not the raw value, so only the returned status tells
             // a failed query apart.
-            algorithm = (ret == uEye.Defines.Status.Success) ? (uEye.Defines.AutoFocusPeakSearchAlgorithm)nParam : uEye.Defines.AutoFocusPeakSearchAlgorithm.FULL;
+            algorithm = (ret == uEye.Defines.Status.Success) ? (uEye.Defines.AutoFocusPeakSearchAlgorithm)nParam : uEye.Defines.AutoFocusPeakSearchAlgorithm.FullScan;
             return ret;
         }
 
@@ -79,7 +79,7 @@ namespace uEye
                 &nParam,
                 nSizeOfParam);
             // On failure the output is FULL.
-            algorithm = (ret == uEye.Defines.Status.Success) ? (uEye.Defines.AutoFocusPeakSearchAlgorithm)nParam : uEye.Defines.AutoFocusPeakSearchAlgorithm.FULL;
+            algorithm = (ret == uEye.Defines.Status.Success) ? (uEye.Defines.AutoFocusPeakSearchAlgorithm)nParam : uEye.Defines.AutoFocusPeakSearchAlgorithm.FullScan;
             return ret;
         }
 
@@ -100,7 +100,7 @@ namespace uEye
                 &nParam,
                 nSizeOfParam);
             // On failure the output is FULL.
-            algorithm = (ret == uEye.Defines.Status.Success) ? (uEye.Defines.AutoFocusPeakSearchAlgorithm)nParam : uEye.Defines.AutoFocusPeakSearchAlgorithm.FULL;
+            algorithm = (ret == uEye.Defines.Status.Success) ? (uEye.Defines.AutoFocusPeakSearchAlgorithm)nParam : uEye.Defines.AutoFocusPeakSearchAlgorithm.FullScan;
             return ret;
         }
 

@@ -202,8 +202,8 @@ namespace uEye
                 Int32 s32Green,
                 Int32 s32Blue )
             {
-                // Starts as Error so that any path that leaves it unassigned reports a failure.
-                Int32 ret = (int)Status.Error;
+                // Starts as NoSuccess so that any path that leaves it unassigned reports a failure.
+                Int32 ret = (int)Status.NoSuccess;
 
                 // An 8-byte pointer means a 64-bit process, which can only load the 64-bit
                 // library.

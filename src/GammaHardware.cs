@@ -141,7 +141,7 @@ namespace uEye
                 Int32 s32Cam,
                 Int32 s32Mode )
             {
-                Int32 ret = (int)Status.Error;
+                Int32 ret = (int)Status.NoSuccess;
 
                 // Picks the 64-bit library in a 64-bit process and the 32-bit one otherwise.
                 if( System.IntPtr.Size == 8 )

@@ -145,7 +145,7 @@ namespace uEye
                 Int32 s32Cam,
                 Int32 s32Enable )
             {
-                Int32 ret = (int)Defines.Status.Error;
+                Int32 ret = (int)Defines.Status.NoSuccess;
 
                 if( IntPtr.Size == 8 )
                 {
@@ -170,7 +170,7 @@ namespace uEye
                 Int32 s32Cam,
                 out Int32 s32Mode )
             {
-                Int32 ret = (int)Defines.Status.Error;
+                Int32 ret = (int)Defines.Status.NoSuccess;
 
                 fixed( Int32* p_m_hadc = &s32Mode )
                 {

@@ -103,7 +103,7 @@ namespace uEye
                 s32RetVal = ApiWrapper.GetHdrKneepoint(m_CameraHandle, buffer, Size);
 
                 // if we doesnt get an errormsg unmarshal the Datastructure
-                if (s32RetVal == (Int32)StatusCode.Success)
+                if (s32RetVal == (Int32)Status.Success)
                 {
                     Int32 GetNrOfKneepoints = 0;
 
@@ -149,7 +149,7 @@ namespace uEye
 
             s32RetVal = ApiWrapper.GetHdrKneepointInfo(m_CameraHandle, buffer, (Int32)u32Size);
 
-            if (s32RetVal == (Int32)StatusCode.Success)
+            if (s32RetVal == (Int32)Status.Success)
             {
                 // Return Values
                 KneepointInfo.NumberOfSupportedKneepoints = BitConverter.ToInt32(buffer, 0);

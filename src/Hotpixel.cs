@@ -105,7 +105,7 @@ namespace uEye
 
             s32RetVal = ApiWrapper.Func(m_CameraHandle, (uint)cmd, &num, cmdsize);
 
-            if (s32RetVal != (int)StatusCode.Success)
+            if (s32RetVal != (int)Status.Success)
             {
                 // On a failed count query the list stays null and the native code is returned.
                 return (Status)s32RetVal;
@@ -121,7 +121,7 @@ namespace uEye
                 // Byte size of the pinned buffer. For 3 entries that is 7 * 2 = 14.
                 cmdsize = (uint)((1 + 2 * num) * sizeof(Int16));
                 s32RetVal = ApiWrapper.Func(m_CameraHandle, (uint)cmd, p_s16List, cmdsize);
-                if (s32RetVal == (int)StatusCode.Success)
+                if (s32RetVal == (int)Status.Success)
                 {
                     // Get the result in a seperate list to fit the size.
                     var list = s16List;
@@ -197,7 +197,7 @@ namespace uEye
 
             // The native side writes the mode into the 4-byte int at &m.
             var s32RetVal = ApiWrapper.Func(m_CameraHandle, (uint)cmd, &m, cmdsize);
-            if (s32RetVal == (int)StatusCode.Success)
+            if (s32RetVal == (int)Status.Success)
             {
                 // The raw int is cast straight to the enum, so combined or unknown bit values pass
                 // through unchanged.
@@ -222,7 +222,7 @@ namespace uEye
             uint cmdsize = (uint)Marshal.SizeOf<int>(m);
 
             var s32RetVal = ApiWrapper.Func(m_CameraHandle, (uint)cmd, &m, cmdsize);
-            if (s32RetVal == (int)StatusCode.Success)
+            if (s32RetVal == (int)Status.Success)
             {
                 // The supported modes come back as combined flags in one int and are cast straight
                 // to the enum.
@@ -470,7 +470,7 @@ namespace uEye
             var cmd = ApiWrapper.Command.IS_HOTPIXEL_GET_SOFTWARE_USER_LIST_EXISTS;
 
             // The answer is the native return code itself: Success means the list exists.
-            if (ApiWrapper.Func(m_CameraHandle, (uint)cmd, null, 0) == (Int32)StatusCode.Success)
+            if (ApiWrapper.Func(m_CameraHandle, (uint)cmd, null, 0) == (Int32)Status.Success)
             {
                 bExist = true;
                 // Always returns status 0 whether the list exists or not. The result is carried
@@ -502,7 +502,7 @@ namespace uEye
             uint cmdsize = (uint)Marshal.SizeOf<int>(num);
             s32RetVal = ApiWrapper.Func(m_CameraHandle, (uint)cmd, &num, cmdsize);
 
-            if (s32RetVal != (int)StatusCode.Success)
+            if (s32RetVal != (int)Status.Success)
             {
                 return (Status)s32RetVal;
             }
@@ -520,7 +520,7 @@ namespace uEye
                 // The size is computed inline here with the same formula as cmdsize above: (1 +
                 // 2*num) * 2 bytes.
                 s32RetVal = ApiWrapper.Func(m_CameraHandle, (uint)cmd, p_s16List, (uint)((1 + 2 * num) * sizeof(Int16)));
-                if (s32RetVal == (int)StatusCode.Success)
+                if (s32RetVal == (int)Status.Success)
                 {
                     // Get the result in a seperate list to fit the size.
                     var list = s16List;
@@ -926,7 +926,7 @@ namespace uEye
             var cmd = ApiWrapper.Command.IS_HOTPIXEL_GET_CAMERA_FACTORY_LIST_EXISTS;
 
             // A Success return from the native call means the factory list exists.
-            if (ApiWrapper.Func(this.m_CameraHandle, (uint)cmd, null, 0) == (Int32)StatusCode.Success)
+            if (ApiWrapper.Func(this.m_CameraHandle, (uint)cmd, null, 0) == (Int32)Status.Success)
             {
                 bExist = true;
                 return (Status)s32RetVal;
@@ -955,7 +955,7 @@ namespace uEye
             uint cmdsize = (uint)Marshal.SizeOf<int>(num);
             s32RetVal = ApiWrapper.Func(this.m_CameraHandle, (uint)cmd, &num, cmdsize);
 
-            if (s32RetVal != (int)StatusCode.Success)
+            if (s32RetVal != (int)Status.Success)
             {
                 return (Status)s32RetVal;
             }
@@ -969,7 +969,7 @@ namespace uEye
                 cmd = ApiWrapper.Command.IS_HOTPIXEL_GET_CAMERA_FACTORY_LIST;
                 // Byte size of the pinned buffer: (1 + 2*num) * 2.
                 s32RetVal = ApiWrapper.Func(this.m_CameraHandle, (uint)cmd, p_s16List, (uint)((1 + 2 * num) * sizeof(Int16)));
-                if (s32RetVal == (int)StatusCode.Success)
+                if (s32RetVal == (int)Status.Success)
                 {
                     // Get the result in a seperate list to fit the size.
                     var list = s16List;

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 
 using uEye.Interface;
-using uEye.Interface.Types;
+using static uEye.Interface.Types;
 using uEye.Defines;
 using uEye.Types;
 

@@ -42,7 +42,7 @@ namespace uEye
             info.rcAOI.s32Height = rectAoi.Height;
 
             uint u32Command = (uint)ApiWrapper.Command.IS_MEASURE_CMD_SHARPNESS_AOI_SET;
-            uint u32SizeOfParam = Convert.ToUInt32(Marshal.SizeOf(info));
+            uint u32SizeOfParam = System.Convert.ToUInt32(Marshal.SizeOf(info));
 
             return (Status)ApiWrapper.Func(m_CameraHandle, u32Command, &info, u32SizeOfParam);
         }
@@ -58,7 +58,7 @@ namespace uEye
             // An ID of -1 measures the live image. Convert.ToUInt32 rounds to the nearest integer
             // with ties to even, so 2.5 becomes 2. A value below -0.5 throws OverflowException.
             Status ret = Inquire(s32AoiNum, -1, out rectAoi, out float fSharp);
-            u32Sharp = Convert.ToUInt32(fSharp);
+            u32Sharp = System.Convert.ToUInt32(fSharp);
 
             return ret;
         }
@@ -94,7 +94,7 @@ namespace uEye
             info.u32NumberAOI = s32AoiNum;
 
             uint u32Command = (uint)ApiWrapper.Command.IS_MEASURE_CMD_SHARPNESS_AOI_INQUIRE;
-            UInt32 u32SizeOfParam = Convert.ToUInt32(Marshal.SizeOf(info));
+            UInt32 u32SizeOfParam = System.Convert.ToUInt32(Marshal.SizeOf(info));
 
             byte* pMem = null;
 
@@ -139,7 +139,7 @@ namespace uEye
             uint u32Algorithm = System.Convert.ToUInt32(eAlgorithm);
 
             uint u32Command = (uint)ApiWrapper.Command.IS_MEASURE_CMD_SHARPNESS_CALCULATION_ALGORITHM_SET;
-            uint u32SizeOfParam = Convert.ToUInt32(Marshal.SizeOf(u32Algorithm));
+            uint u32SizeOfParam = System.Convert.ToUInt32(Marshal.SizeOf(u32Algorithm));
 
             return (Status)ApiWrapper.Func(m_CameraHandle, u32Command, &u32Algorithm, u32SizeOfParam);
         }
@@ -155,7 +155,7 @@ namespace uEye
             uint u32Preset = System.Convert.ToUInt32(ePreset);
 
             uint u32Command = (uint)ApiWrapper.Command.IS_MEASURE_CMD_SHARPNESS_AOI_SET_PRESET;
-            uint u32SizeOfParam = Convert.ToUInt32(Marshal.SizeOf(u32Preset));
+            uint u32SizeOfParam = System.Convert.ToUInt32(Marshal.SizeOf(u32Preset));
 
             return (Status)ApiWrapper.Func(m_CameraHandle, u32Command, &u32Preset, u32SizeOfParam);
         }

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 
 using uEye.Interface;
-using uEye.Interface.Types;
+using static uEye.Interface.Types;
 using uEye.Defines;
 using uEye.Types;
 

@@ -491,7 +491,7 @@ namespace uEye
                     // buffer, so only that part is trimmed before conversion.
                     dateInfo[2] = Interface.Helper.TrimNullTerminator(dateInfo[2]);
 
-                    cameraInfo.Date = new DateTime(Convert.ToInt32(dateInfo[2]), Convert.ToInt32(dateInfo[1]), Convert.ToInt32(dateInfo[0]));
+                    cameraInfo.Date = new DateTime(System.Convert.ToInt32(dateInfo[2]), System.Convert.ToInt32(dateInfo[1]), System.Convert.ToInt32(dateInfo[0]));
                 }
                 else
                 {

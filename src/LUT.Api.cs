@@ -49,7 +49,7 @@ namespace uEye
 
             // The entry count is taken from the red array only; the green and blue arrays are
             // assumed to be at least that long, since the driver reads that many values from each.
-            uiEntries = Convert.ToUInt32(f64Red.Count<double>());
+            uiEntries = System.Convert.ToUInt32(f64Red.Count<double>());
 
             // Pinning keeps the garbage collector from moving the arrays while the driver holds
             // pointers to them.

@@ -49,7 +49,7 @@ namespace uEye
                 uint _nCommand = 1;
                 // A bool is sent as a 4-byte uint, 1 for true and 0 for false, since the size
                 // passed is that of the uint.
-                uint _Data = Convert.ToUInt32(bEnable);
+                uint _Data = System.Convert.ToUInt32(bEnable);
                 uint _nSizeofData = (uint)Marshal.SizeOf(_Data);
                 return (Defines.Status)Interface.Lut.Func(m_CameraHandle, _nCommand, &_Data, _nSizeofData);
             }

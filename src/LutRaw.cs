@@ -36,8 +36,8 @@ namespace uEye
                 // Command 40 sets and command 39 reads the device flag; both pass a 4-byte uint.
                 uint _nCommand = 40;
                 uint _nData = 0;
-                _nData = Convert.ToUInt32(enable);
-                uint _nSizeofData = Convert.ToUInt32(Marshal.SizeOf(_nData));
+                _nData = System.Convert.ToUInt32(enable);
+                uint _nSizeofData = System.Convert.ToUInt32(Marshal.SizeOf(_nData));
                 return (Defines.Status)Interface.DeviceFeature.Func(this.m_CameraHandle, _nCommand, &_nData, _nSizeofData);
             }
         }

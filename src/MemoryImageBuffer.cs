@@ -81,7 +81,7 @@ namespace uEye
             ImageBuffer.Types.ID_RANGE rng = new ImageBuffer.Types.ID_RANGE();
             // Command 1 of the image buffer function returns the first and last iteration IDs.
             const uint nCommand = 1;
-            uint size = Convert.ToUInt32(Marshal.SizeOf(rng));
+            uint size = System.Convert.ToUInt32(Marshal.SizeOf(rng));
 
             // The struct is a local, so it lives on the stack and needs no pinning before its
             // address is taken.
@@ -132,7 +132,7 @@ namespace uEye
             s32Last = 0;
             // Command 2 asks for the image range of one iteration.
             const uint nCommand = 2;
-            uint size = Convert.ToUInt32(Marshal.SizeOf(ii));
+            uint size = System.Convert.ToUInt32(Marshal.SizeOf(ii));
 
             int ret = ImageBuffer.Func(this.m_CameraHandle, nCommand, &ii, size);
             if (ret == (int)Defines.Status.Success)
@@ -184,7 +184,7 @@ namespace uEye
             itm.s32ImageID = s32Image;
             // Command 3 starts the transfer into a user buffer.
             const uint nCommand = 3;
-            uint size = Convert.ToUInt32(Marshal.SizeOf(itm));
+            uint size = System.Convert.ToUInt32(Marshal.SizeOf(itm));
 
             return (Defines.Status)ImageBuffer.Func(this.m_CameraHandle, nCommand, &itm, size);
         }
@@ -201,7 +201,7 @@ namespace uEye
             const uint nCommand = 4;
             // Marshal.SizeOf of a uint is four, which is the byte count the driver expects for an
             // iteration ID.
-            uint size = Convert.ToUInt32(Marshal.SizeOf(u32Iteration));
+            uint size = System.Convert.ToUInt32(Marshal.SizeOf(u32Iteration));
 
             // u32Iteration is a by-value parameter on the stack, so taking its address needs no
             // fixed block.
@@ -223,9 +223,9 @@ namespace uEye
             // Command 5002 of the transfer function is the support query, unlike the image buffer
             // commands 1 to 4.
             const uint nCommand = 5002;
-            uint size = Convert.ToUInt32(Marshal.SizeOf(u32Value));
+            uint size = System.Convert.ToUInt32(Marshal.SizeOf(u32Value));
 
-            int ret = Transfer.Func(this.m_CameraHandle, nCommand, &u32Value, size);
+            int ret = Interface.Transfer.Func(this.m_CameraHandle, nCommand, &u32Value, size);
             if (ret == (int)Defines.Status.Success)
             {
                 // Only bit 0 is tested, so other set bits do not affect the result.
@@ -270,9 +270,9 @@ namespace uEye
             uint u32Value = bEnable ? 1u : 2u;
             // Command 5000 sets the enable state; 5001 reads it back.
             uint nCommand = 5000;
-            uint size = Convert.ToUInt32(Marshal.SizeOf(u32Value));
+            uint size = System.Convert.ToUInt32(Marshal.SizeOf(u32Value));
 
-            return (Defines.Status)Transfer.Func(this.m_CameraHandle, nCommand, &u32Value, size);
+            return (Defines.Status)Interface.Transfer.Func(this.m_CameraHandle, nCommand, &u32Value, size);
         }
 
         /// <summary>
@@ -286,9 +286,9 @@ namespace uEye
             bEnable = false;
             uint u32Value = 0;
             uint nCommand = 5001;
-            uint size = Convert.ToUInt32(Marshal.SizeOf(u32Value));
+            uint size = System.Convert.ToUInt32(Marshal.SizeOf(u32Value));
 
-            int ret = Transfer.Func(this.m_CameraHandle, nCommand, &u32Value, size);
+            int ret = Interface.Transfer.Func(this.m_CameraHandle, nCommand, &u32Value, size);
             if (ret == (int)Defines.Status.Success)
             {
                 // Only exactly 1 counts as enabled; the disable value 2 and any other value read

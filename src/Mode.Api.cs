@@ -27,7 +27,7 @@ namespace uEye
         /// <returns></returns>
         public Defines.Status Set(Defines.DisplayMode mode)
         {
-            return Set(Convert.ToInt32(mode));
+            return Set(System.Convert.ToInt32(mode));
         }
 
 

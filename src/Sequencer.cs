@@ -44,7 +44,7 @@ namespace uEye
             ret = uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &s32Supported, SizeOfParam);
             // If the call fails, the result reads as unsupported regardless of what the buffer
             // holds.
-            supported = ret == Status.Success ? Convert.ToBoolean(s32Supported) : false;
+            supported = ret == Status.Success ? System.Convert.ToBoolean(s32Supported) : false;
             return ret;
         }
 
@@ -75,7 +75,7 @@ namespace uEye
             uint nCommand = 2;
             uint SizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(get);
             ret = uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &get, SizeOfParam);
-            enable = ret == Status.Success ? Convert.ToBoolean(get) : false;
+            enable = ret == Status.Success ? System.Convert.ToBoolean(get) : false;
             return ret;
         }
 

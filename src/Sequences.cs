@@ -130,7 +130,7 @@ namespace uEye
         /// </summary>
         public Defines.Status SetEnable (Defines.AOISequenceMode mode)
         {
-            return this.SetEnable(Convert.ToInt32(mode));
+            return this.SetEnable(System.Convert.ToInt32(mode));
         }
         /// <summary>
         /// Gets the AOI image indices that can be called up in the AOI sequence.

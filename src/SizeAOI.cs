@@ -532,7 +532,7 @@ namespace uEye
 
             // Convert.ToUInt32 would throw on a negative size; a struct size is never negative, so
             // this gives the same result as a cast.
-            var u32SizeOfParam = Convert.ToUInt32(Marshal.SizeOf(size));
+            var u32SizeOfParam = System.Convert.ToUInt32(Marshal.SizeOf(size));
 
             // The queries run in order and stop at the first failure; all outputs are then reset
             // to zero, so no partial range is returned.

@@ -72,7 +72,7 @@ namespace uEye
                     const int nFormatInfoStructSize = 192;
                     uint nCommand = (int)ApiWrapper.Command.IMGFRMT_CMD_GET_LIST;
                     // For example, 3 formats need 24 + 3 * 192 = 600 bytes.
-                    uint nSizeOfParam = Convert.ToUInt32(nHeaderSize + Convert.ToInt32(nNumFormats * nFormatInfoStructSize));
+                    uint nSizeOfParam = System.Convert.ToUInt32(nHeaderSize + System.Convert.ToInt32(nNumFormats * nFormatInfoStructSize));
 
                     // prepare required buffer (parameter) size
                     byte[] cmdBuf = new byte[nSizeOfParam];

@@ -28,7 +28,7 @@ namespace uEye
         public uEye.Defines.Status Set(uEye.Defines.SubsamplingMode mode)
         {
             // Convert.ToInt32 gives the enum's numeric value, which is forwarded unchanged.
-            return this.Set(Convert.ToInt32(mode));
+            return this.Set(System.Convert.ToInt32(mode));
         }
 
 

@@ -224,7 +224,7 @@ namespace uEye
 
             // Failure leaves the mask at 0, so this yields false without checking the status
             // separately.
-            if (Convert.ToBoolean(nSupportedCaps & (uint)Interface.Exposure.Capability.EXPOSURE))
+            if (System.Convert.ToBoolean(nSupportedCaps & (uint)Interface.Exposure.Caps.IS_EXPOSURE_CAP_EXPOSURE))
                 bSupported = true;
 
             return (Defines.Status)ret;

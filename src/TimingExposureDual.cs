@@ -92,7 +92,7 @@ namespace uEye
             ret = (Defines.Status)Interface.Exposure.Func(m_CameraHandle, (uint)Interface.Exposure.Command.IS_EXPOSURE_CMD_GET_CAPS, &u32SupportedCaps, (uint)Marshal.SizeOf(u32SupportedCaps));
             // Supported is true only when the call succeeds and the dual exposure bit is set in
             // the capability mask.
-            supported = (ret == Defines.Status.Success) && ((u32SupportedCaps & (uint)Interface.Exposure.Capability.DUAL_EXPOSURE) == (uint)Interface.Exposure.Capability.DUAL_EXPOSURE);
+            supported = (ret == Defines.Status.Success) && ((u32SupportedCaps & (uint)Interface.Exposure.Caps.IS_EXPOSURE_CAP_DUAL_EXPOSURE) == (uint)Interface.Exposure.Caps.IS_EXPOSURE_CAP_DUAL_EXPOSURE);
 
             return ret;
         }

@@ -111,7 +111,7 @@ namespace uEye
 
             // The capability bit is tested even if the call failed; this relies on nSupportedCaps
             // starting at 0 so a failed call yields false.
-            if (Convert.ToBoolean(nSupportedCaps & (uint)Interface.Exposure.Capability.FINE_EXPOSURE))
+            if (System.Convert.ToBoolean(nSupportedCaps & (uint)Interface.Exposure.Caps.IS_EXPOSURE_CAP_FINE_INCREMENT))
                 bSupported = true;
 
             return (Defines.Status)ret;

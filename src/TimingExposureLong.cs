@@ -151,7 +151,7 @@ namespace uEye
 
             // A failed call leaves the mask at 0, so the result is false; the status is still
             // returned to the caller.
-            if (Convert.ToBoolean(nSupportedCaps & (uint)Interface.Exposure.Capability.LONG_EXPOSURE))
+            if (System.Convert.ToBoolean(nSupportedCaps & (uint)Interface.Exposure.Caps.IS_EXPOSURE_CAP_LONG_EXPOSURE))
                 bSupported = true;
 
             return (Defines.Status)ret;

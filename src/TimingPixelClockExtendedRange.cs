@@ -61,7 +61,7 @@ namespace uEye
 
             status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES, &nSupportedCaps, (uint)Marshal.SizeOf(nSupportedCaps));
             // True only when the call succeeds and the extended pixel clock range bit is set.
-            supported = (status == Defines.Status.Success && (nSupportedCaps & (uint)Interface.DeviceFeature.Capability.EXTENDED_PIXELCLOCK_RANGE) == (uint)Interface.DeviceFeature.Capability.EXTENDED_PIXELCLOCK_RANGE);
+            supported = (status == Defines.Status.Success && (nSupportedCaps & (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_EXTENDED_PIXELCLOCK_RANGE) == (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_EXTENDED_PIXELCLOCK_RANGE);
 
             return status;
         }

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using uEye.Defines;
 using uEye.Types;
 using uEye.Interface;
-using uEye.Interface.Types;
+using static uEye.Interface.Types;
 
 namespace uEye
 {
@@ -27,11 +27,11 @@ namespace uEye
 
         public unsafe Status Set( uint u32BurstSize )
         {
-            uint command		= Trigger.Command.IS_TRIGGER_BURST_SET_SIZE;
+            uint command		= (uint)Interface.Trigger.Command.IS_TRIGGER_CMD_SET_BURST_SIZE;
             uint sizeOfParam	= (uint)Marshal.SizeOf( u32BurstSize );
 
             // Passes the address of the parameter copy with its byte size, 4 for a uint.
-            return Trigger.Func(	m_CameraHandle, 
+            return Interface.Trigger.Func(	m_CameraHandle, 
 									command, 
 									(void *)&u32BurstSize, sizeOfParam );
         }
@@ -41,10 +41,10 @@ namespace uEye
 			Status status     = Status.Success;
             uint  u32		= 0;
 
-            uint command		= Trigger.Command.IS_TRIGGER_BURST_GET_SIZE;
+            uint command		= (uint)Interface.Trigger.Command.IS_TRIGGER_CMD_GET_BURST_SIZE;
             uint sizeOfParam	= (uint)Marshal.SizeOf( u32 );
 
-            status = Trigger.Func(	m_CameraHandle, 
+            status = Interface.Trigger.Func(	m_CameraHandle, 
 									command, 
                                     (void *)&u32, sizeOfParam );
 
@@ -60,10 +60,10 @@ namespace uEye
             // Zeroed up front; they are overwritten only when the range query succeeds.
             u32Inc = u32Max = u32Min = 0;
 
-            uint command					= Trigger.Command.IS_TRIGGER_BURST_GET_SIZE_RANGE;
+            uint command					= (uint)Interface.Trigger.Command.IS_TRIGGER_CMD_GET_BURST_SIZE_RANGE;
             uint sizeOfParam				= (uint)Marshal.SizeOf( rangeOfValues );
 
-            Status status = Trigger.Func(	m_CameraHandle, command, 
+            Status status = Interface.Trigger.Func(	m_CameraHandle, command, 
 									        (void *)&rangeOfValues, 
 									        sizeOfParam );
 
@@ -102,10 +102,10 @@ namespace uEye
 			Status status		        = Status.Success;
             uint u32BurstMode           = 0;
 
-            uint command					= Trigger.Command.IS_TRIGGER_BURST_GET_SUPPORTED;
+            uint command					= (uint)Interface.Trigger.Command.IS_TRIGGER_CMD_GET_BURST_SIZE_SUPPORTED;
             uint sizeOfParam				= (uint)Marshal.SizeOf( u32BurstMode );
 
-            status = Trigger.Func(	m_CameraHandle, 
+            status = Interface.Trigger.Func(	m_CameraHandle, 
 										command, 
                                         (void *)&u32BurstMode, sizeOfParam );
 
@@ -134,10 +134,10 @@ namespace uEye
 			Status status						= Status.Success;
             RANGE_OF_VALUES_U32 rangeOfValues	= new RANGE_OF_VALUES_U32();
 
-            uint command						= Trigger.Command.IS_TRIGGER_BURST_GET_SIZE_RANGE;
+            uint command						= (uint)Interface.Trigger.Command.IS_TRIGGER_CMD_GET_BURST_SIZE_RANGE;
             uint sizeOfParam					= (uint)Marshal.SizeOf( rangeOfValues );
 
-            status = Trigger.Func(	m_CameraHandle, command, 
+            status = Interface.Trigger.Func(	m_CameraHandle, command, 
 									(void *)&rangeOfValues, 
 									sizeOfParam );
 

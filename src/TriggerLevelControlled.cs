@@ -30,7 +30,7 @@ namespace uEye
             uint nCommand           = 82;
             uint sizeOfInputMode    = (uint)Marshal.SizeOf( nMode );
 
-            return (Status)DeviceFeature.Func(	m_CameraHandle, 
+            return (Status)Interface.DeviceFeature.Func(	m_CameraHandle, 
 											    nCommand, 
 											    (void *)&nMode, sizeOfInputMode );
         }
@@ -43,7 +43,7 @@ namespace uEye
             uint nCommand           = 83;
             uint sizeOfInputMode    = (uint)Marshal.SizeOf( input_mode );
 
-            status = (Status)DeviceFeature.Func(m_CameraHandle, nCommand, (void *)&input_mode, sizeOfInputMode);
+            status = (Status)Interface.DeviceFeature.Func(m_CameraHandle, nCommand, (void *)&input_mode, sizeOfInputMode);
 
             // Failure yields mode 0 and not an undefined value.
             mode = (TriggerLevelControlledInputMode)((status == Status.Success) ? input_mode : 0);
@@ -59,7 +59,7 @@ namespace uEye
             uint nCommand           = 84;
             uint sizeOfInputMode    = (uint)Marshal.SizeOf( input_mode );
 
-            status = (Status)DeviceFeature.Func( m_CameraHandle, nCommand, (void *)&input_mode, sizeOfInputMode );
+            status = (Status)Interface.DeviceFeature.Func( m_CameraHandle, nCommand, (void *)&input_mode, sizeOfInputMode );
 
             mode = (TriggerLevelControlledInputMode)((status == Status.Success) ? input_mode : 0);
 
@@ -72,10 +72,10 @@ namespace uEye
             uint u32Value       = 0;
 
             // Support is read from the device feature bitmask instead of a dedicated command.
-            uint command        = DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES;
+            uint command        = (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES;
             uint u32SizeOfValue = (uint)Marshal.SizeOf( u32Value );
 
-            status = (Status)DeviceFeature.Func(	m_CameraHandle, 
+            status = (Status)Interface.DeviceFeature.Func(	m_CameraHandle, 
 											        command, 
 											        (void*)&u32Value, u32SizeOfValue );
 

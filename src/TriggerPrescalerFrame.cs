@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using uEye.Defines;
 using uEye.Types;
 using uEye.Interface;
-using uEye.Interface.Types;
+using static uEye.Interface.Types;
 
 namespace uEye
 {
@@ -32,10 +32,10 @@ namespace uEye
         {
             // The value is passed by address, so the native side reads exactly sizeOfParam bytes
             // from the local copy of count.
-            uint command			= Trigger.Command.IS_TRIGGER_PRESCALER_SET_FRAME;
+            uint command			= (uint)Interface.Trigger.Command.IS_TRIGGER_CMD_SET_FRAME_PRESCALER;
             uint sizeOfParam		= (uint)Marshal.SizeOf( count );
 
-            return Trigger.Func( m_CameraHandle, command, (void*)&count, sizeOfParam );
+            return Interface.Trigger.Func( m_CameraHandle, command, (void*)&count, sizeOfParam );
         }
 
         public unsafe Status Get( out uint count )
@@ -45,10 +45,10 @@ namespace uEye
             Status status           = Status.Success;
             uint  u32Count          = 0;
 
-            uint command			= Trigger.Command.IS_TRIGGER_PRESCALER_GET_FRAME;
+            uint command			= (uint)Interface.Trigger.Command.IS_TRIGGER_CMD_GET_FRAME_PRESCALER;
             uint sizeOfParam		= (uint)Marshal.SizeOf( u32Count );
 
-            status = Trigger.Func(	m_CameraHandle, 
+            status = Interface.Trigger.Func(	m_CameraHandle, 
 									command, 
 									(void*)&u32Count, 
 									sizeOfParam );
@@ -68,10 +68,10 @@ namespace uEye
             // All three outputs start at zero so callers see zeros when the range query fails.
             u32Inc = u32Max = u32Min			= 0;
 
-            uint nCommand						= Trigger.Command.IS_TRIGGER_PRESCALER_GET_FRAME_RANGE;
+            uint nCommand						= (uint)Interface.Trigger.Command.IS_TRIGGER_CMD_GET_FRAME_PRESCALER_RANGE;
             uint sizeOfRangeOfValues			= (uint)Marshal.SizeOf( rangeOfValues );
 
-            Status status = Trigger.Func(	m_CameraHandle, nCommand, 
+            Status status = Interface.Trigger.Func(	m_CameraHandle, nCommand, 
 											(void *)&rangeOfValues, sizeOfRangeOfValues );
 
             if ( status == Status.Success )
@@ -117,10 +117,10 @@ namespace uEye
             Status status                     = Status.Success;
             uint supportedFrameRateDivider     = 0;
 
-            uint command						= Trigger.Command.IS_TRIGGER_PRESCALER_GET_FRAME_SUPPORTED;
+            uint command						= (uint)Interface.Trigger.Command.IS_TRIGGER_CMD_GET_FRAME_PRESCALER_SUPPORTED;
             uint sizeOfParam					= (uint)Marshal.SizeOf( supportedFrameRateDivider );
 
-            status = Trigger.Func(	m_CameraHandle, 
+            status = Interface.Trigger.Func(	m_CameraHandle, 
 									command, 
 									(void*)&supportedFrameRateDivider, 
 									sizeOfParam );
@@ -153,10 +153,10 @@ namespace uEye
 			Status status                       = Status.Success;
             RANGE_OF_VALUES_U32 rangeOfValues = new RANGE_OF_VALUES_U32();
 
-            uint command						= Trigger.Command.IS_TRIGGER_PRESCALER_GET_FRAME_RANGE;
+            uint command						= (uint)Interface.Trigger.Command.IS_TRIGGER_CMD_GET_FRAME_PRESCALER_RANGE;
             uint sizeOfRangeOfValues			= (uint)Marshal.SizeOf( rangeOfValues );
 
-            status = Trigger.Func(	m_CameraHandle, command, 
+            status = Interface.Trigger.Func(	m_CameraHandle, command, 
 								    (void *)&rangeOfValues, sizeOfRangeOfValues );
 
             u32Value = (uint)((status == Status.Success) ? rangeOfValues.u32Default : 0);

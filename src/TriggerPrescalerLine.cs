@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using uEye.Defines;
 using uEye.Types;
 using uEye.Interface;
-using uEye.Interface.Types;
+using static uEye.Interface.Types;
 
 namespace uEye
 {
@@ -27,12 +27,12 @@ namespace uEye
 		
         public unsafe Status Set( uint count )
         {
-            uint command			= Trigger.Command.IS_TRIGGER_PRESCALER_SET_LINE;
+            uint command			= (uint)Interface.Trigger.Command.IS_TRIGGER_CMD_SET_LINE_PRESCALER;
             uint sizeOfParam		= (uint)Marshal.SizeOf( count );
 
             // count is a by-value copy, so its address stays valid for the length of the native
             // call.
-            return Trigger.Func(	m_CameraHandle, 
+            return Interface.Trigger.Func(	m_CameraHandle, 
 									command, 
                                     (void*)&count, sizeOfParam );
         }
@@ -42,10 +42,10 @@ namespace uEye
             Status status           = Status.Success;
             uint u32Count           = 0;
 
-            uint command			= Trigger.Command.IS_TRIGGER_PRESCALER_GET_LINE;
+            uint command			= (uint)Interface.Trigger.Command.IS_TRIGGER_CMD_GET_LINE_PRESCALER;
             uint sizeOfParam		= (uint)Marshal.SizeOf( u32Count );
 
-            status = Trigger.Func(	m_CameraHandle, 
+            status = Interface.Trigger.Func(	m_CameraHandle, 
 									command, 
                                     (void*)&u32Count, sizeOfParam );
 
@@ -64,10 +64,10 @@ namespace uEye
             // Outputs are zeroed first so a failed query never leaves them unassigned or stale.
             u32Inc = u32Max = u32Min = 0;
 
-            uint nCommand						= Trigger.Command.IS_TRIGGER_PRESCALER_GET_LINE_RANGE;
+            uint nCommand						= (uint)Interface.Trigger.Command.IS_TRIGGER_CMD_GET_LINE_PRESCALER_RANGE;
             uint sizeOfRangeOfValues			= (uint)Marshal.SizeOf( rangeOfValues );
 
-            Status status = Trigger.Func(	m_CameraHandle, nCommand, 
+            Status status = Interface.Trigger.Func(	m_CameraHandle, nCommand, 
                                             (void *)&rangeOfValues, 
                                             sizeOfRangeOfValues );
 
@@ -106,10 +106,10 @@ namespace uEye
 			Status status                     = Status.Success;
             uint supportedFrameRateDivider      = 0;
 
-            uint command						= Trigger.Command.IS_TRIGGER_PRESCALER_GET_LINE_SUPPORTED;
+            uint command						= (uint)Interface.Trigger.Command.IS_TRIGGER_CMD_GET_LINE_PRESCALER_SUPPORTED;
             uint sizeOfParam					= (uint)Marshal.SizeOf( supportedFrameRateDivider );
 
-            status = Trigger.Func(	m_CameraHandle, 
+            status = Interface.Trigger.Func(	m_CameraHandle, 
 									command, 
 									(void*)&supportedFrameRateDivider, 
 									sizeOfParam );
@@ -143,10 +143,10 @@ namespace uEye
             Status status = Status.Success;
             RANGE_OF_VALUES_U32 rangeOfValues = new RANGE_OF_VALUES_U32();
 
-            uint command						= Trigger.Command.IS_TRIGGER_PRESCALER_GET_LINE_RANGE;
+            uint command						= (uint)Interface.Trigger.Command.IS_TRIGGER_CMD_GET_LINE_PRESCALER_RANGE;
             uint sizeOfRangeOfValues			= (uint)Marshal.SizeOf( rangeOfValues );
 
-            status = Trigger.Func(	m_CameraHandle, command, 
+            status = Interface.Trigger.Func(	m_CameraHandle, command, 
 									(void *)&rangeOfValues, 
 									sizeOfRangeOfValues );
 

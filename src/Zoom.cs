@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using uEye.Defines;
 using uEye.Interface;
-using uEye.Interface.Types;
+using static uEye.Interface.Types;
 using System.Runtime.InteropServices;
 using uEye.Types;
 

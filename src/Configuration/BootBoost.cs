@@ -148,7 +148,7 @@ namespace uEye.Configuration
         {
             // Camera IDs travel as one byte. Convert.ToByte throws OverflowException for IDs above
             // 255.
-            byte s8id = Convert.ToByte(u32Id);
+            byte s8id = System.Convert.ToByte(u32Id);
 
             return (Status)uEye.Interface.BootBoost.Func(0, CommandAddId, &s8id, (uint)Marshal.SizeOf(s8id));
         }
@@ -160,7 +160,7 @@ namespace uEye.Configuration
         /// <returns></returns>
         unsafe static public Status RemoveId(uint u32Id)
         {
-            byte s8id = Convert.ToByte(u32Id);
+            byte s8id = System.Convert.ToByte(u32Id);
 
             return (Status)uEye.Interface.BootBoost.Func(0, CommandRemoveId, &s8id, (uint)Marshal.SizeOf(s8id));
         }
@@ -186,7 +186,7 @@ namespace uEye.Configuration
 
             // The buffer is a 4-byte count followed by one byte per ID. Example: 3 IDs need 4 + 3
             // = 7 bytes. Marshal.SizeOf of the int count is 4.
-            UInt32 listSize = Convert.ToUInt32(Marshal.SizeOf(IdList.Count()) + IdList.Count());
+            UInt32 listSize = System.Convert.ToUInt32(Marshal.SizeOf(IdList.Count()) + IdList.Count());
 
             IntPtr idList_ptr = Marshal.AllocHGlobal((int)listSize);
 
@@ -200,7 +200,7 @@ namespace uEye.Configuration
                 {
                     // Each ID is narrowed to a byte. A value outside 0 to 255 throws here, and the
                     // finally block still frees the buffer.
-                    Marshal.WriteByte(idList_ptr, 4 + i, Convert.ToByte(IdList[i]));
+                    Marshal.WriteByte(idList_ptr, 4 + i, System.Convert.ToByte(IdList[i]));
                 }
 
                 retStatus = (Status)uEye.Interface.BootBoost.Func(0, CommandSetIdList, idList_ptr.ToPointer(), listSize);
@@ -278,7 +278,7 @@ namespace uEye.Configuration
                     for (int i = 0; i < retCamCount; i++)
                     {
                         // Each byte is read as an unsigned value from 0 to 255.
-                        IdList[i] = Convert.ToInt32(Marshal.ReadByte(idList_ptr, (4 + i)).ToString());
+                        IdList[i] = System.Convert.ToInt32(Marshal.ReadByte(idList_ptr, (4 + i)).ToString());
                     }
                 }
                 finally

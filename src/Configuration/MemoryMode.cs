@@ -15,7 +15,7 @@ namespace uEye.Configuration
             // reads the supported modes.
             uint cmd = 91;
             uint uncbSizeOfParam = (uint)Marshal.SizeOf(n32Mode);
-            return(Status)DeviceFeature.Func(deviceID, cmd, &n32Mode, uncbSizeOfParam);
+            return(Status)Interface.DeviceFeature.Func(deviceID, cmd, &n32Mode, uncbSizeOfParam);
         }
 
         public static unsafe Status Get(int deviceID, out uEye.Defines.MemoryMode mode)
@@ -27,7 +27,7 @@ namespace uEye.Configuration
             uint n32Mode = 0;
             uint cmd = 90;
             uint uncbSizeOfParam = (uint)Marshal.SizeOf(n32Mode);
-            statusRet = (Status)DeviceFeature.Func(deviceID, cmd, &n32Mode, uncbSizeOfParam);
+            statusRet = (Status)Interface.DeviceFeature.Func(deviceID, cmd, &n32Mode, uncbSizeOfParam);
             // On failure the mode is 0 rather than the raw word, so callers must check the status
             // before trusting Off.
             mode = (statusRet == uEye.Defines.Status.Success) ? (uEye.Defines.MemoryMode)n32Mode : 0;
@@ -43,7 +43,7 @@ namespace uEye.Configuration
             uint n32Mode = 0;
             uint cmd = 92;
             uint uncbSizeOfParam = (uint)Marshal.SizeOf(n32Mode);
-            statusRet = (Status)DeviceFeature.Func(deviceID, cmd, &n32Mode, uncbSizeOfParam);
+            statusRet = (Status)Interface.DeviceFeature.Func(deviceID, cmd, &n32Mode, uncbSizeOfParam);
             mode = (statusRet == uEye.Defines.Status.Success) ? (uEye.Defines.MemoryMode)n32Mode : 0;
             return statusRet;
         }
@@ -57,7 +57,7 @@ namespace uEye.Configuration
             uint n32Mode = 0;
             uint cmd = 102;
             uint uncbSizeOfParam = (uint)Marshal.SizeOf(n32Mode);
-            statusRet = (Status)DeviceFeature.Func(deviceID, cmd, &n32Mode, uncbSizeOfParam);
+            statusRet = (Status)Interface.DeviceFeature.Func(deviceID, cmd, &n32Mode, uncbSizeOfParam);
             // Here the word holds the supported modes as reported by the driver, not a single
             // active mode.
             mode = (statusRet == uEye.Defines.Status.Success) ? (uEye.Defines.MemoryMode)n32Mode : 0;

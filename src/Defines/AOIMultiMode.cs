@@ -5,6 +5,7 @@ namespace uEye.Defines
     /// </summary>
     public enum AOIMultiMode : int
     {
+        None = 0,
         MultiModeAxes_X_Y = 1,
         MultiModeAxes_Y = 2
     }

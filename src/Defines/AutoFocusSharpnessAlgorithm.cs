@@ -9,6 +9,7 @@ namespace uEye.Defines
     [Flags]
     public enum AutoFocusSharpnessAlgorithm : int
     {
+        None = 0,
         Tenengrad = 1,
         MeanScore = 2,
         HistogramVariance = 4,

@@ -11,6 +11,10 @@ namespace uEye.Defines
     /// the numeric value rather than the name when the alias matters.
     /// </summary>
     NoSuccess = -1,
+    /// <summary>
+    /// Returned by AoiSequenceParameter.ValidateParameters only; no native call returns it.
+    /// </summary>
+    AoiSequenceIndexNotAvailable = -2,
     Success = 0x0,
     /// <summary>
     /// InvalidParameter and INVALID_PARAMETER are both 125.

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using uEye.Defines;
-using uEye.Interface.Types;
+using static uEye.Interface.Types;
 using uEye.Interface;
 using uEye.Types;
 
@@ -84,7 +84,7 @@ namespace uEye.Info
             // Events not listed here are ignored. Each public event is raised with sender 0 and
             // empty arguments, so subscribers learn only which kind of change happened, not which
             // camera.
-            switch (e.Which)
+            switch ((CameraEvent)e.Which)
             {
                 case CameraEvent.EventDeviceRemoval:
                     // A null check before invoking means an event with no subscribers is skipped
@@ -228,7 +228,7 @@ namespace uEye.Info
             char[] Char = new char[s32Length];
             for (i = 0; i < s32Length; i++)
             {
-                Char[i] = Convert.ToChar(pByte[s32Start + i]);
+                Char[i] = global::System.Convert.ToChar(pByte[s32Start + i]);
             }
 
             return new string(Char);
@@ -273,7 +273,7 @@ namespace uEye.Info
 
                 // The firmware version word at offset 24 holds one byte per part, most significant
                 // first. Example: 0x04050102 becomes 4.5.1.2.
-                var version = Convert.ToUInt32(BitConverter.ToInt32(byPtr, 24));
+                var version = global::System.Convert.ToUInt32(BitConverter.ToInt32(byPtr, 24));
                 // The casts to int apply before the shifts. For a top byte of 0x80 or more the
                 // major part comes out negative, and Version then throws.
                 heartbeat.RuntimeFirmwareVersion = new Version(
@@ -417,13 +417,13 @@ namespace uEye.Info
                 index += 2;
                 // Only the first byte of the 4-byte flag is checked. Any nonzero value there
                 // counts as true.
-                info_tmp.InfoAdapter.bIsEnabledDHCP = Convert.ToBoolean(byPtr[index]); index += 4;
+                info_tmp.InfoAdapter.bIsEnabledDHCP = global::System.Convert.ToBoolean(byPtr[index]); index += 4;
                 info_tmp.InfoAdapter.AutoCfgIp.IpAutoCfgIpRangeBegin.u16Addr = (uint)((byPtr[index + 3] << 24) + (byPtr[index + 2] << 16) + (byPtr[index + 1] << 8) + byPtr[index]); index += 4;
                 info_tmp.InfoAdapter.AutoCfgIp.IpAutoCfgIpRangeEnd.u16Addr = (uint)((byPtr[index + 3] << 24) + (byPtr[index + 2] << 16) + (byPtr[index + 1] << 8) + byPtr[index]); index += 4;
                 index += 4;
 
                 // Like the DHCP flag, only the first byte decides the value.
-                info_tmp.InfoAdapter.bIsValidAutoCfgIpRange = Convert.ToBoolean(byPtr[index]); index += 4;
+                info_tmp.InfoAdapter.bIsValidAutoCfgIpRange = global::System.Convert.ToBoolean(byPtr[index]); index += 4;
                 info_tmp.InfoAdapter.u32CntDevicesKnown = (uint)((byPtr[index + 3] << 24) + (byPtr[index + 2] << 16) + (byPtr[index + 1] << 8) + byPtr[index]); index += 4;
                 info_tmp.InfoAdapter.u32CntDevicesPaired = (uint)((byPtr[index + 3] << 24) + (byPtr[index + 2] << 16) + (byPtr[index + 1] << 8) + byPtr[index]); index += 4;
                 // The packet filter is the last adapter field, 2 bytes at offset 456.

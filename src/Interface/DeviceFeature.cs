@@ -32,6 +32,14 @@ namespace uEye.Interface {
         }
 
         /// <summary>
+        /// For callers that pass their variable by ref: pins it and forwards its address.
+        /// </summary>
+        public static unsafe int Func<T>(int s32CamHandle, UInt32 u32Command, ref T param, UInt32 u32SizeOfParam) where T : unmanaged {
+            fixed (T* pParam = &param)
+                return Func(s32CamHandle, u32Command, pParam, u32SizeOfParam);
+        }
+
+        /// <summary>
         /// These values are passed straight through as u32Command and must match the native library
         /// exactly. They are not contiguous: 93–96, 100–101, 103 and 107–109 are left out, so
         /// renumbering or filling the gaps would send the wrong command.

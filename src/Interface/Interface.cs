@@ -31,7 +31,7 @@ namespace uEye.Interface
             void* pParam,
             UInt32 u32SizeOfParam);
 
-        public static unsafe Defines.Status  Func(
+        public static unsafe uEye.Defines.Status  Func(
             CameraHandle s32CamHandle,
             UInt32 u32Command,
             void* pParam,
@@ -131,7 +131,7 @@ namespace uEye.Interface
             void* pParam,
             UInt32 u32SizeOfParam);
 
-        public static unsafe Defines.Status Func(
+        public static unsafe uEye.Defines.Status Func(
             CameraHandle s32CamHandle,
             UInt32 u32Command,
             void* pParam,
@@ -213,7 +213,7 @@ namespace uEye.Interface
             void* pParam,
             UInt32 u32SizeOfParam);
 
-        public static unsafe Defines.Status Func(
+        public static unsafe uEye.Defines.Status Func(
             CameraHandle s32CamHandle,
             UInt32 u32Command,
             void* pParam,
@@ -270,8 +270,8 @@ namespace uEye.Interface
         /// A plain enum cast never fails or validates. Callers comparing against named values must
         /// allow for numbers outside the enum.
         /// </summary>
-        public static Defines.Status ConvertToStatusCode(int statusValue) {
-            return (Defines.Status)statusValue;
+        public static uEye.Defines.Status ConvertToStatusCode(int statusValue) {
+            return (uEye.Defines.Status)statusValue;
         }
     }
 
@@ -465,7 +465,7 @@ namespace uEye.Interface
             {
                 public UInt32 uNumberAOI;
                 public Interface.Types.IS_RECT rcAOI;
-                public Defines.AutoFocusAoiWeight eWeight;
+                public uEye.Defines.AutoFocusAoiWeight eWeight;
             }
 
 

@@ -53,6 +53,13 @@ namespace uEye.Interface {
                 statusRet = SetAutoParameter_32(s32CamHandle, s32Param, f64Value1, f64Value2);
             return InterfaceHelper.ConvertToStatusCode(statusRet);
         }
+
+        /// <summary>
+        /// One-value commands: the second value pointer is null.
+        /// </summary>
+        public unsafe static Status Func(int s32CamHandle, int s32Param, double* f64Value1) {
+            return Func(s32CamHandle, s32Param, f64Value1, null);
+        }
         #endregion
 
         public class Types { }

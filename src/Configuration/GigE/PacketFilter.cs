@@ -15,7 +15,7 @@ namespace uEye.Configuration.GigE
 
             // Convert.ToUInt32 on an enum uses its numeric value; a negative value throws
             // OverflowException instead of passing a wrapped number.
-            ret = ApiWrapper.PacketFilter(s32AdapterId, Convert.ToUInt32(filter));
+            ret = ApiWrapper.PacketFilter(s32AdapterId, System.Convert.ToUInt32(filter));
 
             return (Status)ret;
         }
