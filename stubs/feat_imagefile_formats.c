@@ -27,10 +27,6 @@
 
 enum { CMD_LOAD = 1, CMD_SAVE = 2, T_JPG = 1, T_PNG = 2, T_RAW = 4, T_TIF = 8 };
 
-typedef struct {
-    WCHAR16 *pwchFileName; UINT nFileType; UINT nQuality; BYTE **ppcImageMem; UINT *pnImageID; BYTE reserved[32];
-} file_params;
-
 /* a picture as files hold it: rows of grey (8 or 16 bits, host order) or RGB (8 bits) */
 typedef struct { int w, h, ch, bits; BYTE *px; } pic;
 
@@ -304,7 +300,7 @@ static int ends_with_raw(const char *name)
     return n >= 4 && strcasecmp(name + n - 4, ".raw") == 0;
 }
 
-static int save(sim_cam *cam, const file_params *fp, const char *name)
+static int save(sim_cam *cam, const image_file_params *fp, const char *name)
 {
     sim_buf *b = fp->ppcImageMem ? sim_buf_find(cam, *fp->ppcImageMem, fp->pnImageID ? (int)*fp->pnImageID : 0)
                                  : cam->active;
@@ -330,7 +326,7 @@ static int save(sim_cam *cam, const file_params *fp, const char *name)
     return r;
 }
 
-static int load(sim_cam *cam, const file_params *fp, const char *name)
+static int load(sim_cam *cam, const image_file_params *fp, const char *name)
 {
     sim_buf *b = fp->ppcImageMem ? NULL : cam->active;
     BYTE m[4] = {0};
@@ -363,7 +359,7 @@ static int load(sim_cam *cam, const file_params *fp, const char *name)
 static int imagefile_formats(sim_cam *cam, int hCam, UINT cmd, void *p, UINT cb)
 {
     (void)hCam;
-    const file_params *fp = p;
+    const image_file_params *fp = p;
     char name[4096];
     if (!cam || !fp || cb < sizeof *fp) return SIM_PASS;
     if (cmd == CMD_SAVE && fp->nFileType != T_JPG && fp->nFileType != T_PNG && fp->nFileType != T_TIF && fp->nFileType != T_RAW)

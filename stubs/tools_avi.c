@@ -38,7 +38,7 @@ enum {
     AVI_ERR_FILE_NOT_OPEN = 325
 };
 
-#define MAX_AVIS 16
+#define MAX_AVIS 64
 #define HEADER_SIZE 224            /* RIFF + hdrl (avih, strl (strh, strf)) + 'movi' list header */
 #define MOVI_POS 220               /* offset of the 'movi' fourcc: index offsets count from it */
 #define RIFF_LIMIT 0x7fffffffu     /* a RIFF file stays under 2 GB */
@@ -373,6 +373,7 @@ INT isavi_AddFrame(INT id, BYTE *image)
             a->file_size += 8 + padded;
             if (len > a->max_chunk) a->max_chunk = len;
             a->frames++;
+            fflush(a->f);                  /* the size reported is the size on disk */
         }
     }
     free(j.buf);
