@@ -50,7 +50,7 @@ namespace uEye
             uint u32SizeOfParam = (uint)Marshal.SizeOf(param);
 
             // A null strFilename throws NullReferenceException here, before any native call.
-            char[] chFileName = strFilename.ToCharArray();
+            char[] chFileName = (strFilename + "\0").ToCharArray();
 
             param.u32FileType = 0;
             param.u32Quality = 0;
@@ -89,7 +89,7 @@ namespace uEye
             ApiWrapper.Types.IMAGE_FILE_PARAMS param = new ApiWrapper.Types.IMAGE_FILE_PARAMS();
             uint u32SizeOfParam = (uint)Marshal.SizeOf(param);
 
-            char[] chFileName = strFilename.ToCharArray();
+            char[] chFileName = (strFilename + "\0").ToCharArray();
 
             param.u32FileType = 0;
             param.u32Quality = 0;
@@ -164,7 +164,7 @@ namespace uEye
             ApiWrapper.Types.IMAGE_FILE_PARAMS param = new ApiWrapper.Types.IMAGE_FILE_PARAMS();
             uint u32SizeOfParam = (uint)Marshal.SizeOf(param);
 
-            char[] chFileName = strFilename.ToCharArray();
+            char[] chFileName = (strFilename + "\0").ToCharArray();
 
             param.u32FileType = (uint)format;
             param.u32Quality = (uint)s32Quality;
@@ -223,7 +223,7 @@ namespace uEye
             ApiWrapper.Types.IMAGE_FILE_PARAMS param = new ApiWrapper.Types.IMAGE_FILE_PARAMS();
             uint u32SizeOfParam = (uint)Marshal.SizeOf(param);
 
-            char[] chFileName = strFilename.ToCharArray();
+            char[] chFileName = (strFilename + "\0").ToCharArray();
 
             param.u32FileType = (uint)format;
             param.u32Quality = (uint)s32Quality;
