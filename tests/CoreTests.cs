@@ -1,0 +1,189 @@
+#pragma warning disable CS0618 // DeviceParameter is marked obsolete in src/ but is the documented wait argument
+using System;
+using System.Drawing;
+using System.IO;
+using System.Threading;
+using uEye.Defines;
+using uEye.Types;
+using Xunit;
+
+namespace uEye.Tests
+{
+    // The core jobs through uEye.Camera / uEye.Info.Camera against the stand-in in stubs/.
+    // The simulated cameras (stubs/sim_core.c): ID 1 colour, 1280 x 1024, default exposure 10 ms,
+    // 20 fps, master gain 100 = factor 3; ID 2 mono. Frame pattern: see stubs/sim_capture.c.
+    public class CoreTests : IDisposable
+    {
+        private readonly Camera cam = new Camera();
+
+        public CoreTests() => Assert.Equal(Status.Success, cam.Init(1));
+
+        public void Dispose() => cam.Exit();
+
+        private int Frame(ColorMode mode, out ImageInfo info)
+        {
+            Assert.Equal(Status.Success, cam.PixelFormat.Set(mode));
+            Assert.Equal(Status.Success, cam.Memory.Allocate(out int id, true));
+            Assert.Equal(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
+            Assert.Equal(Status.Success, cam.Information.GetImageInfo(id, out info));
+            return id;
+        }
+
+        // scene brightness at sensor position (x, y) in frame n
+        private static int V(int x, int y, ulong n) => (int)((ulong)(x + y) + n) % 128;
+
+        [Fact]
+        public void EnumerateCameras()
+        {
+            Assert.Equal(Status.Success, Info.Camera.GetCameraList(out CameraInformation[] list));
+            Assert.Equal(2, list.Length);
+            Assert.Equal(new[] { 1, 2 }, new[] { list[0].CameraID, list[1].CameraID });
+            Assert.True(list[0].InUse);
+            Assert.False(list[1].InUse);
+            cam.Information.GetCameraInfo(out CameraInfo info);
+            Assert.Equal(list[0].SerialNumber, info.SerialNumber);
+        }
+
+        [Fact]
+        public void OpenAndClose()
+        {
+            Assert.True(cam.IsOpened);
+            Assert.Equal(Status.CANT_OPEN_DEVICE, cam.Init(1));
+            var other = new Camera();
+            Assert.Equal(Status.CANT_OPEN_DEVICE, other.Init(1));
+            Assert.Equal(Status.Success, other.Init(0));
+            Assert.Equal(Status.Success, other.Device.GetCameraID(out int id));
+            Assert.Equal(2, id);
+            Assert.Equal(Status.Success, other.Exit());
+            Assert.False(other.IsOpened);
+        }
+
+        [Fact]
+        public void OpenUnknownCameraFails()
+        {
+            var other = new Camera();
+            Assert.Equal(Status.CANT_OPEN_DEVICE, other.Init(99));
+            Assert.False(other.IsOpened);
+        }
+
+        [Fact]
+        public void AllocateAndActivateMemory()
+        {
+            Assert.Equal(Status.Success, cam.Memory.Allocate(100, 50, 24, out int first));
+            Assert.Equal(Status.Success, cam.Memory.Allocate(64, 32, 12, true, out int second));
+            Assert.NotEqual(first, second);
+            cam.Memory.GetActive(out int active);
+            Assert.Equal(second, active);
+            Assert.Equal(Status.Success, cam.Memory.SetActive(first));
+            cam.Memory.GetActive(out active);
+            Assert.Equal(first, active);
+            cam.Memory.Inquire(second, out int w, out int h, out int bpp, out int pitch);
+            Assert.Equal(new[] { 64, 32, 12, 128 }, new[] { w, h, bpp, pitch });
+            Assert.Equal(Status.Success, cam.Memory.Free(first));
+            Assert.NotEqual(Status.Success, cam.Memory.SetActive(first));
+        }
+
+        [Fact]
+        public void FramePixelsFollowAoiExposureAndGain()
+        {
+            cam.Size.AOI.Set(16, 8, 64, 32);
+            cam.Timing.Exposure.Set(20.0);           // twice the default
+            cam.Gain.Hardware.Scaled.SetMaster(50);  // factor 2
+            int id = Frame(ColorMode.Mono8, out ImageInfo info);
+            Assert.Equal(Status.Success, cam.Memory.CopyToArray(id, out byte[] px));
+            Assert.Equal(64 * 32, px.Length);
+            for (int y = 0; y < 32; y++)
+                for (int x = 0; x < 64; x++)
+                    Assert.Equal(Math.Min(255, 4 * V(16 + x, 8 + y, info.FrameNumber)), px[y * 64 + x]);
+        }
+
+        [Fact]
+        public void PixelFormat()
+        {
+            cam.Size.AOI.Set(0, 0, 64, 16);
+            int id = Frame(ColorMode.RGB8Packed, out ImageInfo info);
+            cam.PixelFormat.Get(out ColorMode mode);
+            Assert.Equal(ColorMode.RGB8Packed, mode);
+            cam.Image.GetValues(id, mode, 3, 2, out int r, out int g, out int b);
+            int v = V(2, 1, info.FrameNumber);
+            Assert.Equal(new[] { v, 127 - v, 64 }, new[] { r, g, b });
+
+            var mono = new Camera();
+            Assert.Equal(Status.Success, mono.Init(2));
+            Assert.Equal(Status.INVALID_COLOR_FORMAT, mono.PixelFormat.Set(ColorMode.RGB8Packed));
+            mono.PixelFormat.Get(out mode);
+            Assert.Equal(ColorMode.Mono8, mode);
+            mono.Exit();
+        }
+
+        [Fact]
+        public void Aoi()
+        {
+            Assert.Equal(Status.Success, cam.Size.AOI.Set(40, 20, 320, 240));
+            cam.Size.AOI.Get(out Rectangle aoi);
+            Assert.Equal(new Rectangle(40, 20, 320, 240), aoi);
+            cam.Size.AOI.GetSizeRange(out Range<int> w, out Range<int> h);
+            Assert.Equal(1280, w.Maximum);
+            Assert.Equal(Status.InvalidParameter, cam.Size.AOI.Set(1000, 0, 320, 240));
+            cam.Size.AOI.Get(out aoi);
+            Assert.Equal(new Rectangle(40, 20, 320, 240), aoi);
+        }
+
+        [Fact]
+        public void Exposure()
+        {
+            Assert.Equal(Status.Success, cam.Timing.Exposure.Set(12.5));
+            cam.Timing.Exposure.Get(out double value);
+            Assert.Equal(12.5, value);
+            cam.Timing.Exposure.GetRange(out double min, out double max, out double inc);
+            Assert.Equal(1000.0 / 20, max);          // limited by the frame time
+            Assert.Equal(Status.InvalidParameter, cam.Timing.Exposure.Set(max + 1));
+            cam.Timing.Exposure.Get(out value);
+            Assert.Equal(12.5, value);
+        }
+
+        [Fact]
+        public void Gain()
+        {
+            cam.Gain.Hardware.Scaled.GetDefaultMaster(out int def);
+            Assert.Equal(0, def);
+            Assert.Equal(Status.Success, cam.Gain.Hardware.Scaled.SetMaster(35));
+            Assert.Equal(Status.Success, cam.Gain.Hardware.Scaled.SetRed(10));
+            cam.Gain.Hardware.Scaled.GetMaster(out int master);
+            cam.Gain.Hardware.Scaled.GetRed(out int red);
+            Assert.Equal(new[] { 35, 10 }, new[] { master, red });
+            Assert.Equal(Status.InvalidParameter, cam.Gain.Hardware.Scaled.SetMaster(101));
+        }
+
+        [Fact]
+        public void FrameEventAfterFreeze()
+        {
+            var frame = new ManualResetEventSlim();
+            cam.EventFrame += (s, e) => frame.Set();
+            cam.Size.AOI.Set(0, 0, 64, 16);
+            Frame(ColorMode.Mono8, out _);
+            Assert.True(frame.Wait(5000));
+        }
+
+        [Fact]
+        public void SaveThenLoadBmp()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "core-test-" + Guid.NewGuid() + ".bmp");
+            try
+            {
+                cam.Size.AOI.Set(0, 0, 64, 16);
+                int id = Frame(ColorMode.BGR8Packed, out _);
+                Assert.Equal(Status.Success, cam.Image.Save(file, id));
+                Assert.Equal(Status.Success, cam.Image.Load(file, out int loaded));
+                cam.Memory.CopyToArray(id, out byte[] saved);
+                cam.Memory.CopyToArray(loaded, out byte[] back);
+                Assert.Equal(saved, back);
+                Assert.Equal(Status.FILE_READ_OPEN_ERROR, cam.Image.Load(file + ".missing", out _));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+    }
+}
