@@ -204,6 +204,8 @@ void sim_set_trigger_gate(int (*fn)(sim_cam *cam));
 void sim_trigger_fire(sim_cam *cam);
 /* capture: stop and join the capture thread (call with the lock held once; it is released while joining) */
 void sim_capture_stop(sim_cam *cam);
+/* how long a waiting Freeze/Capture (wait = IS_WAIT) waits for its frame; default 10000 ms (issue 7: timeouts) */
+extern long (*sim_wait_timeout_ms)(sim_cam *cam);
 /* look up a sequence buffer by the caller's number when is_LockSeqBuf gets no pointer (issue 4) */
 extern sim_buf *(*sim_seq_lookup)(sim_cam *cam, int num);
 
@@ -225,6 +227,11 @@ typedef struct sim_param {
 void sim_add_param(const char *name, void (*get)(sim_cam *, char *, size_t), int (*set)(sim_cam *, const char *));
 int sim_param_count(void);
 const sim_param *sim_param_at(int i);
+
+/* ---- is_ImageFile parameters (64 bytes); handlers for other file types get this struct ---- */
+typedef struct image_file_params {
+    WCHAR16 *pwchFileName; UINT nFileType; UINT nQuality; BYTE **ppcImageMem; UINT *pnImageID; BYTE reserved[32];
+} image_file_params;
 
 /* ---- strings ---- */
 /* UTF-16LE up to the first 0 unit (at most max units) -> UTF-8 into out; returns 0 or -1 */

@@ -27,6 +27,7 @@ static void (*after_fill[MAX_STAGES])(sim_cam *, sim_buf *, const sim_image *);
 static int n_after_fill;
 static sim_buf *(*target_picker)(sim_cam *) = sim_default_target;
 static int (*trigger_gate)(sim_cam *);
+long (*sim_wait_timeout_ms)(sim_cam *cam);
 
 void sim_add_stage(int order, void (*fn)(sim_cam *, sim_image *))
 {
@@ -293,7 +294,7 @@ static int start_capture(INT hCam, int mode, INT wait)
     cam->cap_thread_valid = 1;
     int r = IS_SUCCESS;
     if (wait != 0) {
-        long ms = wait == 1 ? 10000 : wait;
+        long ms = wait != 1 ? wait : sim_wait_timeout_ms ? sim_wait_timeout_ms(cam) : 10000;
         struct timespec dl = sim_deadline(ms);
         while (cam->open && cam->frame_no == before && cam->cap_active)
             if (sim_wait_until(&dl) == ETIMEDOUT) { r = IS_TIMED_OUT; break; }

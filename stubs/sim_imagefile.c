@@ -14,9 +14,6 @@
 
 enum { CMD_LOAD = 1, CMD_SAVE = 2, TYPE_BMP = 0 };
 
-typedef struct {
-    WCHAR16 *pwchFileName; UINT nFileType; UINT nQuality; BYTE **ppcImageMem; UINT *pnImageID; BYTE reserved[32];
-} image_file_params;
 _Static_assert(sizeof(image_file_params) == 64, "IMAGE_FILE_PARAMS layout");
 
 static void le16(BYTE *p, unsigned v) { p[0] = (BYTE)v; p[1] = (BYTE)(v >> 8); }
