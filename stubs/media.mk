@@ -1,4 +1,4 @@
-# issue 8: image file formats (is_ImageFile) and the AVI recorder link Debian's codec libraries
+# issue 8: image files (feat_imagefile_formats.c) and the AVI recorder (tools_avi.c) use
+# Debian's libjpeg, libpng and libtiff (.ci/run installs libjpeg-dev, libpng-dev, libtiff-dev)
 API_LIBS += -ljpeg -lpng -ltiff
 TOOLS_LIBS += -ljpeg
-STREAM_LIBS += -lpthread

@@ -3,7 +3,8 @@
  *
  * sim_imagefile.c - is_ImageFile (§3.7): save and load BMP files (8-bit grey with a palette,
  * 24- and 32-bit colour). Other file types go to handlers registered for "is_ImageFile"
- * (they get the same IMAGE_FILE_PARAMS); without one they answer IS_NOT_SUPPORTED.
+ * (they get the same IMAGE_FILE_PARAMS); without one they answer IS_NOT_SUPPORTED. A LOAD
+ * (always sent with type 0) is offered to those handlers first (feat_imagefile_formats.c).
  * File names are UTF-16LE, read up to the first 0 unit.
  */
 #include "sim.h"
@@ -121,6 +122,8 @@ INT is_ImageFile(INT hCam, UINT cmd, void *p, UINT cb)
     if (!fp || cb < sizeof *fp) r = IS_INVALID_PARAMETER;
     else if (cmd != CMD_LOAD && cmd != CMD_SAVE) r = IS_INVALID_PARAMETER;
     else if (fp->nFileType != TYPE_BMP) r = sim_dispatch("is_ImageFile", cam, hCam, cmd, p, cb);
+    /* LOAD always comes with type 0: handlers take the files they recognise, BMP stays here */
+    else if (cmd == CMD_LOAD && (r = sim_dispatch("is_ImageFile", cam, hCam, cmd, p, cb)) != IS_NOT_SUPPORTED) {}
     else if (!fp->pwchFileName || sim_utf16_to_utf8(fp->pwchFileName, 2048, name, sizeof name) != 0)
         r = IS_INVALID_PARAMETER;
     else if (cmd == CMD_SAVE) {

@@ -119,30 +119,3 @@ INT is_IpConfig(INT s32Id, MAC6 mac, UINT u32Command, void* pParam, UINT u32Size
 INT is_MemContent(INT s32CamHandle, UINT u32Command, UINT u32MemContent, UINT u32Address, void* pParam, UINT u32SizeOfParam) NS
 
 #endif /* SIM_LIB_API */
-
-#ifdef SIM_LIB_TOOLS
-
-/* ---- issue 8: AVI recording (libuEye_tools_64.so) ---- */
-INT isavi_AddFrame(INT s32ID, BYTE* pMemory) NS
-INT isavi_CloseAVI(INT s32ID) NS
-INT isavi_ExitAVI(INT s32ID) NS
-INT isavi_GetAVISize(INT s32ID, float* fSize) NS
-INT isavi_GetnCompressedFrames(INT s32ID, UINT* u32Frames) NS
-INT isavi_GetnLostFrames(INT s32ID, UINT* u32Frames) NS
-INT isavi_InitAVI(INT* s32ID, INT hCam) NS
-INT isavi_OpenAVIW(INT s32ID, WCHAR16* pFileName) NS
-INT isavi_ResetFrameCounters(INT s32ID) NS
-INT isavi_SetFrameRate(INT s32ID, double f64Framerate) NS
-INT isavi_SetImageQuality(INT s32ID, INT s32Quality) NS
-INT isavi_SetImageSize(INT s32ID, INT s32ColorMode, INT s32Width, INT s32Height, INT s32PosX, INT s32PosY, INT s32LineOffset) NS
-INT isavi_StartAVI(INT s32ID) NS
-INT isavi_StopAVI(INT s32ID) NS
-
-#endif /* SIM_LIB_TOOLS */
-
-#ifdef SIM_LIB_STREAM
-
-/* ---- issue 8: network streaming (libueye_stream.so) ---- */
-INT is_Stream(INT u32Command, void* pParam, INT u32SizeOfParam) NS
-
-#endif /* SIM_LIB_STREAM */
