@@ -38,7 +38,6 @@ enum {
     AVI_ERR_FILE_NOT_OPEN = 325
 };
 
-#define MAX_AVIS 64
 #define HEADER_SIZE 224            /* RIFF + hdrl (avih, strl (strh, strf)) + 'movi' list header */
 #define MOVI_POS 220               /* offset of the 'movi' fourcc: index offsets count from it */
 #define RIFF_LIMIT 0x7fffffffu     /* a RIFF file stays under 2 GB */
@@ -57,17 +56,18 @@ typedef struct avi {
     uint32_t n_index, cap_index, max_chunk;
     UINT frames, lost;             /* counters (reset by isavi_ResetFrameCounters) */
     float closed_size;             /* MB of the last file closed, for GetAVISize after Close */
+    struct avi *next;
 } avi;
 
-static avi *avis[MAX_AVIS];
+static avi *avis;                  /* every recorder from InitAVI until ExitAVI */
 static int next_id = 1;
 static pthread_mutex_t avi_lock = PTHREAD_MUTEX_INITIALIZER;
 
 /* caller holds avi_lock */
 static avi *find(int id)
 {
-    for (int i = 0; i < MAX_AVIS; i++)
-        if (avis[i] && avis[i]->id == id) return avis[i];
+    for (avi *a = avis; a; a = a->next)
+        if (a->id == id) return a;
     return NULL;
 }
 
@@ -205,17 +205,15 @@ INT isavi_InitAVI(INT *pnAviID, INT hCam)
     if (!pnAviID) return AVI_ERR_PARAMETER;
     if (hCam <= 0) return AVI_ERR_PARAMETER;
     pthread_mutex_lock(&avi_lock);
-    int slot = -1;
-    for (int i = 0; i < MAX_AVIS && slot < 0; i++)
-        if (!avis[i]) slot = i;
-    avi *a = slot >= 0 ? calloc(1, sizeof *a) : NULL;
+    avi *a = calloc(1, sizeof *a);
     if (!a) { pthread_mutex_unlock(&avi_lock); return AVI_ERR_NEW_FAILED; }
     a->id = next_id++;
     if (next_id <= 0) next_id = 1;
     a->hcam = hCam;
     a->quality = 75;
     a->fps = 25.0;
-    avis[slot] = a;
+    a->next = avis;
+    avis = a;
     *pnAviID = a->id;
     pthread_mutex_unlock(&avi_lock);
     return AVI_OK;
@@ -225,11 +223,13 @@ INT isavi_ExitAVI(INT id)
 {
     pthread_mutex_lock(&avi_lock);
     int r = AVI_ERR_INVALID_ID;
-    for (int i = 0; i < MAX_AVIS; i++) {
-        if (!avis[i] || avis[i]->id != id) continue;
-        r = avis[i]->f ? finish_file(avis[i]) : AVI_OK;
-        free(avis[i]);
-        avis[i] = NULL;
+    for (avi **pp = &avis; *pp; pp = &(*pp)->next) {
+        if ((*pp)->id != id) continue;
+        avi *a = *pp;
+        r = a->f ? finish_file(a) : AVI_OK;
+        *pp = a->next;
+        free(a);
+        break;
     }
     pthread_mutex_unlock(&avi_lock);
     return r;
