@@ -141,5 +141,5 @@ INT is_ImageFile(INT hCam, UINT cmd, void *p, UINT cb)
         }
     }
     SIM_UNLOCK();
-    return r ? sim_err(cam, r) : r;
+    return sim_err(cam, r);
 }
