@@ -85,6 +85,8 @@ typedef struct sim_model {
     double gain_max_factor;            /* master gain 100 -> this factor (0 -> 1.0) */
     int has_rgb_gain;                  /* colour cameras: red/green/blue gains 0..100 -> 1.0..2.0 */
     int gain_default[4];               /* master, red, green, blue (0..100) */
+    int image_mem_mb;                  /* camera-side image memory (MB); 0 = none (memory mode, device info) */
+    unsigned pd_profiles;              /* USB power-delivery profiles (Defines.PowerDeliveryProfile bits); 0 = none */
 } sim_model;
 
 /* ---- image buffers ---- */

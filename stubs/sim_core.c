@@ -24,6 +24,7 @@ const sim_model sim_models[SIM_MAX_CAMS] = {
         .fps_min = 0.5, .fps_max = 50.0, .fps_default = 20.0, .frame_time_inc = 0.0001,
         .pclk_min = 10, .pclk_max = 40, .pclk_inc = 10, .pclk_default = 40,
         .gain_max_factor = 3.0, .has_rgb_gain = 1, .gain_default = {0, 0, 0, 0},
+        .image_mem_mb = 0, .pd_profiles = 1 | 2 | 4 /* 5 V low/high power, 9 V */,
     },
     {
         .camera_id = 2, .device_id = 2, .serial = "4103918822", .model = "SIM-752M-GE",
@@ -36,6 +37,7 @@ const sim_model sim_models[SIM_MAX_CAMS] = {
         .fps_min = 0.2, .fps_max = 80.0, .fps_default = 25.0, .frame_time_inc = 0.0001,
         .pclk_min = 5, .pclk_max = 40, .pclk_inc = 5, .pclk_default = 30,
         .gain_max_factor = 5.0, .has_rgb_gain = 0, .gain_default = {0, 0, 0, 0},
+        .image_mem_mb = 64, .pd_profiles = 0,
     },
 };
 
@@ -125,6 +127,12 @@ const char *sim_error_text(int code)
     case IS_INVALID_PARAMETER: return "invalid parameter";
     case IS_NOT_SUPPORTED: return "not supported";
     case IS_INVALID_COLOR_FORMAT: return "invalid colour format";
+    case 47: return "invalid error report mode";
+    case 118: return "invalid device ID";
+    case IS_NULL_POINTER: return "null pointer";
+    case IS_OUT_OF_MEMORY: return "out of memory";
+    case IS_INVALID_BUFFER_SIZE: return "invalid buffer size";
+    case 180: return "invalid camera type";
     default: return "error";
     }
 }

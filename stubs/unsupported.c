@@ -96,25 +96,6 @@ INT is_WriteEEPROM(INT s32CamHandle, INT s32Addr, BYTE* pData, INT s32Count) NS
 INT is_ParameterSet(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
 INT is_ResetToDefault(INT s32CamHandle) NS
 INT is_Sequencer(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_SetErrorReport(INT s32Cam, INT s32Value) NS
-INT is_CameraStatus(INT s32Cam, INT s32Info, INT s32Value) NS
-INT is_CaptureStatus(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_GetBusSpeed(INT s32Cam) NS
-INT is_GetUsedBandwidth(INT s32Cam) NS
-INT is_EnableAutoExit(INT s32Cam, INT s32Value) NS
-INT is_GetComportNumber(INT s32Cam, UINT* s32Num) NS
-INT is_DeviceInfo(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_Configuration(UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_BootBoost(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_Multicast(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_SetPacketFilter(INT s32Cam, UINT u32Value) NS
-INT is_GetDuration(INT s32CamHandle, UINT s32Mode, INT* ps32Time) NS
-INT is_PowerDelivery(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_SetDisplayMode(INT s32CamHandle, INT s32Mode) NS
-INT is_SetDisplayPos(INT s32CamHandle, INT s32X, INT s32Y) NS
-INT is_RenderBitmap(INT s32Cam, INT s32MemID, INT s32hWnd, INT s32Mode) NS
-INT is_DirectRenderer(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_EnableMessage(INT s32Cam, INT s32Which, INT s32hWnd) NS
 INT is_IpConfig(INT s32Id, MAC6 mac, UINT u32Command, void* pParam, UINT u32Size) NS
 INT is_MemContent(INT s32CamHandle, UINT u32Command, UINT u32MemContent, UINT u32Address, void* pParam, UINT u32SizeOfParam) NS
 
