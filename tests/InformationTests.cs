@@ -48,6 +48,22 @@ namespace uEye.Tests
         }
 
         [Fact]
+        public void SensorInfo()
+        {
+            Assert.Equal(Status.Success, cam.Information.GetSensorInfo(out SensorInfo info));
+            Assert.Equal("SIM1280C", info.SensorName);
+            Assert.Equal(SensorColorMode.Bayer, info.SensorColorMode);
+            Assert.Equal(new[] { 1280, 1024 }, new[] { info.MaxSize.Width, info.MaxSize.Height });
+            Assert.True(info.MasterGain && info.RedGain && info.GlobalShutter);
+            WithEthCamera(eth =>
+            {
+                eth.Information.GetSensorInfo(out SensorInfo mono);
+                Assert.Equal(SensorColorMode.Monochrome, mono.SensorColorMode);
+                Assert.False(mono.RedGain);
+            });
+        }
+
+        [Fact]
         public void LastErrorAndErrorReport()
         {
             Assert.Equal(Status.InvalidParameter, cam.Size.AOI.Set(1000, 0, 320, 240));
