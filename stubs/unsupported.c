@@ -17,17 +17,6 @@
 #ifdef SIM_LIB_API
 
 /* ---- issue 4: memory sequences, image queue, geometry, formats, test images, buffer conversion ---- */
-INT is_AddToSequence(INT s32Cam, BYTE* pMemBuffer, INT s32MemID) NS
-INT is_ClearSequence(INT s32Cam) NS
-INT is_GetActSeqBuf(INT s32Cam, INT* s32Num, BYTE** pMemCur, BYTE** pMemLast) NS
-INT is_InitImageQueue(INT s32Cam, INT s32Mode) NS
-INT is_ExitImageQueue(INT s32Cam) NS
-INT is_WaitForNextImage(INT s32Cam, UINT u32Timeout, BYTE** ppMem, INT* s32MemID) NS
-INT is_ImageQueue(INT s32Cam, UINT nCommand, void* pParam, UINT cbSizeOfParams) NS
-INT is_CaptureConfiguration(INT s32Cam, UINT nCommand, void* pParam, UINT cbSizeOfParams) NS
-INT is_ImageBuffer(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_GetImageHistogram(INT s32CamHandle, INT s32MemID, INT s32ColorMode, UINT* ps32HistoMem/*uint[]*/) NS
-INT is_GetColorDepth(INT s32CamHandle, INT* s32Color, INT* s32ColorMode) NS
 INT is_SetBinning(INT s32Cam, INT s32Mode) NS
 INT is_SetSubSampling(INT s32Cam, INT s32Mode) NS
 INT is_SetSensorScaler(INT s32CamHandle, UINT u32Mode, double f64Factor) NS

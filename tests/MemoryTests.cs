@@ -1,0 +1,321 @@
+#pragma warning disable CS0618 // DeviceParameter and the old image-queue calls are marked obsolete in src/ but are public jobs
+using System;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Threading;
+using uEye.Defines;
+using uEye.Types;
+using Xunit;
+
+namespace uEye.Tests
+{
+    // Memory jobs of issue 4 through uEye.Camera against the stand-in in stubs/ (feat_sequence.c,
+    // feat_imagebuffer.c): pixels, copies, locks, histograms, sequences, the image queue, capture
+    // buffering, camera-side image memory, image info and colour depth.
+    public class MemoryTests : IDisposable
+    {
+        private readonly Camera cam = new Camera();
+
+        public MemoryTests()
+        {
+            Assert.Equal(Status.Success, cam.Init(1));
+            cam.Size.AOI.Set(0, 0, 64, 16);
+        }
+
+        public void Dispose() => cam.Exit();
+
+        private int[] Buffers(int n, ColorMode mode = ColorMode.Mono8)
+        {
+            Assert.Equal(Status.Success, cam.PixelFormat.Set(mode));
+            var ids = new int[n];
+            for (int i = 0; i < n; i++) Assert.Equal(Status.Success, cam.Memory.Allocate(out ids[i], i == 0));
+            return ids;
+        }
+
+        private ulong FrameNo(int id)
+        {
+            Assert.Equal(Status.Success, cam.Information.GetImageInfo(id, out ImageInfo info));
+            return info.FrameNumber;
+        }
+
+        private void Freeze() => Assert.Equal(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
+
+        [Fact]
+        public void CopyImageMemAndLines()
+        {
+            int[] ids = Buffers(3);
+            Freeze();
+            cam.Memory.ToIntPtr(ids[0], out IntPtr src);
+            cam.Memory.ToIntPtr(ids[1], out IntPtr all);
+            cam.Memory.ToIntPtr(ids[2], out IntPtr lines);
+            Assert.Equal(Status.Success, cam.Memory.CopyImageMem(src, ids[0], all));
+            Assert.Equal(Status.Success, cam.Memory.CopyImageMemLines(src, ids[0], 2, lines));
+            cam.Memory.CopyToArray(ids[0], out byte[] a);
+            cam.Memory.CopyToArray(ids[1], out byte[] b);
+            cam.Memory.CopyToArray(ids[2], out byte[] c);
+            Assert.Equal(a, b);
+            Assert.Equal(a.Take(128), c.Take(128));
+            Assert.All(c.Skip(128), v => Assert.Equal(0, v));
+            Assert.Equal(Status.InvalidParameter, cam.Memory.CopyImageMemLines(src, ids[0], 17, lines));
+        }
+
+        [Fact]
+        public void HistogramCountsThePixels()
+        {
+            int[] ids = Buffers(1, ColorMode.BGR8Packed);
+            Freeze();
+            cam.Memory.CopyToArray(ids[0], out byte[] px);
+            Assert.Equal(Status.Success, cam.Image.GetHistogram(ids[0], ColorMode.BGR8Packed, out uint[] hist));
+            var expected = new uint[768];
+            for (int i = 0; i < px.Length; i += 3)
+            {
+                expected[px[i + 2]]++;
+                expected[256 + px[i + 1]]++;
+                expected[512 + px[i]]++;
+            }
+            Assert.Equal(expected, hist);
+
+            Assert.Equal(Status.INVALID_COLOR_FORMAT, cam.Image.GetHistogram(ids[0], ColorMode.Mono8, out hist));
+        }
+
+        [Fact]
+        public void LockedBufferIsNotOverwritten()
+        {
+            int[] ids = Buffers(1);
+            Freeze();
+            ulong first = FrameNo(ids[0]);
+            Assert.Equal(Status.Success, cam.Memory.Lock(ids[0]));
+            cam.Memory.GetLocked(ids[0], out bool locked);
+            Assert.True(locked);
+            Assert.NotEqual(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
+            Assert.Equal(first, FrameNo(ids[0]));
+            Assert.Equal(Status.Success, cam.Memory.Unlock(ids[0]));
+            Freeze();
+            Assert.True(FrameNo(ids[0]) > first);
+        }
+
+        [Fact]
+        public void ImageInfoPerFrame()
+        {
+            int[] ids = Buffers(1);
+            Freeze();
+            Freeze();
+            Assert.Equal(Status.Success, cam.Information.GetImageInfo(ids[0], out ImageInfo info));
+            Assert.Equal(2ul, info.FrameNumber);
+            Assert.Equal(new[] { 64, 16 }, new[] { info.ImageSize.Width, info.ImageSize.Height });
+            Assert.True(Math.Abs((DateTime.Now - info.TimestampSystem).TotalMinutes) < 5);
+            Assert.NotEqual(Status.Success, cam.Information.GetImageInfo(ids[0] + 100, out info));
+        }
+
+        [Fact]
+        public void SequenceFillsBuffersInTurnSkippingLockedOnes()
+        {
+            int[] ids = Buffers(3);
+            Assert.Equal(Status.Success, cam.Memory.Sequence.Add(ids));
+            for (int i = 0; i < 4; i++) Freeze();
+            Assert.Equal(new ulong[] { 4, 2, 3 }, ids.Select(FrameNo).ToArray());
+            Assert.Equal(Status.Success, cam.Memory.Sequence.GetLast(out int last));
+            Assert.Equal(1, last);
+            Assert.Equal(Status.Success, cam.Memory.Sequence.GetActive(out int active));
+            Assert.Equal(2, active);
+            cam.Memory.Sequence.ToMemoryID(2, out int mem2);
+            Assert.Equal(ids[1], mem2);
+
+            Assert.Equal(Status.Success, cam.Memory.Sequence.Lock(2));
+            Freeze();
+            Assert.Equal(new ulong[] { 4, 2, 5 }, ids.Select(FrameNo).ToArray());
+            Assert.Equal(Status.Success, cam.Memory.Sequence.Unlock(2));
+            Freeze();
+            Assert.Equal(new ulong[] { 6, 2, 5 }, ids.Select(FrameNo).ToArray());
+
+            Assert.Equal(Status.Success, cam.Memory.Sequence.Clear());
+            Assert.Equal(Status.SEQUENCE_LIST_EMPTY, cam.Memory.Sequence.GetActive(out _));
+            Assert.Equal(Status.InvalidParameter, cam.Memory.Sequence.Add(12345));
+        }
+
+        [Fact]
+        public void SequenceEventAfterTheLastBuffer()
+        {
+            var seq = new ManualResetEventSlim();
+            cam.EventSequence += (s, e) => seq.Set();
+            int[] ids = Buffers(2);
+            cam.Memory.Sequence.Add(ids);
+            Freeze();
+            Assert.False(seq.Wait(200));
+            Freeze();
+            Assert.True(seq.Wait(5000));
+        }
+
+        [Fact]
+        public void AllSequenceBuffersLockedSkipsTheFrame()
+        {
+            int[] ids = Buffers(2);
+            cam.Memory.Sequence.Add(ids);
+            cam.Memory.Sequence.Lock(1);
+            cam.Memory.Sequence.Lock(2);
+            Assert.Equal(Status.NO_ACTIVE_IMG_MEM, cam.Acquisition.Freeze(DeviceParameter.Wait));
+            Assert.Equal(new ulong[] { 0, 0 }, ids.Select(FrameNo).ToArray());
+        }
+
+        [Fact]
+        public void ImageQueueDeliversFilledBuffersInOrder()
+        {
+            int[] ids = Buffers(3);
+            cam.Memory.Sequence.Add(ids);
+            Assert.Equal(Status.Success, cam.Memory.Sequence.ImageQueue.Init());
+            Assert.Equal(Status.Success, cam.Acquisition.Capture(DeviceParameter.DontWait));
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.Equal(Status.Success, cam.Memory.Sequence.ImageQueue.Wait(out int mem, out int seq, 5000));
+                Assert.Equal(ids[i], mem);
+                Assert.Equal(i + 1, seq);
+                cam.Memory.Sequence.GetLocked(seq, out bool locked);
+                Assert.True(locked);
+            }
+            cam.Acquisition.Stop();
+            Assert.Equal(new ulong[] { 1, 2, 3 }, ids.Select(FrameNo).ToArray());
+            Assert.Equal(Status.TIMED_OUT, cam.Memory.Sequence.ImageQueue.Wait(out _, out _, 50));
+            // delivered buffers stay locked until unlocked; queued ones are not overwritten either
+            Assert.Equal(Status.Success, cam.Memory.Sequence.Unlock(1));
+            Freeze();
+            Assert.Equal(Status.NO_ACTIVE_IMG_MEM, cam.Acquisition.Freeze(DeviceParameter.Wait));
+            cam.Memory.Sequence.ImageQueue.GetPending(out uint pending);
+            Assert.Equal(1u, pending);
+            Assert.Equal(Status.InvalidParameter, cam.Memory.Sequence.ImageQueue.DiscardNItems(2));
+            Assert.Equal(Status.Success, cam.Memory.Sequence.ImageQueue.DiscardNItems(1));
+            Freeze();
+            Assert.Equal(Status.Success, cam.Memory.Sequence.ImageQueue.Flush());
+            cam.Memory.Sequence.ImageQueue.GetPending(out pending);
+            Assert.Equal(0u, pending);
+            Assert.Equal(Status.Success, cam.Memory.Sequence.ImageQueue.Exit());
+        }
+
+        [Fact]
+        public void ImageQueueCancelWaitEndsAWait()
+        {
+            int[] ids = Buffers(1);
+            cam.Memory.Sequence.Add(ids);
+            cam.Memory.Sequence.ImageQueue.Init();
+            Status result = Status.Success;
+            var waiter = new Thread(() => result = cam.Memory.Sequence.ImageQueue.Wait(out _, out _, 10000));
+            waiter.Start();
+            Thread.Sleep(100);
+            Assert.Equal(Status.Success, cam.Memory.Sequence.ImageQueue.CancelWait());
+            Assert.True(waiter.Join(5000));
+            Assert.Equal(Status.OPERATION_ABORTED, result);
+        }
+
+        [Fact]
+        public void ImageQueueNeedsASequence()
+        {
+            Assert.Equal(Status.SEQUENCE_LIST_EMPTY, cam.Memory.Sequence.ImageQueue.Init());
+        }
+
+        [Fact]
+        public void OldImageQueueCalls()
+        {
+            int[] ids = Buffers(2);
+            cam.Memory.Sequence.Add(ids);
+            Assert.Equal(Status.Success, cam.Memory.Sequence.InitImageQueue());
+            Freeze();
+            Assert.Equal(Status.Success, cam.Memory.Sequence.WaitForNextImage(1000, out int mem, out int seq));
+            Assert.Equal(new[] { ids[0], 1 }, new[] { mem, seq });
+            Assert.Equal(Status.TIMED_OUT, cam.Memory.Sequence.WaitForNextImage(50, out _, out _));
+            Assert.Equal(Status.Success, cam.Memory.Sequence.ExitImageQueue());
+        }
+
+        [Fact]
+        public void QueueBufferCountLimitsPendingImages()
+        {
+            int[] ids = Buffers(3);
+            cam.Memory.Sequence.Add(ids);
+            Assert.Equal(Status.Success, cam.Memory.CaptureConfiguration.SetQueueBufferCount(2));
+            cam.Memory.CaptureConfiguration.GetQueueBufferCount(out uint count);
+            Assert.Equal(2u, count);
+            cam.Memory.Sequence.ImageQueue.Init();
+            Freeze();
+            Freeze();
+            Assert.NotEqual(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
+            Assert.Equal(0ul, FrameNo(ids[2]));
+            Assert.Equal(Status.InvalidParameter, cam.Memory.CaptureConfiguration.SetQueueBufferCount(0));
+        }
+
+        [Fact]
+        public void InternalBuffers()
+        {
+            cam.Memory.CaptureConfiguration.GetInternalBufferSizeDefault(out uint sizeDefault);
+            Assert.Equal(1280u * 1024 * 3, sizeDefault);      // one full frame in the default BGR8 mode
+            Assert.Equal(Status.Success, cam.Memory.CaptureConfiguration.SetInternalBufferSize(64 * 16 * 3));
+            cam.Memory.CaptureConfiguration.GetInternalBufferSize(out uint size);
+            Assert.Equal(64u * 16 * 3, size);
+            Assert.Equal(Status.InvalidParameter, cam.Memory.CaptureConfiguration.SetInternalBufferSize(64 * 16));
+            cam.Memory.CaptureConfiguration.GetInternalBufferCountDefault(out uint countDefault);
+            Assert.Equal(Status.Success, cam.Memory.CaptureConfiguration.SetInternalBufferCount(countDefault + 2));
+            cam.Memory.CaptureConfiguration.GetInternalBufferCount(out uint countNow);
+            Assert.Equal(countDefault + 2, countNow);
+        }
+
+        [Fact]
+        public void ColorDepthFollowsTheSensor()
+        {
+            Assert.Equal(Status.Success, cam.Color.Depth.Get(out int depth, out ColorMode mode));
+            Assert.Equal(24, depth);
+            Assert.Equal(ColorMode.BGR8Packed, mode);
+            var mono = new Camera();
+            try
+            {
+                Assert.Equal(Status.Success, mono.Init(2));
+                mono.Color.Depth.Get(out depth, out mode);
+                Assert.Equal(new object[] { 8, ColorMode.Mono8 }, new object[] { depth, mode });
+            }
+            finally
+            {
+                mono.Exit();
+            }
+        }
+
+        [Fact]
+        public void CameraSideImageMemory()
+        {
+            var eth = new Camera();
+            try
+            {
+                Assert.Equal(Status.Success, eth.Init(2));
+                eth.Size.AOI.Set(0, 0, 64, 16);
+                Assert.True(eth.Memory.ImageBuffer.Supported);
+                Assert.False(cam.Memory.ImageBuffer.Supported);
+                Assert.Equal(Status.NOT_SUPPORTED, cam.Memory.ImageBuffer.SetEnable(true));
+
+                Assert.Equal(Status.Success, eth.Memory.Allocate(out int id, true));
+                Assert.Equal(Status.Success, eth.Memory.ImageBuffer.SetEnable(true));
+                Assert.True(eth.Memory.ImageBuffer.Enabled);
+                for (int i = 0; i < 2; i++) Assert.Equal(Status.Success, eth.Acquisition.Freeze(DeviceParameter.Wait));
+                Assert.Equal(Status.Success, eth.Information.GetImageInfo(id, out ImageInfo info));
+                Assert.Equal(0ul, info.FrameNumber);                 // nothing reached the host
+
+                Assert.Equal(Status.Success, eth.Memory.ImageBuffer.GetIterationRange(out int first, out int last));
+                Assert.Equal(new[] { 1, 2 }, new[] { first, last });
+                Assert.Equal(Status.Success, eth.Memory.ImageBuffer.GetImageRange(2, out int img0, out int img1));
+                Assert.Equal(new[] { 1, 1 }, new[] { img0, img1 });
+                Assert.Equal(Status.Success, eth.Memory.ImageBuffer.TransferImage(2, 1));
+                eth.Information.GetImageInfo(id, out info);
+                Assert.Equal(2ul, info.FrameNumber);
+                eth.Memory.CopyToArray(id, out byte[] px);
+                Assert.Equal((0 + 0 + 2) % 128, px[0]);
+                Assert.Equal(Status.InvalidParameter, eth.Memory.ImageBuffer.TransferImage(2, 2));
+
+                Assert.Equal(Status.Success, eth.Memory.ImageBuffer.ReleaseIteration(1));
+                eth.Memory.ImageBuffer.GetIterationRange(out first, out last);
+                Assert.Equal(new[] { 2, 2 }, new[] { first, last });
+                Assert.Equal(Status.Success, eth.Memory.ImageBuffer.SetEnable(false));
+                Assert.Equal(Status.Success, eth.Acquisition.Freeze(DeviceParameter.Wait));
+                eth.Information.GetImageInfo(id, out info);
+                Assert.Equal(3ul, info.FrameNumber);
+            }
+            finally
+            {
+                eth.Exit();
+            }
+        }
+    }
+}
