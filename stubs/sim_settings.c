@@ -88,7 +88,7 @@ INT is_AOI(INT hCam, UINT cmd, void *p, UINT cb)
     sim_full_size(cam, &fw, &fh);
     const sim_model *m = cam->m;
     is_rect rc;
-    if (!p && cmd != 0x800) r = IS_NULL_POINTER;
+    if (!p && (cmd & ~0xFFu) != 0x800) r = IS_NULL_POINTER;   /* multi-AOI disable (0x800 | mode) has no parameter */
     else switch (cmd) {
     case 1:   /* SET_AOI */
         if (cb < sizeof rc) { r = IS_INVALID_BUFFER_SIZE; break; }

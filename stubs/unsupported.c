@@ -17,14 +17,6 @@
 #ifdef SIM_LIB_API
 
 /* ---- issue 4: memory sequences, image queue, geometry, formats, test images, buffer conversion ---- */
-INT is_SetBinning(INT s32Cam, INT s32Mode) NS
-INT is_SetSubSampling(INT s32Cam, INT s32Mode) NS
-INT is_SetSensorScaler(INT s32CamHandle, UINT u32Mode, double f64Factor) NS
-INT is_GetSensorScalerInfo(INT s32CamHandle, void* paramInfo, INT s32Size) NS
-INT is_ImageFormat(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_SetSensorTestImage(INT s32Cam, INT s32Image, INT s32Param) NS
-INT is_GetSupportedTestImages(INT s32Cam, INT* s32SupportedImage) NS
-INT is_GetTestImageValueRange(INT s32Cam, INT s32TestImage, INT* s32Min, INT* s32Max) NS
 INT is_Convert(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
 
 /* ---- issue 5: timing, gain, gamma, colour, image controls, LUT ---- */
