@@ -17,7 +17,6 @@
 #ifdef SIM_LIB_API
 
 /* ---- issue 4: memory sequences, image queue, geometry, formats, test images, buffer conversion ---- */
-INT is_Convert(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
 
 /* ---- issue 5: timing, gain, gamma, colour, image controls, LUT ---- */
 INT is_SetHWGainFactor(INT s32Cam, INT s32Mode, INT s32Factor) NS

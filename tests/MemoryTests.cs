@@ -275,6 +275,40 @@ namespace uEye.Tests
         }
 
         [Fact]
+        public void ConvertGreyToRgbWithGamma()
+        {
+            int[] ids = Buffers(1);
+            Freeze();
+            Assert.Equal(Status.Success, cam.Memory.Allocate(64, 16, 24, out int rgb));
+            var p = new ConversionParameter { SrcMemID = ids[0], DstMemID = rgb, DstPixelFormat = ColorMode.RGB8Packed, DstGamma = 200 };
+            Assert.Equal(Status.Success, cam.Image.Convert(p));
+            cam.Memory.CopyToArray(ids[0], out byte[] grey);
+            cam.Memory.CopyToArray(rgb, out byte[] px);
+            for (int i = 0; i < grey.Length; i += 37)
+            {
+                byte expected = (byte)Math.Round(255 * Math.Pow(grey[i] / 255.0, 0.5));
+                Assert.Equal(new[] { expected, expected, expected }, px.Skip(3 * i).Take(3));
+            }
+            p.DstPixelFormat = ColorMode.BGRA8Packed;
+            Assert.Equal(Status.INVALID_BUFFER_SIZE, cam.Image.Convert(p));
+            p.DstPixelFormat = ColorMode.UYVYPacked;
+            Assert.Equal(Status.INVALID_COLOR_FORMAT, cam.Image.Convert(p));
+        }
+
+        [Fact]
+        public void ConvertRawToBgrThroughTheConvertClass()
+        {
+            int[] ids = Buffers(1, ColorMode.SensorRaw8);
+            Freeze();
+            Assert.Equal(Status.Success, cam.Memory.Allocate(64, 16, 24, out int bgr));
+            var p = new ConversionParameter { SrcMemID = ids[0], DstMemID = bgr, DstPixelFormat = ColorMode.BGR8Packed };
+            Assert.Equal(Status.Success, new Convert(cam).ApplyParamsAndConvertBuffer(p));
+            cam.Image.GetValues(bgr, ColorMode.BGR8Packed, 3, 3, out int r, out int g, out int b);
+            int v = (2 + 2 + 1) % 128;                  // red pixel of the cell at sensor (2, 2), frame 1
+            Assert.Equal(new[] { v, 127 - (v + 1), 64 }, new[] { r, g, b });
+        }
+
+        [Fact]
         public void CameraSideImageMemory()
         {
             var eth = new Camera();
