@@ -20,7 +20,7 @@ const sim_model sim_models[SIM_MAX_CAMS] = {
         .width = 1280, .height = 1024, .pixel_size = 520, .bayer_upper_left = 0, .global_shutter = 1,
         .default_color_mode = 1 /* BGR8Packed */,
         .aoi_min_w = 16, .aoi_min_h = 4, .aoi_inc_w = 4, .aoi_inc_h = 2, .aoi_pos_inc_x = 4, .aoi_pos_inc_y = 2,
-        .exposure_caps = 1 | 2, .exp_min = 0.05, .exp_max = 2000.0, .exp_inc = 0.01, .exp_default = 10.0,
+        .exposure_caps = 1 | 2 | 8, .exp_min = 0.05, .exp_max = 2000.0, .exp_inc = 0.01, .exp_default = 10.0,
         .fps_min = 0.5, .fps_max = 50.0, .fps_default = 20.0, .frame_time_inc = 0.0001,
         .pclk_min = 10, .pclk_max = 40, .pclk_inc = 10, .pclk_default = 40,
         .gain_max_factor = 3.0, .has_rgb_gain = 1, .gain_default = {0, 0, 0, 0},

@@ -39,29 +39,6 @@ INT is_GetTestImageValueRange(INT s32Cam, INT s32TestImage, INT* s32Min, INT* s3
 INT is_Convert(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
 
 /* ---- issue 5: timing, gain, gamma, colour, image controls, LUT ---- */
-INT is_SetHWGainFactor(INT s32Cam, INT s32Mode, INT s32Factor) NS
-INT is_SetGainBoost(INT s32Cam, INT s32Value) NS
-INT is_Gamma(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_SetHardwareGamma(INT s32Cam, INT s32Mode) NS
-INT is_SetGamma(INT s32Cam, INT s32Value) NS
-INT is_SetColorConverter(INT s32CamHandle, INT s32ColorMode, INT s32ConvertMode) NS
-INT is_GetColorConverter(INT s32CamHandle, INT s32ColorMode, INT* s32CurMode, INT* s32DefaultMode, INT* s32SupportedMode) NS
-INT is_SetColorCorrection(INT s32CamHandle, INT s32Enable, double* f64Factor) NS
-INT is_ColorTemperature(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_Saturation(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_SetSaturation(INT s32CamHandle, INT s32ChromU, INT s32ChromV) NS
-INT is_Sharpness(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_EdgeEnhancement(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_Blacklevel(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_SetRopEffect(INT s32Cam, INT s32Effect, INT s32Param, INT s32Reserved) NS
-INT is_HotPixel(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_ImageStabilization(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_ScenePreset(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_LUT(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_SetCameraLUT(INT s32CamHandle, UINT u32Mode, UINT u32Entries, double* f64Red, double* f64Green, double* f64Blue) NS
-INT is_GetCameraLUT(INT s32CamHandle, UINT u32Mode, UINT u32Entries, double* f64Red, double* f64Green, double* f64Blue) NS
-INT is_GetVsyncCount(INT s32CamHandle, INT64* s32Value1, INT64* s32Value2) NS
-INT is_SetOptimalCameraTiming(INT s32CamHandle, INT s32Mode, INT s32Timeout, INT* s32MaxPixelClock, double* f64Framerate) NS
 
 /* ---- issue 6: auto features, focus, zoom, face detection, HDR, device features ---- */
 INT is_SetAutoParameter(INT s32CamHandle, INT s32Param, double* f64Value1, double* f64Value2) NS
