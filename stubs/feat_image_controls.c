@@ -57,8 +57,10 @@ static void ic_open(sim_cam *cam)
     s->hpa_sens = HPA_SENS_DEFAULT;
     s->stab = 0;
     s->scene = SCENE_DEFAULT;
-    /* the camera user list (kept in the camera) and the software list (kept by the driver)
-     * survive closing, reopening and resets */
+    free(s->sw_list);                   /* the software list lives in the driver session */
+    s->sw_list = NULL;
+    s->n_sw = s->sw_exists = 0;
+    /* the camera user list is kept in the camera: it survives closing and resets */
 }
 
 static int get_int(void *p, UINT cb, int v)
