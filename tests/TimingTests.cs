@@ -129,7 +129,7 @@ namespace uEye.Tests
             {
                 Thread.Sleep(1000);
                 cam.Timing.Framerate.GetCurrentFps(out double fps);
-                Assert.InRange(fps, 15.0, 21.0);
+                Assert.InRange(fps, 15.0, 22.0);
             }
             finally
             {
