@@ -173,6 +173,8 @@ namespace uEye.Tests
             Assert.Equal(Status.NoSuccess, cam.Gain.Hardware.Factor.SetMaster(301));
             cam.Gain.Hardware.Factor.GetMaster(out int factor);
             Assert.Equal(200, factor);
+            byte[] px = MonoFrame(out ImageInfo info);
+            Assert.Equal(2 * (int)((5 + info.FrameNumber) % 128), px[5]);
         }
 
         [Fact]
