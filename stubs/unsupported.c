@@ -64,19 +64,6 @@ INT is_GetVsyncCount(INT s32CamHandle, INT64* s32Value1, INT64* s32Value2) NS
 INT is_SetOptimalCameraTiming(INT s32CamHandle, INT s32Mode, INT s32Timeout, INT* s32MaxPixelClock, double* f64Framerate) NS
 
 /* ---- issue 6: auto features, focus, zoom, face detection, HDR, device features ---- */
-INT is_SetAutoParameter(INT s32CamHandle, INT s32Param, double* f64Value1, double* f64Value2) NS
-INT is_GetAutoInfo(INT s32CamHandle, BYTE* pInfo/*byte[]*/) NS
-INT is_AutoParameter(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_Focus(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_Zoom(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_Measure(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_FaceDetection(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_EnableHdr(INT s32Cam, INT s32Enable) NS
-INT is_GetHdrMode(INT s32Cam, INT* m_hadc) NS
-INT is_SetHdrKneepoints(INT s32Cam, BYTE* kneePoint/*byte[]*/, INT s32Size) NS
-INT is_GetHdrKneepoints(INT s32Cam, BYTE* kneePoint/*byte[]*/, INT s32Size) NS
-INT is_GetHdrKneepointInfo(INT s32Cam, BYTE* kneePoint/*byte[]*/, INT s32Size) NS
-INT is_SetGlobalShutter(INT s32Cam, INT s32Mode) NS
 
 /* ---- issue 7: trigger, I/O, I2C and memories, parameter sets, sequencer, identity and status, configuration, display (is_IpConfig and is_MemContent have no caller in src/) ---- */
 INT is_SetExternalTrigger(INT s32Cam, INT s32Mode) NS
