@@ -199,7 +199,7 @@ namespace uEye
             Int32 s32Ret = ApiWrapper.Func(m_CameraHandle, u32Command, &u32Value, u32Size);
             if (s32Ret == 0)
             {
-                bEnable = u32Value == (UInt32)ApiWrapper.Command.FDT_CMD_SET_SEARCH_ANGLE_ENABLE;
+                bEnable = u32Value == 1;
             }
             return (Defines.Status)s32Ret;
         }

@@ -18,9 +18,10 @@
  *    last step. When |reference - mean| <= hysteresis the controller is finished: a "once" run
  *    ends and event 13 (auto brightness finished) is signalled once per run.
  *  - auto white balance (colour cameras; is_AutoParameter AWB enable 1 = on, 2 = once): the
- *    red and blue channel gains (0..100, within the white-balance gain range) are driven so that
- *    mean red = mean green + red offset and mean blue = mean green + blue offset, with the same
- *    speed law, WB skip frames and WB hysteresis. When both are within the hysteresis (or at a
+ *    red and blue channel factors are driven so that mean red = mean green + red offset and
+ *    mean blue = mean green + blue offset (same speed law, WB skip frames, WB hysteresis); the
+ *    three factors are then scaled so that the smallest is 1 and set as the channel gains
+ *    (0..100, within the white-balance gain range). When both are within the hysteresis (or at a
  *    gain limit) event 12 (white balance finished) is signalled once per run.
  */
 #include "sim.h"
@@ -196,7 +197,7 @@ static void wb_step(sim_cam *cam, struct auto_state *s, const double mean[3])
     for (int c = 0; c < 3; c += 2) {
         int idx = c + 1;                        /* gain[1] red, gain[3] blue */
         int at_limit = (target[c] > mean[c] && cam->gain[idx] >= s->wb_gain_max) ||
-                       (target[c] < mean[c] && cam->gain[idx] <= s->wb_gain_min);
+                       (target[c] < mean[c] && cam->gain[2] >= s->wb_gain_max);
         s->wb_status[c] = (fabs(target[c] - mean[c]) <= s->wb_hyst || at_limit) ? 2 : 1;
         if (s->wb_status[c] != 2) done = 0;
     }
@@ -212,11 +213,14 @@ static void wb_step(sim_cam *cam, struct auto_state *s, const double mean[3])
     s->wb_done = 0;
     if (++s->wb_frames_since_step <= (int)s->wb_skip) return;
     s->wb_frames_since_step = 0;
-    for (int c = 0; c < 3; c += 2) {
-        int idx = c + 1;
-        double k = (1.0 + cam->gain[idx] / 100.0) * step_factor(target[c], mean[c], s->wb_speed);
-        cam->gain[idx] = (int)lround(clampd((k - 1.0) * 100.0, s->wb_gain_min, s->wb_gain_max));
-    }
+    /* channel factors: red and blue toward their targets, green kept; then all scaled so that
+     * the smallest factor is 1 (gains only amplify) */
+    double k[3];
+    for (int c = 0; c < 3; c++) k[c] = 1.0 + cam->gain[c + 1] / 100.0;
+    for (int c = 0; c < 3; c += 2) k[c] *= step_factor(target[c], mean[c], s->wb_speed);
+    double kmin = fmin(k[0], fmin(k[1], k[2]));
+    for (int c = 0; c < 3; c++)
+        cam->gain[c + 1] = (int)lround(clampd((k[c] / kmin - 1.0) * 100.0, s->wb_gain_min, s->wb_gain_max));
 }
 
 static void auto_after_fill(sim_cam *cam, sim_buf *b, const sim_image *img)

@@ -147,7 +147,7 @@ static int dev_cmd(sim_cam *cam, int hCam, UINT cmd, void *p, UINT cb)
     case 6: CAP(SHUTTER_CAPS); SETU(s->shutter, single_bit_of(v, d->caps & SHUTTER_CAPS));
     case 7: CAP(SHUTTER_CAPS); GETU(s->shutter);
     /* XS/HS */
-    case 8: CAP(CAP_XS_HS); SETU(s->xs_hs, v <= 1);
+    case 8: CAP(CAP_XS_HS); SETU(s->xs_hs, v == 0 || v == CAP_XS_HS);
     case 9: CAP(CAP_XS_HS); GETU(s->xs_hs);
     case 10: CAP(CAP_XS_HS); GETU(0);
     /* log mode (LogMode: 0 factory, 1 off, 2 manual, 3 auto) */

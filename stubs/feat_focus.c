@@ -71,11 +71,13 @@ static struct focus_state {
 
 static const lens_desc *L(sim_cam *cam) { return &lens_descs[cam->slot]; }
 
-static int sharp_at(const lens_desc *d, double f)
+static double sharp_exact(const lens_desc *d, double f)
 {
     double t = (f - d->best) / d->width;
-    return (int)lround(1000.0 * exp(-t * t));
+    return 1000.0 * exp(-t * t);
 }
+
+static int sharp_at(const lens_desc *d, double f) { return (int)lround(sharp_exact(d, f)); }
 
 /* zone presets: a 3 x 3 grid of the full sensor */
 static rect zone_of(sim_cam *cam, UINT preset, int *ok)
@@ -135,12 +137,13 @@ static void __attribute__((constructor)) focus_init(void)
 /* ---- auto-focus run ---- */
 static UINT af_search(const lens_desc *d, int lo, int hi)
 {
-    int best = lo, bs = -1;
+    int best = lo;
+    double bs = -1;
     int step = (hi - lo) / 32;
     if (step < (int)d->finc) step = (int)d->finc;
-    for (int f = lo; f <= hi; f += step) { int v = sharp_at(d, f); if (v > bs) { bs = v; best = f; } }
+    for (int f = lo; f <= hi; f += step) { double v = sharp_exact(d, f); if (v > bs) { bs = v; best = f; } }
     int a = best - step < lo ? lo : best - step, b = best + step > hi ? hi : best + step;
-    for (int f = a; f <= b; f += (int)d->finc) { int v = sharp_at(d, f); if (v > bs) { bs = v; best = f; } }
+    for (int f = a; f <= b; f += (int)d->finc) { double v = sharp_exact(d, f); if (v > bs) { bs = v; best = f; } }
     return (UINT)best;
 }
 
