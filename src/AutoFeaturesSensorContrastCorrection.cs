@@ -90,12 +90,15 @@ namespace uEye
         /// <returns></returns>
         public Status GetRange(out Range<double> range)
         {
-            // Returns an empty Range; the min, max and inc read below are local only.
             range = new Range<double>();
             double min = 0;
             double max = 0;
             double inc = 0;
-            return GetRange(out min, out max, out inc);
+            Status ret = GetRange(out min, out max, out inc);
+            range.Minimum = min;
+            range.Maximum = max;
+            range.Increment = inc;
+            return ret;
         }
 
         /// <summary>

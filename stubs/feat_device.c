@@ -187,7 +187,7 @@ static int dev_cmd(sim_cam *cam, int hCam, UINT cmd, void *p, UINT cb)
     case 29: CAP(CAP_FPN); GETU(0);
     case 30: CAP(CAP_FPN); GETU(s->fpn);
     case 31: CAP(CAP_FPN); SETU(s->fpn, v <= 1);
-    case 104: CAP(CAP_FPN); GETU(d->fpn_calibrated);
+    case 104: CAP(CAP_FPN); GETU(d->fpn_calibrated ? CAP_FPN : 0);  /* mask of calibrated features */
     case 105: CAP(CAP_FPN); SETU(s->fpn_loading, v <= 1);
     case 106: CAP(CAP_FPN); GETU(s->fpn_loading);
     case 110: CAP(CAP_FPN); GETU(0);

@@ -1,3 +1,4 @@
+#pragma warning disable CS0618 // PeakWhite is marked obsolete in src/ but is still offered
 using System;
 using System.Threading;
 using uEye.Defines;
@@ -72,8 +73,8 @@ namespace uEye.Tests
             Assert.Equal(Status.Success, s.AntiFlicker.Set(AntiFlickerMode.Sensor50Fixed));
             s.AntiFlicker.Get(out AntiFlickerMode af);
             Assert.Equal(AntiFlickerMode.Sensor50Fixed, af);
-            Assert.Equal(Status.Success, s.Contrast.Correction.GetRange(out double min, out double max, out double inc));
-            Assert.Equal((0.0, 1.0, 0.01), (min, max, inc));
+            Assert.Equal(Status.Success, s.Contrast.Correction.GetRange(out Range<double> range));
+            Assert.Equal((0.0, 1.0, 0.01), (range.Minimum, range.Maximum, range.Increment));
             Assert.Equal(Status.Success, s.Contrast.Correction.Set(0.25));
             s.Contrast.Correction.Get(out double cc);
             Assert.Equal(0.25, cc);
@@ -161,6 +162,9 @@ namespace uEye.Tests
                 (back.Reference, back.Hysteresis, back.Channel, back.ShutterRange.Minimum, back.ShutterRange.Maximum, peakOn));
             Assert.Equal(Status.Success, s.Peak.GetConfigurationRange(out AesPeakConfigurationRange range));
             Assert.Equal(255u, range.ReferenceRange.Maximum);
+            // the older peak-white layout (88 bytes) shows the same configuration
+            Assert.Equal(Status.Success, s.PeakWhite.GetConfiguration(out AesPeakWhiteConfiguration white));
+            Assert.Equal((180u, 40.0), (white.Reference, white.ShutterRange.Maximum));
         }
 
         [Fact]

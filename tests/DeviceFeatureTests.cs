@@ -103,6 +103,8 @@ namespace uEye.Tests
             Assert.Equal(Status.Success, M.FpnCorrection.DataLoading.Set(FPNCorrectionDataLoadingMode.On));
             M.FpnCorrection.Get(out FPNCorrectionMode mode);
             M.FpnCorrection.DataLoading.Get(out FPNCorrectionDataLoadingMode loading);
+            M.FpnCorrection.GetCalibrated(out bool calibrated);
+            Assert.True(calibrated);
             Assert.Equal((FPNCorrectionMode.Hardware, FPNCorrectionDataLoadingMode.On), (mode, loading));
             Assert.Equal(Status.NOT_SUPPORTED, F.FpnCorrection.Set(FPNCorrectionMode.Hardware));
         }

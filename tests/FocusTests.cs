@@ -78,6 +78,20 @@ namespace uEye.Tests
         }
 
         [Fact]
+        public void StoppedAutoFocusIsCancelledWithoutCallback()
+        {
+            bool called = false;
+            cam.Focus.Callback.FocusCallbackEvent += (f, s) => called = true;
+            Assert.Equal(Status.Success, cam.Focus.LensResponseTime.Set(50));
+            Assert.Equal(Status.Success, cam.Focus.Trigger());
+            cam.Focus.Auto.GetStatus(out FocusStatus running);
+            Assert.Equal(Status.Success, cam.Focus.StopTrigger());
+            Thread.Sleep(800);
+            cam.Focus.Auto.GetStatus(out FocusStatus stopped);
+            Assert.Equal((FocusStatus.Focusing, FocusStatus.Cancel, false), (running, stopped, called));
+        }
+
+        [Fact]
         public void FocusSettingsReadBack()
         {
             var f = cam.Focus;
@@ -95,7 +109,10 @@ namespace uEye.Tests
             Assert.Equal(Status.Success, f.Zone.SetWeight(weights));
             f.Zone.GetWeight(out int[] back);
             Assert.Equal(weights, back);
-            Assert.Equal(Status.Success, f.Aoi.Set(2, new Rectangle(40, 40, 200, 100), AutoFocusAoiWeight.Middle));
+            Assert.Equal(Status.Success, f.Aoi.Set(0, new Rectangle(40, 40, 200, 100), AutoFocusAoiWeight.Middle));
+            Assert.Equal(Status.Success, f.Aoi.Get(out uint aoi, out Rectangle aoiRect, out AutoFocusAoiWeight aoiWeight));
+            Assert.Equal((0u, new Rectangle(40, 40, 200, 100), AutoFocusAoiWeight.Middle), (aoi, aoiRect, aoiWeight));
+            Assert.Equal(Status.InvalidParameter, f.Aoi.Set(5, new Rectangle(40, 40, 200, 100), AutoFocusAoiWeight.Middle));
             Assert.Equal(Status.Success, f.SharpnessAlgorithm.Set(AutoFocusSharpnessAlgorithm.MeanScore));
             Assert.Equal(Status.Success, f.PeakSearchAlgorithm.Set(AutoFocusPeakSearchAlgorithm.FullScan));
             Assert.Equal(Status.Success, f.LensResponseTime.Set(300));
@@ -145,6 +162,8 @@ namespace uEye.Tests
             double mean = grey.Average();
             double variance = grey.Select(v => v * v).Average() - mean * mean;
             Assert.Equal(variance, sharp, 2);
+            Assert.Equal(Status.Success, cam.Image.Measure.Inquire(1, out back, out float live));
+            Assert.Equal(sharp, live);
             Assert.Equal(Status.InvalidParameter, cam.Image.Measure.SetAOI(7, rect));
         }
 
