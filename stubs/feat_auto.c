@@ -6,7 +6,8 @@
  * and is_AutoParameter (auto white balance 1-8, AES peak 10/11/14-17, Appendix A layouts).
  *
  * What each simulated camera offers comes from auto_desc[] below (the auto-feature columns of the
- * camera description, one row per row of sim_models[]).
+ * camera description, one row per row of sim_models[]). Parameter sets save "auto_brightness"
+ * (reference, software shutter/gain switches and maxima).
  *
  * The controllers run on every captured frame (after-fill hook):
  *  - auto brightness (software shutter/gain, "once", or the sensor-side shutter/gain switches):
@@ -27,6 +28,7 @@
 #include "sim.h"
 
 #include <math.h>
+#include <stdio.h>
 #include <string.h>
 
 /* AutoAbilityMode bits (src/Defines/AutoAbilityMode.cs) */
@@ -137,6 +139,8 @@ static void auto_open(sim_cam *cam)
     s->bright_status = s->wb_status[0] = s->wb_status[1] = s->wb_status[2] = 4; /* disabled */
 }
 
+static int set_auto(sim_cam *cam, int param, double *v1, double *v2);
+
 /* ---- controllers ---- */
 static double clampd(double v, double lo, double hi) { return v < lo ? lo : v > hi ? hi : v; }
 
@@ -174,7 +178,7 @@ static void brightness_step(sim_cam *cam, struct auto_state *s, double mean)
     if (do_shutter) {
         double frame_ms = 1000.0 / (s->sw_fps || s->s_fps ? m->fps_min : cam->fps);
         double hi = fmin(fmin(s->shutter_max, m->exp_max), frame_ms);
-        double e = clampd(cam->exposure * want / gk, m->exp_min, hi);
+        double e = clampd(round(cam->exposure * want / gk / m->exp_inc) * m->exp_inc, m->exp_min, hi);
         /* when lowering, take the gain down first */
         if (do_gain && f < 1.0 && cam->gain[0] > 0) e = cam->exposure;
         want = want * cam->exposure / e;        /* what remains for the gain */
@@ -240,10 +244,30 @@ static void auto_after_fill(sim_cam *cam, sim_buf *b, const sim_image *img)
     wb_step(cam, s, mean);
 }
 
+/* parameter sets: reference, software shutter/gain switches, their maxima */
+static void get_bright(sim_cam *cam, char *o, size_t n)
+{
+    struct auto_state *s = &st[cam->slot];
+    snprintf(o, n, "%.17g %d %d %.17g %.17g", s->reference, s->sw_shutter, s->sw_gain, s->gain_max, s->shutter_max);
+}
+
+static int set_bright(sim_cam *cam, const char *t)
+{
+    double v[5];
+    if (sscanf(t, "%lf %lf %lf %lf %lf", &v[0], &v[1], &v[2], &v[3], &v[4]) != 5) return IS_INVALID_PARAMETER;
+    const int cmd[5] = { 0x8000, 0x8802, 0x8800, 0x8002, 0x8004 };
+    for (int i = 0; i < 5; i++) {
+        int r = set_auto(cam, cmd[i], &v[i], NULL);
+        if (r) return r;
+    }
+    return IS_SUCCESS;
+}
+
 static void __attribute__((constructor)) auto_init(void)
 {
     sim_on_open(auto_open);
     sim_add_after_fill(auto_after_fill);
+    sim_add_param("auto_brightness", get_bright, set_bright);
 }
 
 /* ---- is_SetAutoParameter ---- */

@@ -18,10 +18,13 @@
  * The temperature is computed from the description's base temperature, the pixel clock and the
  * number of frames since the camera was opened (it warms up while it works, 0.01 °C per frame, at
  * most +1 °C); the status compares it with the warning and critical thresholds.
+ * Parameter sets save "shutter_mode".
  */
 #include "sim.h"
 
 #include <math.h>
+#include <stdio.h>
+#include <stdlib.h>
 #include <string.h>
 
 enum {
@@ -302,8 +305,18 @@ INT is_SetGlobalShutter(INT hCam, INT mode)
     return r;
 }
 
+/* parameter sets: the shutter mode */
+static void get_shutter(sim_cam *cam, char *o, size_t n) { snprintf(o, n, "%u", st[cam->slot].shutter); }
+static int set_shutter(sim_cam *cam, const char *t)
+{
+    UINT v = (UINT)strtoul(t, NULL, 10);
+    int r = dev_cmd(cam, cam->handle, 6, &v, 4);
+    return r == SIM_PASS ? IS_NOT_SUPPORTED : r;
+}
+
 static void __attribute__((constructor)) dev_init(void)
 {
     sim_on_open(dev_open);
     sim_add_cmd("is_DeviceFeature", dev_cmd);
+    sim_add_param("shutter_mode", get_shutter, set_shutter);
 }

@@ -19,10 +19,13 @@
  * last captured frame when the pointer is NULL) from its pixels: Tenengrad (mean squared Sobel
  * gradient), mean score (mean absolute neighbour difference), histogram variance (variance of the
  * grey values) or Sobel (mean absolute Sobel gradient).
+ *
+ * Parameter sets save "focus_manual" and "zoom".
  */
 #include "sim.h"
 
 #include <math.h>
+#include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
 #include <unistd.h>
@@ -51,6 +54,9 @@ static const lens_desc lens_descs[SIM_MAX_CAMS] = {
         .caps = 0,
     },
 };
+
+INT is_Focus(INT hCam, UINT cmd, void *p, UINT cb);
+INT is_Zoom(INT hCam, UINT cmd, void *p, UINT cb);
 
 typedef struct { int x, y, w, h; } rect;
 typedef struct { rect r; int weight; int set; } af_aoi;
@@ -128,10 +134,34 @@ static void focus_open(sim_cam *cam)
 
 static void focus_close(sim_cam *cam) { st[cam->slot].gen++; st[cam->slot].cb_fn = NULL; }
 
+/* parameter sets: manual focus and zoom ("-" for a camera without them) */
+static void get_focus(sim_cam *cam, char *o, size_t n)
+{
+    if (L(cam)->caps) snprintf(o, n, "%u", st[cam->slot].manual); else snprintf(o, n, "-");
+}
+static int set_focus(sim_cam *cam, const char *t)
+{
+    if (!L(cam)->caps) return IS_SUCCESS;
+    UINT v = (UINT)strtoul(t, NULL, 10);
+    return is_Focus(cam->handle, 7, &v, 4);
+}
+static void get_zoom(sim_cam *cam, char *o, size_t n)
+{
+    if (L(cam)->zoom_caps) snprintf(o, n, "%.17g", st[cam->slot].zoom); else snprintf(o, n, "-");
+}
+static int set_zoom(sim_cam *cam, const char *t)
+{
+    if (!L(cam)->zoom_caps) return IS_SUCCESS;
+    double z = atof(t);
+    return is_Zoom(cam->handle, 3, &z, 8);
+}
+
 static void __attribute__((constructor)) focus_init(void)
 {
     sim_on_open(focus_open);
     sim_on_close(focus_close);
+    sim_add_param("focus_manual", get_focus, set_focus);
+    sim_add_param("zoom", get_zoom, set_zoom);
 }
 
 /* ---- auto-focus run ---- */

@@ -179,6 +179,9 @@ namespace uEye.Tests
             cam.AutoFeatures.GetInfo(out Types.AutoFeature.Information info);
             Assert.InRange(info.BrightStatus.Value, 98, 102);
             Assert.Equal(100 - info.BrightStatus.Value, info.BrightStatus.Error);
+            // brightness is proportional to the exposure: 10 ms gave a mean of 63.7
+            cam.Timing.Exposure.Get(out double exposure);
+            Assert.InRange(exposure, 15.3, 16.1);
         }
 
         [Fact]
