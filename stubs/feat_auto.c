@@ -24,6 +24,10 @@
  *    three factors are then scaled so that the smallest is 1 and set as the channel gains
  *    (0..100, within the white-balance gain range). When both are within the hysteresis (or at a
  *    gain limit) event 12 (white balance finished) is signalled once per run.
+ *  - AES peak (is_AutoParameter 10 = on): instead of the mean, the brightest value of the
+ *    configured channels (in the configured rectangle) is driven to the configured reference by
+ *    the exposure, within the configured exposure range; event 13 when it is within the
+ *    configured hysteresis.
  */
 #include "sim.h"
 
@@ -227,6 +231,45 @@ static void wb_step(sim_cam *cam, struct auto_state *s, const double mean[3])
         cam->gain[c + 1] = (int)lround(clampd((k[c] / kmin - 1.0) * 100.0, s->wb_gain_min, s->wb_gain_max));
 }
 
+/* AES peak: the brightest value of the selected channels (inside the user rectangle, if set) is
+ * driven to the configured reference by the exposure, within the configured exposure range */
+static void aes_step(sim_cam *cam, struct auto_state *s, const sim_image *img)
+{
+    const aes_cfg *c = &s->aes;
+    int x0 = 0, y0 = 0, x1 = img->width, y1 = img->height;
+    if (c->rect[2] && c->rect[3]) {
+        x0 = c->rect[0] - img->x0; y0 = c->rect[1] - img->y0;
+        x1 = x0 + c->rect[2]; y1 = y0 + c->rect[3];
+        if (x0 < 0) x0 = 0;
+        if (y0 < 0) y0 = 0;
+        if (x1 > img->width) x1 = img->width;
+        if (y1 > img->height) y1 = img->height;
+    }
+    float peak = 0;
+    for (int y = y0; y < y1; y++)
+        for (int x = x0; x < x1; x++) {
+            size_t i = (size_t)y * img->width + x;
+            if (c->channel & 1) peak = fmaxf(peak, img->r[i]);
+            if ((c->channel & 2) && !img->mono) peak = fmaxf(peak, img->g[i]);
+            if ((c->channel & 4) && !img->mono) peak = fmaxf(peak, img->b[i]);
+        }
+    peak = fminf(peak, 255);
+    s->bright_value = (int)lround(peak);
+    s->bright_err = (int)c->ref - s->bright_value;
+    if (fabs((double)c->ref - peak) <= c->hyst) {
+        s->bright_status = 2;
+        if (!s->bright_done) { s->bright_done = 1; sim_signal(cam, EV_BRIGHTNESS_FINISHED); }
+        return;
+    }
+    s->bright_status = 1;
+    s->bright_done = 0;
+    if (++s->frames_since_step <= (int)c->skip) return;
+    s->frames_since_step = 0;
+    double hi = fmin(c->max, 1000.0 / cam->fps);
+    double e = cam->exposure * step_factor(c->ref, peak, s->speed);
+    cam->exposure = clampd(round(e / cam->m->exp_inc) * cam->m->exp_inc, fmax(c->min, cam->m->exp_min), hi);
+}
+
 static void auto_after_fill(sim_cam *cam, sim_buf *b, const sim_image *img)
 {
     (void)b;
@@ -240,7 +283,8 @@ static void auto_after_fill(sim_cam *cam, sim_buf *b, const sim_image *img)
         sum[2] += fminf(fmaxf(img->b[i], 0), 255);
     }
     double mean[3] = { sum[0] / n, sum[1] / n, sum[2] / n };
-    brightness_step(cam, s, (mean[0] + mean[1] + mean[2]) / 3.0);
+    if (s->aes_enable) aes_step(cam, s, img);
+    else brightness_step(cam, s, (mean[0] + mean[1] + mean[2]) / 3.0);
     wb_step(cam, s, mean);
 }
 
@@ -451,6 +495,7 @@ INT is_GetAutoInfo(INT hCam, BYTE *p)
         int ctrl = (s->sw_shutter || s->s_shutter || s->s_gain_shutter || s->bright_once ? 1 : 0) |
                    (s->sw_gain || s->s_gain || s->s_gain_shutter || s->bright_once ? 2 : 0);
         put_i32(p, 12, ctrl);
+        if (s->aes_enable) ctrl |= 1;
         put_i32(p, 16, ctrl ? s->bright_status : 4);
         for (int c = 0; c < 3; c++) {
             put_i32(p, 20 + 12 * c, s->wb_value[c]);

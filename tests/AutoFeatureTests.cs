@@ -185,6 +185,26 @@ namespace uEye.Tests
         }
 
         [Fact]
+        public void PeakControlDrivesTheBrightestPixelToItsReference()
+        {
+            var finished = new ManualResetEventSlim();
+            cam.EventAutoBrightnessFinished += (s, e) => finished.Set();
+            var peak = cam.AutoFeatures.Software.Peak;
+            peak.GetConfiguration(out AesPeakConfiguration config);
+            config.Reference = 200;
+            config.FrameSkip = 0;
+            config.Channel = AesPeakChannel.Red;
+            Assert.Equal(Status.Success, peak.SetConfiguration(config));
+            Assert.Equal(Status.Success, peak.SetEnable(true));
+            Assert.True(CaptureUntil(finished));
+            cam.AutoFeatures.GetInfo(out Types.AutoFeature.Information info);
+            Assert.InRange(info.BrightStatus.Value, 198, 202);
+            // the brightest red value of the scene is 127 at 10 ms
+            cam.Timing.Exposure.Get(out double exposure);
+            Assert.InRange(exposure, 15.5, 16.0);
+        }
+
+        [Fact]
         public void AutoWhiteBalanceSettlesOnTheOffsets()
         {
             var finished = new ManualResetEventSlim();
