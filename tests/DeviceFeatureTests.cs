@@ -18,7 +18,9 @@ namespace uEye.Tests
         public DeviceFeatureTests()
         {
             Assert.Equal(Status.Success, cam.Init(1));
-            Assert.Equal(Status.Success, mono.Init(2));
+            Status opened = mono.Init(2);
+            if (opened != Status.Success) cam.Exit();
+            Assert.Equal(Status.Success, opened);
         }
 
         public void Dispose()
