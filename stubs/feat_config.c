@@ -94,8 +94,9 @@ INT is_Configuration(UINT cmd, void *p, UINT cb)
 
 /* ================= memory mode of a device that is not open ================= */
 
-/* a device setting: it stays while the process runs, whether the camera is opened or not */
-static UINT memory_mode[SIM_MAX_CAMS];
+/* a device setting: it stays while the process runs, whether the camera is opened or not;
+ * an open camera reads and sets the same value (feat_device.c, commands 90/91) */
+UINT sim_device_memory_mode[SIM_MAX_CAMS];
 #define MEMORY_MODE_DEFAULT 0
 
 static int memory_mode_cmd(sim_cam *cam, int hCam, UINT cmd, void *p, UINT cb)
@@ -107,13 +108,13 @@ static int memory_mode_cmd(sim_cam *cam, int hCam, UINT cmd, void *p, UINT cb)
     UINT supported = sim_models[slot].image_mem_mb > 0 ? 1 : 0, v;
     switch (cmd) {
     case 102: memcpy(p, &supported, 4); return IS_SUCCESS;
-    case 90: memcpy(p, &memory_mode[slot], 4); return IS_SUCCESS;
+    case 90: memcpy(p, &sim_device_memory_mode[slot], 4); return IS_SUCCESS;
     case 92: v = MEMORY_MODE_DEFAULT; memcpy(p, &v, 4); return IS_SUCCESS;
     default:
         memcpy(&v, p, 4);
         if (v > 1) return IS_INVALID_PARAMETER;
         if (v && !supported) return IS_NOT_SUPPORTED;
-        memory_mode[slot] = v;
+        sim_device_memory_mode[slot] = v;
         return IS_SUCCESS;
     }
 }

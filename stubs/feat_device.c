@@ -80,7 +80,7 @@ static const dev_desc dev_descs[SIM_MAX_CAMS] = {
 static struct dev_state {
     UINT shutter, linescan, linescan_number, xs_hs, log_mode, log_value, log_gain;
     UINT merge_mode, merge_pos, merge_height, merge_add_pos;
-    UINT fpn, fpn_loading, black_ref, bit_depth, jpeg, noise, image_effect, wdr, i2c_rsc, memory_mode, alt_trigger;
+    UINT fpn, fpn_loading, black_ref, bit_depth, jpeg, noise, image_effect, wdr, i2c_rsc, alt_trigger;
     INT source_gain, mi_mode;
     INT ts[3];                          /* mode, pin, edge */
     double mi[8][2]; UINT mi_n;
@@ -268,8 +268,8 @@ static int dev_cmd(sim_cam *cam, int hCam, UINT cmd, void *p, UINT cb)
     case 87: CAP(CAP_I2C_RSC); GETU(s->i2c_rsc);
     case 88: CAP(CAP_I2C_RSC); GETU(0);
     /* memory mode (through an open camera) */
-    case 90: CAP(CAP_MEMORY); GETU(s->memory_mode);
-    case 91: CAP(CAP_MEMORY); SETU(s->memory_mode, v <= 1);
+    case 90: CAP(CAP_MEMORY); GETU(sim_device_memory_mode[cam->slot]);
+    case 91: CAP(CAP_MEMORY); SETU(sim_device_memory_mode[cam->slot], v <= 1);
     case 92: CAP(CAP_MEMORY); GETU(0);
     /* external interface: supported types, configuration (22 bytes, packed) */
     case 97: CAP(CAP_EXT_IF); GETU(d->ext_if_types);

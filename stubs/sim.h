@@ -157,6 +157,7 @@ struct timespec sim_deadline(long ms);
 /* ---- cameras ---- */
 sim_cam *sim_cam_get(int hCam);                  /* open camera of a handle, else NULL */
 int sim_model_slot(int id);                       /* camera ID, or device ID | 0x8000 -> slot, -1 */
+extern UINT sim_device_memory_mode[SIM_MAX_CAMS];     /* camera memory mode: a device setting (feat_config.c) */
 int sim_err(sim_cam *cam, int code);              /* record last error of cam, return code */
 const char *sim_error_text(int code);
 void sim_reset_defaults(sim_cam *cam);            /* core defaults, then every open hook */
