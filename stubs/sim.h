@@ -85,6 +85,20 @@ typedef struct sim_model {
     double gain_max_factor;            /* master gain 100 -> this factor (0 -> 1.0) */
     int has_rgb_gain;                  /* colour cameras: red/green/blue gains 0..100 -> 1.0..2.0 */
     int gain_default[4];               /* master, red, green, blue (0..100) */
+    /* issue 7: trigger, I/O, memories, sequencer (feat_trigger.c, feat_io.c, feat_memories.c, feat_sequencer.c) */
+    unsigned trigger_modes;            /* supported Defines.TriggerMode bits (0x1000 = continuous, 8 = software) */
+    int trig_delay_min, trig_delay_max, trig_delay_inc;          /* µs */
+    unsigned debounce_modes;           /* TriggerDebounceMode bits, 0 = none */
+    int debounce_min, debounce_max, debounce_inc, debounce_default; /* µs */
+    int burst_max, frame_prescaler_max, line_prescaler_max;      /* 0 = not supported */
+    int level_trigger;                 /* level-controlled trigger input */
+    unsigned gpios, gpio_caps;         /* GPIO pins (bit per pin); GPIOConfiguration bits every pin offers */
+    int flash_delay_min, flash_delay_max, flash_dur_min, flash_dur_max; /* µs, step 1 */
+    double pwm_freq_min, pwm_freq_max, pwm_freq_inc;             /* Hz; duty cycle 0..1 step 0.01 */
+    int user_mem_size;                 /* extended persistent user memory (bytes); the legacy one is the 64-byte EEPROM */
+    int param_sets;                    /* parameter sets the camera stores (0 = none) */
+    int seq_sets, seq_paths;           /* sequencer sets and paths per set (0 = no sequencer) */
+    unsigned seq_features, seq_trigger_sources; /* Defines.SequencerFeature / SequencerTriggerSource bits */
 } sim_model;
 
 /* ---- image buffers ---- */

@@ -79,23 +79,6 @@ INT is_GetHdrKneepointInfo(INT s32Cam, BYTE* kneePoint/*byte[]*/, INT s32Size) N
 INT is_SetGlobalShutter(INT s32Cam, INT s32Mode) NS
 
 /* ---- issue 7: trigger, I/O, I2C and memories, parameter sets, sequencer, identity and status, configuration, display (is_IpConfig and is_MemContent have no caller in src/) ---- */
-INT is_SetExternalTrigger(INT s32Cam, INT s32Mode) NS
-INT is_ForceTrigger(INT s32Cam) NS
-INT is_SetTriggerDelay(INT s32Cam, INT s32Delay) NS
-INT is_SetTriggerCounter(INT s32Cam, INT s32Mode) NS
-INT is_TriggerDebounce(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_Trigger(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_SetTimeout(INT s32Cam, UINT s32Mode, UINT s32Timeout) NS
-INT is_GetTimeout(INT s32Cam, UINT s32Mode, UINT* s32Timeout) NS
-INT is_IO(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_WriteI2C(INT s32CamHandle, INT s32AddrDev, INT s32AddrReg, BYTE* pData, INT s32Count) NS
-INT is_ReadI2C(INT s32CamHandle, INT s32AddrDev, INT s32AddrReg, BYTE* pData, INT s32Count) NS
-INT is_PersistentMemory(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_ReadEEPROM(INT s32CamHandle, INT s32Addr, BYTE* pData, INT s32Count) NS
-INT is_WriteEEPROM(INT s32CamHandle, INT s32Addr, BYTE* pData, INT s32Count) NS
-INT is_ParameterSet(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_ResetToDefault(INT s32CamHandle) NS
-INT is_Sequencer(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
 INT is_SetErrorReport(INT s32Cam, INT s32Value) NS
 INT is_CameraStatus(INT s32Cam, INT s32Info, INT s32Value) NS
 INT is_CaptureStatus(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
