@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using uEye.Defines;
+using uEye.Types;
+using Xunit;
+
+namespace uEye.Tests
+{
+    // Parameter sets and the sequencer through uEye.Camera against the stand-in
+    // (stubs/feat_paramset.c, stubs/feat_sequencer.c). Camera 1 stores one parameter set and has
+    // a sequencer with 8 sets and 2 paths per set; camera 2 has neither. Default exposure of
+    // camera 1: 10 ms; default trigger delay 0.
+    public class ParameterTests : IDisposable
+    {
+        private readonly Camera cam = new Camera();
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "ueye-param-" + Guid.NewGuid().ToString("N"));
+
+        public ParameterTests()
+        {
+            Directory.CreateDirectory(dir);
+            Assert.Equal(Status.Success, cam.Init(1));
+        }
+
+        public void Dispose()
+        {
+            cam.Exit();
+            Directory.Delete(dir, true);
+        }
+
+        private void Change()
+        {
+            Assert.Equal(Status.Success, cam.Timing.Exposure.Set(20.0));
+            Assert.Equal(Status.Success, cam.Trigger.Delay.Set(1234));
+            Assert.Equal(Status.Success, cam.IO.Pwm.SetParams(300.0, 0.75));
+        }
+
+        private void AssertChanged(bool changed)
+        {
+            cam.Timing.Exposure.Get(out double exposure);
+            cam.Trigger.Delay.Get(out int delay);
+            cam.IO.Pwm.GetParams(out double freq, out double duty);
+            if (changed) Assert.Equal((20.0, 1234, 300.0, 0.75), (exposure, delay, freq, duty));
+            else Assert.Equal((10.0, 0, 1.0, 0.5), (exposure, delay, freq, duty));
+        }
+
+        [Fact]
+        public void SaveToFileAndLoadRestoresEverySetting()
+        {
+            string file = Path.Combine(dir, "camera set ä.ini");
+            Change();
+            Assert.Equal(Status.Success, cam.Parameter.Save(file));
+            string text = File.ReadAllText(file);
+            Assert.StartsWith("[Parameters]", text);
+            Assert.Contains("exposure=20\n", text);
+            Assert.Contains("trigger_delay=1234\n", text);
+
+            Assert.Equal(Status.Success, cam.Parameter.ResetToDefault());
+            AssertChanged(false);
+            Assert.Equal(Status.Success, cam.Parameter.Load(file));
+            AssertChanged(true);
+        }
+
+        [Fact]
+        public void LoadingAMissingOrForeignFileFails()
+        {
+            Assert.Equal(Status.FILE_READ_OPEN_ERROR, cam.Parameter.Load(Path.Combine(dir, "none.ini")));
+            string other = Path.Combine(dir, "other.txt");
+            File.WriteAllText(other, "exposure=20\n");
+            Assert.Equal(Status.InvalidParameter, cam.Parameter.Load(other));
+            Assert.Equal(Status.InvalidParameter, cam.Parameter.Load(""));
+            AssertChanged(false);
+        }
+
+        [Fact]
+        public void ParameterSetInTheCamera()
+        {
+            Assert.True(cam.Parameter.Supported);
+            cam.Parameter.GetNumSupported(out uint n);
+            Assert.Equal(1u, n);
+            Assert.Equal(Status.Success, cam.Parameter.Clear());
+            Assert.Equal(Status.PARAMETER_SET_NOT_PRESENT, cam.Parameter.Load());
+
+            Change();
+            Assert.Equal(Status.Success, cam.Parameter.Save());
+            cam.Exit();
+            Assert.Equal(Status.Success, cam.Init(1));
+            AssertChanged(false);
+            Assert.Equal(Status.Success, cam.Parameter.Load());
+            AssertChanged(true);
+            Assert.Equal(Status.Success, cam.Parameter.Clear());
+
+            var other = new Camera();
+            try
+            {
+                Assert.Equal(Status.Success, other.Init(2));
+                Assert.False(other.Parameter.Supported);
+                Assert.Equal(Status.NOT_SUPPORTED, other.Parameter.Save());
+            }
+            finally { other.Exit(); }
+        }
+
+        [Fact]
+        public void SequencerSetsPathsAndConfigurationFile()
+        {
+            var seq = cam.Sequencer;
+            seq.GetSupported(out bool supported);
+            Assert.True(supported);
+            seq.GetSupportedTriggerSources(out List<SequencerTriggerSource> sources);
+            Assert.Equal(new[] { 0, 1, 2, 4 }, sources.ConvertAll(s => (int)s));   // Off, FrameEnd, FrameStart, ExposureEnd
+            seq.Configuration.Sets.GetMaximumNumberOfSets(out uint sets);
+            Assert.Equal(8u, sets);
+
+            Assert.Equal(Status.Success, seq.Configuration.SetEnable(true));
+            Assert.Equal(Status.Success, seq.Configuration.Sets.SetSelected(2));
+            Assert.Equal(Status.Success, cam.Timing.Exposure.Set(15.0));
+            Assert.Equal(Status.Success, seq.Configuration.Sets.SaveSelected());
+            Assert.Equal(Status.Success, seq.Configuration.Features.SetEnable(Defines.SequencerFeature.Exposure, true));
+            Assert.Equal(Status.Success, seq.Configuration.Sets.SetPath(1, new SequencerPath(3, SequencerTriggerSource.FrameEnd, SequencerTriggerActivation.Off)));
+            Assert.Equal(Status.Success, seq.Configuration.Sets.SetStart(2));
+
+            string file = Path.Combine(dir, "seq.txt");
+            Assert.Equal(Status.Success, seq.Configuration.SaveToFile(file));
+            Assert.Equal(Status.Success, seq.Reset());
+            seq.Configuration.Sets.GetStart(out int start);
+            Assert.Equal(1, start);
+            Assert.Equal(Status.Success, seq.Configuration.LoadFromFile(file));
+
+            seq.Configuration.Sets.GetStart(out start);
+            Assert.Equal(2, start);
+            Assert.Equal(Status.Success, seq.Configuration.Sets.SetSelected(2));
+            Assert.Equal(Status.Success, seq.Configuration.Features.GetValue(Defines.SequencerFeature.Exposure, out double exposure));
+            Assert.Equal(15.0, exposure);
+            seq.Configuration.Features.GetEnable(Defines.SequencerFeature.Exposure, out bool enabled);
+            Assert.True(enabled);
+            Assert.Equal(Status.Success, seq.Configuration.Sets.GetPaths(out List<SequencerPath> paths));
+            Assert.Equal(2, paths.Count);
+            Assert.Equal((3u, SequencerTriggerSource.FrameEnd), (paths[1].NextSet, paths[1].TriggerSource));
+        }
+
+        [Fact]
+        public void SequencerRules()
+        {
+            var seq = cam.Sequencer;
+            Assert.Equal(Status.INVALID_MODE, seq.Configuration.Sets.SaveSelected());   // configuration mode is off
+            Assert.Equal(Status.Success, seq.Configuration.SetEnable(true));
+            Assert.Equal(Status.INVALID_MODE, seq.SetEnable(true));
+            Assert.Equal(Status.InvalidParameter, seq.Configuration.Sets.SetSelected(9));
+            Assert.Equal(Status.INVALID_BUFFER_SIZE, seq.Configuration.Features.GetValue(Defines.SequencerFeature.Exposure, out int wrongSize));
+            Assert.Equal(Status.FILE_READ_OPEN_ERROR, seq.Configuration.LoadFromFile(Path.Combine(dir, "none.txt")));
+            Assert.Equal(Status.Success, seq.Configuration.SetEnable(false));
+            Assert.Equal(Status.Success, seq.SetEnable(true));
+            seq.GetEnable(out bool on);
+            Assert.True(on);
+
+            var other = new Camera();
+            try
+            {
+                Assert.Equal(Status.Success, other.Init(2));
+                other.Sequencer.GetSupported(out bool supported);
+                Assert.False(supported);
+                Assert.Equal(Status.NOT_SUPPORTED, other.Sequencer.SetEnable(true));
+            }
+            finally { other.Exit(); }
+        }
+    }
+}
