@@ -13,6 +13,9 @@
  * returns the selected feature's value in the selected set with its natural size (double for
  * exposure in ms, INT for gain and AOI offsets, IO_FLASH_PARAMS for flash), and refuses other
  * sizes. Everything is reset on open.
+ * While the sequencer mode is on, each frame takes the values of the features taking part from
+ * the current set (starting at the start set; a set never saved changes nothing) before it is
+ * exposed, and the next frame goes on along path 0 of that set (unless its trigger source is Off).
  */
 #include "sim.h"
 
@@ -43,6 +46,7 @@ typedef struct {
 
 static struct seq_state {
     int mode, config, start, selected;
+    int current;              /* set of the next frame while the sequencer runs */
     int64_t feature;          /* selected feature */
     unsigned enabled;         /* features taking part */
     seq_set set[MAX_SETS];
@@ -141,7 +145,8 @@ static int seq_cmd(sim_cam *cam, UINT cmd, void *p, UINT cb)
         if ((r = get_int(p, cb, &v))) return r;
         if (v != 0 && v != 1) return IS_INVALID_PARAMETER;
         if (cmd == 1 && v && s->config) return IS_INVALID_MODE;
-        if (cmd == 1) s->mode = v; else { s->config = v; if (v) s->mode = 0; }
+        if (cmd == 1) { if (v && !s->mode) s->current = s->start; s->mode = v; }
+        else { s->config = v; if (v) s->mode = 0; }
         return 0;
     case 2: return put_int(p, cb, s->mode);
     case 4: return put_int(p, cb, s->config);
@@ -229,4 +234,26 @@ INT is_Sequencer(INT hCam, UINT cmd, void *p, UINT cb)
     return r ? sim_err(cam, r) : r;
 }
 
-static void __attribute__((constructor)) sequencer_init(void) { sim_on_open(seq_reset); }
+/* pixel stage before the pattern (0) and exposure and gain (100): the set of this frame */
+static void seq_stage(sim_cam *cam, sim_image *img)
+{
+    struct seq_state *s = &st[cam->slot];
+    if (!s->mode || s->current < 1 || s->current > n_sets(cam->m)) return;
+    const seq_set *t = &s->set[s->current - 1];
+    if (t->saved) {
+        if (s->enabled & F_EXPOSURE) is_Exposure(cam->handle, 12, (double[]){t->exposure}, 8);
+        if (s->enabled & F_GAIN) is_SetHardwareGain(cam->handle, t->gain, -1, -1, -1);
+        if (s->enabled & (F_AOI_X | F_AOI_Y)) {
+            INT pt[2] = {s->enabled & F_AOI_X ? t->x : cam->aoi_x, s->enabled & F_AOI_Y ? t->y : cam->aoi_y};
+            if (is_AOI(cam->handle, 32, pt, sizeof pt) == IS_SUCCESS) { img->x0 = cam->aoi_x; img->y0 = cam->aoi_y; }
+        }
+        if (s->enabled & F_FLASH) is_IO(cam->handle, 18, (void *)&t->flash, sizeof t->flash);
+    }
+    if (t->path[0].source && t->path[0].next) s->current = (int)t->path[0].next;
+}
+
+static void __attribute__((constructor)) sequencer_init(void)
+{
+    sim_on_open(seq_reset);
+    sim_add_stage(-10, seq_stage);
+}

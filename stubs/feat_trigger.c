@@ -320,13 +320,16 @@ static int set_counts(sim_cam *c, const char *t)
     return c->m->level_trigger ? is_DeviceFeature(c->handle, 82, &v[3], 4) : IS_SUCCESS;
 }
 
+/* registered before the handlers of other files (a constructor with a priority runs before those
+ * without), so that GET_SUPPORTED_FEATURES asks them first and adds the level-trigger bit */
+static void __attribute__((constructor(200))) trigger_df_init(void) { sim_add_cmd("is_DeviceFeature", df_level); }
+
 static void __attribute__((constructor)) trigger_init(void)
 {
     sim_on_open(trig_open);
     sim_set_trigger_gate(trig_gate);
     sim_wait_timeout_ms = trig_wait_ms;
     sim_add_after_fill(trig_after_fill);
-    sim_add_cmd("is_DeviceFeature", df_level);
     sim_add_param("trigger_mode", get_mode, set_mode);
     sim_add_param("trigger_delay", get_delay, set_delay);
     sim_add_param("trigger_timeout", get_timeout, set_timeout);

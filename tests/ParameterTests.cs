@@ -1,3 +1,4 @@
+#pragma warning disable CS0618 // DeviceParameter is marked obsolete in src/ but is the documented wait argument
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -136,6 +137,30 @@ namespace uEye.Tests
             Assert.Equal(Status.Success, seq.Configuration.Sets.GetPaths(out List<SequencerPath> paths));
             Assert.Equal(2, paths.Count);
             Assert.Equal((3u, SequencerTriggerSource.FrameEnd), (paths[1].NextSet, paths[1].TriggerSource));
+        }
+
+        [Fact]
+        public void RunningSequencerTakesEachFrameFromItsSet()
+        {
+            var sets = cam.Sequencer.Configuration.Sets;
+            Assert.Equal(Status.Success, cam.Sequencer.Configuration.SetEnable(true));
+            foreach (var (set, exposure, next) in new[] { (1, 5.0, 2u), (2, 20.0, 1u) })
+            {
+                Assert.Equal(Status.Success, sets.SetSelected(set));
+                Assert.Equal(Status.Success, cam.Timing.Exposure.Set(exposure));
+                Assert.Equal(Status.Success, sets.SaveSelected());
+                Assert.Equal(Status.Success, sets.SetPath(0, new SequencerPath(next, SequencerTriggerSource.FrameEnd, SequencerTriggerActivation.Off)));
+            }
+            Assert.Equal(Status.Success, cam.Sequencer.Configuration.Features.SetEnable(Defines.SequencerFeature.Exposure, true));
+            Assert.Equal(Status.Success, cam.Sequencer.Configuration.SetEnable(false));
+            Assert.Equal(Status.Success, cam.Sequencer.SetEnable(true));
+            Assert.Equal(Status.Success, cam.Memory.Allocate(out int id, true));
+            foreach (double expected in new[] { 5.0, 20.0, 5.0 })
+            {
+                Assert.Equal(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
+                cam.Timing.Exposure.Get(out double exposure);
+                Assert.Equal(expected, exposure);
+            }
         }
 
         [Fact]
