@@ -85,6 +85,8 @@ typedef struct sim_model {
     double gain_max_factor;            /* master gain 100 -> this factor (0 -> 1.0) */
     int has_rgb_gain;                  /* colour cameras: red/green/blue gains 0..100 -> 1.0..2.0 */
     int gain_default[4];               /* master, red, green, blue (0..100) */
+    int image_mem_mb;                  /* camera-side image memory (MB); 0 = none (memory mode, device info) */
+    unsigned pd_profiles;              /* USB power-delivery profiles (Defines.PowerDeliveryProfile bits); 0 = none */
     /* issue 7: trigger, I/O, memories, sequencer (feat_trigger.c, feat_io.c, feat_memories.c, feat_sequencer.c) */
     unsigned trigger_modes;            /* supported Defines.TriggerMode bits (0x1000 = continuous, 8 = software) */
     int trig_delay_min, trig_delay_max, trig_delay_inc;          /* µs */

@@ -24,6 +24,7 @@ const sim_model sim_models[SIM_MAX_CAMS] = {
         .fps_min = 0.5, .fps_max = 50.0, .fps_default = 20.0, .frame_time_inc = 0.0001,
         .pclk_min = 10, .pclk_max = 40, .pclk_inc = 10, .pclk_default = 40,
         .gain_max_factor = 3.0, .has_rgb_gain = 1, .gain_default = {0, 0, 0, 0},
+        .image_mem_mb = 0, .pd_profiles = 1 | 2 | 4 /* 5 V low/high power, 9 V */,
         .trigger_modes = 0x1000 | 1 | 2 | 8, .trig_delay_min = 0, .trig_delay_max = 4000, .trig_delay_inc = 1,
         .debounce_modes = 1 | 2 | 4 | 8, .debounce_min = 1, .debounce_max = 5000, .debounce_inc = 1, .debounce_default = 1,
         .burst_max = 255, .frame_prescaler_max = 0, .line_prescaler_max = 0, .level_trigger = 1,
@@ -44,6 +45,7 @@ const sim_model sim_models[SIM_MAX_CAMS] = {
         .fps_min = 0.2, .fps_max = 80.0, .fps_default = 25.0, .frame_time_inc = 0.0001,
         .pclk_min = 5, .pclk_max = 40, .pclk_inc = 5, .pclk_default = 30,
         .gain_max_factor = 5.0, .has_rgb_gain = 0, .gain_default = {0, 0, 0, 0},
+        .image_mem_mb = 64, .pd_profiles = 0,
         .trigger_modes = 0x1000 | 1 | 2 | 8 | 0x10 | 0x20 | 0x40 | 0x80, .trig_delay_min = 15, .trig_delay_max = 2000000, .trig_delay_inc = 1,
         .debounce_modes = 0, .debounce_min = 0, .debounce_max = 0, .debounce_inc = 0, .debounce_default = 0,
         .burst_max = 0, .frame_prescaler_max = 100, .line_prescaler_max = 4000, .level_trigger = 0,
@@ -141,6 +143,12 @@ const char *sim_error_text(int code)
     case IS_INVALID_PARAMETER: return "invalid parameter";
     case IS_NOT_SUPPORTED: return "not supported";
     case IS_INVALID_COLOR_FORMAT: return "invalid colour format";
+    case 47: return "invalid error report mode";
+    case 118: return "invalid device ID";
+    case IS_NULL_POINTER: return "null pointer";
+    case IS_OUT_OF_MEMORY: return "out of memory";
+    case IS_INVALID_BUFFER_SIZE: return "invalid buffer size";
+    case 180: return "invalid camera type";
     default: return "error";
     }
 }

@@ -79,53 +79,7 @@ INT is_GetHdrKneepointInfo(INT s32Cam, BYTE* kneePoint/*byte[]*/, INT s32Size) N
 INT is_SetGlobalShutter(INT s32Cam, INT s32Mode) NS
 
 /* ---- issue 7: trigger, I/O, I2C and memories, parameter sets, sequencer, identity and status, configuration, display (is_IpConfig and is_MemContent have no caller in src/) ---- */
-INT is_SetErrorReport(INT s32Cam, INT s32Value) NS
-INT is_CameraStatus(INT s32Cam, INT s32Info, INT s32Value) NS
-INT is_CaptureStatus(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_GetBusSpeed(INT s32Cam) NS
-INT is_GetUsedBandwidth(INT s32Cam) NS
-INT is_EnableAutoExit(INT s32Cam, INT s32Value) NS
-INT is_GetComportNumber(INT s32Cam, UINT* s32Num) NS
-INT is_DeviceInfo(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_Configuration(UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_BootBoost(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_Multicast(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_SetPacketFilter(INT s32Cam, UINT u32Value) NS
-INT is_GetDuration(INT s32CamHandle, UINT s32Mode, INT* ps32Time) NS
-INT is_PowerDelivery(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_SetDisplayMode(INT s32CamHandle, INT s32Mode) NS
-INT is_SetDisplayPos(INT s32CamHandle, INT s32X, INT s32Y) NS
-INT is_RenderBitmap(INT s32Cam, INT s32MemID, INT s32hWnd, INT s32Mode) NS
-INT is_DirectRenderer(INT s32CamHandle, UINT u32Command, void* pParam, UINT u32SizeOfParam) NS
-INT is_EnableMessage(INT s32Cam, INT s32Which, INT s32hWnd) NS
 INT is_IpConfig(INT s32Id, MAC6 mac, UINT u32Command, void* pParam, UINT u32Size) NS
 INT is_MemContent(INT s32CamHandle, UINT u32Command, UINT u32MemContent, UINT u32Address, void* pParam, UINT u32SizeOfParam) NS
 
 #endif /* SIM_LIB_API */
-
-#ifdef SIM_LIB_TOOLS
-
-/* ---- issue 8: AVI recording (libuEye_tools_64.so) ---- */
-INT isavi_AddFrame(INT s32ID, BYTE* pMemory) NS
-INT isavi_CloseAVI(INT s32ID) NS
-INT isavi_ExitAVI(INT s32ID) NS
-INT isavi_GetAVISize(INT s32ID, float* fSize) NS
-INT isavi_GetnCompressedFrames(INT s32ID, UINT* u32Frames) NS
-INT isavi_GetnLostFrames(INT s32ID, UINT* u32Frames) NS
-INT isavi_InitAVI(INT* s32ID, INT hCam) NS
-INT isavi_OpenAVIW(INT s32ID, WCHAR16* pFileName) NS
-INT isavi_ResetFrameCounters(INT s32ID) NS
-INT isavi_SetFrameRate(INT s32ID, double f64Framerate) NS
-INT isavi_SetImageQuality(INT s32ID, INT s32Quality) NS
-INT isavi_SetImageSize(INT s32ID, INT s32ColorMode, INT s32Width, INT s32Height, INT s32PosX, INT s32PosY, INT s32LineOffset) NS
-INT isavi_StartAVI(INT s32ID) NS
-INT isavi_StopAVI(INT s32ID) NS
-
-#endif /* SIM_LIB_TOOLS */
-
-#ifdef SIM_LIB_STREAM
-
-/* ---- issue 8: network streaming (libueye_stream.so) ---- */
-INT is_Stream(INT u32Command, void* pParam, INT u32SizeOfParam) NS
-
-#endif /* SIM_LIB_STREAM */
