@@ -89,7 +89,7 @@ typedef struct sim_model {
     unsigned pd_profiles;              /* USB power-delivery profiles (Defines.PowerDeliveryProfile bits); 0 = none */
     /* issue 7: trigger, I/O, memories, sequencer (feat_trigger.c, feat_io.c, feat_memories.c, feat_sequencer.c) */
     unsigned trigger_modes;            /* supported Defines.TriggerMode bits (0x1000 = continuous, 8 = software) */
-    int trig_delay_min, trig_delay_max, trig_delay_inc;          /* µs */
+    int trig_delay_min, trig_delay_max, trig_delay_inc;          /* µs; below 0x8000, where the GET codes start */
     unsigned debounce_modes;           /* TriggerDebounceMode bits, 0 = none */
     int debounce_min, debounce_max, debounce_inc, debounce_default; /* µs */
     int burst_max, frame_prescaler_max, line_prescaler_max;      /* 0 = not supported */

@@ -46,7 +46,7 @@ const sim_model sim_models[SIM_MAX_CAMS] = {
         .pclk_min = 5, .pclk_max = 40, .pclk_inc = 5, .pclk_default = 30,
         .gain_max_factor = 5.0, .has_rgb_gain = 0, .gain_default = {0, 0, 0, 0},
         .image_mem_mb = 64, .pd_profiles = 0,
-        .trigger_modes = 0x1000 | 1 | 2 | 8 | 0x10 | 0x20 | 0x40 | 0x80, .trig_delay_min = 15, .trig_delay_max = 2000000, .trig_delay_inc = 1,
+        .trigger_modes = 0x1000 | 1 | 2 | 8 | 0x10 | 0x20 | 0x40 | 0x80, .trig_delay_min = 15, .trig_delay_max = 30000, .trig_delay_inc = 1,
         .debounce_modes = 0, .debounce_min = 0, .debounce_max = 0, .debounce_inc = 0, .debounce_default = 0,
         .burst_max = 0, .frame_prescaler_max = 100, .line_prescaler_max = 4000, .level_trigger = 0,
         .gpios = 0x3, .gpio_caps = 0x01 | 0x02 | 0x04 | 0x08 | 0x10 | 0x20,
