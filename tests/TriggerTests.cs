@@ -30,6 +30,8 @@ namespace uEye.Tests
         [Fact]
         public void ForcedTriggerTakesTheFrameAndCounts()
         {
+            var edge = new ManualResetEventSlim();
+            cam.EventExtTrigger += (s, e) => edge.Set();   // the library enables it on its event thread
             Assert.Equal(Status.Success, cam.Trigger.Set(TriggerMode.Lo_Hi));
             cam.Trigger.Get(out TriggerMode mode);
             Assert.Equal(TriggerMode.Lo_Hi, mode);
@@ -45,6 +47,7 @@ namespace uEye.Tests
 
             Assert.Equal(Status.Success, cam.Trigger.Force());
             Assert.True(Until(() => { cam.Acquisition.IsFinished(out bool f); return f; }));
+            Assert.True(edge.Wait(5000));
             cam.Information.GetImageInfo(id, out ImageInfo info);
             Assert.Equal(1UL, info.FrameNumber);
             cam.Trigger.Counter.Get(out int count);
@@ -64,8 +67,8 @@ namespace uEye.Tests
             Assert.Equal(Status.TIMED_OUT, cam.Acquisition.Freeze(DeviceParameter.Wait));
             Assert.InRange(sw.ElapsedMilliseconds, 150, 2000);
 
-            // without a hardware trigger mode the same capture gets its frame
-            Assert.Equal(Status.Success, cam.Trigger.Set(TriggerMode.Off));
+            // in software trigger mode the same capture triggers itself
+            Assert.Equal(Status.Success, cam.Trigger.Set(TriggerMode.Software));
             Assert.Equal(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
         }
 
