@@ -24,24 +24,39 @@ enum { IS_PARAMETER_SET_NOT_PRESENT = 179 };
 
 static char *stored[SIM_MAX_CAMS];     /* the camera's stored set, NULL = none */
 
+/* one setting as text (malloc'd); the buffer grows until the value fits */
+static char *param_value(sim_cam *cam, const sim_param *p)
+{
+    for (size_t n = 1024; n <= (1u << 24); n *= 4) {
+        char *v = malloc(n);
+        if (!v) return NULL;
+        v[0] = 0;
+        p->get(cam, v, n);
+        if (strlen(v) < n - 1) return v;
+        free(v);
+    }
+    return NULL;
+}
+
 /* the whole set as text (malloc'd) */
 static char *params_text(sim_cam *cam)
 {
     size_t cap = 4096, len = 0;
-    char *out = malloc(cap), val[1024];
+    char *out = malloc(cap);
     if (!out) return NULL;
     len = (size_t)snprintf(out, cap, "%s\n", HEADER);
     for (int i = 0; i < sim_param_count(); i++) {
         const sim_param *p = sim_param_at(i);
-        val[0] = 0;
-        p->get(cam, val, sizeof val);
+        char *val = param_value(cam, p);
+        if (!val) { free(out); return NULL; }
         size_t need = strlen(p->name) + strlen(val) + 3;
         if (len + need > cap) {
             char *o = realloc(out, cap = 2 * (len + need));
-            if (!o) { free(out); return NULL; }
+            if (!o) { free(out); free(val); return NULL; }
             out = o;
         }
         len += (size_t)snprintf(out + len, cap - len, "%s=%s\n", p->name, val);
+        free(val);
     }
     return out;
 }
@@ -60,11 +75,12 @@ static int params_apply(sim_cam *cam, const char *text)
             const char *v = l + nl + 1, *e = strchr(v, '\n');
             size_t n = e ? (size_t)(e - v) : strlen(v);
             if (n && v[n - 1] == '\r') n--;
-            char val[1024];
-            if (n >= sizeof val) { if (!first) first = IS_INVALID_PARAMETER; break; }
+            char *val = malloc(n + 1);
+            if (!val) { if (!first) first = IS_OUT_OF_MEMORY; break; }
             memcpy(val, v, n);
             val[n] = 0;
             int r = p->set(cam, val);
+            free(val);
             if (r && !first) first = r;
             break;
         }
