@@ -65,7 +65,7 @@ static const dev_desc dev_descs[SIM_MAX_CAMS] = {
     },
     {   /* ID 2: mono Ethernet camera */
         .caps = CAP_GLOBAL | CAP_LINESCAN_FAST | CAP_LINESCAN_NUMBER | CAP_VAOI_MERGE | CAP_FPN | CAP_BLACK_REF |
-                CAP_TEMPERATURE | CAP_TIMESTAMP | CAP_MULTI_INT | CAP_WDR | CAP_LEVEL_TRIGGER | CAP_TEMP_STATUS |
+                CAP_TEMPERATURE | CAP_TIMESTAMP | CAP_MULTI_INT | CAP_WDR | CAP_TEMP_STATUS |
                 CAP_MEMORY | CAP_EXT_IF | CAP_END_OF_EXPOSURE,
         .shutter_def = CAP_GLOBAL,
         .black_ref_modes = 0x2,
