@@ -97,15 +97,7 @@ static int utf32_to_utf8(const BYTE *s, char *out, size_t n)
         memcpy(&c, s + 4 * i, 4);
         if (!c) break;
         if (c > 0x10FFFF) return -1;
-        char tmp[4];
-        int k;
-        if (c < 0x80) { tmp[0] = (char)c; k = 1; }
-        else if (c < 0x800) { tmp[0] = (char)(0xC0 | c >> 6); tmp[1] = (char)(0x80 | (c & 0x3F)); k = 2; }
-        else if (c < 0x10000) { tmp[0] = (char)(0xE0 | c >> 12); tmp[1] = (char)(0x80 | ((c >> 6) & 0x3F)); tmp[2] = (char)(0x80 | (c & 0x3F)); k = 3; }
-        else { tmp[0] = (char)(0xF0 | c >> 18); tmp[1] = (char)(0x80 | ((c >> 12) & 0x3F)); tmp[2] = (char)(0x80 | ((c >> 6) & 0x3F)); tmp[3] = (char)(0x80 | (c & 0x3F)); k = 4; }
-        if (o + k + 1 > n) return -1;
-        memcpy(out + o, tmp, k);
-        o += k;
+        if (sim_put_utf8(c, out, &o, n) != 0) return -1;
     }
     if (!o) return -1;
     out[o] = 0;

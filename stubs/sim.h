@@ -253,5 +253,6 @@ typedef struct image_file_params {
 /* ---- strings ---- */
 /* UTF-16LE up to the first 0 unit (at most max units) -> UTF-8 into out; returns 0 or -1 */
 int sim_utf16_to_utf8(const WCHAR16 *s, size_t max, char *out, size_t n);
+int sim_put_utf8(uint32_t c, char *out, size_t *o, size_t n);   /* append one code point, -1 if it does not fit */
 
 #endif

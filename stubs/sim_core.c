@@ -229,6 +229,20 @@ void sim_reset_defaults(sim_cam *cam)
 }
 
 /* ---- strings ---- */
+int sim_put_utf8(uint32_t c, char *out, size_t *o, size_t n)
+{
+    char tmp[4];
+    int k;
+    if (c < 0x80) { tmp[0] = (char)c; k = 1; }
+    else if (c < 0x800) { tmp[0] = (char)(0xC0 | c >> 6); tmp[1] = (char)(0x80 | (c & 0x3F)); k = 2; }
+    else if (c < 0x10000) { tmp[0] = (char)(0xE0 | c >> 12); tmp[1] = (char)(0x80 | ((c >> 6) & 0x3F)); tmp[2] = (char)(0x80 | (c & 0x3F)); k = 3; }
+    else { tmp[0] = (char)(0xF0 | c >> 18); tmp[1] = (char)(0x80 | ((c >> 12) & 0x3F)); tmp[2] = (char)(0x80 | ((c >> 6) & 0x3F)); tmp[3] = (char)(0x80 | (c & 0x3F)); k = 4; }
+    if (*o + k + 1 > n) return -1;
+    memcpy(out + *o, tmp, k);
+    *o += k;
+    return 0;
+}
+
 int sim_utf16_to_utf8(const WCHAR16 *s, size_t max, char *out, size_t n)
 {
     size_t o = 0;
@@ -236,15 +250,7 @@ int sim_utf16_to_utf8(const WCHAR16 *s, size_t max, char *out, size_t n)
         uint32_t c = s[i];
         if (c >= 0xD800 && c < 0xDC00 && i + 1 < max && s[i + 1] >= 0xDC00 && s[i + 1] < 0xE000)
             c = 0x10000 + ((c - 0xD800) << 10) + (s[++i] - 0xDC00);
-        char tmp[4];
-        int k;
-        if (c < 0x80) { tmp[0] = (char)c; k = 1; }
-        else if (c < 0x800) { tmp[0] = (char)(0xC0 | c >> 6); tmp[1] = (char)(0x80 | (c & 0x3F)); k = 2; }
-        else if (c < 0x10000) { tmp[0] = (char)(0xE0 | c >> 12); tmp[1] = (char)(0x80 | ((c >> 6) & 0x3F)); tmp[2] = (char)(0x80 | (c & 0x3F)); k = 3; }
-        else { tmp[0] = (char)(0xF0 | c >> 18); tmp[1] = (char)(0x80 | ((c >> 12) & 0x3F)); tmp[2] = (char)(0x80 | ((c >> 6) & 0x3F)); tmp[3] = (char)(0x80 | (c & 0x3F)); k = 4; }
-        if (o + k + 1 > n) return -1;
-        memcpy(out + o, tmp, k);
-        o += k;
+        if (sim_put_utf8(c, out, &o, n) != 0) return -1;
     }
     if (o == 0 || o + 1 > n) return -1;
     out[o] = 0;
