@@ -31,9 +31,9 @@ namespace uEye
     {
       Int32 statRet = 0;
       // Setters pass the factor through unchanged; range checks are left to the driver, which
-      // returns its own status.
+      // returns the factor it applied, or -1 (NoSuccess) when it refuses it.
       statRet = ApiWrapper.HardwareGainFactor(m_CameraHandle, (Int32)ApiWrapper.Command.IS_SET_MASTER_GAIN_FACTOR, s32Factor);
-      return (Defines.Status)statRet;
+      return statRet == -1 ? Defines.Status.NoSuccess : Defines.Status.Success;
     }
 
     /// <summary>
@@ -45,7 +45,7 @@ namespace uEye
     {
       Int32 statRet = 0;
       statRet = ApiWrapper.HardwareGainFactor(m_CameraHandle, (Int32)ApiWrapper.Command.IS_SET_RED_GAIN_FACTOR, s32Factor);
-      return (Defines.Status)statRet;
+      return statRet == -1 ? Defines.Status.NoSuccess : Defines.Status.Success;
     }
 
     /// <summary>
@@ -57,7 +57,7 @@ namespace uEye
     {
       Int32 statRet = 0;
       statRet = ApiWrapper.HardwareGainFactor(m_CameraHandle, (Int32)ApiWrapper.Command.IS_SET_GREEN_GAIN_FACTOR, s32Factor);
-      return (Defines.Status)statRet;
+      return statRet == -1 ? Defines.Status.NoSuccess : Defines.Status.Success;
     }
 
     /// <summary>
@@ -69,7 +69,7 @@ namespace uEye
     {
       Int32 statRet = 0;
       statRet = ApiWrapper.HardwareGainFactor(m_CameraHandle, (Int32)ApiWrapper.Command.IS_SET_BLUE_GAIN_FACTOR, s32Factor);
-      return (Defines.Status)statRet;
+      return statRet == -1 ? Defines.Status.NoSuccess : Defines.Status.Success;
     }
 
     /// <summary>

@@ -95,6 +95,7 @@ namespace uEye
                 // parse the kneepoints
                 for (int n = 0; n < kneepointAmount; n++)
                 {
+                     KneePointList[n] = new Point<double>();
                      KneePointList[n].X = BitConverter.ToDouble(kneepointList, 8 + n * 16);
                      KneePointList[n].Y = BitConverter.ToDouble(kneepointList, 16 + n * 16);
                 }
@@ -154,6 +155,7 @@ namespace uEye
                 {
                      // The default pairs start at offset 40, 16 bytes apart. The last Y is at 48 +
                      // 9*16 = 192, which ends at 200, inside the 240-byte buffer.
+                     KneepointInfo.DefaultKneePointList[n] = new Point<double>();
                      KneepointInfo.DefaultKneePointList[n].X = BitConverter.ToDouble(kneepointInfo, 40 + n * 16);
                      KneepointInfo.DefaultKneePointList[n].Y = BitConverter.ToDouble(kneepointInfo, 48 + n * 16);
                 }

@@ -37,10 +37,11 @@ namespace uEye
             statusRet = ApiWrapper.HardwareGamma(m_CameraHandle, (int)ApiWrapper.Command.IS_GET_HW_GAMMA);
 
             // The driver's return value holds the gamma state here, so a return of 1 means enabled
-            // and is also returned as the status.
+            // (reported as Success); any other return is passed on as the status.
             if (statusRet == (int)ApiWrapper.Command.IS_SET_HW_GAMMA_ON)
             {
                 bEnable = true;
+                statusRet = 0;
             }
             return (Defines.Status)statusRet;
         }

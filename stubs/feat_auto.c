@@ -3,7 +3,9 @@
  *
  * feat_auto.c - auto features (issue 6): is_SetAutoParameter (software side 0x8000-0x803C,
  * 0x8800-0x8807; sensor side 0x801E-0x8038, 0x8808-0x8817), is_GetAutoInfo (108 bytes, §3.12)
- * and is_AutoParameter (auto white balance 1-8, AES peak 10/11/14-17, Appendix A layouts).
+ * and is_AutoParameter (auto white balance 1-8, AES peak 10/11/14-17, Appendix A layouts), and
+ * the is_AOI commands of the auto-brightness (48 set / 49 get) and auto-white-balance (50 / 51)
+ * rectangles (IS_RECT, sensor coordinates; not set = the whole sensor).
  *
  * What each simulated camera offers comes from auto_desc[] below (the auto-feature columns of the
  * camera description, one row per row of sim_models[]). Parameter sets save "auto_brightness"
@@ -11,7 +13,8 @@
  *
  * The controllers run on every captured frame (after-fill hook):
  *  - auto brightness (software shutter/gain, "once", or the sensor-side shutter/gain switches):
- *    the mean brightness of the frame (8-bit scale, clipped) is driven toward the reference by
+ *    the mean brightness of the auto-brightness rectangle (8-bit scale, clipped; the part of it
+ *    inside the image, or the whole frame when none is inside) is driven toward the reference by
  *        new = old * (reference / mean) ^ (speed / 100)
  *    applied to the exposure first (up to the auto shutter maximum and the frame time; with auto
  *    frame rate the frame rate is lowered to make room), then to the master gain (up to the auto
@@ -20,7 +23,8 @@
  *    ends and event 13 (auto brightness finished) is signalled once per run.
  *  - auto white balance (colour cameras; is_AutoParameter AWB enable 1 = on, 2 = once): the
  *    red and blue channel factors are driven so that mean red = mean green + red offset and
- *    mean blue = mean green + blue offset (same speed law, WB skip frames, WB hysteresis); the
+ *    mean blue = mean green + blue offset (means over the auto-white-balance rectangle, as for
+ *    brightness; same speed law, WB skip frames, WB hysteresis); the
  *    three factors are then scaled so that the smallest is 1 and set as the channel gains
  *    (0..100, within the white-balance gain range). When both are within the hysteresis (or at a
  *    gain limit) event 12 (white balance finished) is signalled once per run.
@@ -98,6 +102,8 @@ static struct auto_state {
     double contrast;
     /* AES peak */
     int aes_enable; aes_cfg aes;
+    /* is_AOI auto-brightness / auto-white-balance rectangles (x, y, w, h; w == 0: not set) */
+    int aoi_bright[4], aoi_wb[4];
     /* controller status (for is_GetAutoInfo) */
     int frames_since_step, wb_frames_since_step;
     int bright_value, bright_err, bright_status, bright_done;
@@ -270,22 +276,65 @@ static void aes_step(sim_cam *cam, struct auto_state *s, const sim_image *img)
     cam->exposure = clampd(round(e / cam->m->exp_inc) * cam->m->exp_inc, fmax(c->min, cam->m->exp_min), hi);
 }
 
+/* mean of each channel over the part of rectangle rc (sensor coordinates) inside the image;
+ * the whole image when rc is not set or lies outside it */
+static void region_mean(const sim_image *img, const int rc[4], double mean[3])
+{
+    int x0 = 0, y0 = 0, x1 = img->width, y1 = img->height;
+    if (rc[2]) {
+        int a = rc[0] - img->x0, b = rc[1] - img->y0;
+        int c = a + rc[2], d = b + rc[3];
+        if (a < 0) a = 0;
+        if (b < 0) b = 0;
+        if (c > img->width) c = img->width;
+        if (d > img->height) d = img->height;
+        if (a < c && b < d) { x0 = a; y0 = b; x1 = c; y1 = d; }
+    }
+    double sum[3] = {0, 0, 0};
+    for (int y = y0; y < y1; y++)
+        for (int x = x0; x < x1; x++) {
+            size_t i = (size_t)y * img->width + x;
+            sum[0] += fminf(fmaxf(img->r[i], 0), 255);
+            sum[1] += fminf(fmaxf(img->g[i], 0), 255);
+            sum[2] += fminf(fmaxf(img->b[i], 0), 255);
+        }
+    double n = (double)(x1 - x0) * (y1 - y0);
+    for (int c = 0; c < 3; c++) mean[c] = sum[c] / n;
+}
+
 static void auto_after_fill(sim_cam *cam, sim_buf *b, const sim_image *img)
 {
     (void)b;
     struct auto_state *s = &st[cam->slot];
-    size_t n = (size_t)img->width * img->height;
-    if (!n) return;
-    double sum[3] = {0, 0, 0};
-    for (size_t i = 0; i < n; i++) {
-        sum[0] += fminf(fmaxf(img->r[i], 0), 255);
-        sum[1] += fminf(fmaxf(img->g[i], 0), 255);
-        sum[2] += fminf(fmaxf(img->b[i], 0), 255);
-    }
-    double mean[3] = { sum[0] / n, sum[1] / n, sum[2] / n };
+    if (!img->width || !img->height) return;
+    double mean[3], wb_mean[3];
+    region_mean(img, s->aoi_bright, mean);
+    region_mean(img, s->aoi_wb, wb_mean);
     if (s->aes_enable) aes_step(cam, s, img);
     else brightness_step(cam, s, (mean[0] + mean[1] + mean[2]) / 3.0);
-    wb_step(cam, s, mean);
+    wb_step(cam, s, wb_mean);
+}
+
+/* is_AOI 48/49 (auto brightness) and 50/51 (auto white balance): IS_RECT in sensor coordinates */
+static int auto_aoi_cmd(sim_cam *cam, int hCam, UINT cmd, void *p, UINT cb)
+{
+    (void)hCam;
+    if (cmd < 48 || cmd > 51) return SIM_PASS;
+    int *rc = cmd < 50 ? st[cam->slot].aoi_bright : st[cam->slot].aoi_wb;
+    int fw, fh, v[4];
+    sim_full_size(cam, &fw, &fh);
+    if (cb < sizeof v) return IS_INVALID_BUFFER_SIZE;
+    if (cmd == 49 || cmd == 51) {
+        if (rc[2]) memcpy(v, rc, sizeof v);
+        else { v[0] = v[1] = 0; v[2] = fw; v[3] = fh; }
+        memcpy(p, v, sizeof v);
+        return IS_SUCCESS;
+    }
+    memcpy(v, p, sizeof v);
+    if (v[0] < 0 || v[1] < 0 || v[2] <= 0 || v[3] <= 0 || v[0] + v[2] > fw || v[1] + v[3] > fh)
+        return IS_INVALID_PARAMETER;
+    memcpy(rc, v, sizeof v);
+    return IS_SUCCESS;
 }
 
 /* parameter sets: reference, software shutter/gain switches, their maxima */
@@ -311,6 +360,7 @@ static void __attribute__((constructor)) auto_init(void)
 {
     sim_on_open(auto_open);
     sim_add_after_fill(auto_after_fill);
+    sim_add_cmd("is_AOI", auto_aoi_cmd);
     sim_add_param("auto_brightness", get_bright, set_bright);
 }
 
