@@ -124,11 +124,13 @@ namespace uEye
             // This init runs while _CameraHandle is still 0, before SetCameraHandle can be called.
             this.InitEvent(_InterruptEvent);
             // Only the default domain raises ProcessExit, so other domains hook DomainUnload
-            // instead to stop the thread.
+            // instead to stop the thread. The handler holds this object only weakly, so that the
+            // finalizer can still run and give the interrupt id back.
+            WeakReference self = new WeakReference(this);
             if (AppDomain.CurrentDomain.IsDefaultAppDomain())
-                AppDomain.CurrentDomain.ProcessExit += new EventHandler( (s, a) => this.Stop() );
+                AppDomain.CurrentDomain.ProcessExit += new EventHandler( (s, a) => (self.Target as EventThreadHandler)?.Stop() );
             else
-                AppDomain.CurrentDomain.DomainUnload += new EventHandler( (s, a) => this.Stop() );
+                AppDomain.CurrentDomain.DomainUnload += new EventHandler( (s, a) => (self.Target as EventThreadHandler)?.Stop() );
         }
         
         /// <summary>

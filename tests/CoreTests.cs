@@ -59,6 +59,17 @@ namespace uEye.Tests
         }
 
         [Fact]
+        public void CamerasGivenUpFreeTheirEventIds()
+        {
+            // each Camera holds one of 200 interrupt event IDs until it is collected
+            for (int i = 0; i < 250; i++)
+            {
+                new Camera();
+                if (i % 50 == 49) { GC.Collect(); GC.WaitForPendingFinalizers(); }
+            }
+        }
+
+        [Fact]
         public void OpenUnknownCameraFails()
         {
             var other = new Camera();
