@@ -2,6 +2,8 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using uEye.Defines;
 using uEye.Types;
@@ -56,6 +58,55 @@ namespace uEye.Tests
             Assert.Equal(2, id);
             Assert.Equal(Status.Success, other.Exit());
             Assert.False(other.IsOpened);
+        }
+
+        // the stand-in's hook that plugs a simulated camera out (0) or in (1)
+        [DllImport("ueye_api_64")]
+        private static extern int sim_hotplug(int deviceId, int plugged);
+
+        [Fact]
+        public void HotPlugRaisesDeviceEvents()
+        {
+            var seen = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            EventHandler removed = (s, e) => seen.Enqueue("removed"), removedEth = (s, e) => seen.Enqueue("removed ETH"),
+                added = (s, e) => seen.Enqueue("new"), addedEth = (s, e) => seen.Enqueue("new ETH");
+            Info.Camera.EventDeviceRemoved += removed;
+            Info.Camera.EventDeviceRemovedETH += removedEth;
+            Info.Camera.EventNewDevice += added;
+            Info.Camera.EventNewDeviceETH += addedEth;
+            var eth = new Camera();
+            var pulled = new ManualResetEventSlim();
+            eth.EventDeviceRemove += (s, e) => pulled.Set();
+            try
+            {
+                Assert.Equal(Status.Success, eth.Init(2));
+                Thread.Sleep(300);   // the event threads enable their events first
+                Assert.Equal(0, sim_hotplug(2, 0));
+                Assert.True(pulled.Wait(2000));
+                Assert.Equal(Status.Success, Info.Camera.GetCameraList(out CameraInformation[] list));
+                Assert.Equal(1, Assert.Single(list).CameraID);
+                Assert.Equal(0, sim_hotplug(2, 1));
+                for (int i = 0; i < 40 && seen.Count < 4; i++) Thread.Sleep(50);
+                Assert.Equal(new[] { "new", "new ETH", "removed", "removed ETH" }, seen.OrderBy(x => x));
+                Assert.Equal(Status.Success, Info.Camera.GetNumberOfDevices(out int n));
+                Assert.Equal(2, n);
+            }
+            finally
+            {
+                sim_hotplug(2, 1);
+                eth.Exit();
+                Info.Camera.EventDeviceRemoved -= removed;
+                Info.Camera.EventDeviceRemovedETH -= removedEth;
+                Info.Camera.EventNewDevice -= added;
+                Info.Camera.EventNewDeviceETH -= addedEth;
+            }
+        }
+
+        [Fact]
+        public void ApiVersion()
+        {
+            Assert.Equal(Status.Success, Info.System.GetApiVersion(out Version version));
+            Assert.Equal(new Version(1, 0, 3), version);
         }
 
         [Fact]
