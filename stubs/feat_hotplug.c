@@ -5,11 +5,12 @@
  * stand-in exports sim_hotplug() for a test to call in its place: the camera leaves or joins
  * the camera list, and the driver-wide device events are signalled (removal 129 / new device
  * 130, with the USB 133/134 or Ethernet 137/138 variant of its board type); an open camera that
- * is pulled out also gets its own "camera removed" event (128).
+ * is pulled out also gets its own "camera removed" event (128), and "reconnected" (9) when it is
+ * plugged in again.
  */
 #include "sim.h"
 
-enum { EV_REMOVAL = 129, EV_NEW = 130, EV_REMOVAL_USB = 133, EV_NEW_USB = 134, EV_REMOVAL_ETH = 137, EV_NEW_ETH = 138 };
+enum { EV_RECONNECTED = 9, EV_REMOVAL = 129, EV_NEW = 130, EV_REMOVAL_USB = 133, EV_NEW_USB = 134, EV_REMOVAL_ETH = 137, EV_NEW_ETH = 138 };
 
 /* device_id: the camera's device ID; plugged: 1 in, 0 out. Returns 0, or 125 for an unknown
  * device or a camera that is already in that state. */
@@ -24,7 +25,7 @@ int sim_hotplug(int device_id, int plugged)
         int eth = (cam->m->board_type & 0x80) != 0;
         sim_signal(NULL, plugged ? EV_NEW : EV_REMOVAL);
         sim_signal(NULL, plugged ? (eth ? EV_NEW_ETH : EV_NEW_USB) : (eth ? EV_REMOVAL_ETH : EV_REMOVAL_USB));
-        if (!plugged && cam->open) sim_signal(cam, IS_SET_EVENT_REMOVE);
+        if (cam->open) sim_signal(cam, plugged ? EV_RECONNECTED : IS_SET_EVENT_REMOVE);
         r = IS_SUCCESS;
     }
     SIM_UNLOCK();

@@ -103,6 +103,33 @@ namespace uEye.Tests
         }
 
         [Fact]
+        public void UsbCameraPulledOutAndReconnected()
+        {
+            var seen = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            EventHandler removed = (s, e) => seen.Enqueue("removed USB"), added = (s, e) => seen.Enqueue("new USB");
+            Info.Camera.EventDeviceRemovedUSB += removed;
+            Info.Camera.EventNewDeviceUSB += added;
+            var back = new ManualResetEventSlim();
+            cam.EventDeviceRemove += (s, e) => seen.Enqueue("camera removed");
+            cam.EventDeviceReconnect += (s, e) => back.Set();
+            try
+            {
+                Thread.Sleep(300);   // the event threads enable their events first
+                Assert.Equal(0, sim_hotplug(1, 0));
+                Assert.Equal(0, sim_hotplug(1, 1));
+                Assert.True(back.Wait(2000));
+                for (int i = 0; i < 40 && seen.Count < 3; i++) Thread.Sleep(50);
+                Assert.Equal(new[] { "camera removed", "new USB", "removed USB" }, seen.OrderBy(x => x));
+            }
+            finally
+            {
+                sim_hotplug(1, 1);
+                Info.Camera.EventDeviceRemovedUSB -= removed;
+                Info.Camera.EventNewDeviceUSB -= added;
+            }
+        }
+
+        [Fact]
         public void ApiVersion()
         {
             Assert.Equal(Status.Success, Info.System.GetApiVersion(out Version version));
@@ -118,6 +145,31 @@ namespace uEye.Tests
                 new Camera();
                 if (i % 50 == 49) { GC.Collect(); GC.WaitForPendingFinalizers(); }
             }
+        }
+
+        [Fact]
+        public void ConstructorsOpenTheCameraOrThrow()
+        {
+            var opens = new Func<Camera>[]
+            {
+                () => new Camera(2), () => new Camera(2, IntPtr.Zero), () => new Camera(2, 0),
+                () => { var c = new Camera(); Assert.Equal(Status.Success, c.Init()); return c; },   // first free camera
+            };
+            foreach (var open in opens)
+            {
+                Camera other = open();
+                try
+                {
+                    Assert.Equal(Status.Success, other.Device.GetCameraID(out int id));
+                    Assert.Equal(2, id);
+                }
+                finally
+                {
+                    other.Exit();
+                }
+            }
+            Assert.Equal(Status.CANT_OPEN_DEVICE, Assert.Throws<CameraException>(() => new Camera(1)).Status);
+            Assert.Equal(Status.CANT_OPEN_DEVICE, Assert.Throws<CameraException>(() => new Camera(1, 0)).Status);
         }
 
         [Fact]
@@ -225,6 +277,70 @@ namespace uEye.Tests
             cam.Size.AOI.Set(0, 0, 64, 16);
             Frame(ColorMode.Mono8, out _);
             Assert.True(frame.Wait(5000));
+        }
+
+        [Fact]
+        public void LiveCaptureRunsUntilStopped()
+        {
+            cam.Size.AOI.Set(0, 0, 64, 16);
+            int id = Frame(ColorMode.Mono8, out ImageInfo first);
+            Assert.Equal(Status.Success, cam.Acquisition.Capture(DeviceParameter.Wait));
+            try
+            {
+                cam.Acquisition.HasStarted(out bool started);
+                Assert.True(started);
+                Thread.Sleep(300);                       // 20 fps
+                cam.Information.GetImageInfo(id, out ImageInfo live);
+                Assert.True(live.FrameNumber >= first.FrameNumber + 3);
+            }
+            finally
+            {
+                Assert.Equal(Status.Success, cam.Acquisition.Stop());
+            }
+            cam.Acquisition.HasStarted(out bool running);
+            Assert.False(running);
+            cam.Information.GetImageInfo(id, out ImageInfo stopped);
+            Thread.Sleep(200);
+            cam.Information.GetImageInfo(id, out ImageInfo later);
+            Assert.Equal(stopped.FrameNumber, later.FrameNumber);
+        }
+
+        [Fact]
+        public void FreezeWithATimeoutGivesUpOnALongExposure()
+        {
+            cam.Timing.Framerate.Set(1);
+            Assert.Equal(Status.Success, cam.Timing.Exposure.Set(800));
+            cam.Size.AOI.Set(0, 0, 64, 16);
+            Assert.Equal(Status.Success, cam.Memory.Allocate(out _, true));
+            Assert.Equal(Status.TIMED_OUT, cam.Acquisition.Freeze(100));
+            Assert.Equal(Status.Success, cam.Acquisition.Freeze(3000));
+        }
+
+        [Fact]
+        public void ExposureEndAndSkippedFrameEvents()
+        {
+            var exposed = new ManualResetEventSlim();
+            var skipped = new ManualResetEventSlim();
+            var status = new ManualResetEventSlim();
+            cam.EventEndOfExposure += (s, e) => exposed.Set();
+            cam.EventFrameSkipped += (s, e) => skipped.Set();
+            cam.EventCaptureStatus += (s, e) => status.Set();
+            cam.Size.AOI.Set(0, 0, 64, 16);
+            int id = Frame(ColorMode.Mono8, out _);
+            Assert.True(exposed.Wait(5000));
+            Assert.False(skipped.IsSet);
+            // live capture into a buffer the caller holds locked: the frames have nowhere to go
+            Assert.Equal(Status.Success, cam.Acquisition.Capture(DeviceParameter.Wait));
+            try
+            {
+                Assert.Equal(Status.Success, cam.Memory.Lock(id));
+                Assert.True(skipped.Wait(5000));
+                Assert.True(status.Wait(5000));
+            }
+            finally
+            {
+                cam.Acquisition.Stop();
+            }
         }
 
         [Fact]
