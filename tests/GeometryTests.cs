@@ -45,6 +45,32 @@ namespace uEye.Tests
         }
 
         [Fact]
+        public void AoiMovesFastWithinItsPositionRange()
+        {
+            Assert.Equal(Status.Success, cam.Size.AOI.Set(new Rectangle(16, 8, 320, 240)));
+            cam.Size.AOI.GetPosRange(out Range<int> x, out Range<int> y);
+            Assert.Equal(new[] { 0, 1280 - 320, 0, 1024 - 240 }, new[] { x.Minimum, x.Maximum, y.Minimum, y.Maximum });
+            Assert.True(cam.Size.AOI.PosFastSupported);
+            Assert.Equal(Status.Success, cam.Size.AOI.SetPosFast(new System.Drawing.Point(x.Maximum, 24)));
+            cam.Size.AOI.Get(out Rectangle aoi);
+            Assert.Equal(new Rectangle(960, 24, 320, 240), aoi);
+            Assert.Equal(Status.InvalidParameter, cam.Size.AOI.SetPosFast(x.Maximum + x.Increment, 24));
+            cam.Size.AOI.GetOriginal(out Rectangle full);
+            Assert.Equal(new Rectangle(0, 0, 1280, 1024), full);
+        }
+
+        [Fact]
+        public void AutoBrightnessAndWhiteBalanceAreas()
+        {
+            Assert.Equal(Status.Success, cam.Size.AOI.SetAutoBrightness(new Rectangle(10, 20, 100, 50)));
+            Assert.Equal(Status.Success, cam.Size.AOI.SetWhiteBalance(8, 4, 64, 32));
+            cam.Size.AOI.GetAutoBrightness(out Rectangle bright);
+            cam.Size.AOI.GetWhiteBalance(out Rectangle white);
+            Assert.Equal(new[] { new Rectangle(10, 20, 100, 50), new Rectangle(8, 4, 64, 32) }, new[] { bright, white });
+            Assert.Equal(Status.InvalidParameter, cam.Size.AOI.SetWhiteBalance(1200, 0, 100, 50));
+        }
+
+        [Fact]
         public void BinningAveragesBlocksAndShrinksTheImage()
         {
             Assert.True(cam.Size.Binning.IsSupported(BinningMode.Vertical2X | BinningMode.Horizontal2X));

@@ -118,6 +118,24 @@ namespace uEye.Tests
         }
 
         [Fact]
+        public void PeakAndAverageBandwidth()
+        {
+            cam.Size.AOI.Set(0, 0, 320, 240);
+            cam.PixelFormat.Set(ColorMode.Mono8);                      // raw sensor data: 1 byte a pixel
+            Assert.Equal(Status.Success, cam.Information.GetPeakBandwidth(out double peak));
+            Assert.Equal(Status.Success, cam.Information.GetAvgBandwidth(out double avg));
+            Assert.Equal(40 * 1.16, peak, 9);                         // pixel clock 40, USB overhead
+            Assert.Equal(320 * 240 * 20 * 1.16 / (1024 * 1024), avg, 9);
+            // converted in the camera: the pixel format's 3 bytes go over the bus
+            cam.Color.Converter.Set(ColorMode.BGR8Packed, ColorConvertMode.Hardware3X3);
+            cam.PixelFormat.Set(ColorMode.BGR8Packed);
+            cam.Information.GetPeakBandwidth(out peak);
+            cam.Information.GetAvgBandwidth(out avg);
+            Assert.Equal(3 * 40 * 1.16, peak, 9);
+            Assert.Equal(3 * 320 * 240 * 20 * 1.16 / (1024 * 1024), avg, 9);
+        }
+
+        [Fact]
         public void AutoExit()
         {
             Assert.Equal(Status.Success, cam.Device.SetEnableAutoExit(true));

@@ -41,6 +41,79 @@ namespace uEye.Tests
         private void Freeze() => Assert.Equal(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
 
         [Fact]
+        public void AllocateSizedByThePixelFormat()
+        {
+            cam.PixelFormat.Set(ColorMode.Mono12);
+            Assert.Equal(Status.Success, cam.Memory.Allocate(10, 4));                      // bits from the pixel format
+            Assert.Equal(Status.Success, cam.Memory.Allocate(new Size<int>(30, 6), 24));
+            Assert.Equal(Status.Success, cam.Memory.GetList(out int[] ids));
+            Assert.Equal(2, ids.Length);
+            cam.Memory.Inquire(ids[0], out int w, out int h, out int bpp, out int pitch);
+            Assert.Equal(new[] { 10, 4, 12, 20 }, new[] { w, h, bpp, pitch });
+            cam.Memory.Inquire(ids[1], out w, out h, out bpp, out pitch);
+            Assert.Equal(new[] { 30, 6, 24, 90 }, new[] { w, h, bpp, pitch });
+            Assert.Equal(Status.Success, cam.Memory.Free(ids));
+            cam.Memory.GetList(out ids);
+            Assert.Empty(ids);
+        }
+
+        [Fact]
+        public void FramesGoIntoTheCallersOwnBuffer()
+        {
+            IntPtr mine = Marshal.AllocHGlobal(64 * 16);
+            try
+            {
+                cam.PixelFormat.Set(ColorMode.Mono8);
+                Assert.Equal(Status.Success, cam.Memory.Allocate(64, 16, 8, mine, out int id));
+                Assert.Equal(Status.Success, cam.Memory.SetActive(id));
+                Freeze();
+                Assert.Equal((int)((5 + FrameNo(id)) % 128), Marshal.ReadByte(mine, 5));
+                Assert.Equal(Status.Success, cam.Memory.GetLast(out int last));
+                Assert.Equal(id, last);
+                Assert.Equal(Status.Success, cam.Memory.Free(id));
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(mine);
+            }
+        }
+
+        // GetValues reads each layout; the stand-in's colour pixel (v, 127 - v, 64) at the given channel depths
+        [Theory]
+        [InlineData(ColorMode.Mono12, 12, 0, 0)]
+        [InlineData(ColorMode.BGR5Packed, 5, 5, 5)]
+        [InlineData(ColorMode.BGR565Packed, 5, 6, 5)]
+        [InlineData(ColorMode.RGB10Packed, 10, 10, 10)]
+        [InlineData(ColorMode.BGR10Packed, 10, 10, 10)]
+        [InlineData(ColorMode.BGR12Unpacked, 12, 12, 12)]
+        [InlineData(ColorMode.RGBA12Unpacked, 12, 12, 12)]
+        public void PixelValuesOfEachLayout(ColorMode mode, int rBits, int gBits, int bBits)
+        {
+            int[] ids = Buffers(1, mode);
+            Freeze();
+            int v = (int)((19 + FrameNo(ids[0])) % 128);                                   // pixel (20, 1), counted from 1
+            Func<int, int, int> depth = (c, bits) => bits == 0 ? 0 : bits >= 8 ? c << (bits - 8) : c >> (8 - bits);
+            Assert.Equal(Status.Success, cam.Image.GetValues(ids[0], mode, 20, 1, out int r, out int g, out int b));
+            Assert.Equal(new[] { depth(v, rBits), depth(127 - v, gBits), depth(64, bBits) }, new[] { r, g, b });
+        }
+
+        [Fact]
+        public void CopyToIntArrayAndClearWideSamples()
+        {
+            int[] ids = Buffers(1, ColorMode.Mono12);
+            Freeze();
+            Assert.Equal(Status.Success, cam.Memory.CopyToArray(ids[0], ColorMode.Mono12, out int[] px));
+            Assert.Equal(64 * 16, px.Length);
+            Assert.Equal(16 * (int)((5 + 2 + FrameNo(ids[0])) % 128), px[2 * 64 + 5]);
+            Assert.Equal(Status.Success, cam.Memory.Clear(ids[0], ColorMode.Mono12, 1000));
+            cam.Memory.CopyToArray(ids[0], ColorMode.Mono12, out px);
+            Assert.All(px, p => Assert.Equal(1000, p));
+            Assert.Equal(Status.Success, cam.Memory.Clear(ids[0]));
+            cam.Memory.CopyToArray(ids[0], ColorMode.Mono12, out px);
+            Assert.All(px, p => Assert.Equal(0, p));
+        }
+
+        [Fact]
         public void CopyImageMemAndLines()
         {
             int[] ids = Buffers(3);
@@ -120,6 +193,8 @@ namespace uEye.Tests
             Assert.Equal(2, active);
             cam.Memory.Sequence.ToMemoryID(2, out int mem2);
             Assert.Equal(ids[1], mem2);
+            cam.Memory.Sequence.GetList(out int[] seqIds);
+            Assert.Equal(new[] { 1, 2, 3 }, seqIds);
 
             Assert.Equal(Status.Success, cam.Memory.Sequence.Lock(2));
             Freeze();
@@ -130,6 +205,8 @@ namespace uEye.Tests
 
             Assert.Equal(Status.Success, cam.Memory.Sequence.Clear());
             Assert.Equal(Status.SEQUENCE_LIST_EMPTY, cam.Memory.Sequence.GetActive(out _));
+            cam.Memory.Sequence.GetList(out seqIds);
+            Assert.Empty(seqIds);
             Assert.Equal(Status.InvalidParameter, cam.Memory.Sequence.Add(12345));
         }
 

@@ -89,6 +89,9 @@ namespace uEye.Tests
             cam.Timing.Framerate.GetFrameTimeRange(out double tmin, out double tmax, out _);
             Assert.Equal(1.0 / 25, tmin, 9);                 // 50 fps at 40 MHz -> 25 fps at 20 MHz
             Assert.Equal(1.0 / 0.5, tmax, 9);
+            cam.Timing.Framerate.GetFrameRateRange(out Range<double> rate);
+            Assert.Equal(0.5, rate.Minimum, 9);
+            Assert.Equal(25.0, rate.Maximum, 9);
             cam.Timing.Framerate.Set(100, out applied);
             Assert.Equal(25.0, applied, 9);                  // limited to the new maximum
         }
@@ -100,6 +103,8 @@ namespace uEye.Tests
             Assert.Equal(new[] { 10, 20, 30, 40 }, list);
             cam.Timing.PixelClock.GetDefault(out int def);
             Assert.Equal(40, def);
+            cam.Timing.PixelClock.GetRange(out Range<int> range);
+            Assert.Equal(new[] { 10, 40, 10 }, new[] { range.Minimum, range.Maximum, range.Increment });
             Assert.Equal(Status.Success, cam.Timing.PixelClock.Set(30));
             Assert.Equal(Status.InvalidParameter, cam.Timing.PixelClock.Set(25));
             cam.Timing.PixelClock.Get(out int clock);
@@ -187,6 +192,24 @@ namespace uEye.Tests
             cam.Gain.Hardware.Scaled.GetGreen(out int green);
             cam.Gain.Hardware.Scaled.GetBlue(out int blue);
             Assert.Equal(new[] { 10, 0, 30 }, new[] { red, green, blue });
+        }
+
+        [Fact]
+        public void ColourGainsOnlyOnAColourSensor()
+        {
+            var mono = new Camera();
+            try
+            {
+                Assert.Equal(Status.Success, mono.Init(2));
+                Assert.Equal(Status.Success, mono.Gain.Hardware.GetSupported(out bool master, out bool red, out bool green, out bool blue));
+                Assert.Equal(new[] { true, false, false, false }, new[] { master, red, green, blue });
+                Assert.Equal(Status.NOT_SUPPORTED, mono.Gain.Hardware.Scaled.SetRed(10));
+                Assert.Equal(Status.Success, mono.Gain.Hardware.Scaled.SetMaster(10));
+            }
+            finally
+            {
+                mono.Exit();
+            }
         }
 
         [Fact]
