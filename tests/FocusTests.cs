@@ -145,6 +145,7 @@ namespace uEye.Tests
         [Fact]
         public void SharpnessIsMeasuredFromTheImage()
         {
+            Assert.Equal(Status.Success, cam.PixelFormat.Set(ColorMode.Mono8));
             Assert.Equal(Status.Success, cam.Memory.Allocate(out int id, true));
             Assert.Equal(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
             var rect = new Rectangle(10, 20, 30, 16);
@@ -152,15 +153,16 @@ namespace uEye.Tests
             Assert.Equal(Status.Success, cam.Image.Measure.SetSharpnessCalculationAlgorithm(MeasureSharpnessCalculationAlgorithm.HistogramVariance));
             Assert.Equal(Status.Success, cam.Image.Measure.Inquire(1, id, out Rectangle back, out float sharp));
             Assert.Equal(rect, back);
-            // variance of the grey values (mean of B, G, R) in the rectangle of the BGR8 frame
+            // variance of the grey values in the rectangle of the Mono8 frame (in BGR8 the scene's
+            // channels sum to a constant, so its grey is flat and any result near 0 would pass)
             cam.Memory.Inquire(id, out int w, out int h, out int bpp, out int pitch);
             cam.Memory.CopyToArray(id, out byte[] px);
             var grey = from y in Enumerable.Range(rect.Y, rect.Height)
                        from x in Enumerable.Range(rect.X, rect.Width)
-                       let i = y * pitch + 3 * x
-                       select (px[i] + px[i + 1] + px[i + 2]) / 3.0;
+                       select (double)px[y * pitch + x];
             double mean = grey.Average();
             double variance = grey.Select(v => v * v).Average() - mean * mean;
+            Assert.True(variance > 10);
             Assert.Equal(variance, sharp, 2);
             Assert.Equal(Status.Success, cam.Image.Measure.Inquire(1, out back, out float live));
             Assert.Equal(sharp, live);

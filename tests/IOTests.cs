@@ -82,6 +82,10 @@ namespace uEye.Tests
             Assert.Equal(Status.Success, cam.IO.Flash.ApplyGlobalParams());
             cam.IO.Flash.GetParams(out delay, out length);
             Assert.Equal((0, 12500u), (delay, length));
+
+            Assert.Equal(Status.Success, cam.IO.Flash.SetAutoFreerunEnable(true));
+            cam.IO.Flash.GetAutoFreerunEnable(out bool freerun);
+            Assert.True(freerun);
         }
 
         [Fact]

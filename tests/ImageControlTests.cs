@@ -216,6 +216,15 @@ namespace uEye.Tests
         }
 
         [Fact]
+        public void LutModeForcesTheSoftwareLut()
+        {
+            Assert.Equal(Status.Success, cam.Lut.SetMode(LutMode.ForceSoftware));
+            Assert.Equal(Status.Success, cam.Lut.SetEnable(true));
+            cam.Lut.GetState(out Defines.LutState state);
+            Assert.Equal(Defines.LutState.SoftwareLut, state);
+        }
+
+        [Fact]
         public void LutOnRawFormats()
         {
             Assert.Equal(Status.Success, cam.Lut.Raw.SetEnable(true));

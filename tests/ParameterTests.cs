@@ -152,6 +152,8 @@ namespace uEye.Tests
                 Assert.Equal(Status.Success, sets.SetPath(0, new SequencerPath(next, SequencerTriggerSource.FrameEnd, SequencerTriggerActivation.Off)));
             }
             Assert.Equal(Status.Success, cam.Sequencer.Configuration.Features.SetEnable(Defines.SequencerFeature.Exposure, true));
+            Assert.Equal(Status.Success, cam.Sequencer.Configuration.Features.GetValue(Defines.SequencerFeature.Exposure, out double saved));
+            Assert.Equal(20.0, saved);   // the value kept in the selected set (2)
             Assert.Equal(Status.Success, cam.Sequencer.Configuration.SetEnable(false));
             Assert.Equal(Status.Success, cam.Sequencer.SetEnable(true));
             Assert.Equal(Status.Success, cam.Memory.Allocate(out int id, true));

@@ -11,7 +11,8 @@ namespace uEye.Tests
     // Trigger and timeout jobs through uEye.Camera against the stand-in (stubs/feat_trigger.c).
     // Camera 1 (camera table in stubs/sim_core.c): trigger modes Hi_Lo, Lo_Hi, Software; delay
     // 0..4000 µs; debounce all modes, 1..5000 µs; burst 1..255; level-controlled input; no
-    // prescalers. Camera 2: also the Sync/Pre modes, frame prescaler 1..100, no burst.
+    // prescalers. Camera 2: also the Sync/Pre modes, frame prescaler 1..100, line prescaler 1..4000,
+    // no burst.
     public class TriggerTests : IDisposable
     {
         private readonly Camera cam = new Camera();
@@ -142,6 +143,10 @@ namespace uEye.Tests
                 Assert.Equal(Status.Success, other.Trigger.Prescaler.Frame.Set(4));
                 other.Trigger.Prescaler.Frame.Get(out uint count);
                 Assert.Equal(4u, count);
+                Assert.Equal(Status.Success, other.Trigger.Prescaler.Line.Set(7));
+                Assert.Equal(Status.InvalidParameter, other.Trigger.Prescaler.Line.Set(4001));
+                other.Trigger.Prescaler.Line.Get(out uint lines);
+                Assert.Equal(7u, lines);
             }
             finally { other.Exit(); }
         }
