@@ -185,6 +185,25 @@ namespace uEye.Tests
         }
 
         [Fact]
+        public void AutoGainAloneDrivesTheMasterGain()
+        {
+            var finished = new ManualResetEventSlim();
+            cam.EventAutoBrightnessFinished += (s, e) => finished.Set();
+            Assert.Equal(Status.Success, cam.AutoFeatures.Software.Reference.Set(100));
+            Assert.Equal(Status.Success, cam.AutoFeatures.Software.FrameSkip.Set(0));
+            Assert.Equal(Status.Success, cam.AutoFeatures.Software.Gain.SetEnable(true));
+            cam.AutoFeatures.Software.Gain.GetEnable(out bool on);
+            Assert.True(on);
+            Assert.True(CaptureUntil(finished));
+            cam.AutoFeatures.GetInfo(out Types.AutoFeature.Information info);
+            Assert.InRange(info.BrightStatus.Value, 98, 102);
+            cam.Timing.Exposure.Get(out double exposure);
+            cam.Gain.Hardware.Scaled.GetMaster(out int gain);
+            Assert.Equal(10.0, exposure);   // the exposure is left alone
+            Assert.True(gain > 0);
+        }
+
+        [Fact]
         public void PeakControlDrivesTheBrightestPixelToItsReference()
         {
             var finished = new ManualResetEventSlim();
