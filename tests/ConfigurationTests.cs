@@ -80,6 +80,10 @@ namespace uEye.Tests
                 Assert.Equal(Status.TIMED_OUT, BootBoost.Wait(100));   // camera 7 never comes up
                 BootBoost.RemoveId(7);
                 Assert.Equal(Status.Success, BootBoost.Wait(100));
+                Assert.Equal(Status.Success, BootBoost.SetEnable(false, 100));
+                Assert.False(BootBoost.Enabled);
+                Assert.Equal(Status.Success, BootBoost.SetEnable(true, 100));   // enables and waits for camera 2
+                Assert.True(BootBoost.Enabled);
 
                 Assert.Equal(Status.Success, BootBoost.ClearIdList());
                 BootBoost.GetIdList(out ids);

@@ -197,6 +197,23 @@ namespace uEye.Tests
         }
 
         [Fact]
+        public void SuspendedFaceDetectionLooksAtNoFrame()
+        {
+            Assert.Equal(Status.Success, cam.FaceDetection.SetEnable(true));
+            Assert.Equal(Status.Success, cam.FaceDetection.SetSuspend(true));
+            cam.FaceDetection.GetSuspend(out bool suspended);
+            Assert.True(suspended);
+            Assert.Equal(Status.Success, cam.Memory.Allocate(out int _, true));
+            Assert.Equal(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
+            cam.FaceDetection.GetNumOfFaces(out uint n);
+            Assert.Equal(0u, n);
+            Assert.Equal(Status.Success, cam.FaceDetection.SetSuspend(false));
+            Assert.Equal(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
+            cam.FaceDetection.GetNumOfFaces(out n);
+            Assert.Equal(3u, n);
+        }
+
+        [Fact]
         public void FixedLensCameraHasNoFocusZoomOrFaces()
         {
             OnMono(mono =>

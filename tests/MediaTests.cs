@@ -102,6 +102,7 @@ namespace uEye.Tests
             Frame(ColorMode.BGR8Packed);
             string file = Path.Combine(dir, "video.avi");
             cam.Video.SetFrameRate(12.5);
+            cam.Video.SetQuality(60);
             Assert.Equal(Status.Success, cam.Video.Start(file));
             try
             {
@@ -135,6 +136,7 @@ namespace uEye.Tests
             Assert.Equal(4, BitConverter.ToInt32(avi, 48));                        // total frames
             Assert.Equal(new[] { 64, 48 }, new[] { BitConverter.ToInt32(avi, 64), BitConverter.ToInt32(avi, 68) });
             Assert.Equal(12500, BitConverter.ToInt32(avi, 132));                   // rate / scale 1000
+            Assert.Equal(6000, BitConverter.ToInt32(avi, 148));                    // quality * 100
             Assert.Equal("MJPG", Encoding.ASCII.GetString(avi, 112, 4));
             Assert.Equal(0xD8FF, BitConverter.ToUInt16(avi, 232));                 // first frame is a JPEG
             int index = avi.Length - 8 - 4 * 16;
