@@ -78,6 +78,8 @@ namespace uEye.Tests
             Assert.Equal(Status.Success, s.Contrast.Correction.Set(0.25));
             s.Contrast.Correction.Get(out double cc);
             Assert.Equal(0.25, cc);
+            Assert.Equal(Status.Success, s.Shutter.SetEnable(true));
+            Assert.True(s.Shutter.Enabled);
         }
 
         [Fact]

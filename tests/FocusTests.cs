@@ -113,6 +113,9 @@ namespace uEye.Tests
             Assert.Equal(Status.Success, f.Aoi.Get(out uint aoi, out Rectangle aoiRect, out AutoFocusAoiWeight aoiWeight));
             Assert.Equal((0u, new Rectangle(40, 40, 200, 100), AutoFocusAoiWeight.Middle), (aoi, aoiRect, aoiWeight));
             Assert.Equal(Status.InvalidParameter, f.Aoi.Set(5, new Rectangle(40, 40, 200, 100), AutoFocusAoiWeight.Middle));
+            Assert.Equal(Status.Success, f.Aoi.SetPreset(AutoFocusAoiPreset.Center));
+            f.Aoi.Get(out aoi, out aoiRect, out aoiWeight);
+            Assert.Equal(new Rectangle(424, 336, 424, 336), aoiRect);   // the centre zone of the 3 x 3 grid
             Assert.Equal(Status.Success, f.SharpnessAlgorithm.Set(AutoFocusSharpnessAlgorithm.MeanScore));
             Assert.Equal(Status.Success, f.PeakSearchAlgorithm.Set(AutoFocusPeakSearchAlgorithm.FullScan));
             Assert.Equal(Status.Success, f.LensResponseTime.Set(300));

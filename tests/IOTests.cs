@@ -148,6 +148,9 @@ namespace uEye.Tests
             Assert.Equal(64u, size);
             Assert.Equal(Status.Success, cam.PersistentMemory.Read(out byte[] data, 10));
             Assert.Equal("hello", new string(data.Take(5).Select(b => (char)b).ToArray()));
+            Assert.Equal(Status.Success, cam.PersistentMemory.Write(new byte[] { 7, 8, 9 }, 20));
+            Assert.Equal(Status.Success, eeprom.Read(20, out data, 3));
+            Assert.Equal(new byte[] { 7, 8, 9 }, data);
             Assert.Equal(Status.INVALID_EEPROM_WRITE_LENGTH, eeprom.Write(60, new byte[8]));
             Assert.Equal(Status.INVALID_EEPROM_READ_ADDRESS, eeprom.Read(64, out data, 1));
 
