@@ -174,6 +174,9 @@ namespace uEye.Tests
             Assert.Equal(Status.INVALID_MODE, seq.SetEnable(true));
             Assert.Equal(Status.InvalidParameter, seq.Configuration.Sets.SetSelected(9));
             Assert.Equal(Status.INVALID_BUFFER_SIZE, seq.Configuration.Features.GetValue(Defines.SequencerFeature.Exposure, out int wrongSize));
+            Assert.Equal(Status.Success, seq.Configuration.Features.SetSelected(Defines.SequencerFeature.Gain));   // an INT64 each way
+            seq.Configuration.Features.GetSelected(out Defines.SequencerFeature selected);
+            Assert.Equal(Defines.SequencerFeature.Gain, selected);
             Assert.Equal(Status.FILE_READ_OPEN_ERROR, seq.Configuration.LoadFromFile(Path.Combine(dir, "none.txt")));
             Assert.Equal(Status.Success, seq.Configuration.SetEnable(false));
             Assert.Equal(Status.Success, seq.SetEnable(true));
