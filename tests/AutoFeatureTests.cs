@@ -78,6 +78,8 @@ namespace uEye.Tests
             Assert.Equal(Status.Success, s.Contrast.Correction.Set(0.25));
             s.Contrast.Correction.Get(out double cc);
             Assert.Equal(0.25, cc);
+            Assert.Equal(Status.Success, s.Shutter.SetEnable(true));
+            Assert.True(s.Shutter.Enabled);
         }
 
         [Fact]
@@ -182,6 +184,25 @@ namespace uEye.Tests
             // brightness is proportional to the exposure: 10 ms gave a mean of 63.7
             cam.Timing.Exposure.Get(out double exposure);
             Assert.InRange(exposure, 15.3, 16.1);
+        }
+
+        [Fact]
+        public void AutoGainAloneDrivesTheMasterGain()
+        {
+            var finished = new ManualResetEventSlim();
+            cam.EventAutoBrightnessFinished += (s, e) => finished.Set();
+            Assert.Equal(Status.Success, cam.AutoFeatures.Software.Reference.Set(100));
+            Assert.Equal(Status.Success, cam.AutoFeatures.Software.FrameSkip.Set(0));
+            Assert.Equal(Status.Success, cam.AutoFeatures.Software.Gain.SetEnable(true));
+            cam.AutoFeatures.Software.Gain.GetEnable(out bool on);
+            Assert.True(on);
+            Assert.True(CaptureUntil(finished));
+            cam.AutoFeatures.GetInfo(out Types.AutoFeature.Information info);
+            Assert.InRange(info.BrightStatus.Value, 98, 102);
+            cam.Timing.Exposure.Get(out double exposure);
+            cam.Gain.Hardware.Scaled.GetMaster(out int gain);
+            Assert.Equal(10.0, exposure);   // the exposure is left alone
+            Assert.True(gain > 0);
         }
 
         [Fact]

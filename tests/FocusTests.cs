@@ -113,6 +113,9 @@ namespace uEye.Tests
             Assert.Equal(Status.Success, f.Aoi.Get(out uint aoi, out Rectangle aoiRect, out AutoFocusAoiWeight aoiWeight));
             Assert.Equal((0u, new Rectangle(40, 40, 200, 100), AutoFocusAoiWeight.Middle), (aoi, aoiRect, aoiWeight));
             Assert.Equal(Status.InvalidParameter, f.Aoi.Set(5, new Rectangle(40, 40, 200, 100), AutoFocusAoiWeight.Middle));
+            Assert.Equal(Status.Success, f.Aoi.SetPreset(AutoFocusAoiPreset.Center));
+            f.Aoi.Get(out aoi, out aoiRect, out aoiWeight);
+            Assert.Equal(new Rectangle(424, 336, 424, 336), aoiRect);   // the centre zone of the 3 x 3 grid
             Assert.Equal(Status.Success, f.SharpnessAlgorithm.Set(AutoFocusSharpnessAlgorithm.MeanScore));
             Assert.Equal(Status.Success, f.PeakSearchAlgorithm.Set(AutoFocusPeakSearchAlgorithm.FullScan));
             Assert.Equal(Status.Success, f.LensResponseTime.Set(300));
@@ -145,6 +148,7 @@ namespace uEye.Tests
         [Fact]
         public void SharpnessIsMeasuredFromTheImage()
         {
+            Assert.Equal(Status.Success, cam.PixelFormat.Set(ColorMode.Mono8));
             Assert.Equal(Status.Success, cam.Memory.Allocate(out int id, true));
             Assert.Equal(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
             var rect = new Rectangle(10, 20, 30, 16);
@@ -152,15 +156,16 @@ namespace uEye.Tests
             Assert.Equal(Status.Success, cam.Image.Measure.SetSharpnessCalculationAlgorithm(MeasureSharpnessCalculationAlgorithm.HistogramVariance));
             Assert.Equal(Status.Success, cam.Image.Measure.Inquire(1, id, out Rectangle back, out float sharp));
             Assert.Equal(rect, back);
-            // variance of the grey values (mean of B, G, R) in the rectangle of the BGR8 frame
+            // variance of the grey values in the rectangle of the Mono8 frame (in BGR8 the scene's
+            // channels sum to a constant, so its grey is flat and any result near 0 would pass)
             cam.Memory.Inquire(id, out int w, out int h, out int bpp, out int pitch);
             cam.Memory.CopyToArray(id, out byte[] px);
             var grey = from y in Enumerable.Range(rect.Y, rect.Height)
                        from x in Enumerable.Range(rect.X, rect.Width)
-                       let i = y * pitch + 3 * x
-                       select (px[i] + px[i + 1] + px[i + 2]) / 3.0;
+                       select (double)px[y * pitch + x];
             double mean = grey.Average();
             double variance = grey.Select(v => v * v).Average() - mean * mean;
+            Assert.True(variance > 10);
             Assert.Equal(variance, sharp, 2);
             Assert.Equal(Status.Success, cam.Image.Measure.Inquire(1, out back, out float live));
             Assert.Equal(sharp, live);
@@ -192,6 +197,23 @@ namespace uEye.Tests
                 faces.Select(f => (f.FacePosition.X, f.FacePosition.Y, f.FaceSize.Width, f.FaceSize.Height, f.FaceAngle)));
             Assert.True(Math.Abs((DateTime.Now - faces[0].TimestampSystem).TotalSeconds) < 60);
             Assert.Equal(Status.InvalidParameter, fd.SetOverlayLineWidth(0));
+        }
+
+        [Fact]
+        public void SuspendedFaceDetectionLooksAtNoFrame()
+        {
+            Assert.Equal(Status.Success, cam.FaceDetection.SetEnable(true));
+            Assert.Equal(Status.Success, cam.FaceDetection.SetSuspend(true));
+            cam.FaceDetection.GetSuspend(out bool suspended);
+            Assert.True(suspended);
+            Assert.Equal(Status.Success, cam.Memory.Allocate(out int _, true));
+            Assert.Equal(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
+            cam.FaceDetection.GetNumOfFaces(out uint n);
+            Assert.Equal(0u, n);
+            Assert.Equal(Status.Success, cam.FaceDetection.SetSuspend(false));
+            Assert.Equal(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
+            cam.FaceDetection.GetNumOfFaces(out n);
+            Assert.Equal(3u, n);
         }
 
         [Fact]
