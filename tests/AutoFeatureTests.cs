@@ -11,21 +11,8 @@ namespace uEye.Tests
     // Auto features through uEye.Camera against the stand-in (stubs/feat_auto.c). Camera 1 (colour)
     // offers the software and sensor-side auto features, camera 2 (mono) only software brightness and
     // frame rate. The scene's mean brightness is about 63.7 at the default exposure.
-    public class AutoFeatureTests : IDisposable
+    public class AutoFeatureTests : CameraTest
     {
-        private readonly Camera cam = new Camera();
-
-        public AutoFeatureTests() => Assert.Equal(Status.Success, cam.Init(1));
-
-        public void Dispose() => cam.Exit();
-
-        private static void OnMono(Action<Camera> test)
-        {
-            var mono = new Camera();
-            Assert.Equal(Status.Success, mono.Init(2));
-            try { test(mono); } finally { mono.Exit(); }
-        }
-
         // runs live capture until the event fires
         private bool CaptureUntil(ManualResetEventSlim done)
         {
@@ -41,7 +28,7 @@ namespace uEye.Tests
             Assert.Equal(AutoAbilityMode.SensorGain, info.AutoAbility & AutoAbilityMode.SensorGain);
             Assert.Equal(AntiFlickerMode.SensorAuto | AntiFlickerMode.Sensor50Fixed | AntiFlickerMode.Sensor60Fixed, info.AAntiFlickerMode);
             Assert.True(cam.AutoFeatures.Sensor.Whitebalance.Supported);
-            OnMono(mono =>
+            With(2, mono =>
             {
                 Assert.Equal(Status.Success, mono.AutoFeatures.GetInfo(out Types.AutoFeature.Information monoInfo));
                 Assert.Equal(AutoAbilityMode.Shutter | AutoAbilityMode.Gain | AutoAbilityMode.Framerate, monoInfo.AutoAbility);
@@ -98,7 +85,7 @@ namespace uEye.Tests
         [Fact]
         public void FeaturesTheCameraLacksAreNotSupported()
         {
-            OnMono(mono =>
+            With(2, mono =>
             {
                 Assert.False(mono.AutoFeatures.Sensor.Gain.Supported);
                 Assert.Equal(Status.NOT_SUPPORTED, mono.AutoFeatures.Sensor.Gain.SetEnable(true));

@@ -1,4 +1,3 @@
-#pragma warning disable CS0618 // DeviceParameter is marked obsolete in src/ but is the documented wait argument
 using System;
 using uEye.Defines;
 using uEye.Types;
@@ -9,29 +8,13 @@ namespace uEye.Tests
     // Gamma, colour converter, colour correction, colour temperature and saturation through
     // uEye.Camera against the stand-in. With default exposure and gain, camera 1 shows at (x, y)
     // of frame n the grey v = (x + y + n) mod 128, in colour (v, 127 - v, 64) (stubs/sim_capture.c).
-    public class ColorTests : IDisposable
+    public class ColorTests : CameraTest
     {
-        private readonly Camera cam = new Camera();
-
-        public ColorTests() => Assert.Equal(Status.Success, cam.Init(1));
-
-        public void Dispose() => cam.Exit();
-
-        private int Frame(ColorMode mode, out ulong frameNo)
-        {
-            cam.Size.AOI.Set(0, 0, 64, 16);
-            Assert.Equal(Status.Success, cam.PixelFormat.Set(mode));
-            Assert.Equal(Status.Success, cam.Memory.Allocate(out int id, true));
-            Assert.Equal(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
-            cam.Information.GetImageInfo(id, out ImageInfo info);
-            frameNo = info.FrameNumber;
-            return id;
-        }
+        public ColorTests() => cam.Size.AOI.Set(0, 0, 64, 16);
 
         private byte MonoPixel(int x, out int v)
         {
-            int id = Frame(ColorMode.Mono8, out ulong n);
-            cam.Memory.CopyToArray(id, out byte[] px);
+            byte[] px = MonoFrame(out ulong n);
             v = (int)((ulong)x + n) % 128;
             return px[x];
         }
@@ -39,9 +22,9 @@ namespace uEye.Tests
         // the colour pixel at (x, 0) (GetValues counts from 1) and the expected one after scaling B - Y by ku and R - Y by kv
         private void AssertChroma(int x, double ku, double kv)
         {
-            int id = Frame(ColorMode.RGB8Packed, out ulong n);
+            int id = Frame(ColorMode.RGB8Packed, out ImageInfo info);
             cam.Image.GetValues(id, ColorMode.RGB8Packed, x + 1, 1, out int r, out int g, out int b);
-            double v = (int)((ulong)x + n) % 128, y = 0.299 * v + 0.587 * (127 - v) + 0.114 * 64;
+            double v = (int)((ulong)x + info.FrameNumber) % 128, y = 0.299 * v + 0.587 * (127 - v) + 0.114 * 64;
             double r2 = y + (v - y) * kv, b2 = y + (64 - y) * ku, g2 = (y - 0.299 * r2 - 0.114 * b2) / 0.587;
             Func<double, int> q = d => (int)Math.Round(Math.Max(0, Math.Min(255, d)));
             Assert.InRange(r, q(r2) - 1, q(r2) + 1);

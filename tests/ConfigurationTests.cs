@@ -6,6 +6,7 @@ using uEye.Configuration;
 using uEye.Configuration.GigE;
 using uEye.Defines;
 using Xunit;
+using static uEye.Tests.CameraTest;
 
 namespace uEye.Tests
 {
@@ -15,14 +16,6 @@ namespace uEye.Tests
     // memory, 0.2 fps minimum) on 127.0.0.2, its host adapter 127.0.0.1 has adapter ID 1.
     public class ConfigurationTests
     {
-        private static void With(int id, Action<Camera> test)
-        {
-            var cam = new Camera();
-            Assert.Equal(Status.Success, cam.Init(id));
-            try { test(cam); }
-            finally { cam.Exit(); }
-        }
-
         [Fact]
         public void DriverConfiguration()
         {

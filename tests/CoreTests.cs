@@ -14,26 +14,8 @@ namespace uEye.Tests
     // The core jobs through uEye.Camera / uEye.Info.Camera against the stand-in in stubs/.
     // The simulated cameras (stubs/sim_core.c): ID 1 colour, 1280 x 1024, default exposure 10 ms,
     // 20 fps, master gain 100 = factor 3; ID 2 mono. Frame pattern: see stubs/sim_capture.c.
-    public class CoreTests : IDisposable
+    public class CoreTests : CameraTest
     {
-        private readonly Camera cam = new Camera();
-
-        public CoreTests() => Assert.Equal(Status.Success, cam.Init(1));
-
-        public void Dispose() => cam.Exit();
-
-        private int Frame(ColorMode mode, out ImageInfo info)
-        {
-            Assert.Equal(Status.Success, cam.PixelFormat.Set(mode));
-            Assert.Equal(Status.Success, cam.Memory.Allocate(out int id, true));
-            Assert.Equal(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
-            Assert.Equal(Status.Success, cam.Information.GetImageInfo(id, out info));
-            return id;
-        }
-
-        // scene brightness at sensor position (x, y) in frame n
-        private static int V(int x, int y, ulong n) => (int)((ulong)(x + y) + n) % 128;
-
         [Fact]
         public void EnumerateCameras()
         {
@@ -52,12 +34,21 @@ namespace uEye.Tests
             Assert.True(cam.IsOpened);
             Assert.Equal(Status.CANT_OPEN_DEVICE, cam.Init(1));
             var other = new Camera();
-            Assert.Equal(Status.CANT_OPEN_DEVICE, other.Init(1));
-            Assert.Equal(Status.Success, other.Init(0));
-            Assert.Equal(Status.Success, other.Device.GetCameraID(out int id));
-            Assert.Equal(2, id);
-            Assert.Equal(Status.Success, other.Exit());
-            Assert.False(other.IsOpened);
+            try
+            {
+                Assert.Equal(Status.CANT_OPEN_DEVICE, other.Init(1));
+                Assert.Equal(Status.CANT_OPEN_DEVICE, other.Init(99));   // no such camera
+                Assert.False(other.IsOpened);
+                Assert.Equal(Status.Success, other.Init(0));
+                Assert.Equal(Status.Success, other.Device.GetCameraID(out int id));
+                Assert.Equal(2, id);
+                Assert.Equal(Status.Success, other.Exit());
+                Assert.False(other.IsOpened);
+            }
+            finally
+            {
+                if (other.IsOpened) other.Exit();
+            }
         }
 
         // the stand-in's hook that plugs a simulated camera out (0) or in (1)
@@ -173,14 +164,6 @@ namespace uEye.Tests
         }
 
         [Fact]
-        public void OpenUnknownCameraFails()
-        {
-            var other = new Camera();
-            Assert.Equal(Status.CANT_OPEN_DEVICE, other.Init(99));
-            Assert.False(other.IsOpened);
-        }
-
-        [Fact]
         public void AllocateAndActivateMemory()
         {
             Assert.Equal(Status.Success, cam.Memory.Allocate(100, 50, 24, out int first));
@@ -222,12 +205,12 @@ namespace uEye.Tests
             int v = V(2, 1, info.FrameNumber);
             Assert.Equal(new[] { v, 127 - v, 64 }, new[] { r, g, b });
 
-            var mono = new Camera();
-            Assert.Equal(Status.Success, mono.Init(2));
-            Assert.Equal(Status.INVALID_COLOR_FORMAT, mono.PixelFormat.Set(ColorMode.RGB8Packed));
-            mono.PixelFormat.Get(out mode);
-            Assert.Equal(ColorMode.Mono8, mode);
-            mono.Exit();
+            With(2, mono =>
+            {
+                Assert.Equal(Status.INVALID_COLOR_FORMAT, mono.PixelFormat.Set(ColorMode.RGB8Packed));
+                mono.PixelFormat.Get(out ColorMode monoMode);
+                Assert.Equal(ColorMode.Mono8, monoMode);
+            });
         }
 
         [Fact]

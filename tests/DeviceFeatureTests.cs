@@ -10,22 +10,20 @@ namespace uEye.Tests
     // Device features and HDR through uEye.Camera against the stand-in (stubs/feat_device.c,
     // stubs/feat_hdr_face.c). Camera 1 (colour USB) and camera 2 (mono Ethernet) offer different
     // features (dev_descs[] there); a feature the camera lacks answers NotSupported.
-    public class DeviceFeatureTests : IDisposable
+    public class DeviceFeatureTests : CameraTest
     {
-        private readonly Camera cam = new Camera();
         private readonly Camera mono = new Camera();
 
         public DeviceFeatureTests()
         {
-            Assert.Equal(Status.Success, cam.Init(1));
             Status opened = mono.Init(2);
             if (opened != Status.Success) cam.Exit();
             Assert.Equal(Status.Success, opened);
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            cam.Exit();
+            base.Dispose();
             mono.Exit();
         }
 

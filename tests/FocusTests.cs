@@ -13,21 +13,8 @@ namespace uEye.Tests
     // (stubs/feat_focus.c, stubs/feat_hdr_face.c). Camera 1 has a motor-focus lens (manual range
     // 0..1023, the scene is sharpest at 612), a 1x..4x digital zoom in steps of 0.5 and three faces
     // in its scene; camera 2 has a fixed lens and no face detection.
-    public class FocusTests : IDisposable
+    public class FocusTests : CameraTest
     {
-        private readonly Camera cam = new Camera();
-
-        public FocusTests() => Assert.Equal(Status.Success, cam.Init(1));
-
-        public void Dispose() => cam.Exit();
-
-        private static void OnMono(Action<Camera> test)
-        {
-            var mono = new Camera();
-            Assert.Equal(Status.Success, mono.Init(2));
-            try { test(mono); } finally { mono.Exit(); }
-        }
-
         private (uint focus, int sharpness)? RunAutoFocus()
         {
             (uint, int)? result = null;
@@ -148,9 +135,7 @@ namespace uEye.Tests
         [Fact]
         public void SharpnessIsMeasuredFromTheImage()
         {
-            Assert.Equal(Status.Success, cam.PixelFormat.Set(ColorMode.Mono8));
-            Assert.Equal(Status.Success, cam.Memory.Allocate(out int id, true));
-            Assert.Equal(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
+            int id = Frame(ColorMode.Mono8, out _);
             var rect = new Rectangle(10, 20, 30, 16);
             Assert.Equal(Status.Success, cam.Image.Measure.SetAOI(1, rect));
             Assert.Equal(Status.Success, cam.Image.Measure.SetSharpnessCalculationAlgorithm(MeasureSharpnessCalculationAlgorithm.HistogramVariance));
@@ -219,7 +204,7 @@ namespace uEye.Tests
         [Fact]
         public void FixedLensCameraHasNoFocusZoomOrFaces()
         {
-            OnMono(mono =>
+            With(2, mono =>
             {
                 mono.Focus.Auto.GetSupported(out bool af);
                 Assert.False(af);

@@ -1,4 +1,3 @@
-#pragma warning disable CS0618 // DeviceParameter is marked obsolete in src/ but is the documented wait argument
 using System;
 using System.Drawing;
 using System.Linq;
@@ -11,33 +10,8 @@ namespace uEye.Tests
     // Geometry jobs of issue 4 through uEye.Camera against the stand-in (stubs/feat_geometry.c):
     // binning, subsampling, sensor scaler, image formats, multi-AOI, AOI sequences, test images.
     // Scene of frame n at sensor position (X, Y): (X + Y + n) mod 128; binning averages blocks.
-    public class GeometryTests : IDisposable
+    public class GeometryTests : CameraTest
     {
-        private readonly Camera cam = new Camera();
-
-        public GeometryTests() => Assert.Equal(Status.Success, cam.Init(1));
-
-        public void Dispose() => cam.Exit();
-
-        private static Camera OpenMono()
-        {
-            var mono = new Camera();
-            Assert.Equal(Status.Success, mono.Init(2));
-            return mono;
-        }
-
-        // a Mono8 frame of the current AOI; returns its pixels and frame number
-        private byte[] Frame(out ulong n)
-        {
-            Assert.Equal(Status.Success, cam.PixelFormat.Set(ColorMode.Mono8));
-            Assert.Equal(Status.Success, cam.Memory.Allocate(out int id, true));
-            Assert.Equal(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
-            cam.Information.GetImageInfo(id, out ImageInfo info);
-            n = info.FrameNumber;
-            cam.Memory.CopyToArray(id, out byte[] px);
-            return px;
-        }
-
         private Size<int> MaxSize()
         {
             cam.Size.AOI.GetSizeRange(out Range<int> w, out Range<int> h);
@@ -85,7 +59,7 @@ namespace uEye.Tests
             Assert.Equal(new[] { 640, 512 }, new[] { MaxSize().Width, MaxSize().Height });
 
             Assert.Equal(Status.Success, cam.Size.AOI.Set(8, 4, 64, 16));
-            byte[] px = Frame(out ulong n);
+            byte[] px = MonoFrame(out ulong n);
             for (int y = 0; y < 16; y += 5)
                 for (int x = 0; x < 64; x += 7)
                 {
@@ -118,7 +92,7 @@ namespace uEye.Tests
             Assert.Equal(4, fh);
             Assert.Equal(new[] { 320, 256 }, new[] { MaxSize().Width, MaxSize().Height });
             cam.Size.AOI.Set(0, 0, 64, 16);
-            byte[] px = Frame(out ulong n);
+            byte[] px = MonoFrame(out ulong n);
             Assert.Equal((4 * 5 + 4 * 3 + (int)n) % 128, px[3 * 64 + 5]);
             Assert.False(cam.Size.Subsampling.IsSupported(SubsamplingMode.Vertical3X));
         }
@@ -136,8 +110,7 @@ namespace uEye.Tests
             Assert.Equal(2.0, factor);
             Assert.Equal(new[] { 640, 512 }, new[] { MaxSize().Width, MaxSize().Height });
             Assert.Equal(Status.InvalidParameter, cam.Size.SensorScaler.Set(SensorScalerMode.Enable, 2.1));
-            using (var mono = new Disposer(OpenMono()))
-                Assert.Equal(Status.NOT_SUPPORTED, mono.Cam.Size.SensorScaler.GetInfo(out _));
+            With(2, mono => Assert.Equal(Status.NOT_SUPPORTED, mono.Size.SensorScaler.GetInfo(out _)));
         }
 
         [Fact]
@@ -221,15 +194,14 @@ namespace uEye.Tests
             cam.Size.AOI.Sequences.GetEnable(out AOISequenceMode enabled);
             Assert.Equal(AOISequenceMode.IndexAoi_2, enabled);
 
-            byte[] a = Frame(out ulong n1);
-            byte[] b = Frame(out ulong n2);
+            byte[] a = MonoFrame(out ulong n1);
+            byte[] b = MonoFrame(out ulong n2);
             Assert.Equal((int)n1 % 128, a[0]);                 // AOI 1 at (0, 0)
             Assert.Equal((100 + 50 + (int)n2) % 128, b[0]);    // AOI 2 at (100, 50)
 
             p.Position = new Point<int>(1250, 0);
             Assert.Equal(Status.InvalidParameter, cam.Size.AOI.Sequences.SetParams(AOISequenceMode.IndexAoi_3, p));
-            using (var mono = new Disposer(OpenMono()))
-                Assert.Equal(Status.NOT_SUPPORTED, mono.Cam.Size.AOI.Sequences.SetEnable(AOISequenceMode.IndexAoi_2));
+            With(2, mono => Assert.Equal(Status.NOT_SUPPORTED, mono.Size.AOI.Sequences.SetEnable(AOISequenceMode.IndexAoi_2)));
         }
 
         [Fact]
@@ -240,25 +212,17 @@ namespace uEye.Tests
             Assert.Equal(new[] { 0, 255 }, new[] { min, max });
             Assert.Equal(Status.Success, cam.TestImage.Set(TestImageMode.VariableGrey, 77));
             cam.Size.AOI.Set(0, 0, 64, 16);
-            Assert.All(Frame(out _), v => Assert.Equal(77, v));
+            Assert.All(MonoFrame(out _), v => Assert.Equal(77, v));
 
             Assert.Equal(Status.Success, cam.TestImage.Set(TestImageMode.HorizontalGreyscale, 0));
             cam.Size.AOI.Set(1216, 0, 64, 16);
-            byte[] px = Frame(out _);
+            byte[] px = MonoFrame(out _);
             Assert.Equal(Math.Round(255.0 * 1279 / 1279), px[63]);
             Assert.Equal(Math.Round(255.0 * 1216 / 1279), px[0]);
 
             Assert.Equal(Status.InvalidParameter, cam.TestImage.Set(TestImageMode.VariableGrey, 300));
             Assert.Equal(Status.NOT_SUPPORTED, cam.TestImage.Set(TestImageMode.WedgeGray, 0));
-            using (var mono = new Disposer(OpenMono()))
-                Assert.False(mono.Cam.TestImage.IsSupported(TestImageMode.ColorBars_1));
-        }
-
-        private sealed class Disposer : IDisposable
-        {
-            public readonly Camera Cam;
-            public Disposer(Camera cam) => Cam = cam;
-            public void Dispose() => Cam.Exit();
+            With(2, mono => Assert.False(mono.TestImage.IsSupported(TestImageMode.ColorBars_1)));
         }
     }
 }

@@ -13,14 +13,8 @@ namespace uEye.Tests
     // PWM, trigger), flash delay 0..2000 µs, duration 0..20000 µs, PWM 1..10000 Hz step 0.1,
     // extended user memory 4096 bytes; every camera has the 64-byte user EEPROM. Camera 2 has no
     // extended user memory.
-    public class IOTests : IDisposable
+    public class IOTests : CameraTest
     {
-        private readonly Camera cam = new Camera();
-
-        public IOTests() => Assert.Equal(Status.Success, cam.Init(1));
-
-        public void Dispose() => cam.Exit();
-
         [Fact]
         public void GpioConfigurationAndLevels()
         {
@@ -154,13 +148,7 @@ namespace uEye.Tests
             Assert.Equal(Status.INVALID_EEPROM_WRITE_LENGTH, eeprom.Write(60, new byte[8]));
             Assert.Equal(Status.INVALID_EEPROM_READ_ADDRESS, eeprom.Read(64, out data, 1));
 
-            var other = new Camera();
-            try
-            {
-                Assert.Equal(Status.Success, other.Init(2));
-                Assert.Equal(Status.NOT_SUPPORTED, other.PersistentMemory.Extended.GetSize(out size));
-            }
-            finally { other.Exit(); }
+            With(2, other => Assert.Equal(Status.NOT_SUPPORTED, other.PersistentMemory.Extended.GetSize(out size)));
         }
     }
 }

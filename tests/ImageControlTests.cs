@@ -1,4 +1,3 @@
-#pragma warning disable CS0618 // DeviceParameter is marked obsolete in src/ but is the documented wait argument
 using System;
 using System.IO;
 using System.Linq;
@@ -11,28 +10,14 @@ namespace uEye.Tests
     // Sharpness, edge enhancement, black level, ROP effect, hot pixels, image stabilisation,
     // scene presets and the LUT through uEye.Camera against the stand-in. With default exposure
     // and gain, camera 1 shows in Mono8 at (x, y) of frame n the value (x + y + n) mod 128.
-    public class ImageControlTests : IDisposable
+    public class ImageControlTests : CameraTest
     {
-        private readonly Camera cam = new Camera();
-
-        public ImageControlTests() => Assert.Equal(Status.Success, cam.Init(1));
-
-        public void Dispose() => cam.Exit();
-
         // a 64 x 16 Mono8 frame at the sensor origin
-        private byte[] Frame(out ulong frameNo)
+        private byte[] Frame(out ulong n)
         {
             cam.Size.AOI.Set(0, 0, 64, 16);
-            Assert.Equal(Status.Success, cam.PixelFormat.Set(ColorMode.Mono8));
-            Assert.Equal(Status.Success, cam.Memory.Allocate(out int id, true));
-            Assert.Equal(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
-            cam.Information.GetImageInfo(id, out ImageInfo info);
-            frameNo = info.FrameNumber;
-            cam.Memory.CopyToArray(id, out byte[] px);
-            return px;
+            return MonoFrame(out n);
         }
-
-        private static int V(int x, int y, ulong n) => (int)((ulong)(x + y) + n) % 128;
 
         private static string TempFile(string ext) => Path.Combine(Path.GetTempPath(), "image-control-test-" + Guid.NewGuid() + ext);
 

@@ -11,22 +11,8 @@ namespace uEye.Tests
     // Camera identity, status, errors, bandwidth and device information against the stand-in.
     // Simulated cameras (stubs/sim_core.c): ID 1 = device 1, USB 3 (link 5000 Mb/s), firmware
     // "V1.2", 20 fps; ID 2 = device 2, Ethernet on 127.0.0.2, firmware "V2.0".
-    public class InformationTests : IDisposable
+    public class InformationTests : CameraTest
     {
-        private readonly Camera cam = new Camera();
-
-        public InformationTests() => Assert.Equal(Status.Success, cam.Init(1));
-
-        public void Dispose() => cam.Exit();
-
-        private static void WithEthCamera(Action<Camera> test)
-        {
-            var eth = new Camera();
-            Assert.Equal(Status.Success, eth.Init(2));
-            try { test(eth); }
-            finally { eth.Exit(); }
-        }
-
         [Fact]
         public void CameraIdAndDeviceId()
         {
@@ -55,7 +41,7 @@ namespace uEye.Tests
             Assert.Equal(SensorColorMode.Bayer, info.SensorColorMode);
             Assert.Equal(new[] { 1280, 1024 }, new[] { info.MaxSize.Width, info.MaxSize.Height });
             Assert.True(info.MasterGain && info.RedGain && info.GlobalShutter);
-            WithEthCamera(eth =>
+            With(2, eth =>
             {
                 eth.Information.GetSensorInfo(out SensorInfo mono);
                 Assert.Equal(SensorColorMode.Monochrome, mono.SensorColorMode);
@@ -149,7 +135,7 @@ namespace uEye.Tests
         [Fact]
         public void ComportOfNetworkCameraOnly()
         {
-            WithEthCamera(eth =>
+            With(2, eth =>
             {
                 Assert.Equal(Status.Success, eth.GigE.Comport.GetNumber(out uint port));
                 eth.Information.GetDeviceInfo(out Types.ETH.DeviceInformation info);
@@ -186,7 +172,7 @@ namespace uEye.Tests
         [Fact]
         public void DeviceInfoOfOpenCamera()
         {
-            WithEthCamera(eth =>
+            With(2, eth =>
             {
                 Assert.Equal(Status.Success, eth.Information.GetDeviceInfo(out Types.ETH.DeviceInformation info));
                 Assert.Equal(EthControlStatus.Opened, info.DeviceInfoControl.ControlStatus & EthControlStatus.Opened);

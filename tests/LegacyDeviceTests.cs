@@ -3,6 +3,7 @@ using uEye.Defines;
 using uEye.Defines.Whitebalance;
 using uEye.Types;
 using Xunit;
+using static uEye.Tests.CameraTest;
 
 namespace uEye.Tests
 {
@@ -14,14 +15,6 @@ namespace uEye.Tests
     // burst 1..255, XS/HS mode; camera 2: Ethernet (image delay, packet interval).
     public class LegacyDeviceTests
     {
-        private static void With(int id, Action<Camera> test)
-        {
-            var cam = new Camera();
-            Assert.Equal(Status.Success, cam.Init(id));
-            try { test(cam); }
-            finally { cam.Exit(); }
-        }
-
         [Fact]
         public void PacketIntervalSetGet() => With(2, cam =>
         {
@@ -151,20 +144,18 @@ namespace uEye.Tests
         });
 
         [Fact]
-        public void BurstSizeSetGet() => With(1, cam =>
+        public void BurstSizeSetGet()
         {
-            var burst = new BurstSize(cam);
-            Assert.True(burst.Supported);
-            Assert.Equal(Status.Success, burst.Set(5));
-            Assert.Equal(Status.Success, burst.Get(out uint size));
-            Assert.Equal(5u, size);
-        });
-
-        [Fact]
-        public void BurstSizeIsNotOfferedByTheEthernetCamera() => With(2, cam =>
-        {
-            Assert.False(new BurstSize(cam).Supported);
-        });
+            With(1, cam =>
+            {
+                var burst = new BurstSize(cam);
+                Assert.True(burst.Supported);
+                Assert.Equal(Status.Success, burst.Set(5));
+                Assert.Equal(Status.Success, burst.Get(out uint size));
+                Assert.Equal(5u, size);
+            });
+            With(2, cam => Assert.False(new BurstSize(cam).Supported));   // not offered by the Ethernet camera
+        }
 
         [Fact]
         public void EnableMessageRegistersWindows() => With(1, cam =>

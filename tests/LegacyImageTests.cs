@@ -13,23 +13,15 @@ namespace uEye.Tests
     // each built as a caller does, `new X(cam)` on an open camera, against the stand-in. They share
     // the camera's state with the current classes, so a legacy set is read back through the current
     // class where the legacy class has no get.
-    public class LegacyImageTests : IDisposable
+    public class LegacyImageTests : CameraTest
     {
         // One Camera object per simulated camera, opened and closed by every test: each Camera
         // object keeps one of the 200 user event IDs (src/EventThreadHandler.cs) for good.
         private static readonly Camera Shared = new Camera(), SharedMono = new Camera();
-        private readonly Camera cam = Shared;
 
-        public LegacyImageTests() => Assert.Equal(Status.Success, cam.Init(1));
+        public LegacyImageTests() : base(Shared) { }
 
-        public void Dispose() => cam.Exit();
-
-        private static void OnMono(Action<Camera> test)
-        {
-            var mono = SharedMono;
-            Assert.Equal(Status.Success, mono.Init(2));
-            try { test(mono); } finally { mono.Exit(); }
-        }
+        private static void OnMono(Action<Camera> test) => With(2, test, SharedMono);
 
         private int Freeze()
         {

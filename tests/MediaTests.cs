@@ -16,30 +16,21 @@ namespace uEye.Tests
 
     // Image files (JPEG, PNG, TIFF, RAW), AVI recording and the streaming stand-in, through the
     // library against stubs/ (feat_imagefile_formats.c, tools_avi.c, stream_sessions.c).
-    public class MediaTests : IDisposable
+    public class MediaTests : CameraTest
     {
-        private readonly Camera cam = new Camera();
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "media-tests-" + Guid.NewGuid().ToString("N"));
+        // made before the base class opens the camera
+        private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "media-tests-" + Guid.NewGuid().ToString("N"))).FullName;
 
-        public MediaTests()
+        public override void Dispose()
         {
-            Directory.CreateDirectory(dir);
-            Assert.Equal(Status.Success, cam.Init(1));
-        }
-
-        public void Dispose()
-        {
-            cam.Exit();
+            base.Dispose();
             Directory.Delete(dir, true);
         }
 
         private int Frame(ColorMode mode)
         {
             Assert.Equal(Status.Success, cam.Size.AOI.Set(0, 0, 64, 48));
-            Assert.Equal(Status.Success, cam.PixelFormat.Set(mode));
-            Assert.Equal(Status.Success, cam.Memory.Allocate(out int id, true));
-            Assert.Equal(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
-            return id;
+            return Frame(mode, out _);
         }
 
         [Theory]

@@ -12,17 +12,9 @@ namespace uEye.Tests
     // Memory jobs of issue 4 through uEye.Camera against the stand-in in stubs/ (feat_sequence.c,
     // feat_imagebuffer.c): pixels, copies, locks, histograms, sequences, the image queue, capture
     // buffering, camera-side image memory, image info and colour depth.
-    public class MemoryTests : IDisposable
+    public class MemoryTests : CameraTest
     {
-        private readonly Camera cam = new Camera();
-
-        public MemoryTests()
-        {
-            Assert.Equal(Status.Success, cam.Init(1));
-            cam.Size.AOI.Set(0, 0, 64, 16);
-        }
-
-        public void Dispose() => cam.Exit();
+        public MemoryTests() => cam.Size.AOI.Set(0, 0, 64, 16);
 
         private int[] Buffers(int n, ColorMode mode = ColorMode.Mono8)
         {
@@ -338,17 +330,11 @@ namespace uEye.Tests
             Assert.Equal(Status.Success, cam.Color.Depth.Get(out int depth, out ColorMode mode));
             Assert.Equal(24, depth);
             Assert.Equal(ColorMode.BGR8Packed, mode);
-            var mono = new Camera();
-            try
+            With(2, mono =>
             {
-                Assert.Equal(Status.Success, mono.Init(2));
                 mono.Color.Depth.Get(out depth, out mode);
                 Assert.Equal(new object[] { 8, ColorMode.Mono8 }, new object[] { depth, mode });
-            }
-            finally
-            {
-                mono.Exit();
-            }
+            });
         }
 
         [Fact]
@@ -388,10 +374,8 @@ namespace uEye.Tests
         [Fact]
         public void CameraSideImageMemory()
         {
-            var eth = new Camera();
-            try
+            With(2, eth =>
             {
-                Assert.Equal(Status.Success, eth.Init(2));
                 eth.Size.AOI.Set(0, 0, 64, 16);
                 Assert.True(eth.Memory.ImageBuffer.Supported);
                 Assert.False(cam.Memory.ImageBuffer.Supported);
@@ -422,11 +406,7 @@ namespace uEye.Tests
                 Assert.Equal(Status.Success, eth.Acquisition.Freeze(DeviceParameter.Wait));
                 eth.Information.GetImageInfo(id, out info);
                 Assert.Equal(3ul, info.FrameNumber);
-            }
-            finally
-            {
-                eth.Exit();
-            }
+            });
         }
     }
 }

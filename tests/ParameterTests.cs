@@ -12,20 +12,14 @@ namespace uEye.Tests
     // (stubs/feat_paramset.c, stubs/feat_sequencer.c). Camera 1 stores one parameter set and has
     // a sequencer with 8 sets and 2 paths per set; camera 2 has neither. Default exposure of
     // camera 1: 10 ms; default trigger delay 0.
-    public class ParameterTests : IDisposable
+    public class ParameterTests : CameraTest
     {
-        private readonly Camera cam = new Camera();
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "ueye-param-" + Guid.NewGuid().ToString("N"));
+        // made before the base class opens the camera
+        private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ueye-param-" + Guid.NewGuid().ToString("N"))).FullName;
 
-        public ParameterTests()
+        public override void Dispose()
         {
-            Directory.CreateDirectory(dir);
-            Assert.Equal(Status.Success, cam.Init(1));
-        }
-
-        public void Dispose()
-        {
-            cam.Exit();
+            base.Dispose();
             Directory.Delete(dir, true);
         }
 
@@ -91,14 +85,11 @@ namespace uEye.Tests
             AssertChanged(true);
             Assert.Equal(Status.Success, cam.Parameter.Clear());
 
-            var other = new Camera();
-            try
+            With(2, other =>
             {
-                Assert.Equal(Status.Success, other.Init(2));
                 Assert.False(other.Parameter.Supported);
                 Assert.Equal(Status.NOT_SUPPORTED, other.Parameter.Save());
-            }
-            finally { other.Exit(); }
+            });
         }
 
         [Fact]
@@ -183,15 +174,12 @@ namespace uEye.Tests
             seq.GetEnable(out bool on);
             Assert.True(on);
 
-            var other = new Camera();
-            try
+            With(2, other =>
             {
-                Assert.Equal(Status.Success, other.Init(2));
                 other.Sequencer.GetSupported(out bool supported);
                 Assert.False(supported);
                 Assert.Equal(Status.NOT_SUPPORTED, other.Sequencer.SetEnable(true));
-            }
-            finally { other.Exit(); }
+            });
         }
     }
 }

@@ -11,25 +11,8 @@ namespace uEye.Tests
     // Camera 1 (stubs/sim_core.c): exposure 0.05..2000 ms step 0.01 with fine increment and dual
     // exposure, 0.5..50 fps at pixel clock 40 (10..40 step 10), master gain 100 = factor 3.
     // Camera 2: long exposure, no red/green/blue gain.
-    public class TimingTests : IDisposable
+    public class TimingTests : CameraTest
     {
-        private readonly Camera cam = new Camera();
-
-        public TimingTests() => Assert.Equal(Status.Success, cam.Init(1));
-
-        public void Dispose() => cam.Exit();
-
-        private byte[] MonoFrame(out ImageInfo info)
-        {
-            cam.Size.AOI.Set(0, 0, 64, 16);
-            Assert.Equal(Status.Success, cam.PixelFormat.Set(ColorMode.Mono8));
-            Assert.Equal(Status.Success, cam.Memory.Allocate(out int id, true));
-            Assert.Equal(Status.Success, cam.Acquisition.Freeze(DeviceParameter.Wait));
-            cam.Information.GetImageInfo(id, out info);
-            cam.Memory.CopyToArray(id, out byte[] px);
-            return px;
-        }
-
         [Fact]
         public void ExposureFineIncrementRange()
         {
@@ -44,10 +27,8 @@ namespace uEye.Tests
         {
             Assert.False(cam.Timing.Exposure.Long.Supported);
             Assert.Equal(Status.NOT_SUPPORTED, cam.Timing.Exposure.Long.SetEnable(true));
-            var mono = new Camera();
-            try
+            With(2, mono =>
             {
-                Assert.Equal(Status.Success, mono.Init(2));
                 Assert.True(mono.Timing.Exposure.Long.Supported);
                 Assert.Equal(Status.Success, mono.Timing.Exposure.Long.SetEnable(true));
                 Assert.Equal(Status.Success, mono.Timing.Exposure.Long.GetEnable(out bool on));
@@ -55,11 +36,7 @@ namespace uEye.Tests
                 mono.Timing.Exposure.Long.GetRange(out Range<double> range);
                 Assert.Equal(5000.0, range.Minimum);
                 Assert.Equal(50000.0, range.Maximum);
-            }
-            finally
-            {
-                mono.Exit();
-            }
+            });
         }
 
         [Fact]
@@ -146,6 +123,7 @@ namespace uEye.Tests
         public void VsyncCountCountsFrames()
         {
             cam.Timing.VsyncCount.Get(out long before, out _);
+            cam.Size.AOI.Set(0, 0, 64, 16);
             MonoFrame(out _);
             MonoFrame(out _);
             Assert.Equal(Status.Success, cam.Timing.VsyncCount.Get(out long vsync, out long fsync));
@@ -178,8 +156,9 @@ namespace uEye.Tests
             Assert.Equal(Status.NoSuccess, cam.Gain.Hardware.Factor.SetMaster(301));
             cam.Gain.Hardware.Factor.GetMaster(out int factor);
             Assert.Equal(200, factor);
-            byte[] px = MonoFrame(out ImageInfo info);
-            Assert.Equal(2 * (int)((5 + info.FrameNumber) % 128), px[5]);
+            cam.Size.AOI.Set(0, 0, 64, 16);
+            byte[] px = MonoFrame(out ulong n);
+            Assert.Equal(2 * (int)((5 + n) % 128), px[5]);
         }
 
         [Fact]
@@ -197,19 +176,13 @@ namespace uEye.Tests
         [Fact]
         public void ColourGainsOnlyOnAColourSensor()
         {
-            var mono = new Camera();
-            try
+            With(2, mono =>
             {
-                Assert.Equal(Status.Success, mono.Init(2));
                 Assert.Equal(Status.Success, mono.Gain.Hardware.GetSupported(out bool master, out bool red, out bool green, out bool blue));
                 Assert.Equal(new[] { true, false, false, false }, new[] { master, red, green, blue });
                 Assert.Equal(Status.NOT_SUPPORTED, mono.Gain.Hardware.Scaled.SetRed(10));
                 Assert.Equal(Status.Success, mono.Gain.Hardware.Scaled.SetMaster(10));
-            }
-            finally
-            {
-                mono.Exit();
-            }
+            });
         }
 
         [Fact]
@@ -219,8 +192,9 @@ namespace uEye.Tests
             Assert.Equal(Status.Success, cam.Gain.Hardware.Boost.SetEnable(true));
             cam.Gain.Hardware.Boost.GetEnable(out bool on);
             Assert.True(on);
-            byte[] px = MonoFrame(out ImageInfo info);
-            Assert.Equal(2 * (int)((5 + info.FrameNumber) % 128), px[5]);
+            cam.Size.AOI.Set(0, 0, 64, 16);
+            byte[] px = MonoFrame(out ulong n);
+            Assert.Equal(2 * (int)((5 + n) % 128), px[5]);
         }
     }
 }

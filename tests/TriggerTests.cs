@@ -13,14 +13,8 @@ namespace uEye.Tests
     // 0..4000 µs; debounce all modes, 1..5000 µs; burst 1..255; level-controlled input; no
     // prescalers. Camera 2: also the Sync/Pre modes, frame prescaler 1..100, line prescaler 1..4000,
     // no burst.
-    public class TriggerTests : IDisposable
+    public class TriggerTests : CameraTest
     {
-        private readonly Camera cam = new Camera();
-
-        public TriggerTests() => Assert.Equal(Status.Success, cam.Init(1));
-
-        public void Dispose() => cam.Exit();
-
         private static bool Until(Func<bool> done)
         {
             var sw = Stopwatch.StartNew();
@@ -132,10 +126,8 @@ namespace uEye.Tests
             cam.Trigger.LevelControlled.Get(out TriggerLevelControlledInputMode level);
             Assert.Equal(TriggerLevelControlledInputMode.On, level);
 
-            var other = new Camera();
-            try
+            With(2, other =>
             {
-                Assert.Equal(Status.Success, other.Init(2));
                 Assert.False(other.Trigger.Burst.Supported);
                 Assert.False(other.Trigger.LevelControlled.Supported);
                 other.Trigger.Prescaler.Frame.GetRange(out Range<uint> frame);
@@ -147,8 +139,7 @@ namespace uEye.Tests
                 Assert.Equal(Status.InvalidParameter, other.Trigger.Prescaler.Line.Set(4001));
                 other.Trigger.Prescaler.Line.Get(out uint lines);
                 Assert.Equal(7u, lines);
-            }
-            finally { other.Exit(); }
+            });
         }
 
         [Fact]
