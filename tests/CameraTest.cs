@@ -12,19 +12,18 @@ namespace uEye.Tests
     {
         protected readonly Camera cam;
 
-        // camera: a Camera object the class keeps for all its tests, else a new one
-        protected CameraTest(Camera camera = null)
+        protected CameraTest()
         {
-            cam = camera ?? new Camera();
+            cam = new Camera();
             Assert.Equal(Status.Success, cam.Init(1));
         }
 
         public virtual void Dispose() => cam.Exit();
 
-        // opens camera id (in camera if given), runs test on it and closes it again
-        public static void With(int id, Action<Camera> test, Camera camera = null)
+        // opens camera id, runs test on it and closes it again
+        public static void With(int id, Action<Camera> test)
         {
-            var other = camera ?? new Camera();
+            var other = new Camera();
             Assert.Equal(Status.Success, other.Init(id));
             try { test(other); }
             finally { other.Exit(); }

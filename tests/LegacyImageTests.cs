@@ -15,13 +15,7 @@ namespace uEye.Tests
     // class where the legacy class has no get.
     public class LegacyImageTests : CameraTest
     {
-        // One Camera object per simulated camera, opened and closed by every test: each Camera
-        // object keeps one of the 200 user event IDs (src/EventThreadHandler.cs) for good.
-        private static readonly Camera Shared = new Camera(), SharedMono = new Camera();
-
-        public LegacyImageTests() : base(Shared) { }
-
-        private static void OnMono(Action<Camera> test) => With(2, test, SharedMono);
+        private static void OnMono(Action<Camera> test) => With(2, test);
 
         private int Freeze()
         {
