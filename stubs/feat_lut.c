@@ -186,9 +186,7 @@ static int device_feature_cmd(sim_cam *cam, int hCam, UINT cmd, void *p, UINT cb
 /* ---- older interface: mode bits 1 enable, 2 set values, 0x100.. presets; 8 user, 0x10 complete ---- */
 static int legacy_preset(UINT bits)
 {
-    static const UINT map[12] = {0x100, 0x200, 0x400, 0x800, 0x1000, 0x2000, 0x4000, 0x8000, 0x10000, 0x20000, 0x40000, 0x80000};
-    static const int ids[12] = {0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11};
-    for (int i = 0; i < 12; i++) if (bits == map[i]) return ids[i];
+    for (int i = 0; i < 12; i++) if (bits == 0x100u << i) return i;   /* 0x100 .. 0x80000 */
     return -1;
 }
 

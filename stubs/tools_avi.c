@@ -14,7 +14,7 @@
  * Counters: compressed frames (written), lost frames (added while recording but not written:
  * the file would pass the 2 GB limit of a RIFF file, or a write failed), file size in MB
  * (1 MB = 1048576 bytes). isavi_ResetFrameCounters resets the counters, not the file.
- * Builds standalone: gcc -shared -fPIC tools_avi.c -ljpeg -lpthread
+ * File names are converted with the API library's sim_utf16_to_utf8 (linked, see Makefile).
  */
 #include <pthread.h>
 #include <setjmp.h>
@@ -26,10 +26,7 @@
 
 #include <jpeglib.h>
 
-typedef int INT;
-typedef unsigned int UINT;
-typedef unsigned char BYTE;
-typedef unsigned short WCHAR16;   /* UTF-16 code unit; NOT wchar_t (4 bytes on Linux) */
+#include "sim.h"
 
 /* status codes (src/Defines/Status.cs): success is 0, the AVI codes start at 300 */
 enum {
@@ -278,22 +275,9 @@ INT isavi_SetFrameRate(INT id, double fps)
 INT isavi_OpenAVIW(INT id, const WCHAR16 *name)
 {
     char path[4096];
-    size_t o = 0;
     int r = AVI_OK;
-    if (!name) return AVI_ERR_PARAMETER;
     /* UTF-16LE up to the terminating 0 -> UTF-8 */
-    for (size_t i = 0; name[i] && r == AVI_OK; i++) {
-        uint32_t c = name[i];
-        if (c >= 0xD800 && c < 0xDC00 && name[i + 1] >= 0xDC00 && name[i + 1] < 0xE000)
-            c = 0x10000 + ((c - 0xD800) << 10) + (name[++i] - 0xDC00);
-        if (o + 5 > sizeof path) { r = AVI_ERR_PARAMETER; break; }
-        if (c < 0x80) path[o++] = (char)c;
-        else if (c < 0x800) { path[o++] = (char)(0xC0 | c >> 6); path[o++] = (char)(0x80 | (c & 0x3F)); }
-        else if (c < 0x10000) { path[o++] = (char)(0xE0 | c >> 12); path[o++] = (char)(0x80 | ((c >> 6) & 0x3F)); path[o++] = (char)(0x80 | (c & 0x3F)); }
-        else { path[o++] = (char)(0xF0 | c >> 18); path[o++] = (char)(0x80 | ((c >> 12) & 0x3F)); path[o++] = (char)(0x80 | ((c >> 6) & 0x3F)); path[o++] = (char)(0x80 | (c & 0x3F)); }
-    }
-    path[o] = 0;
-    if (r || o == 0) return AVI_ERR_PARAMETER;
+    if (!name || sim_utf16_to_utf8(name, sizeof path, path, sizeof path) != 0) return AVI_ERR_PARAMETER;
     pthread_mutex_lock(&avi_lock);
     avi *a = find(id);
     if (!a) r = AVI_ERR_INVALID_ID;
@@ -313,25 +297,20 @@ INT isavi_OpenAVIW(INT id, const WCHAR16 *name)
     return r;
 }
 
-INT isavi_StartAVI(INT id)
+/* Start and Stop: only a recorder with an open file is started or stopped */
+static INT set_started(INT id, int started)
 {
     pthread_mutex_lock(&avi_lock);
     avi *a = find(id);
     int r = !a ? AVI_ERR_INVALID_ID : !a->f ? AVI_ERR_FILE_NOT_OPEN : AVI_OK;
-    if (!r) a->started = 1;
+    if (!r) a->started = started;
     pthread_mutex_unlock(&avi_lock);
     return r;
 }
 
-INT isavi_StopAVI(INT id)
-{
-    pthread_mutex_lock(&avi_lock);
-    avi *a = find(id);
-    int r = !a ? AVI_ERR_INVALID_ID : !a->f ? AVI_ERR_FILE_NOT_OPEN : AVI_OK;
-    if (!r) a->started = 0;
-    pthread_mutex_unlock(&avi_lock);
-    return r;
-}
+INT isavi_StartAVI(INT id) { return set_started(id, 1); }
+
+INT isavi_StopAVI(INT id) { return set_started(id, 0); }
 
 INT isavi_CloseAVI(INT id)
 {
