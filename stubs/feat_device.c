@@ -139,7 +139,7 @@ static int dev_cmd(sim_cam *cam, int hCam, UINT cmd, void *p, UINT cb)
     int fw, fh;
     sim_full_size(cam, &fw, &fh);
     switch (cmd) {
-    case 1: GETU(d->caps);
+    case 1: GETU(d->caps | (cam->m->level_trigger ? CAP_LEVEL_TRIGGER : 0));   /* level trigger: feat_trigger.c */
     /* linescan */
     case 2: CAP(CAP_LINESCAN_FAST | CAP_LINESCAN_NUMBER);
         SETU(s->linescan, v == 0 || single_bit_of(v, d->caps & (CAP_LINESCAN_FAST | CAP_LINESCAN_NUMBER)));

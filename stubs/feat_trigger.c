@@ -228,26 +228,12 @@ INT is_Trigger(INT hCam, UINT cmd, void *p, UINT cb)
     return r ? sim_err(cam, r) : r;
 }
 
-/* is_DeviceFeature: 82 set / 83 get / 84 default of the level-controlled trigger input; the
- * capability bit 0x00200000 is added to GET_SUPPORTED_FEATURES (1) of the other handlers */
-static int in_caps;
-
+/* is_DeviceFeature: 82 set / 83 get / 84 default of the level-controlled trigger input (its
+ * capability bit comes from the same description column, feat_device.c) */
 static int df_level(sim_cam *cam, int hCam, UINT cmd, void *p, UINT cb)
 {
-    if (!cam) return SIM_PASS;
-    if (cmd == 1) {
-        if (in_caps || !p || cb < 4) return SIM_PASS;
-        UINT caps = 0;
-        in_caps = 1;
-        int r = sim_dispatch("is_DeviceFeature", cam, hCam, 1, &caps, 4);
-        in_caps = 0;
-        if (r == IS_NOT_SUPPORTED) caps = 0;
-        else if (r) return r;
-        if (cam->m->level_trigger) caps |= 0x00200000;
-        memcpy(p, &caps, 4);
-        return IS_SUCCESS;
-    }
-    if (cmd < 82 || cmd > 84) return SIM_PASS;
+    (void)hCam;
+    if (!cam || cmd < 82 || cmd > 84) return SIM_PASS;
     if (!cam->m->level_trigger) return IS_NOT_SUPPORTED;
     UINT v;
     int r;
@@ -320,12 +306,9 @@ static int set_counts(sim_cam *c, const char *t)
     return c->m->level_trigger ? is_DeviceFeature(c->handle, 82, &v[3], 4) : IS_SUCCESS;
 }
 
-/* registered before the handlers of other files (a constructor with a priority runs before those
- * without), so that GET_SUPPORTED_FEATURES asks them first and adds the level-trigger bit */
-static void __attribute__((constructor(200))) trigger_df_init(void) { sim_add_cmd("is_DeviceFeature", df_level); }
-
 static void __attribute__((constructor)) trigger_init(void)
 {
+    sim_add_cmd("is_DeviceFeature", df_level);
     sim_on_open(trig_open);
     sim_set_trigger_gate(trig_gate);
     sim_wait_timeout_ms = trig_wait_ms;
