@@ -130,6 +130,8 @@ namespace uEye
               scope.NumberOfCycles = new Range<uint>();
               scope.NumberOfCycles.Minimum = miScope.nMinNumberOfCycles;
               scope.NumberOfCycles.Maximum = miScope.nMaxNumberOfCycles;
+              scope.MinTriggerCycle_ms = miScope.dblMinTriggerCycle_ms;
+              scope.MinTriggerDuration_ms = miScope.dblMinTriggerDuration_ms;
           }
           return (Defines.Status)status;
       }

@@ -673,7 +673,7 @@ namespace uEye
 			}
 		}
 
-		public Defines.Status GetAutoFreerunDefault(bool freerun)
+		public Defines.Status GetAutoFreerunDefault(out bool freerun)
 		{
 			uint command = (uint)ApiWrapper.Command.IS_IO_CMD_FLASH_GET_AUTO_FREERUN_DEFAULT;
 			uint nFreerun = 0;

@@ -76,9 +76,9 @@ namespace uEye
             {
                 if (m_MemoryList.ContainsKey(s32MemID))
                 {
-                    // Removes whichever sequence entry holds this buffer's sequence id, even if
-                    // that entry maps to another buffer.
-                    if (m_SequenceList.ContainsKey(m_MemoryList[s32MemID].SeqID))
+                    // Removes the sequence entry of this buffer's sequence id only while that entry
+                    // still maps to this buffer.
+                    if (m_SequenceList.ContainsKey(m_MemoryList[s32MemID].SeqID) && m_SequenceList[m_MemoryList[s32MemID].SeqID] == s32MemID)
                     {
                         m_SequenceList.Remove( m_MemoryList[s32MemID].SeqID );
                     }

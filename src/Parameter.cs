@@ -68,9 +68,9 @@ namespace uEye
             uint u32Mode = (uint)ApiWrapper.Command.IS_PARAMETERSET_CMD_SAVE_FILE;
             
             char[] buffer = new char[255];
-            // The file name is passed as UTF-16 chars with no terminating NUL, unlike Load, which
+            // The file name is passed as UTF-16 chars with a terminating NUL, unlike Load, which
             // passes encoded bytes.
-            buffer = strFilename.ToCharArray();
+            buffer = (strFilename + "\0").ToCharArray();
 
             // An empty name means a null pointer is passed. Indexing buffer[0] of an empty array
             // would throw, so that case cannot reach the fixed statement.

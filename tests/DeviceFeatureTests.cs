@@ -171,6 +171,13 @@ namespace uEye.Tests
         }
 
         [Fact]
+        public void MultiIntegrationScopeHasTheTriggerMinimums()
+        {
+            Assert.Equal(Status.Success, M.MultiIntegration.GetScope(out MultiIntegrationScope scope));
+            Assert.Equal((1.0, 0.1), (scope.MinTriggerCycle_ms, scope.MinTriggerDuration_ms));
+        }
+
+        [Fact]
         public void TemperatureRisesWithWork()
         {
             Assert.Equal(Status.Success, F.Temperature.Get(out double before));

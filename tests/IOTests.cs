@@ -83,6 +83,14 @@ namespace uEye.Tests
         }
 
         [Fact]
+        public void FlashAutoFreerunDefaultReachesTheCaller()
+        {
+            Assert.Equal(Status.Success, cam.IO.Flash.SetAutoFreerunEnable(true));
+            Assert.Equal(Status.Success, cam.IO.Flash.GetAutoFreerunDefault(out bool freerun));
+            Assert.False(freerun);
+        }
+
+        [Fact]
         public void PwmModeAndParameters()
         {
             cam.IO.Pwm.GetSupported(out GPIO pins);

@@ -153,9 +153,6 @@ namespace uEye.Tests
                 var session = new SessionInfo { strName = "cam1", strInfo = "lab", strDescription = "front" };
                 Assert.Equal(StreamStatus.SUCCESS, stream.AddSession(ref session));
                 Assert.Equal("rtsp://127.0.0.1:8600/cam1", session.strURL);
-                Assert.Equal(StreamStatus.SUCCESS, stream.GetSessionInfo(session.idSession, out SessionInfo read));
-                Assert.Equal(new[] { "cam1", "lab", "front", session.strURL },
-                             new[] { read.strName, read.strInfo, read.strDescription, read.strURL }.Select(s => s.TrimEnd('\0')));
 
                 var info = new VideoStreamInfo { idSession = session.idSession };
                 info.videoConfiguration = new VideoConfiguration {
@@ -182,6 +179,25 @@ namespace uEye.Tests
                 {
                     Marshal.FreeHGlobal(frame);
                 }
+            }
+            finally
+            {
+                Assert.Equal(StreamStatus.SUCCESS, stream.Exit());
+            }
+        }
+
+        [Fact]
+        public void SessionInfoReadsBackTheTextsAsGiven()
+        {
+            var stream = new Streaming.Stream();
+            Assert.Equal(StreamStatus.SUCCESS, stream.Init());
+            try
+            {
+                var session = new SessionInfo { strName = "lineA", strInfo = "lab", strDescription = "front" };
+                Assert.Equal(StreamStatus.SUCCESS, stream.AddSession(ref session));
+                Assert.Equal(StreamStatus.SUCCESS, stream.GetSessionInfo(session.idSession, out SessionInfo read));
+                Assert.Equal(new[] { "lineA", "lab", "front", session.strURL },
+                             new[] { read.strName, read.strInfo, read.strDescription, read.strURL });
             }
             finally
             {

@@ -203,6 +203,25 @@ namespace uEye.Tests
         }
 
         [Fact]
+        public void FreeingOldBuffersKeepsANewSequence()
+        {
+            int[] old = Buffers(4);
+            cam.Memory.Sequence.Add(old);
+            Assert.Equal(Status.Success, cam.Memory.Sequence.Clear());
+            int[] ids = Buffers(3);
+            cam.Memory.Sequence.Add(ids);
+            foreach (int id in old) Assert.Equal(Status.Success, cam.Memory.Free(id));
+            cam.Memory.Sequence.GetList(out int[] seqIds);
+            Assert.Equal(new[] { 1, 2, 3 }, seqIds);
+            Assert.Equal(Status.Success, cam.Memory.Sequence.ToMemoryID(2, out int mem2));
+            Assert.Equal(ids[1], mem2);
+            Assert.Equal(Status.Success, cam.Memory.Sequence.ImageQueue.Init());
+            Freeze();
+            Assert.Equal(Status.Success, cam.Memory.Sequence.ImageQueue.Wait(out int mem, out int seq, 5000));
+            Assert.Equal((ids[0], 1), (mem, seq));
+        }
+
+        [Fact]
         public void SequenceEventAfterTheLastBuffer()
         {
             var seq = new ManualResetEventSlim();

@@ -45,6 +45,7 @@ namespace uEye.Tests
             string file = Path.Combine(dir, "camera set ä.ini");
             Change();
             Assert.Equal(Status.Success, cam.Parameter.Save(file));
+            Assert.Equal(new[] { file }, Directory.GetFiles(dir));
             string text = File.ReadAllText(file);
             Assert.StartsWith("[Parameters]", text);
             Assert.Contains("exposure=20\n", text);

@@ -185,22 +185,12 @@ namespace uEye.Streaming
                 // info is filled even when the call fails, from whatever the struct holds; check
                 // the returned status first.
                 info = new SessionInfo();
-                byte[] arr = new byte[20];
                 info.idSession = (IntPtr)sessionInfo.idSession;
-                Marshal.Copy((IntPtr)sessionInfo.strName, arr, 0, 20);
-                // All 20 bytes are decoded, so any trailing zero bytes stay in the string as '\0'
-                // characters. For example, "cam" comes back as "cam" followed by 17 zero
-                // characters.
-                info.strName = Encoding.ASCII.GetString(arr);
-                Marshal.Copy((IntPtr)sessionInfo.strInfo, arr, 0, 20);
-                info.strInfo = Encoding.ASCII.GetString(arr);
-                Marshal.Copy((IntPtr)sessionInfo.strDescription, arr, 0, 20);
-                info.strDescription = Encoding.ASCII.GetString(arr);
-                arr = new byte[255];
-                // The URL buffer is read as all 255 bytes, so it also keeps its trailing zero
-                // bytes.
-                Marshal.Copy((IntPtr)sessionInfo.strURL, arr, 0, 255);
-                info.strURL = Encoding.ASCII.GetString(arr);
+                // Each text ends at its terminating zero, as AddSession reads the URL.
+                info.strName = Marshal.PtrToStringAnsi((IntPtr)sessionInfo.strName);
+                info.strInfo = Marshal.PtrToStringAnsi((IntPtr)sessionInfo.strInfo);
+                info.strDescription = Marshal.PtrToStringAnsi((IntPtr)sessionInfo.strDescription);
+                info.strURL = Marshal.PtrToStringAnsi((IntPtr)sessionInfo.strURL);
                 return (Status)ret;
             }
             else
