@@ -56,7 +56,7 @@ static const dev_desc dev_descs[SIM_MAX_CAMS] = {
     {   /* ID 1: colour USB camera */
         .caps = CAP_ROLLING | CAP_GLOBAL | CAP_ROLLING_GLOBAL_START | CAP_XS_HS | CAP_LOG | CAP_SOURCE_GAIN |
                 CAP_BLACK_REF | CAP_BIT_DEPTH | CAP_TEMPERATURE | CAP_JPEG | CAP_NOISE | CAP_TIMESTAMP |
-                CAP_IMAGE_EFFECT | CAP_EXT_PCLK | CAP_I2C_RSC | CAP_TEMP_STATUS | CAP_END_OF_EXPOSURE,
+                CAP_IMAGE_EFFECT | CAP_I2C_RSC | CAP_TEMP_STATUS | CAP_END_OF_EXPOSURE,
         .shutter_def = CAP_GLOBAL,
         .log_value = { 0, 30, 1, 10 }, .log_gain = { 1, 3, 1, 1 },
         .source_gain = { -6, 6, 1, 0 }, .jpeg = { 1, 9, 1, 5 },
@@ -106,7 +106,7 @@ static void dev_open(sim_cam *cam)
     s->frame0 = cam->frame_no;
 }
 
-static double temperature(sim_cam *cam)
+double sim_temperature(sim_cam *cam)
 {
     const dev_desc *d = D(cam);
     double frames = (double)(cam->frame_no - st[cam->slot].frame0);
@@ -139,7 +139,8 @@ static int dev_cmd(sim_cam *cam, int hCam, UINT cmd, void *p, UINT cb)
     int fw, fh;
     sim_full_size(cam, &fw, &fh);
     switch (cmd) {
-    case 1: GETU(d->caps | (cam->m->level_trigger ? CAP_LEVEL_TRIGGER : 0));   /* level trigger: feat_trigger.c */
+    case 1: GETU(d->caps | (cam->m->level_trigger ? CAP_LEVEL_TRIGGER : 0)      /* level trigger: feat_trigger.c */
+                 | (cam->m->pclk_ext_max ? CAP_EXT_PCLK : 0));                     /* extended pixel clock: feat_timing.c */
     /* linescan */
     case 2: CAP(CAP_LINESCAN_FAST | CAP_LINESCAN_NUMBER);
         SETU(s->linescan, v == 0 || single_bit_of(v, d->caps & (CAP_LINESCAN_FAST | CAP_LINESCAN_NUMBER)));
@@ -212,10 +213,10 @@ static int dev_cmd(sim_cam *cam, int hCam, UINT cmd, void *p, UINT cb)
     case 43: CAP(CAP_BIT_DEPTH); GETU(s->bit_depth);
     case 44: CAP(CAP_BIT_DEPTH); SETU(s->bit_depth, v == 0 || single_bit_of(v, d->bit_depths));
     /* temperature */
-    case 45: { CAP(CAP_TEMPERATURE); NEED(8); double t = temperature(cam); memcpy(p, &t, 8); return IS_SUCCESS; }
-    case 64: { CAP(CAP_TEMPERATURE); NEED(4); INT v = (INT)lround((temperature(cam) - d->temp_nominal) * 16.0);
+    case 45: { CAP(CAP_TEMPERATURE); NEED(8); double t = sim_temperature(cam); memcpy(p, &t, 8); return IS_SUCCESS; }
+    case 64: { CAP(CAP_TEMPERATURE); NEED(4); INT v = (INT)lround((sim_temperature(cam) - d->temp_nominal) * 16.0);
             memcpy(p, &v, 4); return IS_SUCCESS; }
-    case 89: { CAP(CAP_TEMP_STATUS); double t = temperature(cam);
+    case 89: { CAP(CAP_TEMP_STATUS); double t = sim_temperature(cam);
             GETU(t >= d->temp_crit ? 2 : t >= d->temp_warn ? 1 : 0); }
     /* JPEG */
     case 46: CAP(CAP_JPEG); GETU(s->jpeg);

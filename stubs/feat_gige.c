@@ -14,6 +14,7 @@
 #include "feat_misc.h"
 
 #include <arpa/inet.h>
+#include <math.h>
 #include <stdio.h>
 #include <string.h>
 
@@ -87,6 +88,7 @@ static void fill_device_info(sim_cam *cam, BYTE *b)
     put16(b, 14, (unsigned)m->sensor_id);
     put16(b, 16, (unsigned)m->image_mem_mb);
     put32(b, 24, packed_version(m->version));
+    put16(b, 36, (unsigned)lround(sim_temperature(cam)));        /* whole degrees */
     put16(b, 38, (unsigned)sim_link_mbps(m));
     /* device control */
     put32(b, 248, (UINT)m->device_id);

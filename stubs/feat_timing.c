@@ -2,9 +2,11 @@
  * Stand-in for the camera driver: a simulated camera, NOT the real driver.
  *
  * feat_timing.c - the rest of the timing and gain jobs on top of the core (sim_settings.c):
- *  - is_Exposure: fine increment range (8-10), long exposure range and enable (13-15, 17/18),
- *    dual exposure ratio (19-22); each only where the camera's GET_CAPS bits offer it.
- *  - is_DeviceFeature 68-70: extended pixel clock range switch (kept; default off).
+ *  - is_Exposure: fine increment range (8-10), long exposure range and enable (13-15, 17/18; on, the
+ *    core's exposure range is the long one), dual exposure ratio (19-22); each only where the
+ *    camera's GET_CAPS bits offer it.
+ *  - is_DeviceFeature 68-70: extended pixel clock range switch (default off; on, the core's pixel
+ *    clock range is the camera's extended one); only on cameras that have an extended range.
  *  - is_GetVsyncCount: the frames the sensor has produced since the camera was opened.
  *  - is_SetOptimalCameraTiming: the highest pixel clock the camera allows, then the highest
  *    frame rate at it.
@@ -25,9 +27,7 @@ INT is_Exposure(INT hCam, UINT cmd, void *p, UINT cb);
 INT is_DeviceFeature(INT hCam, UINT cmd, void *p, UINT cb);
 
 static struct timing_state {
-    int long_enable;          /* is_Exposure 17/18 */
     UINT dual_ratio;          /* is_Exposure 21/22 */
-    int ext_pclk;             /* is_DeviceFeature 69/70 */
     int boost;                /* is_SetGainBoost */
 } st[SIM_MAX_CAMS];
 
@@ -37,16 +37,11 @@ enum { DUAL_MIN = 1, DUAL_MAX = 8, DUAL_INC = 1, DUAL_DEFAULT = 1 };
 static void timing_open(sim_cam *cam)
 {
     struct timing_state *s = &st[cam->slot];
-    s->long_enable = 0;
+    cam->long_exposure = 0;
     s->dual_ratio = DUAL_DEFAULT;
-    s->ext_pclk = 0;
+    cam->pclk_extended = 0;
     s->boost = 0;
 }
-
-/* long exposure: up to 10 x the normal maximum, in coarse steps of 100 x the normal increment */
-static double long_min(const sim_model *m) { return m->exp_max; }
-static double long_max(const sim_model *m) { return 10.0 * m->exp_max; }
-static double long_inc(const sim_model *m) { return 100.0 * m->exp_inc; }
 
 static int put_double(void *p, UINT cb, double v)
 {
@@ -68,15 +63,18 @@ static int exposure_cmd(sim_cam *cam, int hCam, UINT cmd, void *p, UINT cb)
     }
     if (cmd >= 13 && cmd <= 15) {                                  /* long exposure range */
         if (!(caps & CAP_LONG)) return IS_NOT_SUPPORTED;
-        return put_double(p, cb, cmd == 13 ? long_min(m) : cmd == 14 ? long_max(m) : long_inc(m));
+        double r[3];
+        sim_long_exposure_range(m, r);
+        return put_double(p, cb, r[cmd - 13]);
     }
     if (cmd == 17 || cmd == 18) {                                  /* long exposure enable */
         if (!(caps & CAP_LONG)) return IS_NOT_SUPPORTED;
         if (cb < sizeof(INT)) return IS_INVALID_BUFFER_SIZE;
-        if (cmd == 17) { *(INT *)p = s->long_enable; return IS_SUCCESS; }
+        if (cmd == 17) { *(INT *)p = cam->long_exposure; return IS_SUCCESS; }
         INT v = *(INT *)p;
         if (v != 0 && v != 1) return IS_INVALID_PARAMETER;
-        s->long_enable = v;
+        cam->long_exposure = v;
+        sim_clamp_timing(cam);
         return IS_SUCCESS;
     }
     if (cmd >= 19 && cmd <= 22) {                                  /* dual exposure ratio */
@@ -103,14 +101,15 @@ static int device_feature_cmd(sim_cam *cam, int hCam, UINT cmd, void *p, UINT cb
     (void)hCam;
     if (cmd != 68 && cmd != 69 && cmd != 70) return SIM_PASS;
     if (!cam) return IS_INVALID_CAMERA_HANDLE;
+    if (!cam->m->pclk_ext_max) return IS_NOT_SUPPORTED;
     if (!p) return IS_NULL_POINTER;
     if (cb < sizeof(INT)) return IS_INVALID_BUFFER_SIZE;
-    struct timing_state *s = &st[cam->slot];
     if (cmd == 68) { *(INT *)p = 0; return IS_SUCCESS; }
-    if (cmd == 69) { *(INT *)p = s->ext_pclk; return IS_SUCCESS; }
+    if (cmd == 69) { *(INT *)p = cam->pclk_extended; return IS_SUCCESS; }
     INT v = *(INT *)p;
     if (v != 0 && v != 1) return IS_INVALID_PARAMETER;
-    s->ext_pclk = v;
+    cam->pclk_extended = v;
+    sim_clamp_timing(cam);
     return IS_SUCCESS;
 }
 
@@ -135,8 +134,10 @@ INT is_SetOptimalCameraTiming(INT hCam, INT mode, INT timeout, INT *maxPclk, dou
     if (!maxPclk || !maxFps) r = IS_NULL_POINTER;
     else if (mode != 0 || timeout <= 0) r = IS_INVALID_PARAMETER;  /* 0 = IS_BEST_PCLK_RUN_ONCE */
     else {
-        INT c = cam->m->pclk_max;
-        r = is_PixelClock(hCam, 6, &c, sizeof c);
+        UINT range[3];
+        r = is_PixelClock(hCam, 3, range, sizeof range);
+        INT c = (INT)range[1];
+        if (!r) r = is_PixelClock(hCam, 6, &c, sizeof c);
         if (!r) {
             *maxPclk = cam->pixel_clock;
             *maxFps = sim_max_fps(cam);
@@ -214,7 +215,7 @@ static void stage_boost(sim_cam *cam, sim_image *img)
 }
 
 /* ---- parameter sets ---- */
-static void get_long(sim_cam *c, char *o, size_t n) { snprintf(o, n, "%d", st[c->slot].long_enable); }
+static void get_long(sim_cam *c, char *o, size_t n) { snprintf(o, n, "%d", c->long_exposure); }
 static int set_long(sim_cam *c, const char *t)
 {
     if (!(c->m->exposure_caps & CAP_LONG)) return IS_SUCCESS;
@@ -230,8 +231,13 @@ static int set_dual(sim_cam *c, const char *t)
 }
 static void get_boost(sim_cam *c, char *o, size_t n) { snprintf(o, n, "%d", st[c->slot].boost); }
 static int set_boost(sim_cam *c, const char *t) { return is_SetGainBoost(c->handle, atoi(t)); }
-static void get_ext(sim_cam *c, char *o, size_t n) { snprintf(o, n, "%d", st[c->slot].ext_pclk); }
-static int set_ext(sim_cam *c, const char *t) { INT v = atoi(t); return is_DeviceFeature(c->handle, 70, &v, sizeof v); }
+static void get_ext(sim_cam *c, char *o, size_t n) { snprintf(o, n, "%d", c->pclk_extended); }
+static int set_ext(sim_cam *c, const char *t)
+{
+    if (!c->m->pclk_ext_max) return IS_SUCCESS;
+    INT v = atoi(t);
+    return is_DeviceFeature(c->handle, 70, &v, sizeof v);
+}
 
 static void __attribute__((constructor)) timing_init(void)
 {

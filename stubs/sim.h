@@ -79,9 +79,10 @@ typedef struct sim_model {
     int aoi_min_w, aoi_min_h, aoi_inc_w, aoi_inc_h, aoi_pos_inc_x, aoi_pos_inc_y;
     unsigned exposure_caps;            /* is_Exposure GET_CAPS bits: 1 exposure, 2 fine, 4 long, 8 dual */
     double exp_min, exp_max, exp_inc, exp_default;     /* ms; the max is also limited by 1/fps */
-    double fps_min, fps_max, fps_default;              /* fps_max at the highest pixel clock */
+    double fps_min, fps_max, fps_default;              /* fps_max at pclk_max; the rate scales with the clock */
     double frame_time_inc;                             /* s */
     int pclk_min, pclk_max, pclk_inc, pclk_default;    /* MHz; the list is min..max step inc */
+    int pclk_ext_min, pclk_ext_max;                    /* MHz; extended range, same step (is_DeviceFeature 68-70); 0 = none */
     double gain_max_factor;            /* master gain 100 -> this factor (0 -> 1.0) */
     int has_rgb_gain;                  /* colour cameras: red/green/blue gains 0..100 -> 1.0..2.0 */
     int gain_default[4];               /* master, red, green, blue (0..100) */
@@ -137,9 +138,11 @@ typedef struct sim_cam {
     /* core settings (defaults from the table; saved/restored through the param registry) */
     int color_mode;
     int aoi_x, aoi_y, aoi_w, aoi_h;
+    int aoi_abs_x, aoi_abs_y;          /* the last SET_AOI carried IS_AOI_IMAGE_POS_ABSOLUTE on x / y */
     double exposure;                   /* ms */
     double fps;
     int pixel_clock;
+    int long_exposure, pclk_extended;  /* switched by feat_timing.c: the long exposure / extended pixel-clock range */
     int gain[4];                       /* master, red, green, blue */
     /* image memory */
     sim_buf *bufs;
@@ -187,6 +190,9 @@ int sim_mode_bpp(int mode);                       /* bits per pixel of a colour 
 int sim_mode_supported(const sim_cam *cam, int mode);
 int sim_bytes_pp(int bpp);                        /* ceil(bpp/8) */
 double sim_max_fps(sim_cam *cam);                 /* at the current pixel clock */
+void sim_clamp_timing(sim_cam *cam);              /* pixel clock, frame rate and exposure back into their ranges */
+void sim_long_exposure_range(const sim_model *m, double r[3]); /* min, max, increment (ms) */
+double sim_temperature(sim_cam *cam);             /* °C (feat_device.c) */
 
 /* ---- buffers ---- */
 sim_buf *sim_buf_find(sim_cam *cam, const void *mem, int id); /* mem NULL: by ID; id <= 0: by pointer */

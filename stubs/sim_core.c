@@ -22,7 +22,7 @@ const sim_model sim_models[SIM_MAX_CAMS] = {
         .aoi_min_w = 16, .aoi_min_h = 4, .aoi_inc_w = 4, .aoi_inc_h = 2, .aoi_pos_inc_x = 4, .aoi_pos_inc_y = 2,
         .exposure_caps = 1 | 2 | 8, .exp_min = 0.05, .exp_max = 2000.0, .exp_inc = 0.01, .exp_default = 10.0,
         .fps_min = 0.5, .fps_max = 50.0, .fps_default = 20.0, .frame_time_inc = 0.0001,
-        .pclk_min = 10, .pclk_max = 40, .pclk_inc = 10, .pclk_default = 40,
+        .pclk_min = 10, .pclk_max = 40, .pclk_inc = 10, .pclk_default = 40, .pclk_ext_min = 10, .pclk_ext_max = 60,
         .gain_max_factor = 3.0, .has_rgb_gain = 1, .gain_default = {0, 0, 0, 0},
         .image_mem_mb = 0, .pd_profiles = 1 | 2 | 4 /* 5 V low/high power, 9 V */,
         .trigger_modes = 0x1000 | 1 | 2 | 8, .trig_delay_min = 0, .trig_delay_max = 4000, .trig_delay_inc = 1,
@@ -221,6 +221,7 @@ void sim_reset_defaults(sim_cam *cam)
     cam->aoi_x = cam->aoi_y = 0;
     cam->aoi_w = m->width;
     cam->aoi_h = m->height;
+    cam->aoi_abs_x = cam->aoi_abs_y = 0;
     cam->pixel_clock = m->pclk_default;
     cam->fps = m->fps_default;
     cam->exposure = m->exp_default;

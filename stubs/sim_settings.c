@@ -61,6 +61,7 @@ INT is_SetColorMode(INT hCam, INT mode)
 /* ---- AOI (is_AOI, §2.1); other commands go to registered handlers ---- */
 typedef struct { INT x, y, w, h; } is_rect;
 typedef struct { INT a, b; } is_pair;
+enum { POS_ABSOLUTE = 0x10000000 };   /* IS_AOI_IMAGE_POS_ABSOLUTE on x or y of SET_AOI */
 
 static int aoi_valid(sim_cam *cam, int x, int y, int w, int h)
 {
@@ -93,8 +94,11 @@ INT is_AOI(INT hCam, UINT cmd, void *p, UINT cb)
     case 1:   /* SET_AOI */
         if (cb < sizeof rc) { r = IS_INVALID_BUFFER_SIZE; break; }
         memcpy(&rc, p, sizeof rc);
+        int abs_x = (rc.x & POS_ABSOLUTE) != 0, abs_y = (rc.y & POS_ABSOLUTE) != 0;
+        rc.x &= ~POS_ABSOLUTE;
+        rc.y &= ~POS_ABSOLUTE;
         if (!aoi_valid(cam, rc.x, rc.y, rc.w, rc.h)) r = IS_INVALID_PARAMETER;
-        else { cam->aoi_x = rc.x; cam->aoi_y = rc.y; cam->aoi_w = rc.w; cam->aoi_h = rc.h; }
+        else { cam->aoi_x = rc.x; cam->aoi_y = rc.y; cam->aoi_w = rc.w; cam->aoi_h = rc.h; cam->aoi_abs_x = abs_x; cam->aoi_abs_y = abs_y; }
         break;
     case 2:   /* GET_AOI */
     case 21:  /* GET_ORIGINAL_AOI */
@@ -108,8 +112,8 @@ INT is_AOI(INT hCam, UINT cmd, void *p, UINT cb)
     case 8:  r = put_pair(p, cb, m->aoi_min_w, m->aoi_min_h); break;                /* SIZE_MIN */
     case 16: r = put_pair(p, cb, fw - fw % m->aoi_inc_w, fh - fh % m->aoi_inc_h); break; /* SIZE_MAX */
     case 18: r = put_pair(p, cb, m->aoi_inc_w, m->aoi_inc_h); break;                /* SIZE_INC */
-    case 19: case 20:                                                               /* POS_X/Y_ABS: off */
-        if (cb < 4) r = IS_INVALID_BUFFER_SIZE; else *(UINT *)p = 0;
+    case 19: case 20:                                                               /* POS_X/Y_ABS */
+        if (cb < 4) r = IS_INVALID_BUFFER_SIZE; else *(UINT *)p = (cmd == 19 ? cam->aoi_abs_x : cam->aoi_abs_y) ? POS_ABSOLUTE : 0;
         break;
     case 32: {                                                                      /* SET_POS_FAST */
         is_pair pt;
@@ -135,14 +139,44 @@ double sim_max_fps(sim_cam *cam)
     return cam->m->fps_max * cam->pixel_clock / cam->m->pclk_max;
 }
 
-/* keep the frame rate and exposure inside the ranges the current pixel clock / rate allow */
-static void clamp_timing(sim_cam *cam)
+/* the pixel-clock range: the extended one while it is switched on */
+static void pclk_range(sim_cam *cam, int *lo, int *hi)
 {
+    *lo = cam->pclk_extended ? cam->m->pclk_ext_min : cam->m->pclk_min;
+    *hi = cam->pclk_extended ? cam->m->pclk_ext_max : cam->m->pclk_max;
+}
+
+/* long exposure: up to 10 x the normal maximum, in coarse steps of 100 x the normal increment */
+void sim_long_exposure_range(const sim_model *m, double r[3])
+{
+    r[0] = m->exp_max;
+    r[1] = 10.0 * m->exp_max;
+    r[2] = 100.0 * m->exp_inc;
+}
+
+/* exposure min, max, increment (ms): the long range while it is on, else limited by the frame time */
+static void exp_range(sim_cam *cam, double r[3])
+{
+    if (cam->long_exposure) { sim_long_exposure_range(cam->m, r); return; }
+    r[0] = cam->m->exp_min;
+    r[1] = fmin(cam->m->exp_max, 1000.0 / cam->fps);
+    r[2] = cam->m->exp_inc;
+}
+
+/* keep the pixel clock, frame rate and exposure inside the ranges the current switches / clock / rate allow */
+void sim_clamp_timing(sim_cam *cam)
+{
+    int lo, hi;
+    double e[3];
+    pclk_range(cam, &lo, &hi);
+    if (cam->pixel_clock > hi) cam->pixel_clock = hi;
+    if (cam->pixel_clock < lo) cam->pixel_clock = lo;
     double fmax = sim_max_fps(cam);
     if (cam->fps > fmax) cam->fps = fmax;
     if (cam->fps < cam->m->fps_min) cam->fps = cam->m->fps_min;
-    double emax = fmin(cam->m->exp_max, 1000.0 / cam->fps);
-    if (cam->exposure > emax) cam->exposure = emax;
+    exp_range(cam, e);
+    if (cam->exposure > e[1]) cam->exposure = e[1];
+    if (cam->exposure < e[0]) cam->exposure = e[0];
 }
 
 INT is_SetFrameRate(INT hCam, double fps, double *newFps)
@@ -155,7 +189,7 @@ INT is_SetFrameRate(INT hCam, double fps, double *newFps)
     if (fps == 32768.0) v = cam->fps;                       /* IS_GET_FRAMERATE */
     else if (fps == 32769.0) v = cam->m->fps_default;       /* IS_GET_DEFAULT_FRAMERATE */
     else if (!(fps > 0)) r = IS_INVALID_PARAMETER;
-    else { cam->fps = fps; clamp_timing(cam); v = cam->fps; }
+    else { cam->fps = fps; sim_clamp_timing(cam); v = cam->fps; }
     if (!r && newFps) *newFps = v;
     SIM_UNLOCK();
     return r ? sim_err(cam, r) : r;
@@ -189,24 +223,26 @@ INT is_PixelClock(INT hCam, UINT cmd, void *p, UINT cb)
     sim_cam *cam = sim_cam_get(hCam);
     if (!cam) { SIM_UNLOCK(); return sim_err(NULL, IS_INVALID_CAMERA_HANDLE); }
     const sim_model *m = cam->m;
-    int n = (m->pclk_max - m->pclk_min) / m->pclk_inc + 1, r = IS_SUCCESS;
+    int lo, hi;
+    pclk_range(cam, &lo, &hi);
+    int n = (hi - lo) / m->pclk_inc + 1, r = IS_SUCCESS;
     if (!p) r = IS_NULL_POINTER;
     else switch (cmd) {
     case 1: if (cb < 4) r = IS_INVALID_BUFFER_SIZE; else *(INT *)p = n; break;          /* GET_NUMBER */
     case 2:                                                                              /* GET_LIST */
-        for (int i = 0; i < n && (UINT)(4 * (i + 1)) <= cb; i++) ((INT *)p)[i] = m->pclk_min + i * m->pclk_inc;
+        for (int i = 0; i < n && (UINT)(4 * (i + 1)) <= cb; i++) ((INT *)p)[i] = lo + i * m->pclk_inc;
         break;
     case 3:                                                                              /* GET_RANGE */
         if (cb < 12) r = IS_INVALID_BUFFER_SIZE;
-        else { UINT v[3] = {(UINT)m->pclk_min, (UINT)m->pclk_max, (UINT)m->pclk_inc}; memcpy(p, v, 12); }
+        else { UINT v[3] = {(UINT)lo, (UINT)hi, (UINT)m->pclk_inc}; memcpy(p, v, 12); }
         break;
     case 4: if (cb < 4) r = IS_INVALID_BUFFER_SIZE; else *(INT *)p = m->pclk_default; break;
     case 5: if (cb < 4) r = IS_INVALID_BUFFER_SIZE; else *(INT *)p = cam->pixel_clock; break;
     case 6: {
         if (cb < 4) { r = IS_INVALID_BUFFER_SIZE; break; }
         int v = *(INT *)p;
-        if (v < m->pclk_min || v > m->pclk_max || (v - m->pclk_min) % m->pclk_inc) r = IS_INVALID_PARAMETER;
-        else { cam->pixel_clock = v; clamp_timing(cam); }
+        if (v < lo || v > hi || (v - lo) % m->pclk_inc) r = IS_INVALID_PARAMETER;
+        else { cam->pixel_clock = v; sim_clamp_timing(cam); }
         break;
     }
     default: r = sim_dispatch("is_PixelClock", cam, hCam, cmd, p, cb);
@@ -215,8 +251,7 @@ INT is_PixelClock(INT hCam, UINT cmd, void *p, UINT cb)
     return r ? sim_err(cam, r) : r;
 }
 
-/* ---- exposure (ms); the maximum is limited by the frame time ---- */
-static double exp_max(sim_cam *cam) { return fmin(cam->m->exp_max, 1000.0 / cam->fps); }
+/* ---- exposure (ms); the range is exp_range's ---- */
 
 INT is_Exposure(INT hCam, UINT cmd, void *p, UINT cb)
 {
@@ -225,19 +260,20 @@ INT is_Exposure(INT hCam, UINT cmd, void *p, UINT cb)
     if (!cam) { SIM_UNLOCK(); return sim_err(NULL, IS_INVALID_CAMERA_HANDLE); }
     const sim_model *m = cam->m;
     int r = IS_SUCCESS;
-    double *d = p;
+    double *d = p, e[3];
+    exp_range(cam, e);
     if (!p) r = IS_NULL_POINTER;
     else if (cmd == 1) { if (cb < 4) r = IS_INVALID_BUFFER_SIZE; else *(UINT *)p = m->exposure_caps; }
     else if (cmd == 2 || cmd == 3 || cmd == 4 || cmd == 5 || cmd == 7 || cmd == 12) {
         if (cb < 8) r = IS_INVALID_BUFFER_SIZE;
         else switch (cmd) {
         case 2: *d = m->exp_default; break;
-        case 3: *d = m->exp_min; break;
-        case 4: *d = exp_max(cam); break;
-        case 5: *d = m->exp_inc; break;
+        case 3: *d = e[0]; break;
+        case 4: *d = e[1]; break;
+        case 5: *d = e[2]; break;
         case 7: *d = cam->exposure; break;
         case 12:
-            if (!(*d >= m->exp_min && *d <= exp_max(cam))) r = IS_INVALID_PARAMETER;
+            if (!(*d >= e[0] && *d <= e[1])) r = IS_INVALID_PARAMETER;
             else cam->exposure = *d;
             break;
         }

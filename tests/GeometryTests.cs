@@ -19,6 +19,21 @@ namespace uEye.Tests
         }
 
         [Fact]
+        public void AoiKeepsTheAbsolutePositionFlags()
+        {
+            const int absolute = 0x10000000;
+            Assert.Equal(Status.Success, cam.Size.AOI.Set(16 | absolute, 8, 320, 240));
+            cam.Size.AOI.Get(out Rectangle aoi);
+            Assert.Equal(new Rectangle(16, 8, 320, 240), aoi);
+            Assert.Equal(Status.Success, cam.Size.AOI.GetAbsX(out bool absX));
+            Assert.Equal(Status.Success, cam.Size.AOI.GetAbsY(out bool absY));
+            Assert.Equal((true, false), (absX, absY));
+            Assert.Equal(Status.Success, cam.Size.AOI.Set(16, 8, 320, 240));
+            cam.Size.AOI.GetAbsX(out absX);
+            Assert.False(absX);
+        }
+
+        [Fact]
         public void AoiMovesFastWithinItsPositionRange()
         {
             Assert.Equal(Status.Success, cam.Size.AOI.Set(new Rectangle(16, 8, 320, 240)));

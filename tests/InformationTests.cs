@@ -170,6 +170,20 @@ namespace uEye.Tests
         }
 
         [Fact]
+        public void DeviceInfoHoldsTheTemperatureInWholeDegrees()
+        {
+            cam.Device.Feature.Temperature.Get(out double usbTemperature);
+            Assert.Equal(Status.Success, Info.Camera.GetDeviceInfo(1, out DeviceInformation usb));
+            Assert.Equal((int)Math.Round(usbTemperature, MidpointRounding.AwayFromZero), usb.DeviceInfoHeartbeat.Temperature);
+            With(2, eth =>
+            {
+                eth.Device.Feature.Temperature.Get(out double ethTemperature);
+                Assert.Equal(Status.Success, Info.Camera.GetDeviceInfo(2, out Types.ETH.DeviceInformation info));
+                Assert.Equal((uint)Math.Round(ethTemperature, MidpointRounding.AwayFromZero), info.DeviceHeartbeat.Temperature);
+            });
+        }
+
+        [Fact]
         public void DeviceInfoOfOpenCamera()
         {
             With(2, eth =>

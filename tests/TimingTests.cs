@@ -36,6 +36,18 @@ namespace uEye.Tests
                 mono.Timing.Exposure.Long.GetRange(out Range<double> range);
                 Assert.Equal(5000.0, range.Minimum);
                 Assert.Equal(50000.0, range.Maximum);
+
+                // on, the exposure range is the long one, free of the frame time
+                Assert.Equal(Status.Success, mono.Timing.Framerate.Set(0.2));
+                Assert.Equal(Status.Success, mono.Timing.Exposure.Set(12000));
+                mono.Timing.Exposure.Get(out double exposure);
+                Assert.Equal(12000.0, exposure);
+                mono.Timing.Exposure.GetRange(out Range<double> exposures);
+                Assert.Equal((5000.0, 50000.0), (exposures.Minimum, exposures.Maximum));
+                Assert.Equal(Status.Success, mono.Timing.Exposure.Long.SetEnable(false));
+                Assert.Equal(Status.InvalidParameter, mono.Timing.Exposure.Set(12000));
+                mono.Timing.Exposure.Get(out exposure);
+                Assert.Equal(5000.0, exposure);
             });
         }
 
@@ -91,11 +103,28 @@ namespace uEye.Tests
         [Fact]
         public void PixelClockExtendedRange()
         {
+            Assert.True(cam.Timing.PixelClock.ExtendedRange.Supported);
             cam.Timing.PixelClock.ExtendedRange.GetDefault(out ExtendedRangeMode def);
             Assert.Equal(ExtendedRangeMode.Off, def);
             Assert.Equal(Status.Success, cam.Timing.PixelClock.ExtendedRange.Set(ExtendedRangeMode.On));
             Assert.Equal(Status.Success, cam.Timing.PixelClock.ExtendedRange.Get(out ExtendedRangeMode mode));
             Assert.Equal(ExtendedRangeMode.On, mode);
+            cam.Timing.PixelClock.GetList(out int[] list);
+            Assert.Equal(new[] { 10, 20, 30, 40, 50, 60 }, list);
+            Assert.Equal(Status.Success, cam.Timing.PixelClock.Set(60));
+            cam.Timing.Framerate.GetFrameRateRange(out Range<double> rate);
+            Assert.Equal(75.0, rate.Maximum, 9);             // 50 fps at 40 MHz -> 75 fps at 60 MHz
+
+            Assert.Equal(Status.Success, cam.Timing.PixelClock.ExtendedRange.Set(ExtendedRangeMode.Off));
+            cam.Timing.PixelClock.GetRange(out Range<int> range);
+            Assert.Equal((10, 40), (range.Minimum, range.Maximum));
+            cam.Timing.PixelClock.Get(out int clock);
+            Assert.Equal(40, clock);
+            With(2, mono =>
+            {
+                Assert.False(mono.Timing.PixelClock.ExtendedRange.Supported);
+                Assert.Equal(Status.NOT_SUPPORTED, mono.Timing.PixelClock.ExtendedRange.Set(ExtendedRangeMode.On));
+            });
         }
 
         [Fact]
