@@ -44,9 +44,8 @@ namespace uEye
             {
                 return;
             }
-            // Interrupt wakes the thread out of WaitAny; the cleanup runs only in the
-            // ThreadInterruptedException handler, so a thread that leaves the loop through the
-            // flag alone skips it.
+            // Interrupt wakes the thread out of WaitAny; the cleanup runs in the finally block,
+            // however the loop is left.
             EventThread.Interrupt();
             EventThread.Join();
         }
@@ -85,6 +84,9 @@ namespace uEye
                 }
             }
             catch (ThreadInterruptedException)
+            {
+            }
+            finally
             {
                 foreach (var item in _EventDictionary)
                 {
