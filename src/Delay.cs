@@ -66,9 +66,9 @@ namespace uEye
             }
             #endregion
 
-            [DllImport("ueye_api_64.dll", EntryPoint = "is_SetTriggerDelay")]
+            [DllImport("ueye_api_64.dll", EntryPoint = "is_SetTriggerDelay", CallingConvention = CallingConvention.Cdecl)]
             private static extern Int32 TriggerDelay_64(Int32 s32Cam, Int32 s32Delay);
-            [DllImport("ueye_api.dll", EntryPoint = "is_SetTriggerDelay")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_SetTriggerDelay", CallingConvention = CallingConvention.Cdecl)]
             private static extern Int32 TriggerDelay_32(Int32 s32Cam, Int32 s32Delay);
             /// <summary>
             /// The return value is a status for a set, or the requested value for the get commands.
