@@ -20,6 +20,9 @@ namespace uEye
 
         // save instance of DeviceChangeNotifier
         private static DeviceChangeNotifier mInstance = null;
+
+        // Signalled once the worker thread has created the hidden form and registered its handle
+        private static ManualResetEvent m_hFormReady = new ManualResetEvent(false);
         #endregion
 
         #region Class public methods
@@ -32,9 +35,11 @@ namespace uEye
                 Thread worker = new Thread(runForm);
                 worker.SetApartmentState(ApartmentState.STA);
                 worker.IsBackground = true;
+                m_hFormReady.Reset();
                 worker.Start();
-                // The flag is set before the worker has built the form, so Stop called right after
-                // Start can find mInstance still null and throw.
+                // Wait until the worker has built the form, so Stop or AddEvent called right after
+                // Start find a valid instance and window handle.
+                m_hFormReady.WaitOne();
                 m_bRunning = true;
             }
         }
@@ -90,6 +95,7 @@ namespace uEye
             ApiWrapper.EnableMessage(0, (int)Interface.Defines.Message.DEVICE_REMOVAL, this.Handle.ToInt32());
 
             base.SetVisibleCore(value);
+            m_hFormReady.Set();
         }
 
         protected override void WndProc(ref Message m)
