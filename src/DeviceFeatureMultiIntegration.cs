@@ -231,15 +231,14 @@ namespace uEye
                       // and dropped.
                       if (cyclesDynamic[i].dblIntegration_ms != 0.0 && cyclesDynamic[i].dblPause_ms != 0.0)
                       {
+                          cycles[j] = new MultiIntegrationCycles();
+                          cycles[j].Integration_ms = cyclesDynamic[i].dblIntegration_ms;
+                          cycles[j].Pause_ms = cyclesDynamic[i].dblPause_ms;
                           j++;
-                          cycles[i] = new MultiIntegrationCycles();
-                          cycles[i].Integration_ms = cyclesDynamic[i].dblIntegration_ms;
-                          cycles[i].Pause_ms = cyclesDynamic[i].dblPause_ms;
                       }
                   }
-                  // Trimming to j keeps the first j slots, which holds only while the valid
-                  // entries come first; a zero entry between valid ones leaves a null and loses a
-                  // later cycle.
+                  // Valid entries are packed into the first j slots, so trimming to j keeps all
+                  // of them.
                   Array.Resize(ref cycles, j);
               }
           }
