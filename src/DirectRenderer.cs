@@ -145,8 +145,10 @@ namespace uEye
 
             uint commandId = (uint)DirectRenderer.ApiWrapper.Command.DR_SET_HWND;
 
-            // The size sent is the pointer size, 8 bytes in a 64-bit process, but the value is a
-            // 4-byte int. In that case the native side may read 4 bytes past the int.
+            // The size sent is the pointer size, 8 bytes in a 64-bit process, so the handle is
+            // widened to a pointer-sized value before its address is passed.
+            IntPtr hWndPtr = new IntPtr(hWnd);
+
             uint paramSize = (uint)IntPtr.Size;
 
             uEye.Defines.Status retVal;
@@ -155,7 +157,7 @@ namespace uEye
 
                          commandId,
 
-                         (void*)(&hWnd),
+                         (void*)(&hWndPtr),
 
                          paramSize);
 

@@ -112,7 +112,7 @@ static int dr_cmd(sim_cam *cam, UINT cmd, void *p, UINT cb)
     if (!p || cb < 4) return IS_INVALID_PARAMETER;
     memcpy(&v, p, 4);
     switch (cmd) {
-    case 10: s->hwnd = v; return IS_SUCCESS;      /* a 4-byte int, although cb says 8 (§0.5) */
+    case 10: s->hwnd = v; return IS_SUCCESS;      /* a pointer-sized handle: its low 4 bytes */
     case 19: {
         int w, h;
         sim_image_size(cam, &w, &h);
