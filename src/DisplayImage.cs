@@ -51,7 +51,7 @@ namespace uEye
             /// Both imports share the entry point is_RenderBitmap and differ only in the DLL file,
             /// so each DLL is loaded only when its branch first runs.
             /// </summary>
-            [DllImport("ueye_api.dll", EntryPoint = "is_RenderBitmap")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_RenderBitmap", CallingConvention = CallingConvention.Cdecl)]
             static private extern int RenderBitmap_32(int s32Cam, int s32MemID, int s32hWnd, int s32Mode);
             /// <summary>
             /// Handles and the window are passed as 32-bit ints even in a 64-bit process, so a
