@@ -114,9 +114,10 @@ namespace uEye
         {
             // A handler list can become empty between the native call and this check; the null
             // test skips the call then.
-            if (focusCallbackEvent != null)
+            FocusCallbackEventHandler handler = focusCallbackEvent;
+            if (handler != null)
             {
-                focusCallbackEvent(focus_value, sharpness_value);
+                handler(focus_value, sharpness_value);
             }
         }
     }
