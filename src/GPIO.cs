@@ -25,9 +25,9 @@ namespace uEye
 		[Obsolete]
 		public Status SetState(uint u32Gpio, uint u32State)
 		{
-			// The number is passed through as IO.GPIO unchanged, so the typed overload reads it as
-			// a bit mask, not as an index.
-			return this.SetState((IO.GPIO)u32Gpio, (IO.State)u32State);
+			// The index is turned into the matching IO.GPIO bit, since the typed overload reads it
+			// as a bit mask.
+			return this.SetState((IO.GPIO)(1u << (int)u32Gpio), (IO.State)u32State);
 		}
 
 		/// <summary>
@@ -46,6 +46,8 @@ namespace uEye
 			//Get current state
 			status = (Status)ApiWrapper.IO(this.m_CameraHandle, (uint)ApiWrapper.Command.IS_IO_CMD_GPIOS_GET_STATE, &GpioState,
 												  (uint)Marshal.SizeOf(GpioState));
+			if (status != Status.Success)
+				return status;
 
 			// Set the state of the selected GPIo(s)
 			if ((gpio & IO.GPIO.One) == IO.GPIO.One) 
@@ -80,7 +82,7 @@ namespace uEye
 			Status status = Status.Success;
 			IO.State state;
 
-			status = this.GetState((IO.GPIO)u32Gpio, out state);
+			status = this.GetState((IO.GPIO)(1u << (int)u32Gpio), out state);
 			u32State = (uint)state;
 
 			return status;
@@ -116,7 +118,7 @@ namespace uEye
 		[Obsolete]
 		public Status SetDirection(uint u32Gpio, uint u32Direction)
 		{
-			return this.SetDirection((IO.GPIO)u32Gpio, (IO.Direction)u32Direction);
+			return this.SetDirection((IO.GPIO)(1u << (int)u32Gpio), (IO.Direction)u32Direction);
 		}
 
 		/// <summary>
@@ -135,6 +137,8 @@ namespace uEye
 			//Get current state
 			status = (Status)ApiWrapper.IO(this.m_CameraHandle, (uint)ApiWrapper.Command.IS_IO_CMD_GPIOS_GET_DIRECTION, &GpioState,
 												  (uint)Marshal.SizeOf(GpioState));
+			if (status != Status.Success)
+				return status;
 
 			// Set the direction of the selected GPIo(s)
 			if ((gpio & IO.GPIO.One) == IO.GPIO.One)
@@ -167,7 +171,7 @@ namespace uEye
 			Status status = Status.Success;
 			IO.Direction direction;
 			
-			status = this.GetDirection((IO.GPIO)u32Gpio, out direction);
+			status = this.GetDirection((IO.GPIO)(1u << (int)u32Gpio), out direction);
 			u32Direction = (uint)direction;
 			
 			return status;
@@ -205,7 +209,7 @@ namespace uEye
 		[Obsolete]
 		public Status GetSupported(uint u32Gpio, out bool bSupported, out bool bInput, out bool bOutput)
 		{
-			return this.GetSupported((IO.GPIO)u32Gpio, out bSupported, out bInput, out bOutput);
+			return this.GetSupported((IO.GPIO)(1u << (int)u32Gpio), out bSupported, out bInput, out bOutput);
 		}
 
 		/// <summary>

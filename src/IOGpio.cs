@@ -25,10 +25,11 @@ namespace uEye
         public unsafe Status SetState(GPIO gpio, State state)
         {
             // Read-modify-write: the current state of all pins is fetched first so that pins not
-            // named in gpio keep their level. The status of this read is not checked, so a failed
-            // read leaves val at 0 and the write drives every other pin low.
+            // named in gpio keep their level. A failed read returns its status and writes nothing.
             uint val = 0;
-            ApiWrapper.IO(m_CameraHandle, (uint)ApiWrapper.Command.GetState, (void*) &val, (uint) Marshal.SizeOf(val));
+            int status = ApiWrapper.IO(m_CameraHandle, (uint)ApiWrapper.Command.GetState, (void*) &val, (uint) Marshal.SizeOf(val));
+            if (status != 0)
+                return (Status) status;
             // Each pin is one bit (One=1, Two=2, Three=4, Four=8). Setting High ORs the bit in;
             // Low ANDs with the complement, e.g. 4294967294 is 0xFFFFFFFE, clearing only bit 0.
             if ((gpio & GPIO.One) == GPIO.One)
@@ -60,9 +61,11 @@ namespace uEye
         public unsafe Status SetDirection(GPIO gpio, Direction direction)
         {
             // Same read-modify-write as SetState, on the direction mask: a set bit means output, a
-            // clear bit means input. An unchecked failed read leaves other pins marked as inputs.
+            // clear bit means input. A failed read returns its status and writes nothing.
             uint val = 0;
-            ApiWrapper.IO(m_CameraHandle, (uint)ApiWrapper.Command.GetDirection, (void*) &val, (uint) Marshal.SizeOf(val));
+            int status = ApiWrapper.IO(m_CameraHandle, (uint)ApiWrapper.Command.GetDirection, (void*) &val, (uint) Marshal.SizeOf(val));
+            if (status != 0)
+                return (Status) status;
             if ((gpio & GPIO.One) == GPIO.One)
                 val = direction == Direction.Out ? val | 1U : val & 4294967294U;
             if ((gpio & GPIO.Two) == GPIO.Two)
