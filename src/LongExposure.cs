@@ -28,9 +28,9 @@ namespace uEye
 
             bEnable = false;
 
-            // The SET command is used here to read the current state. The driver writes the
+            // The GET command is used here to read the current state. The driver writes the
             // present setting into s32EnableCurrent.
-            UInt32 nCommand = (UInt32)Interface.Types.Command.IS_EXPOSURE_CMD_SET_LONG_EXPOSURE_ENABLE;
+            UInt32 nCommand = (UInt32)Interface.Types.Command.IS_EXPOSURE_CMD_GET_LONG_EXPOSURE_ENABLE;
             UInt32 nSizeOfParam = (UInt32)Marshal.SizeOf(s32EnableCurrent);
 
             s32Return = uEye.Interface.Exposure.Func(m_CameraHandle, nCommand, &s32EnableCurrent, nSizeOfParam);
