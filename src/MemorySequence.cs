@@ -283,8 +283,8 @@ namespace uEye
         /// <returns>An enumeration of type <see cref="uEye.Defines.Status"/>.</returns>
         public Status GetLast(out Int32 s32SeqID)
         {
-            // Success is returned if the native query fails, in which case s32SeqID holds zero
-            // from the wrapper.
+            // The native status is returned if the native query fails, in which case s32SeqID
+            // holds zero from the wrapper.
             Status ret = Status.Success;
 
             // use the existing API library to get the sequence-number of the last
@@ -292,7 +292,8 @@ namespace uEye
             IntPtr ptrMemBuffer = IntPtr.Zero;
             // The driver's number is replaced by the manager's sequence ID, because only the
             // manager's IDs work with Lock and Unlock.
-            if (ApiWrapper.GetLastSeqMem(this.m_CameraHandle, out s32SeqID, out ptrMemBuffer) == (int)Defines.Status.Success)
+            ret = (Status)ApiWrapper.GetLastSeqMem(this.m_CameraHandle, out s32SeqID, out ptrMemBuffer);
+            if (ret == Status.Success)
             {
                 // transform the retreived ptr of the last image into a sequence-number
                 // we can work with (to e.g. lock the image id)

@@ -197,6 +197,7 @@ namespace uEye.Tests
 
             Assert.Equal(Status.Success, cam.Memory.Sequence.Clear());
             Assert.Equal(Status.SEQUENCE_LIST_EMPTY, cam.Memory.Sequence.GetActive(out _));
+            Assert.Equal(Status.SEQUENCE_LIST_EMPTY, cam.Memory.Sequence.GetLast(out _));
             cam.Memory.Sequence.GetList(out seqIds);
             Assert.Empty(seqIds);
             Assert.Equal(Status.InvalidParameter, cam.Memory.Sequence.Add(12345));
