@@ -109,6 +109,8 @@ namespace uEye
         public unsafe Defines.Status SetAxes(uint[] u32Axes)
         {
             int s = 0;
+            if (u32Axes != null && u32Axes.Length < 8)
+                throw new ArgumentException("The axes array must hold eight entries.", "u32Axes");
             // Pins the array so the garbage collector cannot move it while native code reads
             // through the pointer.
             fixed (uint* p = u32Axes)

@@ -59,6 +59,7 @@ namespace uEye.Tests
             Assert.Equal(Status.Success, multi.SetAxes(axes));
             Assert.Equal(Status.Success, multi.GetAxes(out uint[] back));
             Assert.Equal(axes, back);
+            Assert.Throws<ArgumentException>(() => multi.SetAxes(new uint[4]));
             Assert.Equal(Status.Success, multi.Disable());
             cam.Size.AOI.Multi.GetEnable(out bool enabled);
             Assert.False(enabled);
