@@ -79,16 +79,16 @@ namespace uEye
             uint Size;
 
 
-            // The read always covers the full reported size starting at offset. The caller's array
+            // The read covers the reported size remaining after offset. The caller's array
             // length plays no part.
             suc = GetSize(out Size);
 
             if (suc == Status.Success)
             {
-                data = new byte[(int)Size];
+                data = new byte[(int)(offset < Size ? Size - offset : 0)];
 
                 // Set the amount of bytes to read
-                uint cnt = (uint)Size;
+                uint cnt = (uint)data.Length;
 
                 // Prepare structure / Pass the pointer to the Buffer
                 Interface.PersistentMemory.Types.IS_PERSISTENT_MEMORY persistentMemory;
