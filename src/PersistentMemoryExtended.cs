@@ -64,16 +64,16 @@ namespace uEye
             Status suc = Status.Success;
             uint Size;
 
-            // The buffer is sized from the memory size the driver reports, and that many bytes are
-            // requested from the offset on.
+            // The buffer is sized from the memory size the driver reports, less the offset, and
+            // that many bytes are requested from the offset on.
             suc = GetSize(out Size);
 
             if (suc == Status.Success)
             {
-                data = new byte[(int)Size];
-
                 // Set the amount of bytes to read
-                uint cnt = (uint)Size;
+                uint cnt = offset < Size ? Size - offset : 0;
+
+                data = new byte[(int)cnt];
 
                 // Prepare structure / Pass the pointer to the Buffer
                 Interface.PersistentMemory.Types.IS_PERSISTENT_MEMORY persistentMemory;

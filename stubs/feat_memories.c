@@ -69,8 +69,7 @@ typedef struct { UINT offset, count; INT option; BYTE *mem; } pmem;
 _Static_assert(sizeof(pmem) == 24, "IS_PERSISTENT_MEMORY layout");
 
 /* 1/4 read, 2/5 write, 3/6 size (UINT); 1-3 the extended user memory, 4-6 the 64-byte one.
- * A read is clipped at the end of the memory: the library asks for the whole size even when it
- * starts at an offset, and its array has only that many bytes. A write must fit. */
+ * A read or write must fit in the memory. */
 INT is_PersistentMemory(INT hCam, UINT cmd, void *p, UINT cb)
 {
     SIM_LOCK();
@@ -89,12 +88,10 @@ INT is_PersistentMemory(INT hCam, UINT cmd, void *p, UINT cb)
     else {
         memcpy(&pm, p, sizeof pm);
         int write = cmd == 2 || cmd == 5;
-        if (!pm.mem) r = IS_NULL_POINTER;
-        else if (pm.offset >= size || !pm.count) r = IS_INVALID_PARAMETER;
-        else if (write) {
-            if (pm.count > size - pm.offset) r = IS_INVALID_PARAMETER;
-            else memcpy(mem + pm.offset, pm.mem, pm.count);
-        } else memcpy(pm.mem, mem + pm.offset, pm.count < size - pm.offset ? pm.count : size - pm.offset);
+        if (pm.offset >= size || !pm.count || pm.count > size - pm.offset) r = IS_INVALID_PARAMETER;
+        else if (!pm.mem) r = IS_NULL_POINTER;
+        else if (write) memcpy(mem + pm.offset, pm.mem, pm.count);
+        else memcpy(pm.mem, mem + pm.offset, pm.count);
     }
     SIM_UNLOCK();
     return r ? sim_err(cam, r) : r;

@@ -131,11 +131,9 @@ namespace uEye.Tests
             cam.Exit();
             Assert.Equal(Status.Success, cam.Init(1));
 
-            // Read asks for the whole size from the offset; the stand-in stops at the end
+            // Read asks for the bytes from the offset to the end
             Assert.Equal(Status.Success, cam.PersistentMemory.Extended.Read(out byte[] data, 4064));
-            Assert.Equal(4096, data.Length);
-            Assert.Equal(written, data.Take(32));
-            Assert.All(data.Skip(32), b => Assert.Equal(0, b));
+            Assert.Equal(written, data);
             Assert.Equal(Status.InvalidParameter, cam.PersistentMemory.Extended.Read(out data, 4096));
         }
 
