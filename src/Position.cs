@@ -31,7 +31,7 @@ namespace uEye
 
             [DllImport("ueye_api_64.dll", EntryPoint = "is_SetDisplayPos")]
             private static extern Int32 SetDisplayPosition_64(Int32 s32CamHandle, Int32 s32X, Int32 s32Y);
-            [DllImport("ueye_api.dll", EntryPoint = "is_SetDisplayPos")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_SetDisplayPos", CallingConvention = CallingConvention.Cdecl)]
             private static extern Int32 SetDisplayPosition_32(Int32 s32CamHandle, Int32 s32X, Int32 s32Y);
 
             /// <summary>
