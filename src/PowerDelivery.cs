@@ -24,20 +24,19 @@ namespace uEye
         /// <returns>Status Code</returns>
         public Status GetSupported(out bool bSupported)
         {
-            bool support = false;
+            int support = 0;
 
             Command cmd = Command.IS_POWER_DELIVERY_CMD_GET_SUPPORTED;
 
-            // The size is taken from the marshalled size of bool, not from the 1-byte managed bool
-            // the driver writes to.
-            uint cbSize = (uint)Marshal.SizeOf(typeof(bool));
+            // The size is taken from the 4-byte int the driver writes to.
+            uint cbSize = (uint)Marshal.SizeOf(typeof(int));
             Status ret;
             unsafe
             {
                 ret = Func(m_CameraHandle, (uint)cmd, &support, cbSize);
             }
 
-            bSupported = support;
+            bSupported = support != 0;
             return ret;
         }
 

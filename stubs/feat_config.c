@@ -138,10 +138,10 @@ INT is_PowerDelivery(INT hCam, UINT cmd, void *p, UINT cb)
     UINT sup = cam ? cam->m->pd_profiles : 0, v;
     if (!cam) r = IS_INVALID_CAMERA_HANDLE;
     else if (!p) r = IS_NULL_POINTER;
-    else if (cmd == 1) *(BYTE *)p = sup ? 1 : 0;   /* the caller's bool is one byte (§0.5), whatever cb says */
     else if (cb < 4) r = IS_INVALID_PARAMETER;
     else if (!sup && cmd >= 2 && cmd <= 4) r = IS_NOT_SUPPORTED;
     else switch (cmd) {
+    case 1: v = sup ? 1 : 0; memcpy(p, &v, 4); break;
     case 2: memcpy(p, &pd_profile[cam->slot], 4); break;
     case 3: memcpy(p, &sup, 4); break;
     case 4:
