@@ -138,10 +138,11 @@ namespace uEye
                     // writes through the pointer.
                     fixed (Int32* pU = &s32ValueU)
                     {
-                        // On these boards only U is read. s32ValueV stays 0 here, because this
-                        // path does not copy U into V.
+                        // On these boards only U is read. s32ValueV receives the same shared
+                        // value after the read.
                         nRet = ApiWrapper.Saturation(m_CameraHandle, (uint)ApiWrapper.Command.SATURATION_CMD_GET_VALUE, pU, (uint)Marshal.SizeOf(s32ValueU));
                     }
+                    s32ValueV = s32ValueU;
                 }
                 else
                 {
@@ -293,6 +294,7 @@ namespace uEye
                     // UI122x (XS) UI149x(XC) cameras only have one 
                     // saturation value used for both U and V
                     ret = GetRange(out rangeU);
+                    rangeV = rangeU;
                 }
 
             }
@@ -391,8 +393,9 @@ namespace uEye
                 }
                 else
                 {
-                    // On XS and XC boards only U is filled. V stays 0.
+                    // On XS and XC boards only U is read. V takes the same shared value.
                     ret = GetDefault(out s32DefValueU);
+                    s32DefValueV = s32DefValueU;
                 }
 
             }
