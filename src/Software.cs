@@ -1347,7 +1347,7 @@ namespace uEye
 		{
 			int nRet = 0;
 			// All three are zeroed first. The native call fills only the minimum and maximum, so
-			// f64Inc stays 0 even after success.
+			// f64Inc is set to the fixed step of 1 after success.
 			f64Min = f64Max = f64Inc = 0;
 
 			// Both out parameters are pinned so the two native pointers stay valid for the whole
@@ -1358,6 +1358,11 @@ namespace uEye
 				{
 					nRet = ApiWrapper.SetAutoParameter( m_CameraHandle, (int)ApiWrapper.Command.IS_GET_AUTO_WB_SKIPFRAMES_RANGE, pf64Min, pf64Max );
 				}
+			}
+
+			if( nRet == (int)uEye.Defines.Status.Success )
+			{
+				f64Inc = 1;
 			}
 
 			return (Defines.Status)nRet;
@@ -1387,7 +1392,7 @@ namespace uEye
 			{
 				range.Minimum = min;
 				range.Maximum = max;
-				// This is 0 after a successful read, because the overload above never fills in the
+				// This is 1 after a successful read, because the overload above uses a fixed
 				// step.
 				range.Increment = inc;
 			}

@@ -280,6 +280,8 @@ namespace uEye.Tests
             Assert.Equal(100u, current);
             Assert.Equal(Status.Success, sw.GetAutoHysteresisRange(out int hmin, out int hmax, out int hinc));
             Assert.Equal((0, 10, 1), (hmin, hmax, hinc));
+            Assert.Equal(Status.Success, sw.GetAutoWhitebalanceSkipframeRange(out Range<double> skip));
+            Assert.Equal(1.0, skip.Increment);
         }
 
         [Fact]
