@@ -98,9 +98,9 @@ namespace uEye
         {   
             Status ret = Status.Success;
 
-            // Init runs on every Start, even while already running; its failure alone does not
+            // Init runs on every Start unless already running; its failure alone does not
             // block a previous init.
-            if ( m_VideoHandle.Init( m_CamParent, out s32VideoID ) == Status.Success )
+            if ( !m_bRunning && m_VideoHandle.Init( m_CamParent, out s32VideoID ) == Status.Success )
             {
                 m_bInitialize = true;
             }

@@ -98,6 +98,7 @@ namespace uEye.Tests
             try
             {
                 Assert.True(cam.Video.Running);
+                Assert.Equal(Status.NoSuccess, cam.Video.Start(Path.Combine(dir, "second.avi")));
                 uint frames = 0;
                 for (uint i = 1; i <= 4; i++)
                 {
