@@ -1065,7 +1065,7 @@ namespace uEye
             /// The 32-bit entry point has the same signature; Func picks between the two by pointer
             /// size.
             /// </summary>
-            [DllImport ("ueye_api.dll", EntryPoint = "is_AOI")]
+            [DllImport ("ueye_api.dll", EntryPoint = "is_AOI", CallingConvention = CallingConvention.Cdecl)]
             public static extern unsafe int Func_32 (
                 Int32 s32CamHandle,
                 UInt32 u32Command,

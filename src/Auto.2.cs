@@ -26,7 +26,7 @@ namespace uEye
 
             #region Api-Imports for 32Bit
             /// <summary />
-            [DllImport("ueye_api.dll", EntryPoint = "is_Focus", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+            [DllImport("ueye_api.dll", EntryPoint = "is_Focus", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
             unsafe public static extern int Func_32(int s32CamHandle, uint u32Command, void* pParam, uint u32SizeOfParam);
             #endregion
 

@@ -24,7 +24,7 @@ namespace uEye
 
             #region Api-Imports for 32Bit
             /// <summary />
-            [DllImport("ueye_api.dll", EntryPoint = "is_SetBinning", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+            [DllImport("ueye_api.dll", EntryPoint = "is_SetBinning", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
             static extern int Binning_32(Int32 s32Cam, Int32 s32Mode);
             #endregion
 

@@ -138,7 +138,7 @@ namespace uEye
       [DllImport( "ueye_api_64.dll", EntryPoint = "is_SetGainBoost" )]
       private static extern Int32 GainBoost_64( Int32 s32Cam, Int32 s32Value );
 
-      [DllImport( "ueye_api.dll", EntryPoint = "is_SetGainBoost" )]
+      [DllImport( "ueye_api.dll", EntryPoint = "is_SetGainBoost", CallingConvention = CallingConvention.Cdecl )]
       private static extern Int32 GainBoost_32( Int32 s32Cam, Int32 s32Value );
       #endregion
 

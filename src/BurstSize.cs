@@ -41,7 +41,7 @@ namespace uEye
 
             [DllImport("ueye_api_64.dll", EntryPoint = "is_Trigger")]
             private static extern unsafe int Trigger_64(int s32CamHandle, uint u32Command, void* pParam, uint u32SizeOfParam);
-            [DllImport("ueye_api.dll", EntryPoint = "is_Trigger")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_Trigger", CallingConvention = CallingConvention.Cdecl)]
             private static extern unsafe int Trigger_32(int s32CamHandle, uint u32Command, void* pParam, uint u32SizeOfParam);
 
             public static unsafe int Trigger(int s32CamHandle, uint u32Command, void* pParam, uint u32SizeOfParam)

@@ -241,7 +241,7 @@ namespace uEye
             [DllImport("ueye_api_64.dll", EntryPoint = "is_ColorTemperature")]
             private static unsafe extern Int32 ColorTemperature_64(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam);
 
-            [DllImport("ueye_api.dll", EntryPoint = "is_ColorTemperature")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_ColorTemperature", CallingConvention = CallingConvention.Cdecl)]
             private static unsafe extern Int32 ColorTemperature_32(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam);
 
             public unsafe static Int32 ColorTemperature(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam)

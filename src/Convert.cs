@@ -60,7 +60,7 @@ namespace uEye
 
             [DllImport("ueye_api_64.dll", EntryPoint = "is_Convert")]
             private static extern unsafe Int32 Convert_64(Int32 s32CamHandle, uint u32Command, void* pParam, uint u32SizeOfParam);
-            [DllImport("ueye_api.dll", EntryPoint = "is_Convert")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_Convert", CallingConvention = CallingConvention.Cdecl)]
             private static extern unsafe Int32 Convert_32(Int32 s32CamHandle, uint u32Command, void* pParam, uint u32SizeOfParam);
 
             public static unsafe Int32 Convert(Int32 s32CamHandle, uint u32Command, void* pParam, uint u32SizeOfParam)

@@ -125,7 +125,7 @@ namespace uEye
             [DllImport("ueye_api_64.dll", EntryPoint = "is_SetHWGainFactor")]
             private static extern Int32 HardwareGainFactor_64(Int32 s32Cam, Int32 s32Mode, Int32 s32Factor);
 
-            [DllImport("ueye_api.dll", EntryPoint = "is_SetHWGainFactor")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_SetHWGainFactor", CallingConvention = CallingConvention.Cdecl)]
             private static extern Int32 HardwareGainFactor_32(Int32 s32Cam, Int32 s32Mode, Int32 s32Factor);
 
             /// <summary>

@@ -30,7 +30,7 @@ namespace uEye
             // ----------------------------
             // 32Bit
             // ----------------------------
-            [DllImport("ueye_api.dll", EntryPoint = "is_SetTriggerCounter")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_SetTriggerCounter", CallingConvention = CallingConvention.Cdecl)]
             static extern Int32 TriggerCounter_32(Int32 s32Cam, Int32 s32Mode);
 
             public static Int32 TriggerCounter(Int32 s32Cam, Int32 s32Mode)

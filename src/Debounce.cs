@@ -29,7 +29,7 @@ namespace uEye
             [DllImport ("ueye_api_64.dll", EntryPoint = "is_TriggerDebounce")]
             static extern unsafe Int32 TriggerDebounce_64(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam);
 
-            [DllImport ("ueye_api.dll", EntryPoint = "is_TriggerDebounce")]
+            [DllImport ("ueye_api.dll", EntryPoint = "is_TriggerDebounce", CallingConvention = CallingConvention.Cdecl)]
             static extern unsafe Int32 TriggerDebounce_32(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam);
 
             public unsafe static Int32 TriggerDebounce(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam)

@@ -131,7 +131,7 @@ namespace uEye
             [DllImport("ueye_api_64.dll", EntryPoint = "is_EnableMessage")]
             private static extern int EnableMessage_64(int s32Cam, int s32Which, int s32hWnd);
 
-            [DllImport("ueye_api.dll", EntryPoint = "is_EnableMessage")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_EnableMessage", CallingConvention = CallingConvention.Cdecl)]
             private static extern int EnableMessage_32(int s32Cam, int s32Which, int s32hWnd);
 
             public static int EnableMessage(int s32Cam, int s32Which, int s32hWnd)

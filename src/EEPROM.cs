@@ -176,7 +176,7 @@ namespace uEye
             /// <param name="pData">Pointer to the data buffer.</param>
             /// <param name="s32Count"></param>
             /// <returns></returns>
-            [DllImport("ueye_api.dll", EntryPoint = "is_WriteEEPROM")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_WriteEEPROM", CallingConvention = CallingConvention.Cdecl)]
             public static unsafe extern Int32 WriteEEPROM_32(Int32 s32CamHandle, Int32 s32Addr, byte* pData, Int32 s32Count);
 
 
@@ -191,7 +191,7 @@ namespace uEye
             /// <param name="pData">Pointer to the buffer for the data.</param>
             /// <param name="s32Count"></param>
             /// <returns></returns>
-            [DllImport("ueye_api.dll", EntryPoint = "is_ReadEEPROM")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_ReadEEPROM", CallingConvention = CallingConvention.Cdecl)]
             public static unsafe extern Int32 ReadEEPROM_32(Int32 s32CamHandle, Int32 s32Addr, byte* pData, Int32 s32Count);
 
             #endregion

@@ -179,7 +179,7 @@ namespace uEye
             [DllImport("ueye_api_64.dll", EntryPoint = "is_EnableMessage")]
             private static extern Int32 EnableMessage_64(Int32 s32Cam, Int32 s32Which, Int32 s32hWnd);
 
-            [DllImport("ueye_api.dll", EntryPoint = "is_EnableMessage")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_EnableMessage", CallingConvention = CallingConvention.Cdecl)]
             private static extern Int32 EnableMessage_32(Int32 s32Cam, Int32 s32Which, Int32 s32hWnd);
 
             #region Types

@@ -220,7 +220,7 @@ namespace uEye
       [DllImport("ueye_api_64.dll", EntryPoint = "is_SetHWGainFactor")]
       static extern Int32 HardwareGainFactor_64(Int32 s32Cam, Int32 s32Mode, Int32 s32Factor);
 
-      [DllImport("ueye_api.dll", EntryPoint = "is_SetHWGainFactor")]
+      [DllImport("ueye_api.dll", EntryPoint = "is_SetHWGainFactor", CallingConvention = CallingConvention.Cdecl)]
       static extern Int32 HardwareGainFactor_32(Int32 s32Cam, Int32 s32Mode, Int32 s32Factor);
 
       #endregion

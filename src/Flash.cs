@@ -206,7 +206,7 @@ namespace uEye
             [DllImport("ueye_api_64.dll", EntryPoint = "is_IO")]
             unsafe private static extern Int32 IO_64(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam);
 
-            [DllImport("ueye_api.dll", EntryPoint = "is_IO")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_IO", CallingConvention = CallingConvention.Cdecl)]
             unsafe private static extern Int32 IO_32(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam);
 
             /// <summary>

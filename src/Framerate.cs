@@ -235,19 +235,19 @@ namespace uEye
       [DllImport("ueye_api_64.dll", EntryPoint = "is_GetFrameTimeRange")]
       static extern unsafe int GetFrameTimeRange_64(Int32 s32Cam, double* f64Min, double* f64Max, double* f64Intervall);
 
-      [DllImport("ueye_api.dll", EntryPoint = "is_GetFrameTimeRange")]
+      [DllImport("ueye_api.dll", EntryPoint = "is_GetFrameTimeRange", CallingConvention = CallingConvention.Cdecl)]
       static extern unsafe int GetFrameTimeRange_32(Int32 s32Cam, double* f64Min, double* f64Max, double* f64Intervall);
 
       [DllImport("ueye_api_64.dll", EntryPoint = "is_SetFrameRate")]
       static extern unsafe int SetFrameRate_64(Int32 s32Cam, double f64Value, double* f64Ret);
 
-      [DllImport("ueye_api.dll", EntryPoint = "is_SetFrameRate")]
+      [DllImport("ueye_api.dll", EntryPoint = "is_SetFrameRate", CallingConvention = CallingConvention.Cdecl)]
       static extern unsafe int SetFrameRate_32(Int32 s32Cam, double f64Value, double* f64Ret);
 
       [DllImport("ueye_api_64.dll", EntryPoint = "is_GetFramesPerSecond")]
       static extern unsafe int GetFramesPerSecond_64(Int32 s32Cam, double* f64Value);
 
-      [DllImport("ueye_api.dll", EntryPoint = "is_GetFramesPerSecond")]
+      [DllImport("ueye_api.dll", EntryPoint = "is_GetFramesPerSecond", CallingConvention = CallingConvention.Cdecl)]
       static extern unsafe int GetFramesPerSecond_32(Int32 s32Cam, double* f64Value);
 
       #endregion

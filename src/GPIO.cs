@@ -326,7 +326,7 @@ namespace uEye
 			[DllImport("ueye_api_64.dll", EntryPoint = "is_IO", CallingConvention = CallingConvention.StdCall)]
 			private unsafe static extern int IO_64(Int32 s32CamHandle, UInt32 u32Command, void* pParam,
 												  UInt32 u32SizeOfParam);
-			[DllImport("ueye_api.dll", EntryPoint = "is_IO", CallingConvention = CallingConvention.StdCall)]
+			[DllImport("ueye_api.dll", EntryPoint = "is_IO", CallingConvention = CallingConvention.Cdecl)]
 			private unsafe static extern int IO_32(Int32 s32CamHandle, UInt32 u32Command, void* pParam,
 												  UInt32 u32SizeOfParam);
 			#endregion

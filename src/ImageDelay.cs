@@ -230,7 +230,7 @@ namespace uEye
             [DllImport("ueye_api_64.dll", EntryPoint = "is_Transfer")]
             private static extern unsafe Int32 Transfer_64(Int32 s32CamHandle, uint u32Command, void* pParam, uint u32SizeOfParam);
 
-            [DllImport("ueye_api.dll", EntryPoint = "is_Transfer")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_Transfer", CallingConvention = CallingConvention.Cdecl)]
             private static extern unsafe Int32 Transfer_32(Int32 s32CamHandle, uint u32Command, void* pParam, uint u32SizeOfParam);
 
             /// <summary>

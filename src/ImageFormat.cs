@@ -29,7 +29,7 @@ namespace uEye
             // ----------------------------
             // 32Bit
             // ----------------------------
-            [DllImport("ueye_api.dll", EntryPoint = "is_ImageFormat")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_ImageFormat", CallingConvention = CallingConvention.Cdecl)]
             static extern unsafe Int32 ImageFormat_32(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam);
 
             public static unsafe Int32 ImageFormat(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam)

@@ -174,21 +174,21 @@ namespace uEye
             [DllImport("ueye_api_64.dll", EntryPoint = "is_GetHdrKneepoints")]
             private static extern Int32 GetHdrKneepoint_64(Int32 s32Cam, [In, Out] byte[] kneePoint, Int32 s32Size);
 
-            [DllImport("ueye_api.dll", EntryPoint = "is_GetHdrKneepoints")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_GetHdrKneepoints", CallingConvention = CallingConvention.Cdecl)]
             private static extern Int32 GetHdrKneepoint_32(Int32 s32Cam, [In, Out] byte[] kneePoint, Int32 s32Size);
 
             // SetHDRKneepoint (64 & 32bit version)
             [DllImport("ueye_api_64.dll", EntryPoint = "is_SetHdrKneepoints")]
             private static extern Int32 SetHdrKneepoint_64(Int32 s32Cam, [In] byte[] kneePoint, Int32 s32Size);
 
-            [DllImport("ueye_api.dll", EntryPoint = "is_SetHdrKneepoints")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_SetHdrKneepoints", CallingConvention = CallingConvention.Cdecl)]
             private static extern Int32 SetHdrKneepoint_32(Int32 s32Cam, [In] byte[] kneePoint, Int32 s32Size);
             
             // GetHDRInfo (64 & 32bit version)
             [DllImport("ueye_api_64.dll", EntryPoint = "is_GetHdrKneepointInfo")]
             private static extern Int32 GetHdrKneepointInfo_64(Int32 s32Cam, [In, Out] byte[] kneePoint, Int32 s32Size);
 
-            [DllImport("ueye_api.dll", EntryPoint = "is_GetHdrKneepointInfo")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_GetHdrKneepointInfo", CallingConvention = CallingConvention.Cdecl)]
             private static extern Int32 GetHdrKneepointInfo_32(Int32 s32Cam, [In, Out] byte[] kneePoint, Int32 s32Size);
 
             /// <summary>

@@ -23,7 +23,7 @@ namespace uEye
             [DllImport("ueye_api_64.dll", EntryPoint = "is_IO")]
             static extern unsafe Int32 IO_64(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam);
 
-            [DllImport("ueye_api.dll", EntryPoint = "is_IO")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_IO", CallingConvention = CallingConvention.Cdecl)]
             static extern unsafe Int32 IO_32(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam);
 
             public unsafe static Int32 IO(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam)

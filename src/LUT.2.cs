@@ -124,7 +124,7 @@ namespace uEye
             /// </summary>
             [DllImport("ueye_api_64.dll", EntryPoint = "is_SetCameraLUT")]
             private unsafe static extern Int32 SetCameraLUT_64(Int32 s32CamHandle, UInt32 u32Mode, UInt32 u32Entries, double* f64Red, double* f64Green, double* f64Blue);
-            [DllImport("ueye_api.dll", EntryPoint = "is_SetCameraLUT")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_SetCameraLUT", CallingConvention = CallingConvention.Cdecl)]
             private unsafe static extern Int32 SetCameraLUT_32(Int32 s32CamHandle, UInt32 u32Mode, UInt32 u32Entries, double* f64Red, double* f64Green, double* f64Blue);
             public unsafe static Int32 SetCameraLUT(Int32 s32CamHandle, UInt32 u32Mode, UInt32 u32Entries, double* f64Red, double* f64Green, double* f64Blue)
             {
@@ -150,7 +150,7 @@ namespace uEye
             /// </summary>
             [DllImport("ueye_api_64.dll", EntryPoint = "is_GetCameraLUT")]
             private unsafe static extern Int32 GetCameraLUT_64(Int32 s32CamHandle, UInt32 u32Mode, UInt32 u32Entries, double* f64Red, double* f64Green, double* f64Blue);
-            [DllImport("ueye_api.dll", EntryPoint = "is_GetCameraLUT")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_GetCameraLUT", CallingConvention = CallingConvention.Cdecl)]
             private unsafe static extern Int32 GetCameraLUT_32(Int32 s32CamHandle, UInt32 u32Mode, UInt32 u32Entries, double* f64Red, double* f64Green, double* f64Blue);
             public unsafe static Int32 GetCameraLUT(Int32 s32CamHandle, UInt32 u32Mode, UInt32 u32Entries, double* f64Red, double* f64Green, double* f64Blue)
             {

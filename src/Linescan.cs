@@ -112,7 +112,7 @@ namespace uEye
             /// </summary>
             [DllImport("ueye_api_64.dll", EntryPoint = "is_DeviceFeature")]
             private unsafe static extern Int32 DeviceFeature_64(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam);
-            [DllImport("ueye_api.dll", EntryPoint = "is_DeviceFeature")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_DeviceFeature", CallingConvention = CallingConvention.Cdecl)]
             private unsafe static extern Int32 DeviceFeature_32(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam);
             public unsafe static Int32 DeviceFeature(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam)
             {

@@ -74,7 +74,7 @@ namespace uEye
             [DllImport("ueye_api_64.dll", EntryPoint = "is_Focus")]
             unsafe public static extern Int32 Func_64(Int32 s32CamHandle, UInt32 u32Command, void * pParam, UInt32 u32SizeOfParam);
 
-            [DllImport("ueye_api.dll", EntryPoint = "is_Focus")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_Focus", CallingConvention = CallingConvention.Cdecl)]
             unsafe public static extern Int32 Func_32(Int32 s32CamHandle, UInt32 u32Command, void * pParam, UInt32 u32SizeOfParam);
 
             /// <summary>

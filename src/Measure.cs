@@ -87,7 +87,7 @@ namespace uEye
             [DllImport("ueye_api_64.dll", EntryPoint = "is_Measure")]
             unsafe public static extern Int32 Measure_64(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam);
 
-            [DllImport("ueye_api.dll", EntryPoint = "is_Measure")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_Measure", CallingConvention = CallingConvention.Cdecl)]
             unsafe public static extern Int32 Measure_32(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam);
 
             unsafe public static Int32 Func(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam)

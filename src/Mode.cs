@@ -65,7 +65,7 @@ namespace uEye
             /// </summary>
             [DllImport("ueye_api_64.dll", EntryPoint = "is_SetDisplayMode")]
             private static extern Int32 SetDisplayMode_64(Int32 s32CamHandle, Int32 s32Mode);
-            [DllImport("ueye_api.dll", EntryPoint = "is_SetDisplayMode")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_SetDisplayMode", CallingConvention = CallingConvention.Cdecl)]
             private static extern Int32 SetDisplayMode_32(Int32 s32CamHandle, Int32 s32Mode);
             /// <summary>
             /// The return value is either a status code or, for the get command, the mode itself,

@@ -85,7 +85,7 @@ namespace uEye
 
             [DllImport("ueye_api_64.dll", EntryPoint = "is_AOI")]
             public static extern unsafe int Func_64(int s32CamHandle, uint u32Command, void* pParam, uint u32SizeOfParam);
-            [DllImport("ueye_api.dll", EntryPoint = "is_AOI")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_AOI", CallingConvention = CallingConvention.Cdecl)]
             public static extern unsafe int Func_32(int s32CamHandle, uint u32Command, void* pParam, uint u32SizeOfParam);
 
             /// <summary>

@@ -83,7 +83,7 @@ namespace uEye
 				Int32* s32MaxPixelClock,
 				Double* f64Framerate );
 
-			[DllImport ("ueye_api.dll", EntryPoint = "is_SetOptimalCameraTiming")]
+			[DllImport ("ueye_api.dll", EntryPoint = "is_SetOptimalCameraTiming", CallingConvention = CallingConvention.Cdecl)]
 			private static extern unsafe int SetOptimalCameraTiming_32 (
 				Int32 s32CamHandle,
 				Int32 s32Mode,

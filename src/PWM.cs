@@ -303,7 +303,7 @@ namespace uEye
             [DllImport("ueye_api_64.dll", EntryPoint = "is_IO")]
             private static extern unsafe Int32 IO_64(Int32 s32CamHandle, uint u32Command, void * pParam, uint u32SizeOfParam);
 
-            [DllImport("ueye_api.dll", EntryPoint = "is_IO")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_IO", CallingConvention = CallingConvention.Cdecl)]
             private static extern unsafe Int32 IO_32(Int32 s32CamHandle, uint u32Command, void * pParam, uint u32SizeOfParam);
 
             /// <summary>

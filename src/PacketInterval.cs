@@ -25,7 +25,7 @@ namespace uEye
             [DllImport ("ueye_api_64.dll", EntryPoint = "is_Transfer")]
             static extern unsafe Int32 Transfer_64(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam);
 
-            [DllImport ("ueye_api.dll", EntryPoint = "is_Transfer")]
+            [DllImport ("ueye_api.dll", EntryPoint = "is_Transfer", CallingConvention = CallingConvention.Cdecl)]
             static extern unsafe Int32 Transfer_32(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam);
 
             public unsafe static Int32 Transfer(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam)

@@ -246,7 +246,7 @@ namespace uEye
 			/// <returns>
 			/// Status code of the API call.
 			/// </returns>
-			[DllImport( "ueye_api.dll", EntryPoint = "is_PixelClock" )]
+			[DllImport( "ueye_api.dll", EntryPoint = "is_PixelClock", CallingConvention = CallingConvention.Cdecl )]
 			public static extern unsafe int Pixelclock_32(
 				Int32 s32CamHandle,
 				UInt32 u32Command,

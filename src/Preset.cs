@@ -522,7 +522,7 @@ namespace uEye
             /// <summary>
             /// Both imports use the same entry point; only the DLL name differs by process bitness.
             /// </summary>
-            [DllImport( "ueye_api.dll", EntryPoint = "is_SetCameraLUT" )]
+            [DllImport( "ueye_api.dll", EntryPoint = "is_SetCameraLUT", CallingConvention = CallingConvention.Cdecl )]
             private static extern unsafe int SetCameraLUT_32 (
                 Int32 s32CamHandle,
                 uint u32Mode,
@@ -540,7 +540,7 @@ namespace uEye
                 Double* f64Green,
                 Double* f64Blue );
 
-            [DllImport ("ueye_api.dll", EntryPoint = "is_GetCameraLUT")]
+            [DllImport ("ueye_api.dll", EntryPoint = "is_GetCameraLUT", CallingConvention = CallingConvention.Cdecl)]
             private static extern unsafe int GetCameraLUT_32 (
                 Int32 s32CamHandle,
                 uint u32Mode,

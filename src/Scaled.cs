@@ -47,7 +47,7 @@ namespace uEye
 
             [DllImport("ueye_api_64.dll", EntryPoint = "is_SetHardwareGain")]
             private static extern Int32 HardwareGain_64(Int32 s32Cam, Int32 s32Master, Int32 s32Red, Int32 s32Green, Int32 s32Blue);
-            [DllImport("ueye_api.dll", EntryPoint = "is_SetHardwareGain")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_SetHardwareGain", CallingConvention = CallingConvention.Cdecl)]
             private static extern Int32 HardwareGain_32(Int32 s32Cam, Int32 s32Master, Int32 s32Red, Int32 s32Green, Int32 s32Blue);
 
             /// <summary>

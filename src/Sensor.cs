@@ -707,7 +707,7 @@ namespace uEye
             [DllImport("ueye_api_64.dll", EntryPoint = "is_SetAutoParameter", CharSet = CharSet.Ansi)]
             private static extern unsafe
             Int32 SetAutoParameter_64(Int32 s32CamHandle, Int32 s32Param, double* f64Value1, double* f64Value2);
-            [DllImport("ueye_api.dll", EntryPoint = "is_SetAutoParameter", CharSet = CharSet.Ansi)]
+            [DllImport("ueye_api.dll", EntryPoint = "is_SetAutoParameter", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
             private static extern unsafe
             Int32 SetAutoParameter_32(Int32 s32CamHandle, Int32 s32Param, double* f64Value1, double* f64Value2);
 

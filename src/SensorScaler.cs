@@ -54,12 +54,12 @@ namespace uEye
 
             [DllImport("ueye_api_64.dll", EntryPoint = "is_GetSensorScalerInfo")]
             private static extern unsafe Int32 GetSensorScalerInfo_64(Int32 s32CamHandle, void* paramInfo, Int32 s32Size);
-            [DllImport("ueye_api.dll", EntryPoint = "is_GetSensorScalerInfo")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_GetSensorScalerInfo", CallingConvention = CallingConvention.Cdecl)]
             private static extern unsafe Int32 GetSensorScalerInfo_32(Int32 s32CamHandle, void* paramInfo, Int32 s32Size);
 
             [DllImport("ueye_api_64.dll", EntryPoint = "is_SetSensorScaler")]
             private static extern Int32 SetSensorScaler_64(Int32 s32CamHandle, uint u32Mode, double f64Factor);
-            [DllImport("ueye_api.dll", EntryPoint = "is_SetSensorScaler")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_SetSensorScaler", CallingConvention = CallingConvention.Cdecl)]
             private static extern Int32 SetSensorScaler_32(Int32 s32CamHandle, uint u32Mode, double f64Factor);
 
             /// <summary>

@@ -296,42 +296,42 @@ namespace uEye
 			#region External Methods
 			[DllImport("ueye_api_64.dll", EntryPoint = "is_AddToSequence", CallingConvention = CallingConvention.StdCall)]
 			private unsafe static extern int AddToSequence_64(int s32Cam, byte* pMemBuffer, int s32MemID);
-			[DllImport("ueye_api.dll", EntryPoint = "is_AddToSequence", CallingConvention = CallingConvention.StdCall)]
+			[DllImport("ueye_api.dll", EntryPoint = "is_AddToSequence", CallingConvention = CallingConvention.Cdecl)]
 			private unsafe static extern int AddToSequence_32(int s32Cam, byte* pMemBuffer, int s32MemID);
 
 			[DllImport("ueye_api_64.dll", EntryPoint = "is_GetActSeqBuf", CallingConvention = CallingConvention.StdCall)]
 			private unsafe static extern int GetActSeqBuf_64(int s32Cam, int* s32Num, byte** pMemCur, byte** pMemLast);
-			[DllImport("ueye_api.dll", EntryPoint = "is_GetActSeqBuf", CallingConvention = CallingConvention.StdCall)]
+			[DllImport("ueye_api.dll", EntryPoint = "is_GetActSeqBuf", CallingConvention = CallingConvention.Cdecl)]
 			private unsafe static extern int GetActSeqBuf_32(int s32Cam, int* s32Num, byte** pMemCur, byte** pMemLast);
 
 			[DllImport("ueye_api_64.dll", EntryPoint = "is_InitImageQueue", CallingConvention = CallingConvention.StdCall)]
 			private static extern int InitImageQueue_64(int s32Cam, int s32Mode);
-			[DllImport("ueye_api.dll", EntryPoint = "is_InitImageQueue", CallingConvention = CallingConvention.StdCall)]
+			[DllImport("ueye_api.dll", EntryPoint = "is_InitImageQueue", CallingConvention = CallingConvention.Cdecl)]
 			private static extern int InitImageQueue_32(int s32Cam, int s32Mode);
 
 			[DllImport("ueye_api_64.dll", EntryPoint = "is_ExitImageQueue", CallingConvention = CallingConvention.StdCall)]
 			private static extern int ExitImageQueue_64(int s32Cam);
-			[DllImport("ueye_api.dll", EntryPoint = "is_ExitImageQueue", CallingConvention = CallingConvention.StdCall)]
+			[DllImport("ueye_api.dll", EntryPoint = "is_ExitImageQueue", CallingConvention = CallingConvention.Cdecl)]
 			private static extern int ExitImageQueue_32(int s32Cam);
 
 			[DllImport("ueye_api_64.dll", EntryPoint = "is_ClearSequence", CallingConvention = CallingConvention.StdCall)]
 			private static extern int ClearSequence_64(int s32Cam);
-			[DllImport("ueye_api.dll", EntryPoint = "is_ClearSequence", CallingConvention = CallingConvention.StdCall)]
+			[DllImport("ueye_api.dll", EntryPoint = "is_ClearSequence", CallingConvention = CallingConvention.Cdecl)]
 			private static extern int ClearSequence_32(int s32Cam);
 
 			[DllImport("ueye_api_64.dll", EntryPoint = "is_WaitForNextImage", CallingConvention = CallingConvention.StdCall)]
 			private unsafe static extern int WaitForNextImage_64(int s32Cam, UInt32 u32Timeout, byte** ppMem, int* s32MemID);
-			[DllImport("ueye_api.dll", EntryPoint = "is_WaitForNextImage", CallingConvention = CallingConvention.StdCall)]
+			[DllImport("ueye_api.dll", EntryPoint = "is_WaitForNextImage", CallingConvention = CallingConvention.Cdecl)]
 			private unsafe static extern int WaitForNextImage_32(int s32Cam, UInt32 u32Timeout, byte** ppMem, int* s32MemID);
 
 			[DllImport("ueye_api_64.dll", EntryPoint = "is_LockSeqBuf", CallingConvention = CallingConvention.StdCall)]
 			private unsafe static extern int LockMem_64(int s32Cam, int s32NumID, byte* pMemBuffer);
-			[DllImport("ueye_api.dll", EntryPoint = "is_LockSeqBuf", CallingConvention = CallingConvention.StdCall)]
+			[DllImport("ueye_api.dll", EntryPoint = "is_LockSeqBuf", CallingConvention = CallingConvention.Cdecl)]
 			private unsafe static extern int LockMem_32(int s32Cam, int s32NumID, byte* pMemBuffer);
 
 			[DllImport("ueye_api_64.dll", EntryPoint = "is_UnlockSeqBuf", CallingConvention = CallingConvention.StdCall)]
 			private unsafe static extern int UnlockMem_64(int s32Cam, int s32NumID, byte* pMemBuffer);
-			[DllImport("ueye_api.dll", EntryPoint = "is_UnlockSeqBuf", CallingConvention = CallingConvention.StdCall)]
+			[DllImport("ueye_api.dll", EntryPoint = "is_UnlockSeqBuf", CallingConvention = CallingConvention.Cdecl)]
 			private unsafe static extern int UnlockMem_32(int s32Cam, int s32NumID, byte* pMemBuffer);
 			#endregion
 

@@ -239,7 +239,7 @@ namespace uEye
             /// Both imports use the same entry point name and differ only in the DLL, so only the
             /// one that matches the process bitness is ever loaded.
             /// </summary>
-            [DllImport("ueye_api.dll", EntryPoint = "is_AOI", CharSet = CharSet.Ansi)]
+            [DllImport("ueye_api.dll", EntryPoint = "is_AOI", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
             public static extern unsafe
             Int32 Func_32(Int32 s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam);
 

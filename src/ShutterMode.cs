@@ -282,7 +282,7 @@ namespace uEye
       [DllImport("ueye_api_64.dll", EntryPoint = "is_DeviceFeature")]
       static extern unsafe int DeviceFeature_64(int s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam);
 
-      [DllImport("ueye_api.dll", EntryPoint = "is_DeviceFeature")]
+      [DllImport("ueye_api.dll", EntryPoint = "is_DeviceFeature", CallingConvention = CallingConvention.Cdecl)]
       static extern unsafe int DeviceFeature_32(int s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam);
     
     #endregion

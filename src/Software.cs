@@ -1577,7 +1577,7 @@ namespace uEye
 			/// <returns>
 			/// Status code of the API call.
 			/// </returns>
-			[DllImport( "ueye_api.dll", EntryPoint = "is_SetAutoParameter" )]
+			[DllImport( "ueye_api.dll", EntryPoint = "is_SetAutoParameter", CallingConvention = CallingConvention.Cdecl )]
 			private static unsafe extern int SetAutoParameter_32( Int32 s32CamHandle, Int32 s32Param, double* f64Value1, double* f64Value2 );
 
 			/// <summary>

@@ -159,7 +159,7 @@ namespace uEye
             [DllImport("ueye_api_64.dll", EntryPoint = "is_SetGamma")]
             private static extern Int32 Gamma_64(Int32 s32Cam, Int32 s32Value);
 
-            [DllImport("ueye_api.dll", EntryPoint = "is_SetGamma")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_SetGamma", CallingConvention = CallingConvention.Cdecl)]
             private static extern Int32 Gamma_32(Int32 s32Cam, Int32 s32Value);
 
             /// <summary>

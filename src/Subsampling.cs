@@ -153,7 +153,7 @@ namespace uEye
             [DllImport("ueye_api_64.dll", EntryPoint = "is_SetSubSampling")]
             private static extern Int32 SubSampling_64(Int32 s32Cam, Int32 s32Mode);
 
-            [DllImport("ueye_api.dll", EntryPoint = "is_SetSubSampling")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_SetSubSampling", CallingConvention = CallingConvention.Cdecl)]
             private static extern Int32 SubSampling_32(Int32 s32Cam, Int32 s32Mode);
 
 

@@ -30,7 +30,7 @@ namespace uEye
             /// </summary>
             [DllImport("ueye_api_64.dll", EntryPoint = "is_GetVsyncCount")]
             private static extern unsafe Int32 GetVsyncCount_64(Int32 s32CamHandle, Int64* s32Value1, Int64* s32Value2);
-            [DllImport("ueye_api.dll", EntryPoint = "is_GetVsyncCount")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_GetVsyncCount", CallingConvention = CallingConvention.Cdecl)]
             private static extern unsafe Int32 GetVsyncCount_32(Int32 s32CamHandle, Int64* s32Value1, Int64* s32Value2);
 
             /// <summary>

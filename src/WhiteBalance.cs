@@ -23,7 +23,7 @@ namespace uEye
 
             #region Api-Imports for 32Bit
             /// <summary />
-            [DllImport("ueye_api.dll", EntryPoint = "is_AutoParameter", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+            [DllImport("ueye_api.dll", EntryPoint = "is_AutoParameter", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
             unsafe public static extern int AutoParameter_32(int s32CamHandle, UInt32 u32Command, void* pParam, UInt32 u32SizeOfParam);
             #endregion
 

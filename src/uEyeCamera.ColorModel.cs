@@ -124,7 +124,7 @@ namespace uEye
         {
             [DllImport("ueye_api_64.dll", EntryPoint = "is_ColorTemperature")]
             unsafe static extern int ColorTemperature_64(int s32CamHandle, uint u32Command, void* pParam, uint u32SizeOfParam);
-            [DllImport("ueye_api.dll", EntryPoint = "is_ColorTemperature")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_ColorTemperature", CallingConvention = CallingConvention.Cdecl)]
             unsafe static extern int ColorTemperature_32(int s32CamHandle, uint u32Command, void* pParam, uint u32SizeOfParam);
 
             public static unsafe int ColorTemperature(int s32CamHandle, uint u32Command, void* pParam, uint u32SizeOfParam)

@@ -100,7 +100,7 @@ namespace uEye
             [DllImport("ueye_api_64.dll", EntryPoint = "is_SetHardwareGamma")]
             static extern int HardwareGamma_64(Int32 s32Cam, Int32 s32Mode);
 
-            [DllImport("ueye_api.dll", EntryPoint = "is_SetHardwareGamma")]
+            [DllImport("ueye_api.dll", EntryPoint = "is_SetHardwareGamma", CallingConvention = CallingConvention.Cdecl)]
             static extern int HardwareGamma_32(Int32 s32Cam, Int32 s32Mode);
 
             public static Int32 HardwareGamma(Int32 s32Cam, Int32 s32Mode)
