@@ -1,18 +1,18 @@
 /*
  * Stand-in for the camera driver: a simulated camera, NOT the real driver.
  *
- * feat_device.c - device features (issue 6): is_DeviceFeature commands 1-114 (through the
+ * feat_device.c - device features: is_DeviceFeature commands 1-114 (through the
  * core's command dispatch, sim_add_cmd) and is_SetGlobalShutter.
  *
  * What each simulated camera offers (the capability mask of GET_SUPPORTED_FEATURES and the
  * ranges/defaults of each feature) comes from dev_desc[] below, the device-feature columns of the
  * camera description. A command of a feature whose capability bit is not set answers
  * IS_NOT_SUPPORTED; a value outside its range or list IS_INVALID_PARAMETER. Every write is exactly
- * the caller's pointee (§0.5): a UINT/INT is 4 bytes, ranges 12, the temperature 8, the
+ * the caller's pointee: a UINT/INT is 4 bytes, ranges 12, the temperature 8, the
  * timestamp configuration 12, the multi-integration scope 128, the cycles 16 each, the external
  * interface configuration 22.
  *
- * Commands other issues implement (39/40 raw LUT, 68-70 extended pixel clock, 82-84 level
+ * Commands other feature files implement (39/40 raw LUT, 68-70 extended pixel clock, 82-84 level
  * controlled trigger, and anything sent without an open camera) are passed on (SIM_PASS).
  *
  * The temperature is computed from the description's base temperature, the pixel clock and the
@@ -133,7 +133,7 @@ static int in_list(UINT v, const UINT *l, UINT n) { for (UINT i = 0; i < n; i++)
 static int dev_cmd(sim_cam *cam, int hCam, UINT cmd, void *p, UINT cb)
 {
     (void)hCam;
-    if (!cam) return SIM_PASS;          /* devId | 0x8000 calls: issue 7 */
+    if (!cam) return SIM_PASS;          /* devId | 0x8000 calls: feat_config.c */
     struct dev_state *s = &st[cam->slot];
     const dev_desc *d = D(cam);
     int fw, fh;

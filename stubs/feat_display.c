@@ -1,7 +1,7 @@
 /*
  * Stand-in for the camera driver: a simulated camera, NOT the real driver.
  *
- * feat_display.c - the window-side calls (§3.14): display mode and position, rendering an
+ * feat_display.c - the window-side calls: display mode and position, rendering an
  * image memory into a window, the DirectRenderer and window messages. No renderer and no
  * window system is rebuilt here: the stand-in checks the arguments, keeps every setting so
  * that the gets read it back, counts what it was asked to render or show, and draws nothing;

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the camera driver: a simulated camera, NOT the real driver.
  *
- * feat_focus.c - focus, zoom and the sharpness measure (issue 6): is_Focus 0-58, is_Zoom 0-6,
+ * feat_focus.c - focus, zoom and the sharpness measure: is_Focus 0-58, is_Zoom 0-6,
  * is_Measure 1-4.
  *
  * The lens of each simulated camera is described in lens_desc[] (one row per row of sim_models[]).
@@ -12,7 +12,7 @@
  * auto-focus limit [min, max] for the position of the highest s(f) (a coarse scan of 32 steps,
  * then the increment around the best step), moves the lens there, and after the lens response
  * time (ms) on its own thread: sets the status to "focused", calls the kept callback
- * (§3.13: cb(focus value, sharpness, context)) and signals event 19 (auto focus finished).
+ * (cb(focus value, sharpness, context)) and signals event 19 (auto focus finished).
  * Switching auto focus off during a run cancels it (status "cancel", no callback).
  *
  * is_Measure computes the sharpness of a rectangle of an image buffer (the given buffer, or the
@@ -333,7 +333,7 @@ static int focus_cmd(sim_cam *cam, UINT cmd, void *p, UINT cb)
     case 55: CAP(0x800); NEED(1); memcpy(&s->hyst, p, 1); return IS_SUCCESS;
     case 56: CAP(0x800); NEED(1); memcpy(p, &s->hyst, 1); return IS_SUCCESS;
     case 57: CAP(0x800); NEED(1); memcpy(p, &d->hyst_def, 1); return IS_SUCCESS;
-    /* callback {void *fn; void *ctx} (§3.13) */
+    /* callback {void *fn; void *ctx} */
     case 58: CAP(0x1000); NEED(16);
         memcpy(&s->cb_fn, p, 8); memcpy(&s->cb_ctx, (BYTE *)p + 8, 8); return IS_SUCCESS;
     }

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the camera driver: a simulated camera, NOT the real driver.
  *
- * feat_gige.c - device information without opening (is_DeviceInfo, §3.3), the COM port of a
+ * feat_gige.c - device information without opening (is_DeviceInfo), the COM port of a
  * network camera, the host adapter's packet filter, starter-firmware upload durations, boot
  * boost, multicast and the network transfer settings (is_Transfer 0, 1000-3005).
  *

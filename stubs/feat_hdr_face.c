@@ -1,7 +1,7 @@
 /*
  * Stand-in for the camera driver: a simulated camera, NOT the real driver.
  *
- * feat_hdr_face.c - face detection and HDR knee points (issue 6): is_FaceDetection 0-22,
+ * feat_hdr_face.c - face detection and HDR knee points: is_FaceDetection 0-22,
  * is_EnableHdr, is_GetHdrMode, is_SetHdrKneepoints, is_GetHdrKneepoints, is_GetHdrKneepointInfo.
  *
  * Face detection: the simulated scene holds the faces listed in face_desc[] (sensor
@@ -9,7 +9,7 @@
  * captured frame (after-fill hook) finds the faces that lie wholly inside the frame's AOI, whose
  * angle is within the search angle (when the search angle is enabled), at most "max faces" of
  * them; their positions are given relative to the frame and stamped with the frame's host time.
- * GET_NUMBER_FACES and GET_FACE_LIST report that list (§3.12 layout: 32-byte header, 72-byte
+ * GET_NUMBER_FACES and GET_FACE_LIST report that list (layout: 32-byte header, 72-byte
  * elements).
  *
  * HDR: cameras whose description has knee points accept is_EnableHdr and up to `knees` knee

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the camera driver: a simulated camera, NOT the real driver.
  *
- * feat_imagefile_formats.c - is_ImageFile (§3.7) for JPEG, PNG, TIFF and RAW; BMP stays in
+ * feat_imagefile_formats.c - is_ImageFile for JPEG, PNG, TIFF and RAW; BMP stays in
  * sim_imagefile.c. Encoding and decoding go through libjpeg, libpng and libtiff. RAW is the
  * buffer's bytes as they are (height * pitch), without a header.
  * SAVE: the buffer given by pointer and ID, else the active buffer. Its depth and the current

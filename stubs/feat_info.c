@@ -2,7 +2,7 @@
  * Stand-in for the camera driver: a simulated camera, NOT the real driver.
  *
  * feat_info.c - camera status, error report mode, capture status, bus speed, used bandwidth
- * and auto exit (§2.2, §3.10). is_GetError, is_SetCameraID and is_GetCameraInfo are in
+ * and auto exit. is_GetError, is_SetCameraID and is_GetCameraInfo are in
  * sim_core.c; device information, COM port and the network settings are in feat_gige.c.
  *
  * The error report mode is one process-wide setting (the real driver would show a message

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the camera driver: a simulated camera, NOT the real driver.
  *
- * feat_memory.h - what the memory feature files of issue 4 (feat_sequence.c,
+ * feat_memory.h - what the memory feature files (feat_sequence.c,
  * feat_imagebuffer.c) share: the one target picker of the core is installed by
  * feat_sequence.c and first asks the camera-side image memory for a target.
  */

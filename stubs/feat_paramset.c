@@ -10,7 +10,7 @@
  * not know are ignored. The camera's own store ("EEPROM", is_ParameterSet 1/3/7) keeps the same
  * text per simulated camera for the life of the process; the camera table says how many sets a
  * camera stores (0 = none).
- * File names: LOAD_FILE gets UTF-32LE with a 4-byte NUL, SAVE_FILE gets UTF-16LE (§3.8).
+ * File names: LOAD_FILE gets UTF-32LE with a 4-byte NUL, SAVE_FILE gets UTF-16LE.
  */
 #include "sim.h"
 

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the camera driver: a simulated camera, NOT the real driver.
  *
- * feat_sequence.c - ring-buffer sequences and the image queue (§3.5), capture buffering
+ * feat_sequence.c - ring-buffer sequences and the image queue, capture buffering
  * configuration, the histogram of a buffer and the colour depth.
  *
  * Capture with a non-empty sequence fills its buffers in insertion order, starting after the

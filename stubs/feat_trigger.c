@@ -12,7 +12,7 @@
  * The trigger delay is waited between the edge and the exposure. A waiting Freeze/Capture
  * (IS_WAIT) in a hardware trigger mode gives up after the trigger timeout (ms; 0 = the default
  * 10000 ms) with IS_TIMED_OUT. Software mode triggers itself on Freeze/Capture.
- * Ranges and capabilities come from the camera table (sim_core.c, "issue 7" columns).
+ * Ranges and capabilities come from the camera table (sim_core.c).
  */
 #include "sim.h"
 

@@ -88,7 +88,7 @@ typedef struct sim_model {
     int gain_default[4];               /* master, red, green, blue (0..100) */
     int image_mem_mb;                  /* camera-side image memory (MB); 0 = none (memory mode, device info) */
     unsigned pd_profiles;              /* USB power-delivery profiles (Defines.PowerDeliveryProfile bits); 0 = none */
-    /* issue 7: trigger, I/O, memories, sequencer (feat_trigger.c, feat_io.c, feat_memories.c, feat_sequencer.c) */
+    /* trigger, I/O, memories, sequencer (feat_trigger.c, feat_io.c, feat_memories.c, feat_sequencer.c) */
     unsigned trigger_modes;            /* supported Defines.TriggerMode bits (0x1000 = continuous, 8 = software) */
     int trig_delay_min, trig_delay_max, trig_delay_inc;          /* µs; below 0x8000, where the GET codes start */
     unsigned debounce_modes;           /* TriggerDebounceMode bits, 0 = none */
@@ -122,7 +122,7 @@ typedef struct sim_buf {
     struct sim_buf *next;
 } sim_buf;
 
-/* ---- events (§3.4) ---- */
+/* ---- events ---- */
 typedef struct sim_event { int inited, enabled, signaled, manual; } sim_event;
 
 /* ---- one simulated camera ---- */
@@ -131,7 +131,7 @@ enum { SIM_CAP_NONE = 0, SIM_CAP_FREEZE = 1, SIM_CAP_LIVE = 2 };
 typedef struct sim_cam {
     int slot;                          /* index in the table, 0..SIM_MAX_CAMS-1 */
     const sim_model *m;
-    int present;                       /* plugged in (hot-plug is simulated by issue 7) */
+    int present;                       /* plugged in (hot-plug is simulated by feat_hotplug.c) */
     int open, handle;
     int camera_id;
     int last_error;
@@ -227,9 +227,9 @@ void sim_set_trigger_gate(int (*fn)(sim_cam *cam));
 void sim_trigger_fire(sim_cam *cam);
 /* capture: stop and join the capture thread (call with the lock held once; it is released while joining) */
 void sim_capture_stop(sim_cam *cam);
-/* how long a waiting Freeze/Capture (wait = IS_WAIT) waits for its frame; default 10000 ms (issue 7: timeouts) */
+/* how long a waiting Freeze/Capture (wait = IS_WAIT) waits for its frame; default 10000 ms (feat_trigger.c: timeouts) */
 extern long (*sim_wait_timeout_ms)(sim_cam *cam);
-/* look up a sequence buffer by the caller's number when is_LockSeqBuf gets no pointer (issue 4) */
+/* look up a sequence buffer by the caller's number when is_LockSeqBuf gets no pointer (feat_sequence.c) */
 extern sim_buf *(*sim_seq_lookup)(sim_cam *cam, int num);
 
 /* ---- open / close hooks (per-camera state of feature files) ---- */
@@ -241,7 +241,7 @@ typedef int (*sim_cmd_fn)(sim_cam *cam, int hCam, UINT cmd, void *p, UINT cb);
 void sim_add_cmd(const char *entry, sim_cmd_fn fn);
 int sim_dispatch(const char *entry, sim_cam *cam, int hCam, UINT cmd, void *p, UINT cb);
 
-/* ---- settings registry (parameter sets save/load, issue 7) ---- */
+/* ---- settings registry (parameter sets save/load) ---- */
 typedef struct sim_param {
     const char *name;
     void (*get)(sim_cam *cam, char *out, size_t n);     /* value as text */

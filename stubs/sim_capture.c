@@ -1,7 +1,7 @@
 /*
  * Stand-in for the camera driver: a simulated camera, NOT the real driver.
  *
- * sim_capture.c - frame production and capture (§3.6).
+ * sim_capture.c - frame production and capture.
  *
  * The simulated scene: a diagonal ramp that moves one pixel per frame. At sensor position
  * (X, Y) = (AOI x + x, AOI y + y) of frame n (1, 2, ...) its brightness is

@@ -277,7 +277,7 @@ INT is_GetNumberOfCameras(INT *pnNumCams)
     return IS_SUCCESS;
 }
 
-/* UINT count (capacity in, count out) + count * 112-byte records (§3.2) */
+/* UINT count (capacity in, count out) + count * 112-byte records */
 INT is_GetCameraList(BYTE *buf)
 {
     if (!buf) return sim_err(NULL, IS_NULL_POINTER);
@@ -351,7 +351,7 @@ INT is_ExitCamera(INT hCam)
     return IS_SUCCESS;
 }
 
-/* CAMINFO, 64 bytes (§3.10) */
+/* CAMINFO, 64 bytes */
 INT is_GetCameraInfo(INT hCam, void *data)
 {
     SIM_LOCK();
@@ -373,7 +373,7 @@ INT is_GetCameraInfo(INT hCam, void *data)
     return r;
 }
 
-/* SENSORINFO, 80 bytes, natural alignment (§3.10) */
+/* SENSORINFO, 80 bytes, natural alignment */
 struct sensorinfo {
     WORD SensorID; char strSensorName[32]; char nColorMode; INT nMaxWidth, nMaxHeight;
     INT bMasterGain, bRGain, bGGain, bBGain, bGlobShutter; WORD wPixelSize; char nUpperLeftBayerPixel;
@@ -435,9 +435,8 @@ INT is_SetCameraID(INT hCam, INT nID)
     return r;
 }
 
-/* Entry points shared by several later issues: every command goes to the handlers that feature
- * files register (issue 4: is_Transfer 5000-5002; issue 5: is_DeviceFeature 39/40, 68-70;
- * issue 6: is_DeviceFeature 1-114; issue 7: is_Transfer 0/1000-3005, is_DeviceFeature 82-84,
+/* Entry points shared by several feature files: every command goes to the handlers that they
+ * register (is_Transfer 0/1000-3005, 5000-5002; is_DeviceFeature 1-114, 39/40, 68-70, 82-84,
  * 90-102 with devId|0x8000). cam is NULL when the handle is not an open camera. */
 INT is_Transfer(INT hCam, UINT cmd, void *p, UINT cb)
 {

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the camera driver: a simulated camera, NOT the real driver.
  *
- * sim_events.c - is_Event (§3.4). IDs >= 128 (device notifications 128..255 and the user
+ * sim_events.c - is_Event. IDs >= 128 (device notifications 128..255 and the user
  * range 10000..10199) live in one process-wide table whatever the handle; IDs < 128 belong
  * to the camera of the handle. Events are latched: a SET before a WAIT is kept; auto-reset
  * events are cleared by the WAIT that reports them.

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the camera driver: a simulated camera, NOT the real driver.
  *
- * sim_imagefile.c - is_ImageFile (§3.7): save and load BMP files (8-bit grey with a palette,
+ * sim_imagefile.c - is_ImageFile: save and load BMP files (8-bit grey with a palette,
  * 24- and 32-bit colour). Other file types go to handlers registered for "is_ImageFile"
  * (they get the same IMAGE_FILE_PARAMS); without one they answer IS_NOT_SUPPORTED. A LOAD
  * (always sent with type 0) is offered to those handlers first (feat_imagefile_formats.c).

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the camera driver: a simulated camera, NOT the real driver.
  *
- * sim_memory.c - image memory (§3.5): allocate, register caller memory, free, set/get
+ * sim_memory.c - image memory: allocate, register caller memory, free, set/get
  * active, last filled, inquire (pitch = width * bytes per pixel, no padding), lock/unlock,
  * copy. Buffers are kept per camera and found by pointer and/or ID; the pointers handed
  * out are the ones returned later.

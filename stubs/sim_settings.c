@@ -58,7 +58,7 @@ INT is_SetColorMode(INT hCam, INT mode)
     return r;
 }
 
-/* ---- AOI (is_AOI, §2.1); other commands go to registered handlers ---- */
+/* ---- AOI (is_AOI); other commands go to registered handlers ---- */
 typedef struct { INT x, y, w, h; } is_rect;
 typedef struct { INT a, b; } is_pair;
 enum { POS_ABSOLUTE = 0x10000000 };   /* IS_AOI_IMAGE_POS_ABSOLUTE on x or y of SET_AOI */

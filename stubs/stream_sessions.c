@@ -2,7 +2,7 @@
  * Stand-in for the camera driver's streaming library (libueye_stream.so) of the simulated
  * camera: NOT the real driver, and no real streaming server.
  *
- * stream_sessions.c - is_Stream commands 0-6 (native-surface.md §3.11). It keeps the server
+ * stream_sessions.c - is_Stream commands 0-6. It keeps the server
  * state (initialised, port), sessions (name, info, description, URL) and their video streams
  * (configuration, frames and bytes submitted), and answers each command from that
  * bookkeeping. Nothing is encoded or sent: no socket is opened and no traffic leaves the
@@ -31,7 +31,7 @@ enum { CMD_INIT, CMD_EXIT, CMD_ADD_SESSION, CMD_REMOVE_SESSION, CMD_ADD_STREAM, 
 enum { CODEC_NONE = 0, CODEC_MJPEG = 8, CODEC_H264 = 28 };
 enum { TYPE_VIDEO = 0 };
 
-/* the caller's structs (src/Streaming/Stream.cs, 64-bit layout, Appendix A) */
+/* the caller's structs (src/Streaming/Stream.cs, 64-bit layout) */
 typedef struct {
     INT cbSizeOfStruct; void *idSession;
     char strName[20], strInfo[20], strDescription[20], strURL[255];

@@ -2,7 +2,7 @@
  * Stand-in for the camera driver's AVI tools library (libuEye_tools_64.so) of the simulated
  * camera: NOT the real driver.
  *
- * tools_avi.c - the 14 isavi_* entry points (native-surface.md §1 rows 134-147, §3.11). A
+ * tools_avi.c - the 14 isavi_* entry points. A
  * recorder (ID 1, 2, ...) writes a real AVI file: RIFF 'AVI ', one video stream, every frame
  * handed to isavi_AddFrame compressed to a JPEG ('MJPG') through libjpeg at the quality set,
  * an 'idx1' index, and the header's frame counts written when the file is closed

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace uEye.Tests
 {
-    // Geometry jobs of issue 4 through uEye.Camera against the stand-in (stubs/feat_geometry.c):
+    // Geometry jobs through uEye.Camera against the stand-in (stubs/feat_geometry.c):
     // binning, subsampling, sensor scaler, image formats, multi-AOI, AOI sequences, test images.
     // Scene of frame n at sensor position (X, Y): (X + Y + n) mod 128; binning averages blocks.
     public class GeometryTests : CameraTest

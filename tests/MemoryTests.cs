@@ -9,7 +9,7 @@ using Xunit;
 
 namespace uEye.Tests
 {
-    // Memory jobs of issue 4 through uEye.Camera against the stand-in in stubs/ (feat_sequence.c,
+    // Memory jobs through uEye.Camera against the stand-in in stubs/ (feat_sequence.c,
     // feat_imagebuffer.c): pixels, copies, locks, histograms, sequences, the image queue, capture
     // buffering, camera-side image memory, image info and colour depth.
     public class MemoryTests : CameraTest
