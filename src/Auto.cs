@@ -28,14 +28,14 @@ namespace uEye
         public unsafe Defines.Status SetEnable(bool enable)
         {
             double d = (enable ? 1 : 0);
-            return uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 32809, &d, null);
+            return uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_SET_SENS_AUTO_CONTRAST_FDT_AOI_ENABLE, &d, null);
         }
 
         public unsafe Defines.Status GetEnable(out bool enable)
         {
             Defines.Status status = Defines.Status.Success;
             double d = 0.0;
-            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 32816, &d, null);
+            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_GET_SENS_AUTO_CONTRAST_FDT_AOI_ENABLE, &d, null);
             // Only exactly 1.0 reads as enabled; 2.0 or 0.5 both read as disabled, and a failed
             // call always gives false.
             enable = (status == Defines.Status.Success && d == 1.0);
@@ -105,14 +105,14 @@ namespace uEye
             double d = 0;
             d = (enable ? 1 : 0);
             // Enable and disable are both sent as doubles, 1 or 0.
-            return uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 34822, &d, null);
+            return uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_SET_ENABLE_AUTO_FRAMERATE, &d, null);
         }
 
         public unsafe Defines.Status GetEnable(out bool enable)
         {
             Defines.Status status = Defines.Status.Success;
             double d = 0.0;
-            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 34823, &d, null);
+            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_GET_ENABLE_AUTO_FRAMERATE, &d, null);
             // The cast truncates, so 1.5 also reads as enabled while 0.9 does not.
             enable = (status == Defines.Status.Success && (int)d == 1);
             return status;
@@ -183,7 +183,7 @@ namespace uEye
         {
             double d = 0;
             d = frameSkip;
-            return uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 32792, &d, null);
+            return uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_SET_AUTO_SKIPFRAMES, &d, null);
         }
 
         public unsafe Defines.Status Get(out UInt32 frameSkip)
@@ -192,7 +192,7 @@ namespace uEye
             double d = 0.0;
             // Cleared first so a failed call leaves 0 rather than an unassigned value.
             frameSkip = 0;
-            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 32793, &d, null);
+            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_GET_AUTO_SKIPFRAMES, &d, null);
             if (status == Defines.Status.Success)
             {
                 // The cast drops any fraction, so 3.7 becomes 3. A negative or too-large double
@@ -223,7 +223,7 @@ namespace uEye
             min = max = inc = 0;
             // One call fills both values: the first pointer gets the minimum and the second the
             // maximum.
-            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 32794, &d, &d1);
+            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_GET_AUTO_SKIPFRAMES_RANGE, &d, &d1);
             if (status == Defines.Status.Success)
             {
                 min = (UInt32)d;
@@ -271,14 +271,14 @@ namespace uEye
         {
             double d = 0;
             d = (enable ? 1 : 0);
-            return uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 34816, &d, null);
+            return uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_SET_ENABLE_AUTO_GAIN, &d, null);
         }
 
         public unsafe Defines.Status GetEnable(out bool enable)
         {
             Defines.Status status = Defines.Status.Success;
             double d = 0.0;
-            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 34817, &d, null);
+            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_GET_ENABLE_AUTO_GAIN, &d, null);
             enable = (status == Defines.Status.Success && (int)d == 1);
             return status;
         }
@@ -287,7 +287,7 @@ namespace uEye
         {
             // Every int is exact as a double, so no precision is lost on the way in.
             double d = max;
-            return uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 32770, &d, null);
+            return uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_SET_AUTO_GAIN_MAX, &d, null);
         }
 
         public unsafe Defines.Status GetMax(out int max)
@@ -295,7 +295,7 @@ namespace uEye
             Defines.Status status;
             double d = 0.0;
             max = 0;
-            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 32771, &d, null);
+            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_GET_AUTO_GAIN_MAX, &d, null);
             if (status == Defines.Status.Success)
             {
                 // Truncates toward zero, so 7.9 becomes 7.
@@ -385,7 +385,7 @@ namespace uEye
         {
             double d = 0;
             d = hysteresis;
-            return uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 32786, &d, null);
+            return uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_SET_AUTO_HYSTERESIS, &d, null);
         }
 
         public unsafe Defines.Status Get(out UInt32 hysteresis)
@@ -393,7 +393,7 @@ namespace uEye
             Defines.Status status;
             double d = 0.0;
             hysteresis = 0;
-            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 32787, &d, null);
+            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_GET_AUTO_HYSTERESIS, &d, null);
             if (status == Defines.Status.Success)
             {
                 // Truncates like the frame skip getter; a negative double has no defined result.
@@ -421,7 +421,7 @@ namespace uEye
             double d1 = 0.0;
             min = max = inc = 0;
             // First pointer receives the minimum, second the maximum.
-            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 32788, &d, &d1);
+            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_GET_AUTO_HYSTERESIS_RANGE, &d, &d1);
             if (status == Defines.Status.Success)
             {
                 min = (UInt32)d;
@@ -468,7 +468,7 @@ namespace uEye
             UInt32 n;
             n = (UInt32)mode;
             UInt32 cmd;
-            cmd = 10;
+            cmd = (UInt32)uEye.Interface.AutoParameter.Command.IS_AES_CMD_SET_ENABLE;
             UInt32 cbSizeOfParam;
             // Marshal.SizeOf of a UInt32 is 4, the buffer size passed with the pointer.
             cbSizeOfParam = (System.UInt32)Marshal.SizeOf(n);
@@ -491,7 +491,7 @@ namespace uEye
             UInt32 n;
             n = 0;
             UInt32 cmd;
-            cmd = 11;
+            cmd = (UInt32)uEye.Interface.AutoParameter.Command.IS_AES_CMD_GET_ENABLE;
             UInt32 cbSizeOfParam;
             cbSizeOfParam = (System.UInt32)Marshal.SizeOf(n);
             status = uEye.Interface.AutoParameter.Func(m_CameraHandle, cmd, &n, cbSizeOfParam);
@@ -507,7 +507,7 @@ namespace uEye
             UInt32 n;
             n = 0;
             UInt32 cmd;
-            cmd = 11;
+            cmd = (UInt32)uEye.Interface.AutoParameter.Command.IS_AES_CMD_GET_ENABLE;
             UInt32 cbSizeOfParam;
             cbSizeOfParam = (System.UInt32)Marshal.SizeOf(n);
             status = uEye.Interface.AutoParameter.Func(m_CameraHandle, cmd, &n, cbSizeOfParam);
@@ -628,7 +628,7 @@ namespace uEye
             peakConfiguration = new uEye.Interface.AutoParameter.Types.AES_PEAK_CONFIGURATION_RANGE();
             peakConfiguration.s32AesMode = 1;
             UInt32 cmd;
-            cmd = 17;
+            cmd = (UInt32)uEye.Interface.AutoParameter.Command.IS_AES_CMD_GET_CONFIGURATION_RANGE;
             UInt32 cbSizeOfParam;
             cbSizeOfParam = (System.UInt32)Marshal.SizeOf(peakConfiguration);
             status = uEye.Interface.AutoParameter.Func(m_CameraHandle, cmd, &peakConfiguration, cbSizeOfParam);
@@ -667,9 +667,9 @@ namespace uEye
             // writes always agree on it.
             peakConfiguration.s32AesMode = 1;
             UInt32 cmd;
-            // 16 fetches the defaults and 15 the current settings; both fill the same struct
-            // layout.
-            cmd = bDefaultConfiguration ? 16u : 15u;
+            // The default command fetches the defaults and the other the current settings; both
+            // fill the same struct layout.
+            cmd = bDefaultConfiguration ? (UInt32)uEye.Interface.AutoParameter.Command.IS_AES_CMD_GET_CONFIGURATION_DEFAULT : (UInt32)uEye.Interface.AutoParameter.Command.IS_AES_CMD_GET_CONFIGURATION;
             UInt32 cbSizeOfParam;
             // The byte count must match the marshaled struct size; it is taken from the struct
             // itself so a layout change cannot leave a stale size.
@@ -689,7 +689,7 @@ namespace uEye
             // value through this path.
             peakConfiguration.s32AesMode = 1;
             UInt32 cmd;
-            cmd = 14;
+            cmd = (UInt32)uEye.Interface.AutoParameter.Command.IS_AES_CMD_SET_CONFIGURATION;
             UInt32 cbSizeOfParam;
             cbSizeOfParam = (System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(peakConfiguration);
             // The parameter is a by-value copy, so the mode change above does not reach the
@@ -719,7 +719,7 @@ namespace uEye
             UInt32 n;
             n = (UInt32)mode;
             UInt32 cmd;
-            cmd = 10;
+            cmd = (UInt32)uEye.Interface.AutoParameter.Command.IS_AES_CMD_SET_ENABLE;
             UInt32 cbSizeOfParam;
             cbSizeOfParam = (System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(n);
             return uEye.Interface.AutoParameter.Func(m_CameraHandle, cmd, &n, cbSizeOfParam);
@@ -738,7 +738,7 @@ namespace uEye
             UInt32 n;
             n = 0;
             UInt32 cmd;
-            cmd = 11;
+            cmd = (UInt32)uEye.Interface.AutoParameter.Command.IS_AES_CMD_GET_ENABLE;
             UInt32 cbSizeOfParam;
             cbSizeOfParam = (System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(n);
             status = uEye.Interface.AutoParameter.Func(m_CameraHandle, cmd, &n, cbSizeOfParam);
@@ -752,7 +752,7 @@ namespace uEye
             UInt32 n;
             n = 0;
             UInt32 cmd;
-            cmd = 11;
+            cmd = (UInt32)uEye.Interface.AutoParameter.Command.IS_AES_CMD_GET_ENABLE;
             UInt32 cbSizeOfParam;
             cbSizeOfParam = (System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(n);
             status = uEye.Interface.AutoParameter.Func(m_CameraHandle, cmd, &n, cbSizeOfParam);
@@ -853,7 +853,7 @@ namespace uEye
             // Only the mode field is set before the call.
             peakWhiteConfiguration.s32Mode = 1;
             UInt32 cmd;
-            cmd = 17;
+            cmd = (UInt32)uEye.Interface.AutoParameter.Command.IS_AES_CMD_GET_CONFIGURATION_RANGE;
             UInt32 cbSizeOfParam;
             cbSizeOfParam = (System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(peakWhiteConfiguration);
             status = uEye.Interface.AutoParameter.Func(m_CameraHandle, cmd, &peakWhiteConfiguration, cbSizeOfParam);
@@ -883,7 +883,7 @@ namespace uEye
             // The mode is set before the call, matching the write path.
             peakWhiteConfiguration.s32Mode = 1;
             UInt32 cmd;
-            cmd = bDefaultConfiguration ? 16u : 15u;
+            cmd = bDefaultConfiguration ? (UInt32)uEye.Interface.AutoParameter.Command.IS_AES_CMD_GET_CONFIGURATION_DEFAULT : (UInt32)uEye.Interface.AutoParameter.Command.IS_AES_CMD_GET_CONFIGURATION;
             UInt32 cbSizeOfParam;
             cbSizeOfParam = (System.UInt32)Marshal.SizeOf(peakWhiteConfiguration);
             // Pinned for the same reason as in the Peak class: the out parameter's address must
@@ -899,7 +899,7 @@ namespace uEye
             // Forced to 1 on every write, on this copy only.
             peakWhiteConfiguration.s32Mode = 1;
             UInt32 cmd;
-            cmd = 14;
+            cmd = (UInt32)uEye.Interface.AutoParameter.Command.IS_AES_CMD_SET_CONFIGURATION;
             UInt32 cbSizeOfParam;
             cbSizeOfParam = (System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(peakWhiteConfiguration);
             return uEye.Interface.AutoParameter.Func(m_CameraHandle, cmd, &peakWhiteConfiguration, cbSizeOfParam);
@@ -925,17 +925,17 @@ namespace uEye
             double d = 0;
             d = reference;
             // The reference is sent as a double; every UInt32 fits exactly.
-            return uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 32768, &d, null);
+            return uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_SET_AUTO_REFERENCE, &d, null);
         }
 
         public unsafe Defines.Status Get(out UInt32 reference)
         {
             Defines.Status status = Defines.Status.Success;
             double d = 0.0;
-            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 32769, &d, null);
+            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_GET_AUTO_REFERENCE, &d, null);
             // Failure gives 0, which is also a valid reference value, so only the status tells
             // them apart.
-            reference = (UInt32)(status == Defines.Status.Success ? (UInt32)d : 0);
+            reference = (status == Defines.Status.Success ? (UInt32)d : 0);
             return status;
         }
 
@@ -954,8 +954,8 @@ namespace uEye
         {
             // Constant range with no device call, so it always succeeds even without a camera; the
             // pair of overloads must be kept in step by hand.
-            min = 0;
-            max = 255;
+            min = (UInt32)uEye.Interface.SetAutoParameter.Values.IS_MIN_AUTO_BRIGHT_REFERENCE;
+            max = (UInt32)uEye.Interface.SetAutoParameter.Values.IS_MAX_AUTO_BRIGHT_REFERENCE;
             inc = 1;
             return Defines.Status.Success;
         }
@@ -964,8 +964,8 @@ namespace uEye
         {
             // Same constant 0 to 255 range as the overload above.
             range = new Range<uint>();
-            range.Minimum = 0;
-            range.Maximum = 255;
+            range.Minimum = (uint)uEye.Interface.SetAutoParameter.Values.IS_MIN_AUTO_BRIGHT_REFERENCE;
+            range.Maximum = (uint)uEye.Interface.SetAutoParameter.Values.IS_MAX_AUTO_BRIGHT_REFERENCE;
             range.Increment = 1;
             return Defines.Status.Success;
         }
@@ -974,10 +974,10 @@ namespace uEye
         {
             Defines.Status status = Defines.Status.Success;
             double d = 0.0;
-            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 32825, &d, null);
+            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_GET_AUTO_REFERENCE_DEF, &d, null);
             // Failure yields 0, which cannot be told apart from a real default of 0 without the
             // status.
-            value = (UInt32)(status == Defines.Status.Success ? (UInt32)d : 0);
+            value = (status == Defines.Status.Success ? (UInt32)d : 0);
             return status;
         }
     }
@@ -999,7 +999,7 @@ namespace uEye
         {
             double d = 0;
             d = (enable ? 1 : 0);
-            return uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 34818, &d, null);
+            return uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_SET_ENABLE_AUTO_SHUTTER, &d, null);
         }
 
         /// <summary>
@@ -1024,7 +1024,7 @@ namespace uEye
                 case ActivateMode.Once:
                     {
                         double d = 1;
-                        status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 32784, &d, null);
+                        status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_SET_AUTO_BRIGHTNESS_ONCE, &d, null);
                         break;
                     }
             }
@@ -1035,7 +1035,7 @@ namespace uEye
         {
             Defines.Status status = Defines.Status.Success;
             double d = 0.0;
-            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 34819, &d, null);
+            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_GET_ENABLE_AUTO_SHUTTER, &d, null);
             enable = (status == Defines.Status.Success && (int)d == 1);
             return status;
         }
@@ -1048,7 +1048,7 @@ namespace uEye
             double d = 0.0;
             // The Once state is queried first; only if it is not 1 does a second call read the
             // continuous state, so this overload can make two native calls.
-            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 32785, &d, null);
+            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_GET_AUTO_BRIGHTNESS_ONCE, &d, null);
             if (status == Defines.Status.Success)
             {
                 if (d == 1)
@@ -1073,7 +1073,7 @@ namespace uEye
         {
             // Passed through unchanged; no range check is done here.
             double d = max;
-            return uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 32772, &d, null);
+            return uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_SET_AUTO_SHUTTER_MAX, &d, null);
         }
 
         public unsafe Defines.Status GetMax(out double max)
@@ -1081,7 +1081,7 @@ namespace uEye
             Defines.Status status;
             double d = 0.0;
             max = 0;
-            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, 32773, &d, null);
+            status = uEye.Interface.SetAutoParameter.Func(m_CameraHandle, (int)uEye.Interface.SetAutoParameter.Command.IS_GET_AUTO_SHUTTER_MAX, &d, null);
             if (status == Defines.Status.Success)
             {
                 // The double is returned as is; on failure it stays 0.

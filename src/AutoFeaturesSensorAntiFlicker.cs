@@ -38,7 +38,7 @@ namespace uEye
             // double through int.
             double dbVal;
             dbVal = (int)mode;
-            return SetAutoParameter.Func(m_CameraHandle, 32822, &dbVal);
+            return SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_SET_ANTI_FLICKER_MODE, &dbVal);
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace uEye
             double dbValue = 0;
             // Disable is the value reported when the query fails.
             mode = AntiFlickerMode.Disable;
-            Status ret = SetAutoParameter.Func(m_CameraHandle, 32823, &dbValue);
+            Status ret = SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_GET_ANTI_FLICKER_MODE, &dbValue);
             if (ret == Status.Success)
             {
                 // The double is cast straight to the enum, so any value the camera returns maps to
@@ -70,7 +70,7 @@ namespace uEye
         {
             double dbValue = 0;
             mode = AntiFlickerMode.Disable;
-            Status ret = SetAutoParameter.Func(m_CameraHandle, 32824, &dbValue);
+            Status ret = SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_GET_ANTI_FLICKER_MODE_DEF, &dbValue);
             if (ret == Status.Success)
             {
                 mode = (AntiFlickerMode)dbValue;

@@ -40,7 +40,7 @@ namespace uEye
             // The camera expects 1 for on and 0 for off, passed as a double.
             dbValue = enable ? 1 : 0;
 
-            return SetAutoParameter.Func(m_CameraHandle, 32817, &dbValue);
+            return SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_SET_SENS_AUTO_BACKLIGHT_COMP, &dbValue);
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace uEye
             Status ret = Status.Success;
 
             double dbEnable = 0;
-            ret = SetAutoParameter.Func(m_CameraHandle, 32818, &dbEnable);
+            ret = SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_GET_SENS_AUTO_BACKLIGHT_COMP, &dbEnable);
 
             // Reports false on failure, and also for any value other than exactly 1.
             enable = ret == Status.Success && dbEnable == 1;

@@ -35,7 +35,7 @@ namespace uEye
         public unsafe Status Set(double correction)
         {
             // The value is passed by address straight from the parameter copy.
-            return SetAutoParameter.Func(m_CameraHandle, 32804, &correction);
+            return SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_SET_SENS_AUTO_CONTRAST_CORRECTION, &correction);
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace uEye
             double dbValue = 0;
             // 0 is reported when the call fails.
             correction = 0;
-            Status ret = SetAutoParameter.Func(m_CameraHandle, 32805, &dbValue);
+            Status ret = SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_GET_SENS_AUTO_CONTRAST_CORRECTION, &dbValue);
             if (ret == Status.Success)
             {
                 correction = dbValue;
@@ -70,13 +70,13 @@ namespace uEye
             fixed (double* pMin = &min, pMax = &max, pInc = &inc)
             {
                 // This single command fills both min and max.
-                ret = SetAutoParameter.Func(m_CameraHandle, 32806, pMin, pMax);
+                ret = SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_GET_SENS_AUTO_CONTRAST_CORRECTION_RANGE, pMin, pMax);
 				if ( ret != Status.Success)
 					return ret;
 
                 // Skipped if the min/max query failed. In that case inc keeps whatever state the
                 // pinned memory held.
-                ret = SetAutoParameter.Func(m_CameraHandle, 32807, pInc);
+                ret = SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_GET_SENS_AUTO_CONTRAST_CORRECTION_INC, pInc);
                 if (ret != Status.Success)
                     return ret;
             }
@@ -112,7 +112,7 @@ namespace uEye
             // The default is written directly into the pinned out parameter.
             fixed (double* pCorrection = &correction)
             {
-                ret = SetAutoParameter.Func(m_CameraHandle, 32808, pCorrection);
+                ret = SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_GET_SENS_AUTO_CONTRAST_CORRECTION_DEF, pCorrection);
             }
             return ret;
         }

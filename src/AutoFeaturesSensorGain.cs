@@ -70,7 +70,7 @@ namespace uEye
             // The enum is passed through int into the double the parameter call expects.
             dbValue = (int)mode;
 
-            return SetAutoParameter.Func(m_CameraHandle, 32799, &dbValue);
+            return SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_SET_SENS_AUTO_GAIN_PHOTOM, &dbValue);
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace uEye
             double dbValue = 0;
             // None is reported when the query fails.
             mode = GainPhotomMode.None;
-            Status ret = SetAutoParameter.Func(m_CameraHandle, 32801, &dbValue);
+            Status ret = SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_GET_SENS_AUTO_GAIN_PHOTOM, &dbValue);
             if (ret == Status.Success)
             {
                 // The raw double is cast back to the enum without range checks.
@@ -103,7 +103,7 @@ namespace uEye
             // None is reported on failure. The default query uses its own command, separate from
             // the current-mode query.
             mode = GainPhotomMode.None;
-            Status ret = SetAutoParameter.Func(m_CameraHandle, 32803, &dbValue);
+            Status ret = SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_GET_SENS_AUTO_GAIN_PHOTOM_DEF, &dbValue);
             if (ret == Status.Success)
             {
                 mode = (GainPhotomMode)dbValue;

@@ -71,7 +71,7 @@ namespace uEye
             // The enum is passed through int into a double for the parameter call.
             dbValue = (int)mode;
 
-            return SetAutoParameter.Func(m_CameraHandle, 32798, &dbValue);
+            return SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_SET_SENS_AUTO_SHUTTER_PHOTOM, &dbValue);
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace uEye
             double dbValue = 0;
             // None is reported when the query fails.
             mode = ShutterPhotomMode.None;
-            Status ret = SetAutoParameter.Func(m_CameraHandle, 32800, &dbValue);
+            Status ret = SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_GET_SENS_AUTO_SHUTTER_PHOTOM, &dbValue);
             if (ret == Status.Success)
             {
                 // The camera's double is cast back to the enum unchecked.
@@ -104,7 +104,7 @@ namespace uEye
             // None on failure. The default query is a separate command from the current-mode
             // query.
             mode = ShutterPhotomMode.None;
-            Status ret = SetAutoParameter.Func(m_CameraHandle, 32802, &dbValue);
+            Status ret = SetAutoParameter.Func(m_CameraHandle, (int)SetAutoParameter.Command.IS_GET_SENS_AUTO_SHUTTER_PHOTOM_DEF, &dbValue);
             if (ret == Status.Success)
             {
                 mode = (ShutterPhotomMode)dbValue;

@@ -112,10 +112,10 @@ namespace uEye
         {
             get
             {
-                bool vr;
+                bool returnValue;
                 // The status is discarded, so a failure shows as false.
-                GetEnable(out vr);
-                return vr;
+                GetEnable(out returnValue);
+                return returnValue;
             }
             set
             {

@@ -55,7 +55,7 @@ namespace uEye
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
 			// The blacklevel entry point takes a command, a buffer pointer and the buffer size in
 			// bytes. Here that is one 4-byte int holding the mode's numeric value.
-			return (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
+			return Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
 		}
 		/// <summary>
 		/// Retrieves the current black level mode.
@@ -78,7 +78,7 @@ namespace uEye
 			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_MODE;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
 
-			Status retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
+			Status retVal = Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
 			if (retVal == Status.Success)
 			{
 				mode = (BlackLevelMode)command;
@@ -104,7 +104,7 @@ namespace uEye
 			int command = 0;
 			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_MODE_DEFAULT;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
-			retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
+			retVal = Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
 			// On failure the mode is cast from 0, whatever the enum member with value 0 is.
 			mode = (BlackLevelMode)(retVal == Status.Success ? command : 0);
 			return retVal;
@@ -129,7 +129,7 @@ namespace uEye
 			int command = 0;
 			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_CAPS;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
-			retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
+			retVal = Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
 			// Auto support is a single bit of the capability flags. The Offset bit is checked
 			// separately by the offset classes.
 			bSupported = retVal == Status.Success ? (command & (int)BlackLevelCap.Auto) == (int)BlackLevelCap.Auto : false;
@@ -154,9 +154,9 @@ namespace uEye
 			int command = 0;
 			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_CAPS;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
-			retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
+			retVal = Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
 			// On failure the caller gets BlackLevelCap.Invalid rather than a partly filled value.
-			mode = ((Status)retVal == Status.Success ? (BlackLevelCap)command : BlackLevelCap.Invalid);
+			mode = (retVal == Status.Success ? (BlackLevelCap)command : BlackLevelCap.Invalid);
 			return retVal;
 		}
 		/// <summary>
@@ -180,7 +180,7 @@ namespace uEye
 
 			// The address of the parameter itself is passed, which is possible because a by-value
 			// int parameter lives on the stack.
-			return (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&s32Offset, nSizeOfParam);
+			return Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&s32Offset, nSizeOfParam);
 		}
 		/// <summary>
 		/// Retrieves the current offset value.
@@ -202,7 +202,7 @@ namespace uEye
 			int command = 0;
 			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_OFFSET;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
-			retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
+			retVal = Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
 			// The offset is 0 when the call fails, which is also a possible valid offset. Check
 			// the status.
 			s32Offset = retVal == Status.Success ? command : 0;
@@ -241,7 +241,7 @@ namespace uEye
 			// collector could move it during the call.
 			fixed (int* pParam = &param[0])
 			{
-				retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, pParam, nSizeOfParam);
+				retVal = Interface.Blacklevel.Func(m_CameraHandle, nCommand, pParam, nSizeOfParam);
 			}
 			if (retVal == Status.Success)
 			{
@@ -301,7 +301,7 @@ namespace uEye
 			int command = 0;
 			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_OFFSET_DEFAULT;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
-			retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
+			retVal = Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
 			// 0 on failure, so check the status.
 			s32Offset = (retVal == Status.Success ? command : 0);
 			return retVal;
@@ -329,7 +329,7 @@ namespace uEye
 			// Offset bit.
 			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_CAPS;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
-			Status retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
+			Status retVal = Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
 			// bSupported is true only when the query succeeds and the Offset bit is set. Either
 			// way, the driver status is returned unchanged.
 			if ((retVal == Status.Success) && ((command & (int)BlackLevelCap.Offset) == (int)BlackLevelCap.Offset))
@@ -404,7 +404,7 @@ namespace uEye
 
 			// The offset is passed as a 4-byte int through the parameter's own address. The driver
 			// checks it against the range.
-			return (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&offset, nSizeOfParam);
+			return Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&offset, nSizeOfParam);
 		}
 		/// <summary>
 		/// Retrieves the current offset value.
@@ -425,7 +425,7 @@ namespace uEye
 			int command = 0;
 			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_OFFSET;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
-			retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
+			retVal = Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
 			// 0 on failure, so check the status.
 			offset = retVal == Status.Success ? command : 0;
 			return retVal;
@@ -460,7 +460,7 @@ namespace uEye
 			// Pinned so the driver writes to a stable address.
 			fixed (int* pParam = &param[0])
 			{
-				retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, pParam, nSizeOfParam);
+				retVal = Interface.Blacklevel.Func(m_CameraHandle, nCommand, pParam, nSizeOfParam);
 			}
 			if (retVal == Status.Success)
 			{
@@ -517,7 +517,7 @@ namespace uEye
 			int command = 0;
 			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_OFFSET_DEFAULT;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
-			retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
+			retVal = Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
 			// 0 on failure.
 			offset = (retVal == Status.Success ? command : 0);
 			return retVal;
@@ -543,7 +543,7 @@ namespace uEye
 			int command = 0;
 			uint nCommand = (uint)Interface.Blacklevel.Command.IS_BLACKLEVEL_CMD_GET_CAPS;
 			uint nSizeOfParam = (uint)Marshal.SizeOf(command);
-			retVal = (Status)Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
+			retVal = Interface.Blacklevel.Func(m_CameraHandle, nCommand, (void*)&command, nSizeOfParam);
 			// Tests only the Offset capability bit. It is false whenever the query fails.
 			supported = retVal == Status.Success ? (command & (int)BlackLevelCap.Offset) == (int)BlackLevelCap.Offset : false;
 			return retVal;

@@ -39,7 +39,7 @@ namespace uEye
 			value = speed;
 			// For set commands the second parameter pointer is null, because only one value is
 			// passed.
-			return (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_SET_AUTO_SPEED, &value, null);
+			return Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_SET_AUTO_SPEED, &value, null);
 		}
 
 		/// <summary>
@@ -60,7 +60,7 @@ namespace uEye
 			// The get command goes through the same SetAutoParameter entry point as the set
 			// command. The command code alone decides the direction, and the driver writes into
 			// value.
-			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_SPEED, &value, null);
+			statRet = Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_SPEED, &value, null);
 			if (statRet == Status.Success)
 			{
 				// Casting the double to uint truncates toward zero, so 49.9 becomes 49. A negative
@@ -84,7 +84,7 @@ namespace uEye
 		/// </returns>
 		public Status GetRange(out uint min, out uint max, out uint inc)
 		{
-			min = 0; max = 100; inc = 1;
+			min = (uint)Interface.SetAutoParameter.Values.IS_MIN_AUTO_SPEED; max = (uint)Interface.SetAutoParameter.Values.IS_MAX_AUTO_SPEED; inc = 1;
 			return Status.Success;
 		}
 
@@ -99,8 +99,8 @@ namespace uEye
 		public Status GetRange(out Range<uint> range)
 		{
 			range = new Range<uint>();
-			range.Minimum = 0;
-			range.Maximum = 100;
+			range.Minimum = (uint)Interface.SetAutoParameter.Values.IS_MIN_AUTO_SPEED;
+			range.Maximum = (uint)Interface.SetAutoParameter.Values.IS_MAX_AUTO_SPEED;
 			range.Increment = 1;
 			return Status.Success;
 		}
@@ -116,7 +116,7 @@ namespace uEye
 		/// </returns>
 		public Status GetDefault(out int speed)
 		{
-			speed = 50;
+			speed = (int)Interface.SetAutoParameter.Values.IS_DEFAULT_AUTO_SPEED;
 			return Status.Success;
 		}
 
@@ -266,7 +266,7 @@ namespace uEye
 			// The driver reads a 32-bit unsigned value through Vparams, and uiParams tells it that
 			// size (4 bytes). Changing uiCommand to another type changes both the buffer and the
 			// size the driver sees.
-			return (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_SET_ENABLE, Vparams, uiParams);
+			return Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_SET_ENABLE, Vparams, uiParams);
 		}
 
 		/// <summary>
@@ -295,7 +295,7 @@ namespace uEye
 			uiParams = (uint)Marshal.SizeOf(uiCommand);
 			Vparams = &uiCommand;
 
-			return (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_SET_ENABLE, Vparams, uiParams);
+			return Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_SET_ENABLE, Vparams, uiParams);
 		}
 
 		/// <summary>
@@ -325,7 +325,7 @@ namespace uEye
 			Vparams = &uiCommand;
 			uiParams = (uint)Marshal.SizeOf(uiCommand);
 
-			statRet = (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_GET_ENABLE, Vparams, uiParams);
+			statRet = Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_GET_ENABLE, Vparams, uiParams);
 			if (statRet == Status.Success)
 			{
 				// Any nonzero value the driver writes counts as active, not just 1.
@@ -361,7 +361,7 @@ namespace uEye
 			Vparams = &uiCommand;
 			uiParams = (uint)Marshal.SizeOf(uiCommand);
 
-			statRet = (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_GET_ENABLE, Vparams, uiParams);
+			statRet = Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_GET_ENABLE, Vparams, uiParams);
 			if (statRet == Status.Success)
 			{
 				// The raw driver value is cast without a range check. A value that no ActivateMode
@@ -395,7 +395,7 @@ namespace uEye
 			uiParams = (uint)Marshal.SizeOf(iCommand);
 			Vparams = &iCommand;
 
-			return (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_SET_TYPE, Vparams, uiParams);
+			return Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_SET_TYPE, Vparams, uiParams);
 		}
 
 		/// <summary>
@@ -422,7 +422,7 @@ namespace uEye
 			Vparams = &iRetCommand;
 			uiParams = (uint)Marshal.SizeOf(iRetCommand);
 
-			statRet = (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_GET_TYPE, Vparams, uiParams);
+			statRet = Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_GET_TYPE, Vparams, uiParams);
 			// type is assigned even when the call fails. In that case it holds whatever is in the
 			// buffer, which is 0 unless the driver wrote to it.
 			type = (Defines.Whitebalance.Type)iRetCommand;
@@ -453,7 +453,7 @@ namespace uEye
 			Vparams = &iRetCommand;
 			uiParams = (uint)Marshal.SizeOf(iRetCommand);
 
-			statRet = (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_GET_SUPPORTED_TYPES, Vparams, uiParams);
+			statRet = Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_GET_SUPPORTED_TYPES, Vparams, uiParams);
 			// As in GetType, the value is assigned whatever the status. Callers must check the
 			// return value before trusting it.
 			supported = (Defines.Whitebalance.Type)iRetCommand;
@@ -485,7 +485,7 @@ namespace uEye
 			uiParams = (uint)Marshal.SizeOf(iCommand);
 			Vparams = &iCommand;
 
-			return (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_SET_RGB_COLOR_MODEL, Vparams, uiParams);
+			return Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_SET_RGB_COLOR_MODEL, Vparams, uiParams);
 
 		}
 
@@ -513,7 +513,7 @@ namespace uEye
 			Vparams = &iRetCommand;
 			uiParams = (uint)Marshal.SizeOf(iRetCommand);
 
-			statRet = (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_GET_RGB_COLOR_MODEL, Vparams, uiParams);
+			statRet = Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_GET_RGB_COLOR_MODEL, Vparams, uiParams);
 			// The color model is cast from the buffer whether or not the driver succeeded. It is 0
 			// unless the driver wrote to it.
 			colorMode = (ColorTemperatureRgbMode)iRetCommand;
@@ -544,7 +544,7 @@ namespace uEye
 			Vparams = &iRetCommand;
 			uiParams = (uint)Marshal.SizeOf(iRetCommand);
 
-			statRet = (Status)Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_GET_SUPPORTED_RGB_COLOR_MODELS, Vparams, uiParams);
+			statRet = Interface.AutoParameter.Func(m_CameraHandle, (uint)Interface.AutoParameter.Command.IS_AWB_CMD_GET_SUPPORTED_RGB_COLOR_MODELS, Vparams, uiParams);
 			// The supported-model value is cast even on failure, so check the status first. It may
 			// hold several flags combined.
 			colorModeSupported = (ColorTemperatureRgbMode)iRetCommand;
@@ -566,8 +566,8 @@ namespace uEye
 		/// </returns>
 		public Status GetReferenceRange(out int min, out int max, out int inc)
 		{
-			min = 0;
-			max = 255;
+			min = (int)Interface.SetAutoParameter.Values.IS_MIN_AUTO_WB_REFERENCE;
+			max = (int)Interface.SetAutoParameter.Values.IS_MAX_AUTO_WB_REFERENCE;
 			inc = 1;
 			return Status.Success;
 		}
@@ -586,19 +586,19 @@ namespace uEye
 		/// </returns>
 		public Status GetSupported(out bool supported)
 		{
-			Types.AutoFeature.Information aufoSupp;
+			Types.AutoFeature.Information autoSupp;
 			Status iRet;
 
 			supported = false;
 
 			// This relies on m_CamParent being set. Instances built with the parameterless
 			// constructor used for XML deserialization have no parent camera through this path.
-			iRet = m_CamParent.AutoFeatures.GetInfo(out aufoSupp);
+			iRet = m_CamParent.AutoFeatures.GetInfo(out autoSupp);
 			if (iRet == Status.Success)
 			{
 				// Whitebalance support is read as one bit of the AutoAbility flags from
 				// AutoFeatures.GetInfo. Other bits in the mask do not affect the result.
-				supported = (aufoSupp.AutoAbility & AutoAbilityMode.Whitebalance) == AutoAbilityMode.Whitebalance;
+				supported = (autoSupp.AutoAbility & AutoAbilityMode.Whitebalance) == AutoAbilityMode.Whitebalance;
 			}
 
 			return iRet;
@@ -653,7 +653,7 @@ namespace uEye
 			double value = 0;
 
 			value = frameSkip;
-			return (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_SET_AUTO_WB_SKIPFRAMES, &value, null);
+			return Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_SET_AUTO_WB_SKIPFRAMES, &value, null);
 		}
 
 		/// <summary>
@@ -673,7 +673,7 @@ namespace uEye
 
 			// The get and set commands both go through the same entry point. Only the command code
 			// differs.
-			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_SKIPFRAMES, &value, null);
+			statRet = Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_SKIPFRAMES, &value, null);
 			if (statRet == Status.Success)
 			{
 				// Truncates toward zero. The result stays 0 on failure.
@@ -707,7 +707,7 @@ namespace uEye
 			Status statRet = Status.NoSuccess;
 
 			// The driver writes the minimum into MinValue and the maximum into MaxValue.
-			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_SKIPFRAMES_RANGE, &MinValue, &MaxValue);
+			statRet = Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_SKIPFRAMES_RANGE, &MinValue, &MaxValue);
 			if (statRet == Status.Success)
 			{
 				min = (uint)MinValue;
@@ -786,7 +786,7 @@ namespace uEye
 			double MinValue = min;
 			double MaxValue = max;
 
-			return (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_SET_AUTO_WB_GAIN_RANGE, &MinValue, &MaxValue);
+			return Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_SET_AUTO_WB_GAIN_RANGE, &MinValue, &MaxValue);
 		}
 
 		/// <summary>
@@ -832,7 +832,7 @@ namespace uEye
 			Status statRet = Status.NoSuccess;
 
 			// This queries the default reference range rather than the range set with SetRange.
-			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_GAIN_RANGE, &MinValue, &MaxValue);
+			statRet = Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_GAIN_RANGE, &MinValue, &MaxValue);
 			if (statRet == Status.Success)
 			{
 				// Truncating casts turn a fractional limit such as 127.6 into 127.
@@ -906,7 +906,7 @@ namespace uEye
 
 			// Hysteresis is passed to the driver as a double. Any uint value converts exactly.
 			value = hysteresis;
-			return (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_SET_AUTO_WB_HYSTERESIS, &value, null);
+			return Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_SET_AUTO_WB_HYSTERESIS, &value, null);
 		}
 
 		/// <summary>
@@ -928,7 +928,7 @@ namespace uEye
 			hysteresis = 0;
 
 			// Reads through the shared auto-parameter entry point with the get command.
-			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_HYSTERESIS, &value, null);
+			statRet = Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_HYSTERESIS, &value, null);
 			if (statRet == Status.Success)
 			{
 				// Truncation toward zero. The result stays 0 on failure.
@@ -961,7 +961,7 @@ namespace uEye
 
 			// The range comes from the driver. Only min and max are written, and the step is fixed
 			// to 1.
-			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_HYSTERESIS_RANGE, &MinValue, &MaxValue);
+			statRet = Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_HYSTERESIS_RANGE, &MinValue, &MaxValue);
 			if (statRet == Status.Success)
 			{
 				min = (uint)MinValue;
@@ -1036,7 +1036,7 @@ namespace uEye
          double BlueValue = blueOffset;
 			// No range check is made here. The driver decides what to do with values outside -50
 			// to 50.
-			return (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_SET_AUTO_WB_OFFSET, &RedValue, &BlueValue);
+			return Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_SET_AUTO_WB_OFFSET, &RedValue, &BlueValue);
       }
 
       /// <summary>
@@ -1058,7 +1058,7 @@ namespace uEye
 
 			// The driver writes red into the first buffer and blue into the second, matching the
 			// order used by Set.
-			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_OFFSET, &RedValue, &BlueValue);
+			statRet = Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_OFFSET, &RedValue, &BlueValue);
          if (statRet == Status.Success)
          {
             // Truncating casts. Both outputs stay 0 if the call fails.
@@ -1085,7 +1085,7 @@ namespace uEye
 		{
 			// This fixed -50 to 50 range with step 1 is not read from the driver. The per-channel
 			// overload asks the driver instead.
-			min = -50; max = 50; inc = 1;
+			min = (int)Interface.SetAutoParameter.Values.IS_MIN_AUTO_WB_OFFSET; max = (int)Interface.SetAutoParameter.Values.IS_MAX_AUTO_WB_OFFSET; inc = 1;
 			return Status.Success;
 		}
 
@@ -1125,7 +1125,7 @@ namespace uEye
 		{
 			// The single-value default is fixed at 0. The two-channel overload asks the driver
 			// instead.
-			offset = 0;
+			offset = (int)Interface.SetAutoParameter.Values.IS_DEFAULT_AUTO_WB_OFFSET;
 			return Status.Success;
 		}
       /// <summary>
@@ -1146,7 +1146,7 @@ namespace uEye
 			offsetRed = offsetBlue = 0;
 			// The driver supplies the per-channel defaults, red in the first buffer and blue in
 			// the second.
-			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_OFFSET_DEF, &RedOffsetValue, &BlueOffsetValue);
+			statRet = Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_OFFSET_DEF, &RedOffsetValue, &BlueOffsetValue);
          if (statRet == Status.Success)
          {
             // Only assigned on success. Otherwise both stay 0.
@@ -1184,8 +1184,8 @@ namespace uEye
 			// The minima and the maxima come from two separate driver queries, each filling the red
 			// and the blue value through ref parameters. Both queries always run, even when the
 			// first one fails.
-			statRetRed = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_OFFSET_MIN, ref minRedVal, ref minBlueVal);
-			statRetBlue = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_OFFSET_MAX, ref maxRedVal, ref maxBlueVal);
+			statRetRed = Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_OFFSET_MIN, ref minRedVal, ref minBlueVal);
+			statRetBlue = Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_OFFSET_MAX, ref maxRedVal, ref maxBlueVal);
 			// Both ranges are filled only when both queries succeed. Otherwise they keep the
 			// freshly constructed defaults, and the Increment field is never set from driver data
 			// here.
@@ -1235,9 +1235,7 @@ namespace uEye
 			double value = 0;
 
 			value = speed;
-			// Unlike the other sub-features, this uses a numeric command code directly rather than
-			// a named AutoFeature.Command member.
-			return (Status)Interface.SetAutoParameter.Func(m_CameraHandle, 32780, &value, null);
+			return Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_SET_AUTO_WB_SPEED, &value, null);
 		}
 
 		/// <summary>
@@ -1256,7 +1254,7 @@ namespace uEye
 
 			// The get command code differs from the set command code. Both go through the same
 			// entry point.
-			statRet = (Status)Interface.SetAutoParameter.Func(m_CameraHandle, 32781, &value, null);
+			statRet = Interface.SetAutoParameter.Func(m_CameraHandle, (int)Interface.SetAutoParameter.Command.IS_GET_AUTO_WB_SPEED, &value, null);
 			if (statRet == Status.Success)
 			{
 				// Truncation toward zero. The result stays 0 on failure.
@@ -1278,7 +1276,7 @@ namespace uEye
 		/// </returns>
 		public Status GetRange(out uint min, out uint max, out uint inc)
 		{
-			min = 0; max = 100; inc = 1;
+			min = (uint)Interface.SetAutoParameter.Values.IS_MIN_AUTO_WB_SPEED; max = (uint)Interface.SetAutoParameter.Values.IS_MAX_AUTO_WB_SPEED; inc = 1;
 			return Status.Success;
 		}
 
@@ -1292,8 +1290,8 @@ namespace uEye
 		public Status GetRange(out Range<uint> range)
 		{
 			range = new Range<uint>();
-			range.Minimum = 0;
-			range.Maximum = 100;
+			range.Minimum = (uint)Interface.SetAutoParameter.Values.IS_MIN_AUTO_WB_SPEED;
+			range.Maximum = (uint)Interface.SetAutoParameter.Values.IS_MAX_AUTO_WB_SPEED;
 			range.Increment = 1;
 			return Status.Success;
 		}
@@ -1309,7 +1307,7 @@ namespace uEye
 		/// </returns>
 		public Status GetDefault(out int speed)
 		{
-			speed = 50;
+			speed = (int)Interface.SetAutoParameter.Values.IS_DEFAULT_AUTO_WB_SPEED;
 			return Status.Success;
 		}
 	}
