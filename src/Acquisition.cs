@@ -250,20 +250,20 @@ namespace uEye
         private class ApiWrapper
         {
             [DllImport("ueye_api_64", EntryPoint = "is_CaptureVideo", CallingConvention = CallingConvention.Cdecl)]
-            private static extern Int32 CaptureVideo_64(Int32 s32Cam, Int32 Int32);
+            private static extern Int32 CaptureVideo_64(Int32 s32Cam, Int32 s32Param);
 
             [DllImport("ueye_api", EntryPoint = "is_CaptureVideo", CallingConvention = CallingConvention.Cdecl)]
             private static extern Int32 CaptureVideo_32(Int32 s32Cam, Int32 s32Param);
 
 
             [DllImport("ueye_api_64", EntryPoint = "is_FreezeVideo", CallingConvention = CallingConvention.Cdecl)]
-            private static extern Int32 FreezeVideo_64(Int32 s32Cam, Int32 Int32);
+            private static extern Int32 FreezeVideo_64(Int32 s32Cam, Int32 s32Param);
 
             [DllImport("ueye_api", EntryPoint = "is_FreezeVideo", CallingConvention = CallingConvention.Cdecl)]
             private static extern Int32 FreezeVideo_32(Int32 s32Cam, Int32 s32Param);
 
             [DllImport("ueye_api_64", EntryPoint = "is_StopLiveVideo", CallingConvention = CallingConvention.Cdecl)]
-            private static extern Int32 StopLiveVideo_64(Int32 s32Cam, Int32 Int32);
+            private static extern Int32 StopLiveVideo_64(Int32 s32Cam, Int32 s32Param);
 
             [DllImport("ueye_api", EntryPoint = "is_StopLiveVideo", CallingConvention = CallingConvention.Cdecl)]
             private static extern Int32 StopLiveVideo_32(Int32 s32Cam, Int32 s32Param);

@@ -566,7 +566,7 @@ namespace uEye
 			{
 				// A fixed status 3 is returned when this object already holds a camera. The driver
 				// is not called in that case.
-				uc = 3;
+				uc = (Int32)Status.CANT_OPEN_DEVICE;
 			}
 
 			return (Status)uc;

@@ -49,7 +49,7 @@ using System.Runtime.InteropServices;
             int nRet = 0;
             // The native status code is returned unchanged and cast to Status, so driver codes
             // outside the enum pass through as raw numbers.
-            nRet = ApiWrapper.SetCameraID((int)m_CameraHandle, s32Value);
+            nRet = ApiWrapper.SetCameraID(m_CameraHandle, s32Value);
 
             return (uEye.Defines.Status)nRet;
         }
@@ -64,7 +64,7 @@ using System.Runtime.InteropServices;
             int nRet = (int)uEye.Defines.Status.Success;
             // The same native call is used for reading: passing IS_GET_CAMERA_ID makes the return
             // value the ID itself rather than a status code.
-            s32Value = ApiWrapper.SetCameraID((int)m_CameraHandle, (int)ApiWrapper.Command.IS_GET_CAMERA_ID);
+            s32Value = ApiWrapper.SetCameraID(m_CameraHandle, (int)ApiWrapper.Command.IS_GET_CAMERA_ID);
             
             // A return of -1 is treated as the failure marker, so an ID of -1 can never be
             // reported as a success.
@@ -142,11 +142,11 @@ using System.Runtime.InteropServices;
             {
                 // Both branches use the same native call; only the command value picks enable or
                 // disable.
-                retVal = ApiWrapper.AutoExit((int)m_CameraHandle, (Int32)ApiWrapper.Command.IS_ENABLE_AUTO_EXIT);
+                retVal = ApiWrapper.AutoExit(m_CameraHandle, (Int32)ApiWrapper.Command.IS_ENABLE_AUTO_EXIT);
             }
             else
             {
-                retVal = ApiWrapper.AutoExit((int)m_CameraHandle, (Int32)ApiWrapper.Command.IS_DISABLE_AUTO_EXIT);
+                retVal = ApiWrapper.AutoExit(m_CameraHandle, (Int32)ApiWrapper.Command.IS_DISABLE_AUTO_EXIT);
             }
 
             return (uEye.Defines.Status)retVal;
@@ -166,7 +166,7 @@ using System.Runtime.InteropServices;
 
             // With IS_GET_AUTO_EXIT_ENABLED the return value holds the current setting (0 or 1),
             // not a status code.
-            s32Ret = ApiWrapper.AutoExit((int)m_CameraHandle, (Int32)ApiWrapper.Command.IS_GET_AUTO_EXIT_ENABLED);
+            s32Ret = ApiWrapper.AutoExit(m_CameraHandle, (Int32)ApiWrapper.Command.IS_GET_AUTO_EXIT_ENABLED);
             if ( s32Ret == (int)ApiWrapper.Command.IS_ENABLE_AUTO_EXIT )
             {
                 bEnable = true;

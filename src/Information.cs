@@ -437,7 +437,7 @@ namespace uEye
 
             ApiWrapper.Types.SENSORINFO sInfo = new ApiWrapper.Types.SENSORINFO();
 
-            Int32 ret = ApiWrapper.GetSensorInfo((Int32)m_CameraHandle, &sInfo);
+            Int32 ret = ApiWrapper.GetSensorInfo(m_CameraHandle, &sInfo);
             if (ret == Defines.Status.Success.Int())
             {
                 sensorInfo.BlueGain = sInfo.bBGain == 1 ? true : false;
@@ -471,7 +471,7 @@ namespace uEye
 
             ApiWrapper.Types.CAMINFO cInfo = new ApiWrapper.Types.CAMINFO();
             
-            ret = (Defines.Status)ApiWrapper.GetCameraInfo((Int32)m_CameraHandle, &cInfo);
+            ret = (Defines.Status)ApiWrapper.GetCameraInfo(m_CameraHandle, &cInfo);
             if (ret == Defines.Status.Success)
             {
                 cameraInfo.BoardType = (Defines.BoardType)cInfo.byType;
@@ -514,7 +514,7 @@ namespace uEye
             // track the managed struct layout.
             Int32 s32Size = Marshal.SizeOf(imgInfo);
 
-            ret = (Defines.Status)ApiWrapper.GetImageInfo((Int32)m_CameraHandle, s32MemId, &imgInfo, s32Size);
+            ret = (Defines.Status)ApiWrapper.GetImageInfo(m_CameraHandle, s32MemId, &imgInfo, s32Size);
             if (ret == Defines.Status.Success)
             {
                 imageInfo.AOICycle = imgInfo.s16AOICycle;
@@ -533,19 +533,19 @@ namespace uEye
                 imageInfo.NumberOfResents = (UInt32)imgInfo.s32Reserved3;
             }
 
-            return (Defines.Status)ret;
+            return ret;
         }
 
         public Defines.Status SetCameraStatus(Defines.CameraStatus cameraStatus, Int32 s32Status)
         {
-            return (Defines.Status)ApiWrapper.CameraStatus((Int32)m_CameraHandle, (Int32)cameraStatus, s32Status);
+            return (Defines.Status)ApiWrapper.CameraStatus(m_CameraHandle, (Int32)cameraStatus, s32Status);
         }
 
         public Defines.Status GetCameraStatus(Defines.CameraStatus cameraStatus, out Int32 s32Status)
         {
             // The driver reply itself is the status value, and this method always reports Success,
             // so callers must judge s32Status on their own.
-            s32Status = ApiWrapper.CameraStatus((Int32)m_CameraHandle, (Int32)cameraStatus, ApiWrapper.Command.IS_GET_STATUS.Int());
+            s32Status = ApiWrapper.CameraStatus(m_CameraHandle, (Int32)cameraStatus, ApiWrapper.Command.IS_GET_STATUS.Int());
 
             return Defines.Status.Success;
         }
@@ -553,14 +553,14 @@ namespace uEye
         public unsafe Defines.Status ResetCaptureStatus()
         {
             // Reset takes no parameter buffer, so null and size 0 are passed.
-            return (Defines.Status)ApiWrapper.CaptureStatus((Int32)m_CameraHandle, (UInt32)ApiWrapper.Command.IS_CAPTURE_STATUS_INFO_CMD_RESET, null, 0);
+            return (Defines.Status)ApiWrapper.CaptureStatus(m_CameraHandle, (UInt32)ApiWrapper.Command.IS_CAPTURE_STATUS_INFO_CMD_RESET, null, 0);
         }
 
         public Defines.Status SetEnableErrorReport(bool bEnable)
         {
             Int32 s32Value = bEnable ? ApiWrapper.Command.IS_ENABLE_ERR_REP.Int() : ApiWrapper.Command.IS_DISABLE_ERR_REP.Int();
 
-            return (Defines.Status)ApiWrapper.ErrorReport((int)m_CameraHandle, s32Value);
+            return (Defines.Status)ApiWrapper.ErrorReport(m_CameraHandle, s32Value);
         }
 
         public Defines.Status GetEnableErrorReport(out bool bEnable)
@@ -570,7 +570,7 @@ namespace uEye
             Int32 s32Value = 0;
             // The return value of the query is the current mode, not a status code. The method
             // always reports Success, and any value other than 1 reads as disabled.
-            s32Value = ApiWrapper.ErrorReport((int)m_CameraHandle, ApiWrapper.Command.IS_GET_ERR_REP_MODE.Int());
+            s32Value = ApiWrapper.ErrorReport(m_CameraHandle, ApiWrapper.Command.IS_GET_ERR_REP_MODE.Int());
             bEnable = s32Value == ApiWrapper.Command.IS_ENABLE_ERR_REP.Int() ? true : false;
 
             return (Defines.Status)status;
@@ -578,13 +578,13 @@ namespace uEye
 
         public Defines.Status GetLastError(out Int32 s32Error, out String strText)
         {
-            return (Defines.Status)ApiWrapper.GetError((Int32)m_CameraHandle, out s32Error, out strText);
+            return (Defines.Status)ApiWrapper.GetError(m_CameraHandle, out s32Error, out strText);
         }
 
         public Defines.Status GetLastError(out Defines.Status status, out String strText)
         {
             Int32 error = 0;
-            Int32 ret = ApiWrapper.GetError((int)m_CameraHandle, out error, out strText);
+            Int32 ret = ApiWrapper.GetError(m_CameraHandle, out error, out strText);
 
             status = (Defines.Status)error;
 
@@ -599,7 +599,7 @@ namespace uEye
         {
             Int32 ret = Defines.Status.Success.Int();
 
-            s32Value = ApiWrapper.GetBusSpeed((Int32)m_CameraHandle);
+            s32Value = ApiWrapper.GetBusSpeed(m_CameraHandle);
 
             return (Defines.Status)ret;
         }
@@ -608,7 +608,7 @@ namespace uEye
         {
             Int32 ret = Defines.Status.Success.Int();
                         
-            s32Value = ApiWrapper.GetUsedBandwidth((Int32)m_CameraHandle);
+            s32Value = ApiWrapper.GetUsedBandwidth(m_CameraHandle);
 
             return (Defines.Status)ret;
         }

@@ -52,7 +52,7 @@ namespace uEye.Configuration
             }
 
             // Enable and disable take no parameter, so a null pointer and size 0 are passed.
-            ret = (Status)uEye.Interface.BootBoost.Func(0, command, null, 0);
+            ret = uEye.Interface.BootBoost.Func(0, command, null, 0);
             return ret;
         }
 
@@ -68,7 +68,7 @@ namespace uEye.Configuration
             // The timeout is passed by address as a 4-byte value.
             uint size = (uint)Marshal.SizeOf(timeout);
 
-            var retVal = (Status)uEye.Interface.BootBoost.Func(0, command, &timeout, size);
+            var retVal = uEye.Interface.BootBoost.Func(0, command, &timeout, size);
 
             return retVal;
         }
@@ -80,7 +80,7 @@ namespace uEye.Configuration
         unsafe static public Status Wait()
         {
             // Without a timeout the wait command is sent with no parameter.
-            Status retStatus = (Status)uEye.Interface.BootBoost.Func(0, CommandWait, null, 0);
+            Status retStatus = uEye.Interface.BootBoost.Func(0, CommandWait, null, 0);
             return retStatus;
         }
 
@@ -92,7 +92,7 @@ namespace uEye.Configuration
         unsafe static public Status Wait(uint timeout)
         {
             uint size = (uint)Marshal.SizeOf(timeout);
-            return (Status)uEye.Interface.BootBoost.Func(0, CommandWait, &timeout, size);
+            return uEye.Interface.BootBoost.Func(0, CommandWait, &timeout, size);
         }
 
         /// <summary>
@@ -107,7 +107,7 @@ namespace uEye.Configuration
 
             // tmp receives the driver's setting. The setting counts as enabled only if the call
             // succeeded and tmp is nonzero.
-            retVal = (Status)uEye.Interface.BootBoost.Func(0, CommandGetEnabled, &tmp, (uint)Marshal.SizeOf(tmp));
+            retVal = uEye.Interface.BootBoost.Func(0, CommandGetEnabled, &tmp, (uint)Marshal.SizeOf(tmp));
 
             // enable is false on any failure, so false alone does not show whether the call
             // failed.
@@ -150,7 +150,7 @@ namespace uEye.Configuration
             // 255.
             byte s8id = System.Convert.ToByte(u32Id);
 
-            return (Status)uEye.Interface.BootBoost.Func(0, CommandAddId, &s8id, (uint)Marshal.SizeOf(s8id));
+            return uEye.Interface.BootBoost.Func(0, CommandAddId, &s8id, (uint)Marshal.SizeOf(s8id));
         }
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace uEye.Configuration
         {
             byte s8id = System.Convert.ToByte(u32Id);
 
-            return (Status)uEye.Interface.BootBoost.Func(0, CommandRemoveId, &s8id, (uint)Marshal.SizeOf(s8id));
+            return uEye.Interface.BootBoost.Func(0, CommandRemoveId, &s8id, (uint)Marshal.SizeOf(s8id));
         }
 
         /// <summary>
@@ -203,7 +203,7 @@ namespace uEye.Configuration
                     Marshal.WriteByte(idList_ptr, 4 + i, System.Convert.ToByte(IdList[i]));
                 }
 
-                retStatus = (Status)uEye.Interface.BootBoost.Func(0, CommandSetIdList, idList_ptr.ToPointer(), listSize);
+                retStatus = uEye.Interface.BootBoost.Func(0, CommandSetIdList, idList_ptr.ToPointer(), listSize);
             }
             finally
             {
@@ -249,7 +249,7 @@ namespace uEye.Configuration
 
 
             // The size is asked for first so the buffer for the IDs can be sized exactly.
-            retStatus = (Status)uEye.Interface.BootBoost.Func(0, CommandGetIdListSize, &camCount, (uint)Marshal.SizeOf(camCount));
+            retStatus = uEye.Interface.BootBoost.Func(0, CommandGetIdListSize, &camCount, (uint)Marshal.SizeOf(camCount));
 
             // An empty list skips the second call and returns Success with IdList null.
             if ((retStatus == Status.Success) && (camCount != 0))
@@ -267,7 +267,7 @@ namespace uEye.Configuration
 
                 try
                 {
-                    retStatus = (Status)uEye.Interface.BootBoost.Func(0, CommandGetIdList, idList_ptr.ToPointer(), (uint)idList_size);
+                    retStatus = uEye.Interface.BootBoost.Func(0, CommandGetIdList, idList_ptr.ToPointer(), idList_size);
 
                     // The count is read back even if the call failed. If it is larger than the
                     // capacity written above, the reads run past the allocated buffer.
@@ -296,7 +296,7 @@ namespace uEye.Configuration
         unsafe static public Status ClearIdList()
         {
             // Clearing takes no parameter, so a null pointer and size 0 are passed.
-            return (Status)uEye.Interface.BootBoost.Func(0, CommandClearIdList, null, 0);
+            return uEye.Interface.BootBoost.Func(0, CommandClearIdList, null, 0);
         }
 
         #endregion

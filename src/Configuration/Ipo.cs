@@ -34,11 +34,9 @@ namespace uEye.Configuration
             Status nRet = Status.NoSuccess;
 
             uint n32Ipo = 0;
-            // The driver takes 1 for on and 0 for off.
-            n32Ipo = (enable ? 1U : 0U);
+            n32Ipo = (enable ? (uint)Interface.Configuration.Sel.IS_CONFIG_IPO_ALLOWED : (uint)Interface.Configuration.Sel.IS_CONFIG_IPO_NOT_ALLOWED);
 
-            // Configuration command 14 sets the feature and 13 reads it back.
-            nRet = (Status)Interface.Configuration.Func(14, (void*)&n32Ipo, (uint)Marshal.SizeOf(n32Ipo));
+            nRet = Interface.Configuration.Func((uint)Interface.Configuration.Command.IS_CONFIG_IPO_CMD_SET_ALLOWED, (void*)&n32Ipo, (uint)Marshal.SizeOf(n32Ipo));
 
             return nRet;
         }
@@ -50,10 +48,10 @@ namespace uEye.Configuration
 
             enable = false;
 
-            nRet = (Status)Interface.Configuration.Func(13, (void*)&n32Ipo, (uint)Marshal.SizeOf(n32Ipo));
+            nRet = Interface.Configuration.Func((uint)Interface.Configuration.Command.IS_CONFIG_IPO_CMD_GET_ALLOWED, (void*)&n32Ipo, (uint)Marshal.SizeOf(n32Ipo));
 
             // Only an exact 1 counts as enabled; any other value reads as false.
-            if ((nRet == Status.Success) && (n32Ipo == 1U))
+            if ((nRet == Status.Success) && (n32Ipo == (uint)Interface.Configuration.Sel.IS_CONFIG_IPO_ALLOWED))
             {
                 enable = true;
             }
@@ -66,12 +64,12 @@ namespace uEye.Configuration
             Status nRet = Status.NoSuccess;
             uint n32Caps = 0;
 
-            nRet = (Status)Interface.Configuration.Func(1,
+            nRet = Interface.Configuration.Func((uint)Interface.Configuration.Command.IS_CONFIG_CMD_GET_CAPABILITIES,
                 (void*)&n32Caps, (uint)Marshal.SizeOf(n32Caps));
 
             // Capability bit 8 marks support; unlike the other classes, a failed call also forces
             // false here.
-            if ((nRet == Status.Success) && ((n32Caps & 8U) == 8U))
+            if ((nRet == Status.Success) && ((n32Caps & (uint)Interface.Configuration.Caps.IS_CONFIG_IPO_SUPPORTED) == (uint)Interface.Configuration.Caps.IS_CONFIG_IPO_SUPPORTED))
             {
                 supported = true;
                 return nRet;

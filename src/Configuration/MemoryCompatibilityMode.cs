@@ -13,11 +13,9 @@ namespace uEye.Configuration
             Status nRet = Status.NoSuccess;
 
             uint n32MemCompMode = 0;
-            // The driver takes 1 for on and 0 for off.
-            n32MemCompMode = (enable ? (uint)1 : 0);
+            n32MemCompMode = (enable ? (uint)Interface.Configuration.Sel.IS_CONFIG_IMAGE_MEMORY_COMPATIBILITY_MODE_ON : (uint)Interface.Configuration.Sel.IS_CONFIG_IMAGE_MEMORY_COMPATIBILITY_MODE_OFF);
 
-            // Command 19 sets the mode, 20 reads the current value and 21 reads the default.
-            nRet = (Status)Interface.Configuration.Func(19, (void*)&n32MemCompMode, (uint)Marshal.SizeOf(n32MemCompMode));
+            nRet = Interface.Configuration.Func((uint)Interface.Configuration.Command.IS_CONFIG_CMD_SET_IMAGE_MEMORY_COMPATIBILIY_MODE, (void*)&n32MemCompMode, (uint)Marshal.SizeOf(n32MemCompMode));
 
             return nRet;
         }
@@ -29,10 +27,10 @@ namespace uEye.Configuration
 
             enable = false;
 
-            nRet = (Status)Interface.Configuration.Func(20, (void*)&n32MemCompMode, (uint)Marshal.SizeOf(n32MemCompMode));
+            nRet = Interface.Configuration.Func((uint)Interface.Configuration.Command.IS_CONFIG_CMD_GET_IMAGE_MEMORY_COMPATIBILIY_MODE, (void*)&n32MemCompMode, (uint)Marshal.SizeOf(n32MemCompMode));
 
             // Only an exact 1 counts as enabled, and only when the call succeeds.
-            if ((nRet == Status.Success) && (n32MemCompMode == 1))
+            if ((nRet == Status.Success) && (n32MemCompMode == (uint)Interface.Configuration.Sel.IS_CONFIG_IMAGE_MEMORY_COMPATIBILITY_MODE_ON))
             {
                 enable = true;
             }
@@ -47,9 +45,9 @@ namespace uEye.Configuration
 
             enable = false;
 
-            nRet = (Status)Interface.Configuration.Func(21, (void*)&n32MemCompMode, (uint)Marshal.SizeOf(n32MemCompMode));
+            nRet = Interface.Configuration.Func((uint)Interface.Configuration.Command.IS_CONFIG_CMD_GET_IMAGE_MEMORY_COMPATIBILIY_MODE_DEFAULT, (void*)&n32MemCompMode, (uint)Marshal.SizeOf(n32MemCompMode));
 
-            if ((nRet == Status.Success) && (n32MemCompMode == 1))
+            if ((nRet == Status.Success) && (n32MemCompMode == (uint)Interface.Configuration.Sel.IS_CONFIG_IMAGE_MEMORY_COMPATIBILITY_MODE_ON))
             {
                 enable = true;
             }

@@ -9,11 +9,9 @@ namespace uEye.Configuration
         {
             // Setting bit 0x8000 makes the driver treat the number as a device ID rather than a
             // camera handle; every call in this class does so.
-            deviceID |= 0x8000;
+            deviceID |= (int)uEye.Defines.DeviceEnumeration.UseDeviceID;
             uint n32Mode = (uint)mode;
-            // Device feature command 91 sets the mode; 90 reads it, 92 reads the default and 102
-            // reads the supported modes.
-            uint cmd = 91;
+            uint cmd = (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_SET_MEMORY_MODE_ENABLE;
             uint uncbSizeOfParam = (uint)Marshal.SizeOf(n32Mode);
             return(Status)Interface.DeviceFeature.Func(deviceID, cmd, &n32Mode, uncbSizeOfParam);
         }
@@ -23,9 +21,9 @@ namespace uEye.Configuration
             uEye.Defines.Status statusRet = Status.Success;
             mode = uEye.Defines.MemoryMode.Off;
 
-            deviceID |= 0x8000;
+            deviceID |= (int)uEye.Defines.DeviceEnumeration.UseDeviceID;
             uint n32Mode = 0;
-            uint cmd = 90;
+            uint cmd = (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_MEMORY_MODE_ENABLE;
             uint uncbSizeOfParam = (uint)Marshal.SizeOf(n32Mode);
             statusRet = (Status)Interface.DeviceFeature.Func(deviceID, cmd, &n32Mode, uncbSizeOfParam);
             // On failure the mode is 0 rather than the raw word, so callers must check the status
@@ -39,9 +37,9 @@ namespace uEye.Configuration
             uEye.Defines.Status statusRet = Status.Success;
             mode = uEye.Defines.MemoryMode.Off;
 
-            deviceID |= 0x8000;
+            deviceID |= (int)uEye.Defines.DeviceEnumeration.UseDeviceID;
             uint n32Mode = 0;
-            uint cmd = 92;
+            uint cmd = (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_MEMORY_MODE_ENABLE_DEFAULT;
             uint uncbSizeOfParam = (uint)Marshal.SizeOf(n32Mode);
             statusRet = (Status)Interface.DeviceFeature.Func(deviceID, cmd, &n32Mode, uncbSizeOfParam);
             mode = (statusRet == uEye.Defines.Status.Success) ? (uEye.Defines.MemoryMode)n32Mode : 0;
@@ -53,9 +51,9 @@ namespace uEye.Configuration
             uEye.Defines.Status statusRet = Status.Success;
             mode = uEye.Defines.MemoryMode.Off;
 
-            deviceID |= 0x8000;
+            deviceID |= (int)uEye.Defines.DeviceEnumeration.UseDeviceID;
             uint n32Mode = 0;
-            uint cmd = 102;
+            uint cmd = (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_MEMORY_MODE_ENABLE_SUPPORTED;
             uint uncbSizeOfParam = (uint)Marshal.SizeOf(n32Mode);
             statusRet = (Status)Interface.DeviceFeature.Func(deviceID, cmd, &n32Mode, uncbSizeOfParam);
             // Here the word holds the supported modes as reported by the driver, not a single

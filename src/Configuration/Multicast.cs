@@ -13,12 +13,12 @@ namespace uEye.Configuration
         /// </summary>
         public static unsafe uEye.Defines.Status Init()
         {
-            return uEye.Interface.Multicast.Func(0, 0x2001, null, 0);
+            return uEye.Interface.Multicast.Func(0, (uint)uEye.Interface.Multicast.Command.IS_PMC_CMD_INITIALIZE, null, 0);
         }
 
         public static unsafe uEye.Defines.Status Deinit()
         {
-            return uEye.Interface.Multicast.Func(0, 0x2002, null, 0);
+            return uEye.Interface.Multicast.Func(0, (uint)uEye.Interface.Multicast.Command.IS_PMC_CMD_DEINITIALIZE, null, 0);
         }
 
         public static class Virtual
@@ -48,8 +48,7 @@ namespace uEye.Configuration
 
                 descriptor.u32ErrorHandlingMode = (uint)errorMode;
 
-                // Command 0x2003 adds the device; 0x2004 removes it by camera address alone.
-                return uEye.Interface.Multicast.Func(0, 0x2003, &descriptor, (uint)Marshal.SizeOf(descriptor));
+                return uEye.Interface.Multicast.Func(0, (uint)uEye.Interface.Multicast.Command.IS_PMC_CMD_ADDMCDEVICE, &descriptor, (uint)Marshal.SizeOf(descriptor));
             }
 
             public static unsafe Status Remove(IPAddress deviceAddr)
@@ -64,25 +63,25 @@ namespace uEye.Configuration
 
                 // Only the camera address is filled in; the other descriptor fields stay at their
                 // zero defaults.
-                return uEye.Interface.Multicast.Func(0, 0x2004, &descriptor, (uint)Marshal.SizeOf(descriptor));
+                return uEye.Interface.Multicast.Func(0, (uint)uEye.Interface.Multicast.Command.IS_PMC_CMD_REMOVEMCDEVICE, &descriptor, (uint)Marshal.SizeOf(descriptor));
             }
 
             /// <summary>
-            /// Command 0x2009 clears all entries, 0x2005 stores them and 0x2006 loads them.
+            /// Clear removes all entries, Store stores them and Load loads them.
             /// </summary>
             public static unsafe Status Clear()
             {
-                return uEye.Interface.Multicast.Func(0, 0x2009, null, 0);
+                return uEye.Interface.Multicast.Func(0, (uint)uEye.Interface.Multicast.Command.IS_PMC_CMD_REMOVEALLMCDEVICES, null, 0);
             }
 
             public static unsafe Status Store()
             {
-                return uEye.Interface.Multicast.Func(0, 0x2005, null, 0);
+                return uEye.Interface.Multicast.Func(0, (uint)uEye.Interface.Multicast.Command.IS_PMC_CMD_STOREDEVICES, null, 0);
             }
 
             public static unsafe Status Load()
             {
-                return uEye.Interface.Multicast.Func(0, 0x2006, null, 0);
+                return uEye.Interface.Multicast.Func(0, (uint)uEye.Interface.Multicast.Command.IS_PMC_CMD_LOADDEVICES, null, 0);
             }
         }
 
@@ -94,7 +93,7 @@ namespace uEye.Configuration
                 uint n32Supported = 0;
 
                 // Per-device commands in the 0x1000 range need the device ID with bit 0x8000 set.
-                nRet = uEye.Interface.Multicast.Func(deviceID | 0x8000, 0x1014, &n32Supported, (uint)Marshal.SizeOf(n32Supported));
+                nRet = uEye.Interface.Multicast.Func(deviceID | (int)uEye.Defines.DeviceEnumeration.UseDeviceID, (uint)uEye.Interface.Multicast.Command.IS_AMC_CMD_GET_MC_SUPPORTED, &n32Supported, (uint)Marshal.SizeOf(n32Supported));
 
                 // On failure the result is 0, so no feature is reported as supported.
                 supported = (nRet == Status.Success) ? (uEye.Defines.Multicast.Supported)n32Supported : 0;
@@ -119,7 +118,7 @@ namespace uEye.Configuration
             public static unsafe Status SetEnable(int deviceID, bool enable)
             {
                 uint n32Enable = enable ? 1U : 0U;
-                return uEye.Interface.Multicast.Func(deviceID | 0x8000, 0x1012, &n32Enable, (uint)Marshal.SizeOf(n32Enable));
+                return uEye.Interface.Multicast.Func(deviceID | (int)uEye.Defines.DeviceEnumeration.UseDeviceID, (uint)uEye.Interface.Multicast.Command.IS_AMC_CMD_SET_MC_ENABLED, &n32Enable, (uint)Marshal.SizeOf(n32Enable));
             }
 
             public static unsafe Status GetEnable(int deviceID, out bool enable)
@@ -127,7 +126,7 @@ namespace uEye.Configuration
                 Status nRet = Status.Success;
                 uint n32Enable = 0U;
 
-                nRet = uEye.Interface.Multicast.Func(deviceID | 0x8000, 0x1013, &n32Enable, (uint)Marshal.SizeOf(n32Enable));
+                nRet = uEye.Interface.Multicast.Func(deviceID | (int)uEye.Defines.DeviceEnumeration.UseDeviceID, (uint)uEye.Interface.Multicast.Command.IS_AMC_CMD_GET_MC_ENABLED, &n32Enable, (uint)Marshal.SizeOf(n32Enable));
 
                 // Any nonzero value counts as enabled here, unlike the classes that require
                 // exactly 1.
@@ -148,7 +147,7 @@ namespace uEye.Configuration
                 pAddress.by3 = multicastIpAddress[2];
                 pAddress.by4 = multicastIpAddress[3];
 
-                nRet = uEye.Interface.Multicast.Func(deviceID | 0x8000, 0x1010, &pAddress, (uint)Marshal.SizeOf(pAddress));
+                nRet = uEye.Interface.Multicast.Func(deviceID | (int)uEye.Defines.DeviceEnumeration.UseDeviceID, (uint)uEye.Interface.Multicast.Command.IS_AMC_CMD_SET_MC_IP, &pAddress, (uint)Marshal.SizeOf(pAddress));
 
                 return nRet;
             }
@@ -158,7 +157,7 @@ namespace uEye.Configuration
                 Defines.Status nRet = Status.Success;
                 Interface.Types.ETH_ADDR_IPV4 pAddress = new Interface.Types.ETH_ADDR_IPV4();
 
-                nRet = uEye.Interface.Multicast.Func(deviceID | 0x8000, 0x1011, &pAddress, (uint)Marshal.SizeOf(pAddress));
+                nRet = uEye.Interface.Multicast.Func(deviceID | (int)uEye.Defines.DeviceEnumeration.UseDeviceID, (uint)uEye.Interface.Multicast.Command.IS_AMC_CMD_GET_MC_IP, &pAddress, (uint)Marshal.SizeOf(pAddress));
 
                 // The address is rebuilt from the u16Addr field of the driver struct; on failure
                 // the out value is null.
@@ -177,7 +176,7 @@ namespace uEye.Configuration
             public static unsafe Status SetEnable(bool enable)
             {
                 uint n32Enable = enable ? 1U : 0U;
-                return uEye.Interface.Multicast.Func(0, 0x2007, &n32Enable, (uint)Marshal.SizeOf(n32Enable));
+                return uEye.Interface.Multicast.Func(0, (uint)uEye.Interface.Multicast.Command.IS_PMC_CMD_SYSTEM_SET_ENABLE, &n32Enable, (uint)Marshal.SizeOf(n32Enable));
             }
 
             public static unsafe Status GetEnable(out bool enable)
@@ -185,7 +184,7 @@ namespace uEye.Configuration
                 Status nRet = Status.Success;
                 uint n32Enable = 0U;
 
-                nRet = uEye.Interface.Multicast.Func(0, 0x2008, &n32Enable, (uint)Marshal.SizeOf(n32Enable));
+                nRet = uEye.Interface.Multicast.Func(0, (uint)uEye.Interface.Multicast.Command.IS_PMC_CMD_SYSTEM_GET_ENABLE, &n32Enable, (uint)Marshal.SizeOf(n32Enable));
 
                 // Any nonzero value counts as enabled.
                 enable = (nRet == Status.Success) && (n32Enable != 0U);

@@ -22,33 +22,31 @@ namespace uEye.Configuration
 
         public static unsafe Status SetEnable(bool bEnable)
         {
-            // Configuration command 15 sets trusted pairing, 16 reads the current value and 17
-            // reads the default.
-            uint trustedPairingCommand = 15;
-            uint n32TrustedPairing = bEnable ? 1U : 0U;
-            return (Status)Interface.Configuration.Func(trustedPairingCommand, (void*)&n32TrustedPairing, (uint)Marshal.SizeOf(n32TrustedPairing));
+            uint trustedPairingCommand = (uint)Interface.Configuration.Command.IS_CONFIG_CMD_TRUSTED_PAIRING_SET;
+            uint n32TrustedPairing = bEnable ? (uint)Interface.Configuration.Sel.IS_CONFIG_TRUSTED_PAIRING_ON : (uint)Interface.Configuration.Sel.IS_CONFIG_TRUSTED_PAIRING_OFF;
+            return Interface.Configuration.Func(trustedPairingCommand, (void*)&n32TrustedPairing, (uint)Marshal.SizeOf(n32TrustedPairing));
         }
 
         public static unsafe Status GetEnable(out bool enable)
         {
             Status nRet = Status.NoSuccess;
-            uint readTrustedPairingCommand = 16;
+            uint readTrustedPairingCommand = (uint)Interface.Configuration.Command.IS_CONFIG_CMD_TRUSTED_PAIRING_GET;
             uint n32TrustedPairing = 0U;
-            nRet = (Status)Interface.Configuration.Func(readTrustedPairingCommand, (void*)&n32TrustedPairing, (uint)Marshal.SizeOf(n32TrustedPairing));
+            nRet = Interface.Configuration.Func(readTrustedPairingCommand, (void*)&n32TrustedPairing, (uint)Marshal.SizeOf(n32TrustedPairing));
             // Only an exact 1 on success counts as enabled.
-            enable = (nRet == Status.Success) && (n32TrustedPairing == 1U);
+            enable = (nRet == Status.Success) && (n32TrustedPairing == (uint)Interface.Configuration.Sel.IS_CONFIG_TRUSTED_PAIRING_ON);
             return nRet;
         }
 
         public static unsafe Status GetDefault(out bool enable)
         {
             Status nRet = Status.NoSuccess;
-            uint readTrustedPairingCommand = 17;
+            uint readTrustedPairingCommand = (uint)Interface.Configuration.Command.IS_CONFIG_CMD_TRUSTED_PAIRING_GET_DEFAULT;
             uint n32TrustedPairing = 0U;
-            nRet = (Status)Interface.Configuration.Func(readTrustedPairingCommand, (void*)&n32TrustedPairing, (uint)Marshal.SizeOf(n32TrustedPairing));
+            nRet = Interface.Configuration.Func(readTrustedPairingCommand, (void*)&n32TrustedPairing, (uint)Marshal.SizeOf(n32TrustedPairing));
             // Reads the default value; the same rule applies, so only an exact 1 on success counts
             // as enabled.
-            enable = (nRet == Status.Success) && (n32TrustedPairing == 1U);
+            enable = (nRet == Status.Success) && (n32TrustedPairing == (uint)Interface.Configuration.Sel.IS_CONFIG_TRUSTED_PAIRING_ON);
             return nRet;
         }
     }

@@ -158,20 +158,20 @@ namespace uEye.Info
                     {
                         // Offset of record i inside the buffer. Example: i = 2 gives 224, so that
                         // record's CameraID is read at 228.
-                        int u32Sum = i * 112;
-                        CameraList[i].CameraID = (int)GetLongFromByte(byTmpBytes, 4 + u32Sum);
-                        CameraList[i].DeviceID = (int)GetLongFromByte(byTmpBytes, 8 + u32Sum);
-                        CameraList[i].SensorID = (int)GetLongFromByte(byTmpBytes, 12 + u32Sum);
+                        int recordOffset = i * 112;
+                        CameraList[i].CameraID = (int)GetLongFromByte(byTmpBytes, 4 + recordOffset);
+                        CameraList[i].DeviceID = (int)GetLongFromByte(byTmpBytes, 8 + recordOffset);
+                        CameraList[i].SensorID = (int)GetLongFromByte(byTmpBytes, 12 + recordOffset);
 
                         // Only the exact value 1 counts as in use; any other value gives false.
-                        CameraList[i].InUse = (GetLongFromByte(byTmpBytes, 16 + u32Sum) == 1) ? true : false;
+                        CameraList[i].InUse = (GetLongFromByte(byTmpBytes, 16 + recordOffset) == 1) ? true : false;
                         // The serial number is 16 bytes at record offset 20. Bytes 36 to 51 of
                         // each record are skipped and never read.
-                        CameraList[i].SerialNumber = Helper.TrimNullTerminator(GetStringFromByte(byTmpBytes, 20 + u32Sum, 16));
+                        CameraList[i].SerialNumber = Helper.TrimNullTerminator(GetStringFromByte(byTmpBytes, 20 + recordOffset, 16));
                         // Status is at offset 52, and the model name is 32 bytes at offset 64.
                         // Bytes 56 to 63 and 96 to 111 are not read.
-                        CameraList[i].Status = GetLongFromByte(byTmpBytes, 52 + u32Sum);
-                        CameraList[i].Model = Helper.TrimNullTerminator(GetStringFromByte(byTmpBytes, 64 + u32Sum, 32));
+                        CameraList[i].Status = GetLongFromByte(byTmpBytes, 52 + recordOffset);
+                        CameraList[i].Model = Helper.TrimNullTerminator(GetStringFromByte(byTmpBytes, 64 + recordOffset, 32));
                     }
                 }
             }
@@ -247,7 +247,7 @@ namespace uEye.Info
             Status ret = Status.Success;
             // The same command code and size are used by the GigE overload below, so both parse
             // the same buffer layout.
-            UInt32 param = 0x02010001;
+            UInt32 command = 0x02010001;
             UInt32 size = 640;
             byte[] byPtr = new byte[size];
 
@@ -262,7 +262,7 @@ namespace uEye.Info
             {
                 // The 0x00008000 bit is ORed into the device ID before the call, in both
                 // overloads.
-                ret = (Status)Camera.ApiWrapper.GetDeviceInfo(s32DeviceID | 0x00008000, param, pMem, size);
+                ret = (Status)Camera.ApiWrapper.GetDeviceInfo(s32DeviceID | 0x00008000, command, pMem, size);
             }
 
             if (ret == Status.Success)
@@ -310,7 +310,7 @@ namespace uEye.Info
             // Parses the whole 640-byte block. This covers the device heartbeat from offset 0,
             // device control at 248, adapter info at 400, and driver limits at 560.
             Status ret = Status.Success;
-            UInt32 param = 0x02010001;
+            UInt32 command = 0x02010001;
             UInt32 size = 640;
             byte[] byPtr = new byte[size];
             // The heartbeat part is read in sequence. Each step moves index forward by its field
@@ -322,7 +322,7 @@ namespace uEye.Info
 
             fixed (byte* pMem = &byPtr[0])
             {
-                ret = (Status)Info.Camera.ApiWrapper.GetDeviceInfo(s32DeviceID | 0x00008000, param, pMem, size);
+                ret = (Status)Info.Camera.ApiWrapper.GetDeviceInfo(s32DeviceID | 0x00008000, command, pMem, size);
             }
 
             if (ret == Status.Success)

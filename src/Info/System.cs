@@ -34,15 +34,15 @@ namespace uEye.Info
         static public Status GetApiVersion(out Int32 s32Major, out Int32 s32Minor, out Int32 s32Build)
         {
             int iRetVal = 0;
-            int int32 = 0;
-            iRetVal = Info.System.ApiWrapper.GetDLLVersion(out int32);
+            int s32Version = 0;
+            iRetVal = Info.System.ApiWrapper.GetDLLVersion(out s32Version);
             // The packed value holds major in bits 24 to 31, minor in 16 to 23, and build in 0 to
             // 15. Example: 0x04050C1A gives 4.5.3098.
-            s32Build = (int)(int32 & 0xFFFF);
-            int32 = int32 >> 16;
-            s32Minor = (int)(int32 & 0xFF);
-            int32 = int32 >> 8;
-            s32Major = (int)(int32 & 0xFF);
+            s32Build = s32Version & 0xFFFF;
+            s32Version = s32Version >> 16;
+            s32Minor = s32Version & 0xFF;
+            s32Version = s32Version >> 8;
+            s32Major = s32Version & 0xFF;
             return (Status)iRetVal; 
         }
         

@@ -123,9 +123,9 @@ namespace uEye.Streaming
                 ApiWrapper.Types.IS_STREAM_INFO streamInfo = new ApiWrapper.Types.IS_STREAM_INFO();
                 streamInfo.cbSizeOfStruct = sizeof(ApiWrapper.Types.IS_STREAM_INFO);
                 streamInfo.idSession = (void*)info.idSession;
-                // 0 is the stream type here, and pStreamData must point at a video configuration
-                // to match.
-                streamInfo.streamType = 0;
+                // The stream type is video here, and pStreamData must point at a video
+                // configuration to match.
+                streamInfo.streamType = (uint)Defines.Types.Video;
                 ApiWrapper.Types.IS_STREAM_VIDEO_CONFIGURATION videoStreamConfig = new ApiWrapper.Types.IS_STREAM_VIDEO_CONFIGURATION();
                 videoStreamConfig.cbSizeOfStruct = sizeof(ApiWrapper.Types.IS_STREAM_VIDEO_CONFIGURATION);
                 videoStreamConfig.srcWidth = info.videoConfiguration.srcWidth;
@@ -216,11 +216,11 @@ namespace uEye.Streaming
                 int ret = 0;
                 if (IntPtr.Size == 8)
                 {
-                    ret = (int)Stream_64((int)u32Command, pParam, (int)u32SizeOfParam);
+                    ret = Stream_64((int)u32Command, pParam, u32SizeOfParam);
                 }
                 else
                 {
-                    ret = (int)Stream_32((int)u32Command, pParam, (int)u32SizeOfParam);
+                    ret = Stream_32((int)u32Command, pParam, u32SizeOfParam);
                 }
                 return ret;
             }

@@ -40,7 +40,7 @@ namespace uEye.Configuration.GigE
         {
             // Setting bit 0x8000 marks a device ID instead of a handle; device 5, for example, is
             // sent as 0x8005.
-            return (Defines.Status)ApiWrapper.GetDuration((Int32)(s32DeviceId | 0x8000), (uint)ApiWrapper.Command.IS_STARTER_FW_UPLOAD, out s32Time);
+            return (Defines.Status)ApiWrapper.GetDuration((s32DeviceId | (Int32)Defines.DeviceEnumeration.UseDeviceID), (uint)ApiWrapper.Command.IS_STARTER_FW_UPLOAD, out s32Time);
         }
 
         private class ApiWrapper

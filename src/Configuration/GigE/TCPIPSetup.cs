@@ -8,8 +8,8 @@ namespace uEye.Configuration.GigE
     {
         public static unsafe uEye.Defines.Status Update()
         {
-            // Command 22 takes no data, so a null pointer with size 0 is passed.
-            return (uEye.Defines.Status)Interface.Configuration.Func(22, (void*)IntPtr.Zero, 0);
+            // The update command takes no data, so a null pointer with size 0 is passed.
+            return Interface.Configuration.Func((uint)Interface.Configuration.Command.IS_CONFIG_CMD_UPDATE_TCPIP_SETUP, (void*)IntPtr.Zero, 0);
         }
     }
 }
