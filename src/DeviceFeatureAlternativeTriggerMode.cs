@@ -33,7 +33,7 @@ namespace uEye
                     // Copied into a local uint so that a pointer to a 4-byte value can be passed
                     // to the native call.
                     uint uiMode = (uint)mode;
-                    status = (Defines.Status)ApiWrapper.DeviceFeature((int)m_CameraHandle,
+                    status = (Defines.Status)ApiWrapper.DeviceFeature(m_CameraHandle,
                          (uint)ApiWrapper.Command.IS_DEVICE_FEATURE_CMD_SET_ALTERNATIVE_TRIGGER_MODE,
                             &uiMode,
                             (uint)System.Runtime.InteropServices.Marshal.SizeOf(uiMode));
@@ -61,7 +61,7 @@ namespace uEye
 
             if (m_CamParent != null)
             {
-                status = (Defines.Status)ApiWrapper.DeviceFeature((int)m_CameraHandle,
+                status = (Defines.Status)ApiWrapper.DeviceFeature(m_CameraHandle,
                             (uint)ApiWrapper.Command.IS_DEVICE_FEATURE_CMD_GET_ALTERNATIVE_TRIGGER_MODE,
                             &uiMode,
                             (uint)System.Runtime.InteropServices.Marshal.SizeOf(uiMode));

@@ -54,7 +54,7 @@ namespace uEye
             status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES, ref uFeatureCaps, sizeSet);
             // Both the status and the capability bit must hold; a failed query never reports
             // support even if the bits are set.
-            supported = (status == Defines.Status.Success) && (((uint)uFeatureCaps & (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_SEND_EXTERNAL_INTERFACE_DATA) == (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_SEND_EXTERNAL_INTERFACE_DATA);
+            supported = (status == Defines.Status.Success) && ((uFeatureCaps & (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_SEND_EXTERNAL_INTERFACE_DATA) == (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_SEND_EXTERNAL_INTERFACE_DATA);
 
             return status;
         }

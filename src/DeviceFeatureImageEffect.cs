@@ -22,7 +22,7 @@ namespace uEye
 			var sizeSet = (uint)System.Runtime.InteropServices.Marshal.SizeOf(uFeatureCaps);
 			status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES, ref uFeatureCaps, sizeSet);
 			// Support needs both a successful call and the image-effects bit in the feature mask.
-			supported = (status == Defines.Status.Success) && (((uint)uFeatureCaps & (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_IMAGE_EFFECT) == (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_IMAGE_EFFECT);
+			supported = (status == Defines.Status.Success) && ((uFeatureCaps & (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_IMAGE_EFFECT) == (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_IMAGE_EFFECT);
 
 			return status;
 		}

@@ -76,7 +76,7 @@ namespace uEye
 
 			var sizeSet = (uint)Marshal.SizeOf(uFeatureCaps);
 			status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES, ref uFeatureCaps, sizeSet);
-			supported = (status == Defines.Status.Success) && (((uint)uFeatureCaps & (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_LOG_MODE) == (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_LOG_MODE);
+			supported = (status == Defines.Status.Success) && ((uFeatureCaps & (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_LOG_MODE) == (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_LOG_MODE);
 
 			return status;
 		}

@@ -38,9 +38,9 @@ namespace uEye
           mode = MemoryMode.Off;
 
           uint uiMode = 0;
-          // Command 90 reads the current setting; GetDefault uses 92 with the same four-byte
+          // Reads the current setting; GetDefault reads the default with the same four-byte
           // buffer.
-          uint command = 90;
+          uint command = (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_MEMORY_MODE_ENABLE;
           uint sizeOfParam = (uint)Marshal.SizeOf(uiMode);
 
           status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, command, (void*)&uiMode, sizeOfParam);
@@ -60,7 +60,7 @@ namespace uEye
           mode = MemoryMode.Off;
 
           uint uiMode = 0;
-          uint command = 92;
+          uint command = (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_MEMORY_MODE_ENABLE_DEFAULT;
           uint sizeOfParam = (uint)Marshal.SizeOf(uiMode);
 
           status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, command, (void*)&uiMode, sizeOfParam);
@@ -81,17 +81,17 @@ namespace uEye
           mode = MemoryMode.Off;
 
           uint uiCapabilities = 0;
-          // Command 1 returns the shared supported-features bitmask; other helpers test different
-          // bits of the same word.
-          uint command = 1;
+          // Returns the shared supported-features bitmask; other helpers test different bits of
+          // the same word.
+          uint command = (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES;
           uint sizeOfParam = (uint)Marshal.SizeOf(uiCapabilities);
 
           status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, command, (void*)&uiCapabilities, sizeOfParam);
           if (status == Defines.Status.Success)
           {
-              // Only bit 0x01000000 is checked, so the result is either Enable or Off, never any
-              // other mode.
-              mode = ((uiCapabilities & 0x01000000u) == 0x01000000u) ?
+              // Only the memory mode capability bit is checked, so the result is either On or
+              // Off, never any other mode.
+              mode = ((uiCapabilities & (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_MEMORY_MODE) == (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_MEMORY_MODE) ?
                      MemoryMode.On :
                      MemoryMode.Off;
           }

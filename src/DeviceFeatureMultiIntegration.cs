@@ -37,7 +37,7 @@ namespace uEye
       /// <param name="mode">Multi Integration Operation mode.</param>
       unsafe public Defines.Status SetMode(MultiIntegrationMode mode)
       {
-          uint command = 76;
+          uint command = (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_MULTI_INTEGRATION_SET_MODE;
           // The mode is passed as a four-byte int, so the enum values must fit the driver's
           // expected width.
           int iMode = (int)mode;
@@ -53,8 +53,8 @@ namespace uEye
       unsafe public Defines.Status GetMode(out MultiIntegrationMode mode)
       {
           Defines.Status status = Defines.Status.Success;
-          uint command = 75;
-          int iMode = (int)0;
+          uint command = (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_MULTI_INTEGRATION_GET_MODE;
+          int iMode = 0;
           uint sizeOfParam = (uint)Marshal.SizeOf(iMode);
 
           status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, command, (void*)&iMode, sizeOfParam);
@@ -71,8 +71,8 @@ namespace uEye
       unsafe public Defines.Status GetModeDefault(out MultiIntegrationMode mode)
       {
           Defines.Status status = Defines.Status.Success;
-          uint command = 74;
-          int iMode = (int)0;
+          uint command = (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_MULTI_INTEGRATION_GET_MODE_DEFAULT;
+          int iMode = 0;
           uint sizeOfParam = (uint)Marshal.SizeOf(iMode);
 
           status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, command, (void*)&iMode, sizeOfParam);
@@ -89,10 +89,10 @@ namespace uEye
       {
           Defines.Status status = Defines.Status.Success;
           supported = false;
-          uint m_Supported;
-          status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, 1, (void*)&m_Supported, (uint)Marshal.SizeOf(m_Supported));
-          // Both a successful call and bit 0x00080000 in the feature mask are required for true.
-          supported = (status == Defines.Status.Success && (m_Supported & 0x00080000u) == 0x00080000u);
+          uint uFeatureCaps;
+          status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES, (void*)&uFeatureCaps, (uint)Marshal.SizeOf(uFeatureCaps));
+          // True needs both a successful call and the multi integration bit in the feature mask.
+          supported = (status == Defines.Status.Success && (uFeatureCaps & (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_MULTI_INTEGRATION) == (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_MULTI_INTEGRATION);
           return status;
       }
 
@@ -106,13 +106,11 @@ namespace uEye
       {
           // Scope stays null on any driver error, so callers must check the status before use.
           scope = null;
-          uint cmd = 71;
+          uint cmd = (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_MULTI_INTEGRATION_GET_SCOPE;
           Interface.DeviceFeature.Types.IS_MULTI_INTEGRATION_SCOPE miScope = new Interface.DeviceFeature.Types.IS_MULTI_INTEGRATION_SCOPE();
           uint size = (uint)Marshal.SizeOf(miScope);
           int status = Interface.DeviceFeature.Func(m_CameraHandle, cmd, (void*)&miScope, size);
-          // The raw int is compared with 0 here, which matches Defines.Status.Success being cast
-          // from the same code elsewhere.
-          if (status == 0)
+          if (status == (int)Defines.Status.Success)
           {
               scope = new MultiIntegrationScope();
               scope.Cycle_ms = new Range<double>();
@@ -151,7 +149,7 @@ namespace uEye
           status = GetScope(out miScope);
           // Without a valid scope the cycle count limits are unknown, so nothing is sent and the
           // scope error is returned.
-          if (status == 0)
+          if (status == Defines.Status.Success)
           {
               // An empty array is accepted regardless of the minimum, sending an all-zero buffer
               // that clears the cycles.
@@ -175,7 +173,7 @@ namespace uEye
                       cyclesDynamic[i].dblIntegration_ms = cycles[i].Integration_ms;
                       cyclesDynamic[i].dblPause_ms = cycles[i].Pause_ms;
                   }
-                  uint cmd = 73;
+                  uint cmd = (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_MULTI_INTEGRATION_SET_PARAMS;
                   // Size in bytes is the struct size times the full buffer length, not the
                   // caller's cycle count.
                   uint size = (uint)(sizeof(Interface.DeviceFeature.Types.IS_MULTI_INTEGRATION_CYCLES) * cyclesDynamic.Count());
@@ -209,19 +207,19 @@ namespace uEye
           MultiIntegrationScope miScope;
           status = GetScope(out miScope);
 
-          if (status == 0)
+          if (status == Defines.Status.Success)
           {
               // The driver fills a buffer sized to the scope maximum, matching what SetParams
               // sends.
               Interface.DeviceFeature.Types.IS_MULTI_INTEGRATION_CYCLES[] cyclesDynamic = new Interface.DeviceFeature.Types.IS_MULTI_INTEGRATION_CYCLES[miScope.NumberOfCycles.Maximum];
-              uint cmd = 72;
+              uint cmd = (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_MULTI_INTEGRATION_GET_PARAMS;
               uint size = (uint)(sizeof(Interface.DeviceFeature.Types.IS_MULTI_INTEGRATION_CYCLES) * cyclesDynamic.Count());
               fixed (void* pMem = &cyclesDynamic[0])
               {
                   status = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, cmd, pMem, size);
               }
 
-              if (status == 0)
+              if (status == Defines.Status.Success)
               {
                   int j = 0;
                   cycles = new MultiIntegrationCycles[cyclesDynamic.Count()];

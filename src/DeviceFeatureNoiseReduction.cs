@@ -32,9 +32,9 @@ namespace uEye
       /// <returns>Success or fail.</returns>
       unsafe public Defines.Status Set(NoiseReductionMode mode)
       {
-          // The mode goes to the driver as a four-byte unsigned value under command 51.
+          // The mode goes to the driver as a four-byte unsigned value.
           uint Mode = (uint)mode;
-          return (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, 51, 
+          return (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_SET_NOISE_REDUCTION_MODE, 
                                                       (void*)&Mode, (uint)Marshal.SizeOf(Mode));
       }
 
@@ -48,7 +48,7 @@ namespace uEye
          // Off is the fallback when the driver call fails.
          mode = NoiseReductionMode.Off;
          uint Mode = 0;
-         int success = Interface.DeviceFeature.Func(m_CameraHandle, 50,  
+         int success = Interface.DeviceFeature.Func(m_CameraHandle, (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_NOISE_REDUCTION_MODE,  
                                                     (void*)&Mode, (uint)Marshal.SizeOf(Mode));
          if (success == (uint)Defines.Status.Success)
          {
@@ -66,7 +66,7 @@ namespace uEye
       {
          mode = NoiseReductionMode.Off;
          uint Mode = 0;
-         int success = Interface.DeviceFeature.Func(m_CameraHandle, 52,  
+         int success = Interface.DeviceFeature.Func(m_CameraHandle, (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_NOISE_REDUCTION_MODE_DEFAULT,  
                                                     (void*)&Mode, (uint)Marshal.SizeOf(Mode));
 
          if (success == (uint)Defines.Status.Success)
@@ -85,12 +85,12 @@ namespace uEye
       {
          Defines.Status success = Defines.Status.Success;
          supported = false;
-         uint m_Supported;
-         success = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, 1,  
-                                                            (void*)&m_Supported, (uint)Marshal.SizeOf(m_Supported));
-         // Support is bit 0x00008000 of the shared feature mask, and only when the query itself
-         // succeeded.
-         supported = (success == Defines.Status.Success && (m_Supported & 0x00008000u) == 0x00008000u);
+         uint uFeatureCaps;
+         success = (Defines.Status)Interface.DeviceFeature.Func(m_CameraHandle, (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES,  
+                                                            (void*)&uFeatureCaps, (uint)Marshal.SizeOf(uFeatureCaps));
+         // Support is the noise reduction bit of the shared feature mask, and only when the query
+         // itself succeeded.
+         supported = (success == Defines.Status.Success && (uFeatureCaps & (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_NOISE_REDUCTION) == (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_NOISE_REDUCTION);
 
          return success;
       }

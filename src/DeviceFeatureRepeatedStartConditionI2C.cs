@@ -35,7 +35,7 @@ namespace uEye
       {
           // Convert.ToUInt32 maps true to 1 and false to 0, the four-byte flag the driver reads.
           UInt32 uiEnable = System.Convert.ToUInt32(enable);
-          uint command = 86;
+          uint command = (uint)Interf.Command.IS_DEVICE_FEATURE_CMD_SET_REPEATED_START_CONDITION_I2C;
           uint sizeOfParam = (uint)Marshal.SizeOf(uiEnable);
           return (Defines.Status)Interf.Func( m_CameraHandle, command, (void*)&uiEnable, sizeOfParam);
       }
@@ -50,8 +50,8 @@ namespace uEye
           Defines.Status status = Defines.Status.Success;
 
           uint uiEnable = 0;
-          // Command 87 reads the current state and 88 the default; both reset to false on error.
-          uint command = 87;
+          // This reads the current state and GetDefault the default; both reset to false on error.
+          uint command = (uint)Interf.Command.IS_DEVICE_FEATURE_CMD_GET_REPEATED_START_CONDITION_I2C;
           uint sizeOfParam = (uint)Marshal.SizeOf(uiEnable);
 
           status = (Defines.Status)Interf.Func(m_CameraHandle, command, (void*)&uiEnable, sizeOfParam);
@@ -71,7 +71,7 @@ namespace uEye
           Defines.Status status = Defines.Status.Success;
 
           uint uiEnable = 0;
-          uint command = 88;
+          uint command = (uint)Interf.Command.IS_DEVICE_FEATURE_CMD_GET_REPEATED_START_CONDITION_I2C_DEFAULT;
           uint sizeOfParam = (uint)Marshal.SizeOf(uiEnable);
 
           status = (Defines.Status)Interf.Func(m_CameraHandle, command, (void*)&uiEnable, sizeOfParam);
@@ -90,16 +90,16 @@ namespace uEye
           Defines.Status status = Defines.Status.Success;
           supported = false;
 
-          uint Supported = 0;
-          uint command = 1;
-          uint sizeOfParam = (uint)Marshal.SizeOf(Supported);
+          uint uFeatureCaps = 0;
+          uint command = (uint)Interf.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES;
+          uint sizeOfParam = (uint)Marshal.SizeOf(uFeatureCaps);
 
-          status = (Defines.Status)Interf.Func(m_CameraHandle, command, (void*)&Supported, sizeOfParam);
+          status = (Defines.Status)Interf.Func(m_CameraHandle, command, (void*)&uFeatureCaps, sizeOfParam);
           if (status == Defines.Status.Success)
           {
-              // Bit 0x00400000 of the feature mask marks support; the out value stays false on
-              // error.
-              supported = System.Convert.ToBoolean(Supported & 0x00400000u);
+              // The repeated start condition bit of the feature mask marks support; the out value
+              // stays false on error.
+              supported = System.Convert.ToBoolean(uFeatureCaps & (uint)Interf.Caps.IS_DEVICE_FEATURE_CAP_REPEATED_START_CONDITION_I2C);
           }
           return status;
       }

@@ -35,7 +35,7 @@ namespace uEye
           // The enum is sent as its raw four-byte value, so a combined bitmask value is passed
           // through unchanged.
           uint uiMode = (uint)mode;
-          return (Defines.Status)Interf.Func(m_CameraHandle, 44, 
+          return (Defines.Status)Interf.Func(m_CameraHandle, (uint)Interf.Command.IS_DEVICE_FEATURE_CMD_SET_SENSOR_BIT_DEPTH, 
                                          (void*)&uiMode, (uint)Marshal.SizeOf(uiMode));
       }
 
@@ -50,7 +50,7 @@ namespace uEye
          mode = SensorBitDepth.Auto;
 
          uint uiMode = 0;
-         int success = Interf.Func(m_CameraHandle, 43, 
+         int success = Interf.Func(m_CameraHandle, (uint)Interf.Command.IS_DEVICE_FEATURE_CMD_GET_SENSOR_BIT_DEPTH, 
                                    (void*)&uiMode, (uint)Marshal.SizeOf(uiMode));
 
          if ((Defines.Status)success == Defines.Status.Success)
@@ -70,7 +70,7 @@ namespace uEye
          mode = SensorBitDepth.Auto;
 
          uint uiMode = 0;
-         int success = Interf.Func(m_CameraHandle, 42, 
+         int success = Interf.Func(m_CameraHandle, (uint)Interf.Command.IS_DEVICE_FEATURE_CMD_GET_SENSOR_BIT_DEPTH_DEFAULT, 
                                    (void*)&uiMode, (uint)Marshal.SizeOf(uiMode));
 
          if (success == (uint)Defines.Status.Success)
@@ -89,10 +89,10 @@ namespace uEye
       {
          mode = SensorBitDepth.Auto;
 
-         // Command 41 returns a bitmask of every supported depth, cast directly into the enum, so
+         // This command returns a bitmask of every supported depth, cast directly into the enum, so
          // the result may combine several flags.
          uint uiModes = 0;
-         int success = Interf.Func(m_CameraHandle, 41, 
+         int success = Interf.Func(m_CameraHandle, (uint)Interf.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_SENSOR_BIT_DEPTHS, 
                                    (void*)&uiModes, (uint)Marshal.SizeOf(uiModes));
 
          if (success == (uint)Defines.Status.Success)
@@ -112,13 +112,13 @@ namespace uEye
          Defines.Status status = Defines.Status.Success;
          supported = false;
 
-         uint m_Supported;
-         status = (Defines.Status)Interf.Func(m_CameraHandle, 1, 
-                                          (void*)&m_Supported, (uint)Marshal.SizeOf(m_Supported));
-         // This only tells whether the bit-depth feature exists (bit 0x00001000);
-         // GetSupportedBitDepth lists the individual depths.
+         uint uFeatureCaps;
+         status = (Defines.Status)Interf.Func(m_CameraHandle, (uint)Interf.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES, 
+                                          (void*)&uFeatureCaps, (uint)Marshal.SizeOf(uFeatureCaps));
+         // This only tells whether the bit-depth feature exists; GetSupportedBitDepth lists the
+         // individual depths.
          supported = (status == Defines.Status.Success && 
-                     (m_Supported & 0x00001000u) == 0x00001000u);
+                     (uFeatureCaps & (uint)Interf.Caps.IS_DEVICE_FEATURE_CAP_SENSOR_BIT_DEPTH) == (uint)Interf.Caps.IS_DEVICE_FEATURE_CAP_SENSOR_BIT_DEPTH);
          return status;
       }
 

@@ -35,7 +35,7 @@ namespace uEye
       {
           // The gain parameter's own address is passed, so the driver reads the caller's value as
           // a signed four-byte int.
-          return (Defines.Status)Interf.Func(m_CameraHandle, 35, 
+          return (Defines.Status)Interf.Func(m_CameraHandle, (uint)Interf.Command.IS_DEVICE_FEATURE_CMD_SET_SENSOR_SOURCE_GAIN, 
                                          (void*)&gain, (uint)Marshal.SizeOf(gain));
       }
 
@@ -50,7 +50,7 @@ namespace uEye
 
          // Gain is zero whenever the driver reports an error.
          gain = 0;
-         int success = Interf.Func(m_CameraHandle, 34, (void*)&iGain, (uint)Marshal.SizeOf(iGain));
+         int success = Interf.Func(m_CameraHandle, (uint)Interf.Command.IS_DEVICE_FEATURE_CMD_GET_SENSOR_SOURCE_GAIN, (void*)&iGain, (uint)Marshal.SizeOf(iGain));
          if (success == (uint)Defines.Status.Success)
          {
             gain = iGain;            
@@ -68,7 +68,7 @@ namespace uEye
          Int32 iGain = 0;
 
          gain = 0;
-         int success = Interf.Func(m_CameraHandle, 33, 
+         int success = Interf.Func(m_CameraHandle, (uint)Interf.Command.IS_DEVICE_FEATURE_CMD_GET_SENSOR_SOURCE_GAIN_DEFAULT, 
                                    (void*)&iGain, (uint)Marshal.SizeOf(iGain));
          if (success == (uint)Defines.Status.Success)
          {
@@ -89,7 +89,7 @@ namespace uEye
          range = null;
 
          ApiTypes.IS_RANGE_S32 rangeStruct;
-         status = (Defines.Status)Interf.Func(m_CameraHandle, 32, 
+         status = (Defines.Status)Interf.Func(m_CameraHandle, (uint)Interf.Command.IS_DEVICE_FEATURE_CMD_GET_SENSOR_SOURCE_GAIN_RANGE, 
                                           (void*)&rangeStruct, (uint)Marshal.SizeOf(rangeStruct));
          
          // The range is built from the struct even when the call fails, so on error its fields are
@@ -128,10 +128,10 @@ namespace uEye
          Defines.Status status = Defines.Status.Success;
          supported = false;
 
-         uint m_Supported;
-         status = (Defines.Status)Interf.Func(m_CameraHandle, 1, (void*)&m_Supported, (uint)Marshal.SizeOf(m_Supported));
-         // Support is bit 0x00000400 of the shared feature mask.
-         supported = (status == Defines.Status.Success && (m_Supported & 0x00000400u) == 0x00000400u);
+         uint uFeatureCaps;
+         status = (Defines.Status)Interf.Func(m_CameraHandle, (uint)Interf.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES, (void*)&uFeatureCaps, (uint)Marshal.SizeOf(uFeatureCaps));
+         // Support is the sensor source gain bit of the shared feature mask.
+         supported = (status == Defines.Status.Success && (uFeatureCaps & (uint)Interf.Caps.IS_DEVICE_FEATURE_CAP_SENSOR_SOURCE_GAIN) == (uint)Interf.Caps.IS_DEVICE_FEATURE_CAP_SENSOR_SOURCE_GAIN);
          return status;
       }
 

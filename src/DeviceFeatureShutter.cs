@@ -226,7 +226,7 @@ namespace uEye
              {
                  // Only the four shutter capability bits are kept from the feature mask, so
                  // unrelated feature bits never reach the Shuttermode value.
-                 mode = (Shuttermode)(uint)(uiCaps & ((uint)(ApiWrapper.Caps.IS_DEVICE_FEATURE_CAP_SHUTTER_MODE_GLOBAL |
+                 mode = (Shuttermode)(uiCaps & ((uint)(ApiWrapper.Caps.IS_DEVICE_FEATURE_CAP_SHUTTER_MODE_GLOBAL |
                                                              ApiWrapper.Caps.IS_DEVICE_FEATURE_CAP_SHUTTER_MODE_ROLLING |
                                                              ApiWrapper.Caps.IS_DEVICE_FEATURE_CAP_SHUTTER_MODE_ROLLING_GLOBAL_START |
                                                              ApiWrapper.Caps.IS_DEVICE_FEATURE_CAP_SHUTTER_MODE_GLOBAL_ALTERNATIVE_TIMING)));

@@ -229,7 +229,7 @@ namespace uEye
                 // The temperature capability is a single bit of the shared capability word. Other
                 // features test other bits of the same word, for example 0x00800000 for the
                 // temperature status.
-                if ((caps & 0x00002000) == 0x00002000) supported = true;
+                if ((caps & (uint)uEye.Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_TEMPERATURE) == (uint)uEye.Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_TEMPERATURE) supported = true;
 
             }
 

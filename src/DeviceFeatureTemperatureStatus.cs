@@ -127,7 +127,7 @@ namespace uEye
 
                 // The temperature status uses its own bit, separate from the 0x00002000 bit used
                 // for the temperature reading, so one can be supported without the other.
-                if ((caps & 0x00800000) == 0x00800000) supported = true;
+                if ((caps & (uint)uEye.Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_TEMPERATURE_STATUS) == (uint)uEye.Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_TEMPERATURE_STATUS) supported = true;
 
             }
 

@@ -68,25 +68,25 @@ namespace uEye
 
             // The struct lives on the stack and its address goes to native code, so it must stay
             // unmanaged and blittable for the SizeOf value to match its layout.
-            uEye.Interface.DeviceFeature.Types.IS_TIMESTAMP_CONFIGURATION temeperatureConfiguration
+            uEye.Interface.DeviceFeature.Types.IS_TIMESTAMP_CONFIGURATION nativeConfiguration
 
                 = new Interface.DeviceFeature.Types.IS_TIMESTAMP_CONFIGURATION();
 
             // Reset is a Set call with the mode forced to Once, which makes the timer reset one
             // time on the given pin and edge.
-            temeperatureConfiguration.s32Mode = (int)uEye.Defines.TimestampMode.Once;
+            nativeConfiguration.s32Mode = (int)uEye.Defines.TimestampMode.Once;
 
-            temeperatureConfiguration.s32Edge = (int)edge;
+            nativeConfiguration.s32Edge = (int)edge;
 
-            temeperatureConfiguration.s32Pin = (int)pin;
+            nativeConfiguration.s32Pin = (int)pin;
 
             return (Defines.Status)uEye.Interface.DeviceFeature.Func(m_CameraHandle,
 
                  (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_SET_TIMESTAMP_CONFIGURATION,
 
-                 (void*)(&temeperatureConfiguration),
+                 (void*)(&nativeConfiguration),
 
-                 (uint)System.Runtime.InteropServices.Marshal.SizeOf(temeperatureConfiguration));
+                 (uint)System.Runtime.InteropServices.Marshal.SizeOf(nativeConfiguration));
 
 
 
@@ -134,25 +134,25 @@ namespace uEye
 
         {
 
-            uEye.Interface.DeviceFeature.Types.IS_TIMESTAMP_CONFIGURATION temeperatureConfiguration
+            uEye.Interface.DeviceFeature.Types.IS_TIMESTAMP_CONFIGURATION nativeConfiguration
 
                 = new Interface.DeviceFeature.Types.IS_TIMESTAMP_CONFIGURATION();
 
             // The enum values are passed through without checking; the driver decides whether the
             // combination is valid and reports it in the returned status.
-            temeperatureConfiguration.s32Mode = (int)mode;
+            nativeConfiguration.s32Mode = (int)mode;
 
-            temeperatureConfiguration.s32Edge = (int)edge;
+            nativeConfiguration.s32Edge = (int)edge;
 
-            temeperatureConfiguration.s32Pin = (int)pin;
+            nativeConfiguration.s32Pin = (int)pin;
 
             return (Defines.Status)uEye.Interface.DeviceFeature.Func(m_CameraHandle,
 
                  (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_SET_TIMESTAMP_CONFIGURATION,
 
-                 (void*)(&temeperatureConfiguration),
+                 (void*)(&nativeConfiguration),
 
-                 (uint)System.Runtime.InteropServices.Marshal.SizeOf(temeperatureConfiguration));
+                 (uint)System.Runtime.InteropServices.Marshal.SizeOf(nativeConfiguration));
 
 
 
@@ -174,7 +174,7 @@ namespace uEye
 
         {
 
-            uEye.Interface.DeviceFeature.Types.IS_TIMESTAMP_CONFIGURATION temeperatureConfiguration
+            uEye.Interface.DeviceFeature.Types.IS_TIMESTAMP_CONFIGURATION nativeConfiguration
 
                 = new Interface.DeviceFeature.Types.IS_TIMESTAMP_CONFIGURATION();
 
@@ -185,9 +185,9 @@ namespace uEye
 
                  (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_TIMESTAMP_CONFIGURATION,
 
-                 (void*)(&temeperatureConfiguration),
+                 (void*)(&nativeConfiguration),
 
-                 (uint)System.Runtime.InteropServices.Marshal.SizeOf(temeperatureConfiguration));
+                 (uint)System.Runtime.InteropServices.Marshal.SizeOf(nativeConfiguration));
 
             if (nRet == (int)uEye.Defines.Status.Success)
 
@@ -195,11 +195,11 @@ namespace uEye
 
                 // Native integers are cast back to the enums unchecked, so unknown driver values
                 // appear as undefined enum members.
-                timestampConfiguration.Mode = (uEye.Defines.TimestampMode)temeperatureConfiguration.s32Mode;
+                timestampConfiguration.Mode = (uEye.Defines.TimestampMode)nativeConfiguration.s32Mode;
 
-                timestampConfiguration.Edge = (uEye.Defines.IO.Edge)temeperatureConfiguration.s32Edge;
+                timestampConfiguration.Edge = (uEye.Defines.IO.Edge)nativeConfiguration.s32Edge;
 
-                timestampConfiguration.Pin = (uEye.Defines.IO.Pin)temeperatureConfiguration.s32Pin;
+                timestampConfiguration.Pin = (uEye.Defines.IO.Pin)nativeConfiguration.s32Pin;
 
             }
 
@@ -288,8 +288,8 @@ namespace uEye
 
             {
 
-                // Timestamp support is bit 0x00010000 of the shared capability word.
-                if ((caps & 0x00010000) == 0x00010000) supported = true;
+                // Timestamp support is one bit of the shared capability word.
+                if ((caps & (uint)uEye.Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_TIMESTAMP_CONFIGURATION) == (uint)uEye.Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_TIMESTAMP_CONFIGURATION) supported = true;
 
             }
 

@@ -65,18 +65,18 @@ namespace uEye
         {
             uEye.Defines.Status status = uEye.Defines.Status.Success;
 
-            uint uiWDRMode = 0;
+            uint uiFeatureCaps = 0;
 
             uint uiCommand = (uint)uEye.Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES;
 
-            uint uiSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(uiWDRMode);
+            uint uiSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(uiFeatureCaps);
 
             status = (uEye.Defines.Status)uEye.Interface.DeviceFeature.Func(
 
-                m_CameraHandle, uiCommand, (void*)(&uiWDRMode), uiSizeOfParam);
+                m_CameraHandle, uiCommand, (void*)(&uiFeatureCaps), uiSizeOfParam);
             // Support needs both a successful call and every bit of the SupportWdr capability set;
             // on error this is false.
-            supported = (status == uEye.Defines.Status.Success) && ((uiWDRMode & (uint)(uEye.Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_WIDE_DYNAMIC_RANGE)) == (uint)(uEye.Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_WIDE_DYNAMIC_RANGE));
+            supported = (status == uEye.Defines.Status.Success) && ((uiFeatureCaps & (uint)(uEye.Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_WIDE_DYNAMIC_RANGE)) == (uint)(uEye.Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_WIDE_DYNAMIC_RANGE));
             return status;
 
         }

@@ -56,7 +56,7 @@ namespace uEye
         public Defines.Status Write(byte[] data)
         {
             // Writing always starts at address 0.
-            return Write((Int32)0, data);
+            return Write(0, data);
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace uEye
         public Defines.Status Read(out byte[] data, Int32 len)
         {
             // Reading always starts at address 0.
-            return Read((Int32)0, out data, len);
+            return Read(0, out data, len);
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace uEye
         public Defines.Status Write(string strData)
         {
             // Writing always starts at address 0.
-            return Write((Int32)0, strData);
+            return Write(0, strData);
         }
 
         /// <summary>
@@ -149,7 +149,7 @@ namespace uEye
         public Defines.Status Read(out string strData)
         {
             // Reading starts at address 0, so it covers the full 64-address range.
-            return Read((Int32)0, out strData);
+            return Read(0, out strData);
         }
 
         /// <summary>
@@ -220,11 +220,11 @@ namespace uEye
                     // point name.
                     if (4 < IntPtr.Size)
                     {
-                        return WriteEEPROM_64(s32CamHandle, s32Addr, p, (Int32)strDataB.Length);
+                        return WriteEEPROM_64(s32CamHandle, s32Addr, p, strDataB.Length);
                     }
                     else
                     {
-                        return WriteEEPROM_32(s32CamHandle, s32Addr, p, (Int32)strDataB.Length);
+                        return WriteEEPROM_32(s32CamHandle, s32Addr, p, strDataB.Length);
                     }
                 }
             }
@@ -237,11 +237,11 @@ namespace uEye
                 {
                     if (4 < IntPtr.Size)
                     {
-                        return WriteEEPROM_64(s32CamHandle, s32Addr, PData, (Int32)data.Length);
+                        return WriteEEPROM_64(s32CamHandle, s32Addr, PData, data.Length);
                     }
                     else
                     {
-                        return WriteEEPROM_32(s32CamHandle, s32Addr, PData, (Int32)data.Length);
+                        return WriteEEPROM_32(s32CamHandle, s32Addr, PData, data.Length);
                     }
                 }
             }
@@ -251,18 +251,18 @@ namespace uEye
                 Int32 functionCallStatus = 0;
                 // The read length is the length of the array passed in. Read(s32Addr, out data,
                 // len) sets this through the array it allocates.
-                Int32 s32Count = (Int32)Enumerable.Count(data);
+                Int32 s32Count = Enumerable.Count(data);
 
                 // Element 0 is pinned, so len 0 throws here instead of doing an empty read.
                 fixed (byte* pData = &data[0])
                 {
                     if (4 < IntPtr.Size)
                     {
-                        functionCallStatus = ReadEEPROM_64(s32CamHandle, s32Addr, pData, (Int32)s32Count);
+                        functionCallStatus = ReadEEPROM_64(s32CamHandle, s32Addr, pData, s32Count);
                     }
                     else
                     {
-                        functionCallStatus = ReadEEPROM_32(s32CamHandle, s32Addr, pData, (Int32)s32Count);
+                        functionCallStatus = ReadEEPROM_32(s32CamHandle, s32Addr, pData, s32Count);
                     }
                 }
 

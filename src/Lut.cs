@@ -46,7 +46,7 @@ namespace uEye
 
         public Defines.Status SetEnable(bool bEnable) {
             unsafe {
-                uint _nCommand = 1;
+                uint _nCommand = (uint)Interface.Lut.Command.IS_LUT_CMD_SET_ENABLED;
                 // A bool is sent as a 4-byte uint, 1 for true and 0 for false, since the size
                 // passed is that of the uint.
                 uint _Data = System.Convert.ToUInt32(bEnable);
@@ -67,7 +67,7 @@ namespace uEye
 
         public Defines.Status SetMode(Defines.LutMode mode) {
             unsafe {
-                uint _nCommand = 2;
+                uint _nCommand = (uint)Interface.Lut.Command.IS_LUT_CMD_SET_MODE;
                 uint _nData = (uint)mode;
                 uint _nSize = (uint)Marshal.SizeOf(_nData);
                 return (Defines.Status)Interface.Lut.Func(m_CameraHandle, _nCommand, &_nData, _nSize);
@@ -103,9 +103,9 @@ namespace uEye
         public Defines.Status GetSupportedInfo(out Types.LutSupportInfo supportInfo) {
             supportInfo = null;
             unsafe {
-                // Command 6 fills the support structure; the size tells the native side how many
+                // The command fills the support structure; the size tells the native side how many
                 // bytes it may write.
-                uint _nCommand = 6;
+                uint _nCommand = (uint)Interface.Lut.Command.IS_LUT_CMD_GET_SUPPORT_INFO;
                 Interface.Lut.Types.IS_LUT_SUPPORT_INFO _SupportInfo = new Interface.Lut.Types.IS_LUT_SUPPORT_INFO();
                 uint _nSizeOfSupportInfo = (uint)Marshal.SizeOf(_SupportInfo);
                 int _iResult = Interface.Lut.Func(m_CameraHandle, _nCommand, &_SupportInfo, _nSizeOfSupportInfo);
@@ -133,8 +133,8 @@ namespace uEye
             // using it.
             stateInfo = null;
             unsafe {
-                // Command 5 reads enable flag, mode, state and bit depth in one structure.
-                uint _nCommand = 5;
+                // The command reads enable flag, mode, state and bit depth in one structure.
+                uint _nCommand = (uint)Interface.Lut.Command.IS_LUT_CMD_GET_STATE;
                 Interface.Lut.Types.IS_LUT_STATE _State = new Interface.Lut.Types.IS_LUT_STATE();
                 uint _nSizeOfState = (uint)Marshal.SizeOf(_State);
                 int _iResult = Interface.Lut.Func(m_CameraHandle, _nCommand, &_State, _nSizeOfState);
@@ -156,7 +156,7 @@ namespace uEye
         /// <returns>Success or the corresponding error code</returns>
         public Defines.Status Load(string lutFile) {
             unsafe {
-                uint _nCommand = 256;
+                uint _nCommand = (uint)Interface.Lut.Command.IS_LUT_CMD_LOAD_FILE;
                 // Size is 0 for a path argument; the native side reads the string up to its
                 // terminator.
                 uint _nSizeOfFilePath = 0;
@@ -177,7 +177,7 @@ namespace uEye
         /// <returns>Success or the corresponding error code</returns>
         public Defines.Status Save(string lutFile) {
             unsafe {
-                uint _nCommand = 257;
+                uint _nCommand = (uint)Interface.Lut.Command.IS_LUT_CMD_SAVE_FILE;
                 // Same path convention as Load: size 0, pinned UTF-16 string.
                 uint _nSizeOfFilePath = 0;
                 int _iResult;
@@ -191,17 +191,17 @@ namespace uEye
         public Defines.Status SetPreset(Defines.LutPreset preset) {
             Defines.Status status = Defines.Status.Success;
             unsafe {
-                // One structure serves both commands. Command 19 fills it for the chosen preset ID
-                // and command 16 then applies it.
+                // One structure serves both commands. IS_LUT_CMD_GET_PRESET_LUT fills it for the
+                // chosen preset ID and IS_LUT_CMD_SET_USER_LUT then applies it.
                 Interface.Lut.Types.IS_LUT_CONFIGURATION_PRESET_64 _Preset = new Interface.Lut.Types.IS_LUT_CONFIGURATION_PRESET_64();
                 _Preset.predefinedLutID = (int)preset;
-                uint _Command = 19;
+                uint _Command = (uint)Interface.Lut.Command.IS_LUT_CMD_GET_PRESET_LUT;
                 uint _SizeOfPreset = (uint)Marshal.SizeOf(_Preset);
                 status = (Defines.Status)Interface.Lut.Func(m_CameraHandle, _Command, &_Preset, _SizeOfPreset);
                 // Applying only follows a successful fill, so a failed fill leaves the current
                 // table unchanged and its error is returned.
                 if (status == Defines.Status.Success) {
-                    _Command = 16;
+                    _Command = (uint)Interface.Lut.Command.IS_LUT_CMD_SET_USER_LUT;
                     status = (Defines.Status)Interface.Lut.Func(m_CameraHandle, _Command, &_Preset, _SizeOfPreset);
                 }
             }

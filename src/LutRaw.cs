@@ -33,8 +33,9 @@ namespace uEye
         public Defines.Status SetEnable(bool enable)
         {
             unsafe {
-                // Command 40 sets and command 39 reads the device flag; both pass a 4-byte uint.
-                uint _nCommand = 40;
+                // The SET command writes and the GET command reads the device flag; both pass a
+                // 4-byte uint.
+                uint _nCommand = (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_SET_ALLOW_RAW_WITH_LUT;
                 uint _nData = 0;
                 _nData = System.Convert.ToUInt32(enable);
                 uint _nSizeofData = System.Convert.ToUInt32(Marshal.SizeOf(_nData));
@@ -47,7 +48,7 @@ namespace uEye
             Defines.Status status = Defines.Status.Success;
             unsafe
             {
-                uint _nCommand = 39;
+                uint _nCommand = (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_ALLOW_RAW_WITH_LUT;
                 uint _nData = 0;
                 status = (Defines.Status)Interface.DeviceFeature.Func(this.m_CameraHandle, _nCommand, &_nData, (uint)Marshal.SizeOf(_nData));
                 // Only an exact 1 on success counts as enabled; any failure reports false.

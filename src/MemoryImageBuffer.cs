@@ -79,8 +79,8 @@ namespace uEye
             // The struct is sized with Marshal.SizeOf so the driver is told the exact byte count
             // of the range record.
             ImageBuffer.Types.ID_RANGE rng = new ImageBuffer.Types.ID_RANGE();
-            // Command 1 of the image buffer function returns the first and last iteration IDs.
-            const uint nCommand = 1;
+            // This image buffer command returns the first and last iteration IDs.
+            const uint nCommand = (uint)ImageBuffer.Command.IS_IMGBUF_DEVMEM_CMD_GET_AVAILABLE_ITERATIONS;
             uint size = System.Convert.ToUInt32(Marshal.SizeOf(rng));
 
             // The struct is a local, so it lives on the stack and needs no pinning before its
@@ -130,8 +130,8 @@ namespace uEye
             ii.u32IterationID = u32Iteration;
             s32First = 0;
             s32Last = 0;
-            // Command 2 asks for the image range of one iteration.
-            const uint nCommand = 2;
+            // This command asks for the image range of one iteration.
+            const uint nCommand = (uint)ImageBuffer.Command.IS_IMGBUF_DEVMEM_CMD_GET_ITERATION_INFO;
             uint size = System.Convert.ToUInt32(Marshal.SizeOf(ii));
 
             int ret = ImageBuffer.Func(this.m_CameraHandle, nCommand, &ii, size);
@@ -182,8 +182,8 @@ namespace uEye
 
             itm.u32IteradtionID = u32Iteration;
             itm.s32ImageID = s32Image;
-            // Command 3 starts the transfer into a user buffer.
-            const uint nCommand = 3;
+            // This command starts the transfer into a user buffer.
+            const uint nCommand = (uint)ImageBuffer.Command.IS_IMGBUF_DEVMEM_CMD_TRANSFER_IMAGE;
             uint size = System.Convert.ToUInt32(Marshal.SizeOf(itm));
 
             return (Defines.Status)ImageBuffer.Func(this.m_CameraHandle, nCommand, &itm, size);
@@ -196,9 +196,9 @@ namespace uEye
         /// <returns>An enumeration of type <see cref="uEye.Defines.Status"/>.</returns>
         public unsafe Defines.Status ReleaseIteration(uint u32Iteration)
         {
-            // Command 4 releases the iteration given by value; its address is passed because the
-            // function takes a pointer.
-            const uint nCommand = 4;
+            // This command releases the iteration given by value; its address is passed because
+            // the function takes a pointer.
+            const uint nCommand = (uint)ImageBuffer.Command.IS_IMGBUF_DEVMEM_CMD_RELEASE_ITERATIONS;
             // Marshal.SizeOf of a uint is four, which is the byte count the driver expects for an
             // iteration ID.
             uint size = System.Convert.ToUInt32(Marshal.SizeOf(u32Iteration));
@@ -220,9 +220,8 @@ namespace uEye
         {
             bSupported = false;
             uint u32Value = 0;
-            // Command 5002 of the transfer function is the support query, unlike the image buffer
-            // commands 1 to 4.
-            const uint nCommand = 5002;
+            // This transfer command is the support query, unlike the image buffer commands above.
+            const uint nCommand = (uint)Interface.Transfer.Command.TRANSFER_CMD_GET_IMAGE_DESTINATION_CAPABILITIES;
             uint size = System.Convert.ToUInt32(Marshal.SizeOf(u32Value));
 
             int ret = Interface.Transfer.Func(this.m_CameraHandle, nCommand, &u32Value, size);
@@ -267,9 +266,9 @@ namespace uEye
         public unsafe Defines.Status SetEnable(bool bEnable)
         {
             // Disable is sent as 2, not 0, so the value is not a plain boolean.
-            uint u32Value = bEnable ? 1u : 2u;
-            // Command 5000 sets the enable state; 5001 reads it back.
-            uint nCommand = 5000;
+            uint u32Value = bEnable ? (uint)Interface.Transfer.Target.IS_TRANSFER_DESTINATION_DEVICE_MEMORY : (uint)Interface.Transfer.Target.IS_TRANSFER_DESTINATION_USER_MEMORY;
+            // This command sets the enable state; GetEnable reads it back.
+            uint nCommand = (uint)Interface.Transfer.Command.TRANSFER_CMD_SET_IMAGE_DESTINATION;
             uint size = System.Convert.ToUInt32(Marshal.SizeOf(u32Value));
 
             return (Defines.Status)Interface.Transfer.Func(this.m_CameraHandle, nCommand, &u32Value, size);
@@ -285,7 +284,7 @@ namespace uEye
         {
             bEnable = false;
             uint u32Value = 0;
-            uint nCommand = 5001;
+            uint nCommand = (uint)Interface.Transfer.Command.TRANSFER_CMD_GET_IMAGE_DESTINATION;
             uint size = System.Convert.ToUInt32(Marshal.SizeOf(u32Value));
 
             int ret = Interface.Transfer.Func(this.m_CameraHandle, nCommand, &u32Value, size);
@@ -293,7 +292,7 @@ namespace uEye
             {
                 // Only exactly 1 counts as enabled; the disable value 2 and any other value read
                 // as false.
-                if (u32Value == 1u)
+                if (u32Value == (uint)Interface.Transfer.Target.IS_TRANSFER_DESTINATION_DEVICE_MEMORY)
                 {
                     bEnable = true;
                 }

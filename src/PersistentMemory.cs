@@ -44,9 +44,9 @@ namespace uEye
             Interface.PersistentMemory.Types.IS_PERSISTENT_MEMORY persistentMemory;
             uint sizeofStruct;
 
-            // Command 5 writes, 4 reads and 6 queries the size. The extended accessor uses the
-            // separate codes 2, 1 and 3.
-            uint mode = 5;
+            // The legacy user-memory commands are used here; the extended accessor uses the
+            // non-legacy ones.
+            uint mode = (uint)Interface.PersistentMemory.Command.IS_PERSISTENT_MEMORY_WRITE_USER_LEGACY;
 
             unsafe
             {
@@ -94,7 +94,7 @@ namespace uEye
                 Interface.PersistentMemory.Types.IS_PERSISTENT_MEMORY persistentMemory;
                 uint sizeofStruct;
 
-                uint mode = 4;
+                uint mode = (uint)Interface.PersistentMemory.Command.IS_PERSISTENT_MEMORY_READ_USER_LEGACY;
 
                 unsafe
                 {
@@ -125,7 +125,7 @@ namespace uEye
         {
             uint size = 0;
             uint sizeofsize = (uint)Marshal.SizeOf(size);
-            uint mode = 6;
+            uint mode = (uint)Interface.PersistentMemory.Command.IS_PERSISTENT_MEMORY_GET_SIZE_USER_LEGACY;
 
             Status ret = Interface.PersistentMemory.Func(m_CameraHandle, mode, &size, sizeofsize);
 

@@ -32,9 +32,9 @@ namespace uEye
             Interface.PersistentMemory.Types.IS_PERSISTENT_MEMORY persistentMemory;
             uint sizeofStruct;
 
-            // Uses codes 1 to 3: 2 writes, 1 reads and 3 queries the size. The basic accessor uses
-            // 4 to 6 instead.
-            uint mode = 2;
+            // Uses the non-legacy user-memory commands; the basic accessor uses the legacy ones
+            // instead.
+            uint mode = (uint)Interface.PersistentMemory.Command.IS_PERSISTENT_MEMORY_WRITE_USER;
 
             unsafe
             {
@@ -79,7 +79,7 @@ namespace uEye
                 Interface.PersistentMemory.Types.IS_PERSISTENT_MEMORY persistentMemory;
                 uint sizeofStruct;
 
-                uint mode = 1;
+                uint mode = (uint)Interface.PersistentMemory.Command.IS_PERSISTENT_MEMORY_READ_USER;
 
                 unsafe
                 {
@@ -109,7 +109,7 @@ namespace uEye
         {
             uint size = 0;
             uint sizeofsize = (uint)Marshal.SizeOf(size);
-            uint mode = 3;
+            uint mode = (uint)Interface.PersistentMemory.Command.IS_PERSISTENT_MEMORY_GET_SIZE_USER;
 
             Status ret = Interface.PersistentMemory.Func(m_CameraHandle, mode, &size, sizeofsize);
 

@@ -71,7 +71,7 @@ namespace uEye
                 ret = Func(m_CameraHandle, (uint)cmd, &pdp, cbSize);
             }
 
-            nProfiles = (uEye.Defines.PowerDeliveryProfile)(uint)pdp;
+            nProfiles = (uEye.Defines.PowerDeliveryProfile)pdp;
             return ret;
         }
 
@@ -93,7 +93,7 @@ namespace uEye
                 ret = Func(m_CameraHandle, (uint)cmd, &pdp, cbSize);
             }
 
-            nProfile = (uEye.Defines.PowerDeliveryProfile)(uint)pdp;
+            nProfile = (uEye.Defines.PowerDeliveryProfile)pdp;
             return ret;
         }
 
@@ -139,11 +139,11 @@ namespace uEye
             int nRet = 0;
             if (IntPtr.Size == 8)
             {
-                nRet = PowerDelivery_64(s32CamHandle, u32Command, (void*)pParam, u32SizeOfParam);
+                nRet = PowerDelivery_64(s32CamHandle, u32Command, pParam, u32SizeOfParam);
             }
             else
             {
-                nRet = PowerDelivery_32(s32CamHandle, u32Command, (void*)pParam, u32SizeOfParam);
+                nRet = PowerDelivery_32(s32CamHandle, u32Command, pParam, u32SizeOfParam);
             }
 
             // The raw return code is mapped through the helper rather than cast straight to
