@@ -134,12 +134,12 @@ namespace uEye
             int s32Ret = 0;
             // True maps to FOC_CMD_SET_ENABLE_AUTOFOCUS (2) and false maps to
             // FOC_CMD_SET_DISABLE_AUTOFOCUS (1).
-            uint u32DataToWrite = (bEnable) ? 
+            uint u32Command = (bEnable) ? 
                 (uint) ApiWrapper.Command.FOC_CMD_SET_ENABLE_AUTOFOCUS : 
                 (uint)ApiWrapper.Command.FOC_CMD_SET_DISABLE_AUTOFOCUS;
             // A null pointer with size 0 works here because neither command reads or writes a
             // parameter.
-            s32Ret = ApiWrapper.Func(m_CameraHandle, u32DataToWrite,null,0);
+            s32Ret = ApiWrapper.Func(m_CameraHandle, u32Command,null,0);
             return (Defines.Status)s32Ret;
         }
         #endregion

@@ -295,8 +295,7 @@ namespace uEye
         /// <returns>The execution status code.</returns>
         public unsafe Defines.Status Trigger()
         {
-            // The value is passed to the native focus function unchanged.
-            UInt32 Command = 15;
+            UInt32 Command = (UInt32)Interface.Focus.Command.FOC_CMD_SET_ENABLE_AUTOFOCUS_ONCE;
             return (Defines.Status)Interface.Focus.Func(m_CameraHandle, Command, null, 0);
         }
 
@@ -307,7 +306,7 @@ namespace uEye
         public unsafe Defines.Status StopTrigger()
         {
             // Like Trigger, a bare command with a null pointer and size 0.
-            UInt32 Command = 1;
+            UInt32 Command = (UInt32)Interface.Focus.Command.FOC_CMD_SET_DISABLE_AUTOFOCUS;
             return (Defines.Status)Interface.Focus.Func(m_CameraHandle, Command, null, 0);
         }
     }

@@ -29,15 +29,15 @@ namespace uEye
         /// <returns>The status of sensor focus: <see cref="Defines.Status"/>.</returns>
         public unsafe uEye.Defines.Status GetNumberOfSupported(out uint number)
         {
-            // Every call in these classes goes through uEye.Interface.Focus.Func with a numeric
-            // command, a pointer to the parameter and its size in bytes; the size must match what
+            // Every call in these classes goes through uEye.Interface.Focus.Func with a command
+            // code, a pointer to the parameter and its size in bytes; the size must match what
             // the command expects.
             int ret;
             // The out parameter is pinned so the native call can write the count straight into it;
             // on failure number holds whatever the call left there.
             fixed (uint* pParam = &number)
             {
-                uint nCommand = 43;
+                uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_NUMBER_OF_SUPPORTED_AOIS;
                 // The size passed is 4 bytes, the size of a uint.
                 uint nSizeOfParam = (uint)sizeof(uint);
                 ret = uEye.Interface.Focus.Func(m_CameraHandle, nCommand, pParam, nSizeOfParam);
@@ -64,7 +64,7 @@ namespace uEye
             sAutoFocusAoi.rcAOI.s32Height = rect.Height;
             sAutoFocusAoi.eWeight = weight;
 
-            uint nCommand = 44;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_SET_AUTOFOCUS_AOI;
             // The size comes from Marshal.SizeOf so it always matches the marshalled layout of
             // AUTOFOCUS_AOI, even if the struct changes.
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(sAutoFocusAoi);
@@ -111,7 +111,7 @@ namespace uEye
 
             uEye.Interface.Focus.Types.AUTOFOCUS_AOI sAutoFocusAoi = new uEye.Interface.Focus.Types.AUTOFOCUS_AOI();
 
-            uint nCommand = 45;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_AOI;
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(sAutoFocusAoi);
             int ret = uEye.Interface.Focus.Func(m_CameraHandle, nCommand, &sAutoFocusAoi, nSizeOfParam);
 
@@ -169,7 +169,7 @@ namespace uEye
             // Size is pinned and passed directly; the native call writes Width and Height into it.
             fixed (System.Drawing.Size* pParam = &size)
             {
-                uint nCommand = 47;
+                uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_AOI_SIZE_MIN;
                 uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(size);
                 ret = uEye.Interface.Focus.Func(m_CameraHandle, nCommand, pParam, nSizeOfParam);
 
@@ -213,7 +213,7 @@ namespace uEye
         public unsafe uEye.Defines.Status SetPreset(uEye.Defines.AutoFocusAoiPreset preset)
         {
             uEye.Defines.AutoFocusAoiPreset nPreset = preset;
-            uint nCommand = 48;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_SET_AUTOFOCUS_AOI_PRESET;
             // The size is taken from the value cast to uint, which assumes the enum's underlying
             // type is 4 bytes wide.
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf((uint)nPreset);

@@ -31,7 +31,7 @@ namespace uEye
         {
             // Enabling and disabling are separate commands with no parameter, so a null pointer
             // and size 0 are passed.
-            uint nCommand = bEnable ? 2u : 1u;
+            uint nCommand = bEnable ? (uint)uEye.Interface.Focus.Command.FOC_CMD_SET_ENABLE_AUTOFOCUS : (uint)uEye.Interface.Focus.Command.FOC_CMD_SET_DISABLE_AUTOFOCUS;
             return (uEye.Defines.Status)uEye.Interface.Focus.Func(m_CameraHandle, nCommand, null, 0);
         }
 
@@ -44,7 +44,7 @@ namespace uEye
         {
             uint nParam = 0;
             bEnable = false;
-            uint nCommand = 3;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ENABLE;
             uint nSizeOfParam = (uint)sizeof(uint);
             int ret = uEye.Interface.Focus.Func(m_CameraHandle, nCommand, &nParam, nSizeOfParam);
 
@@ -67,14 +67,14 @@ namespace uEye
         {
             uint nParam = 0;
             bSupported = false;
-            uint nCommand = 0;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_CAPABILITIES;
             uint nSizeOfParam = (uint)sizeof(uint);
             int ret = uEye.Interface.Focus.Func(m_CameraHandle, nCommand, &nParam, nSizeOfParam);
 
             if (ret == (int)uEye.Defines.Status.Success)
             {
                 // Only bit 0 of the reported value is tested; other set bits are ignored.
-                if ((nParam & 1u) != 0)
+                if ((nParam & (uint)uEye.Interface.Focus.Caps.FOC_CAP_AUTOFOCUS_SUPPORTED) != 0)
                 {
                     bSupported = true;
                 }
@@ -92,7 +92,7 @@ namespace uEye
         {
             uint nParam = 0;
             distance = uEye.Defines.FocusDistance.None;
-            uint nCommand = 6;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_DISTANCE;
             uint nSizeOfParam = (uint)sizeof(uint);
             int ret = uEye.Interface.Focus.Func(m_CameraHandle, nCommand, &nParam, nSizeOfParam);
 
@@ -115,7 +115,7 @@ namespace uEye
         {
             uEye.Defines.Status ret = uEye.Defines.Status.Success;
             uint nParam = 0;
-            uint nCommand = 16;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_STATUS;
             uint nSizeOfParam = (uint)sizeof(uint);
             ret = (uEye.Defines.Status)uEye.Interface.Focus.Func(m_CameraHandle, nCommand, &nParam, nSizeOfParam);
             // On failure the status output is FAILED rather than the raw value, so callers can

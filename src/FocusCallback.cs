@@ -94,7 +94,7 @@ namespace uEye
             // No context is passed; Callback ignores its context argument.
             sCallback.pContext = System.IntPtr.Zero;
 
-            uint nCommand = 58;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_SET_AUTOFOCUS_CALLBACK;
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(sCallback);
             return (uEye.Defines.Status)uEye.Interface.Focus.Func(m_CameraHandle, nCommand, &sCallback, nSizeOfParam);
         }
@@ -105,7 +105,7 @@ namespace uEye
             sCallback.pfFunc = System.IntPtr.Zero;
             sCallback.pContext = System.IntPtr.Zero;
 
-            uint nCommand = 58;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_SET_AUTOFOCUS_CALLBACK;
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(sCallback);
             return (uEye.Defines.Status)uEye.Interface.Focus.Func(m_CameraHandle, nCommand, &sCallback, nSizeOfParam);
         }

@@ -28,7 +28,7 @@ namespace uEye
         /// <returns>The status of auto focus: <see cref="Defines.Status"/>.</returns>
         public unsafe uEye.Defines.Status Set(byte hysteresis)
         {
-            uint nCommand = 55;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_SET_AUTOFOCUS_HYSTERESIS;
             // The size is 1 byte, since the hysteresis is a byte.
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(hysteresis);
             return (uEye.Defines.Status)uEye.Interface.Focus.Func(
@@ -46,7 +46,7 @@ namespace uEye
         {
             uEye.Defines.Status ret = uEye.Defines.Status.Success;
             byte nParam = 0;
-            uint nCommand = 56;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_HYSTERESIS;
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(nParam);
             ret = (uEye.Defines.Status)uEye.Interface.Focus.Func(
                 m_CameraHandle,
@@ -65,7 +65,7 @@ namespace uEye
         {
             uEye.Defines.Status ret = uEye.Defines.Status.Success;
             byte nParam = 0;
-            uint nCommand = 57;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_HYSTERESIS_DEFAULT;
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(nParam);
             ret = (uEye.Defines.Status)uEye.Interface.Focus.Func(
                 m_CameraHandle,

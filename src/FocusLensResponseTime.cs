@@ -28,7 +28,7 @@ namespace uEye
         /// <returns>The status of lens response time: <see cref="Defines.Status"/>.</returns>
         public unsafe uEye.Defines.Status Set(ushort time)
         {
-            uint nCommand = 52;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_SET_AUTOFOCUS_LENS_RESPONSE_TIME;
             // The time is sent as a 2-byte ushort in milliseconds.
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(time);
             return (uEye.Defines.Status)uEye.Interface.Focus.Func(
@@ -46,7 +46,7 @@ namespace uEye
         {
             uEye.Defines.Status ret = uEye.Defines.Status.Success;
             ushort nParam = 0;
-            uint nCommand = 53;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_LENS_RESPONSE_TIME;
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(nParam);
             ret = (uEye.Defines.Status)uEye.Interface.Focus.Func(
                 m_CameraHandle,
@@ -66,7 +66,7 @@ namespace uEye
         {
             uEye.Defines.Status ret = uEye.Defines.Status.Success;
             ushort nParam = 0;
-            uint nCommand = 54;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_LENS_RESPONSE_TIME_DEFAULT;
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(nParam);
             ret = (uEye.Defines.Status)uEye.Interface.Focus.Func(
                 m_CameraHandle,

@@ -36,7 +36,7 @@ namespace uEye
             sLimit.sMin = limit.Min;
             sLimit.sMax = limit.Max;
 
-            uint nCommand = 49;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_SET_AUTOFOCUS_LIMIT;
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(sLimit);
             return (uEye.Defines.Status)uEye.Interface.Focus.Func(
                 m_CameraHandle,
@@ -73,7 +73,7 @@ namespace uEye
             limit.Max = -1;
             uEye.Interface.Focus.Types.AUTOFOCUS_LIMIT sLimit = new uEye.Interface.Focus.Types.AUTOFOCUS_LIMIT();
 
-            uint nCommand = 50;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_LIMIT;
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(sLimit);
             int ret = uEye.Interface.Focus.Func(
                 m_CameraHandle,
@@ -125,7 +125,7 @@ namespace uEye
             limit.Max = -1;
             uEye.Interface.Focus.Types.AUTOFOCUS_LIMIT sLimit = new uEye.Interface.Focus.Types.AUTOFOCUS_LIMIT();
 
-            uint nCommand = 51;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_LIMIT_DEFAULT;
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(sLimit);
             int ret = uEye.Interface.Focus.Func(
                 m_CameraHandle,

@@ -29,7 +29,7 @@ namespace uEye
         /// <returns>The status of sensor focus: <see cref="Defines.Status"/>.</returns>
         public unsafe uEye.Defines.Status Set(uint u32Value)
         {
-            uint nCommand = 7;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_SET_MANUAL_FOCUS;
             // The value is sent as a 4-byte uint.
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(u32Value);
             return (uEye.Defines.Status)uEye.Interface.Focus.Func(
@@ -50,7 +50,7 @@ namespace uEye
             // defaults set first.
             fixed (uint* pParam = &u32Value)
             {
-                uint nCommand = 8;
+                uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_MANUAL_FOCUS;
                 uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(u32Value);
                 return (uEye.Defines.Status)uEye.Interface.Focus.Func(
                     m_CameraHandle,
@@ -79,7 +79,7 @@ namespace uEye
                 {
                     fixed (uint* pInc = &u32Inc)
                     {
-                        nCommand = 9;
+                        nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_MANUAL_FOCUS_MIN;
                         nSizeOfParam = (uint)sizeof(uint);
                         // Each step returns as soon as one fails, so the later outputs keep
                         // whatever they held before the call.
@@ -89,7 +89,7 @@ namespace uEye
                             return (uEye.Defines.Status)ret;
                         }
 
-                        nCommand = 10;
+                        nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_MANUAL_FOCUS_MAX;
                         nSizeOfParam = (uint)sizeof(uint);
                         ret = uEye.Interface.Focus.Func(m_CameraHandle, nCommand, pMax, nSizeOfParam);
                         if (ret != (int)uEye.Defines.Status.Success)
@@ -97,7 +97,7 @@ namespace uEye
                             return (uEye.Defines.Status)ret;
                         }
 
-                        nCommand = 11;
+                        nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_MANUAL_FOCUS_INC;
                         nSizeOfParam = (uint)sizeof(uint);
                         ret = uEye.Interface.Focus.Func(m_CameraHandle, nCommand, pInc, nSizeOfParam);
                         if (ret != (int)uEye.Defines.Status.Success)

@@ -31,7 +31,7 @@ namespace uEye
         {
             uEye.Defines.Status ret = uEye.Defines.Status.Success;
             uint nParam = 0;
-            uint nCommand = 39;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ONCE_SUPPORTED_PEAK_SEARCH_ALGORITHM;
             uint nSizeOfParam = (uint)sizeof(uint);
             ret = (uEye.Defines.Status)uEye.Interface.Focus.Func(
                 m_CameraHandle,
@@ -53,7 +53,7 @@ namespace uEye
         {
             // The enum is sent as a 4-byte uint.
             uint nParam = (uint)(algorithm);
-            uint nCommand = 40;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_SET_AUTOFOCUS_ONCE_PEAK_SEARCH_ALGORITHM;
             uint nSizeOfParam = (uint)sizeof(uint);
             return (uEye.Defines.Status)uEye.Interface.Focus.Func(
                 m_CameraHandle,
@@ -71,7 +71,7 @@ namespace uEye
         {
             uEye.Defines.Status ret = uEye.Defines.Status.Success;
             uint nParam = 0;
-            uint nCommand = 41;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ONCE_PEAK_SEARCH_ALGORITHM;
             uint nSizeOfParam = (uint)sizeof(uint);
             ret = (uEye.Defines.Status)uEye.Interface.Focus.Func(
                 m_CameraHandle,
@@ -92,7 +92,7 @@ namespace uEye
         {
             uEye.Defines.Status ret = uEye.Defines.Status.Success;
             uint nParam = 0;
-            uint nCommand = 42;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ONCE_PEAK_SEARCH_ALGORITHM_DEFAULT;
             uint nSizeOfParam = (uint)sizeof(uint);
             ret = (uEye.Defines.Status)uEye.Interface.Focus.Func(
                 m_CameraHandle,

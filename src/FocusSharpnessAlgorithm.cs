@@ -31,7 +31,7 @@ namespace uEye
         {
             uEye.Defines.Status ret = uEye.Defines.Status.Success;
             uint nParam = 0;
-            uint nCommand = 35;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_SUPPORTED_SHARPNESS_ALGORITHM;
             uint nSizeOfParam = (uint)sizeof(uint);
             ret = (uEye.Defines.Status)uEye.Interface.Focus.Func(
                 m_CameraHandle,
@@ -52,7 +52,7 @@ namespace uEye
         {
             // The enum is sent as a 4-byte uint.
             uint nParam = (uint)(algorithm);
-            uint nCommand = 36;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_SET_AUTOFOCUS_SHARPNESS_ALGORITHM;
             uint nSizeOfParam = (uint)sizeof(uint);
             return (uEye.Defines.Status)uEye.Interface.Focus.Func(
                 m_CameraHandle,
@@ -70,7 +70,7 @@ namespace uEye
         {
             uEye.Defines.Status ret = uEye.Defines.Status.Success;
             uint nParam = 0;
-            uint nCommand = 37;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_SHARPNESS_ALGORITHM;
             uint nSizeOfParam = (uint)sizeof(uint);
             ret = (uEye.Defines.Status)uEye.Interface.Focus.Func(
                 m_CameraHandle,
@@ -91,7 +91,7 @@ namespace uEye
         {
             uEye.Defines.Status ret = uEye.Defines.Status.Success;
             uint nParam = 0;
-            uint nCommand = 38;
+            uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_SHARPNESS_ALGORITHM_DEFAULT;
             uint nSizeOfParam = (uint)sizeof(uint);
             ret = (uEye.Defines.Status)uEye.Interface.Focus.Func(
                 m_CameraHandle,

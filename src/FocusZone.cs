@@ -50,7 +50,7 @@ namespace uEye
             ISrect.s32Width = rect.Width;
             ISrect.s32Height = rect.Height;
 
-            uint Command = 17;
+            uint Command = (uint)Interface.Focus.Command.FOC_CMD_SET_AUTOFOCUS_ZONE_AOI;
             // The size passed must match the struct the driver fills or reads, so it is taken from
             // the marshalled struct rather than written by hand.
             uint uiSize = (uint)Marshal.SizeOf(ISrect);
@@ -69,13 +69,13 @@ namespace uEye
 
             ISrect = new Interface.Types.IS_RECT();
 
-            uint Command = 18;
+            uint Command = (uint)Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ZONE_AOI;
             uint uiSize = (uint)Marshal.SizeOf(ISrect);
 
             // The struct fields are copied out only when the call returns zero; otherwise they may
             // hold nothing the driver wrote.
             int NsRet = Interface.Focus.Func(m_CameraHandle, Command, &ISrect, uiSize);
-            if (NsRet == 0)
+            if (NsRet == (int)Status.Success)
             {
                 rect.X = ISrect.s32X;
                 rect.Y = ISrect.s32Y;
@@ -98,11 +98,11 @@ namespace uEye
 
             ISrect = new Interface.Types.IS_RECT();
 
-            uint Command = 19;
+            uint Command = (uint)Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ZONE_AOI_DEFAULT;
             uint uiSize = (uint)Marshal.SizeOf(ISrect);
 
             int NsRet = Interface.Focus.Func(m_CameraHandle, Command, &ISrect, uiSize);
-            if (NsRet == 0)
+            if (NsRet == (int)Status.Success)
             {
                 rect.X = ISrect.s32X;
                 rect.Y = ISrect.s32Y;
@@ -127,25 +127,25 @@ namespace uEye
             uint uiSize = 0;
 
             Interface.Types.IS_POINT_2D ISposMin = new Interface.Types.IS_POINT_2D();
-            Command = 20;
+            Command = (uint)Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ZONE_POS_MIN;
             uiSize = (uint)Marshal.SizeOf(ISposMin);
             ret = (Status)Interface.Focus.Func(m_CameraHandle, Command, &ISposMin, uiSize);
-            if (ret != 0)
+            if (ret != Status.Success)
                 return ret;
 
             Interface.Types.IS_POINT_2D ISposMax = new Interface.Types.IS_POINT_2D();
-            Command = 21;
+            Command = (uint)Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ZONE_POS_MAX;
             uiSize = (uint)Marshal.SizeOf(ISposMax);
             ret = (Status)Interface.Focus.Func(m_CameraHandle, Command, &ISposMax, uiSize);
-            if (ret != 0)
+            if (ret != Status.Success)
                 return ret;
 
             Interface.Types.IS_POINT_2D ISposInc;
             ISposInc = new Interface.Types.IS_POINT_2D();
-            Command = 22;
+            Command = (uint)Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ZONE_POS_INC;
             uiSize = (uint)Marshal.SizeOf(ISposInc);
             ret = (Status)Interface.Focus.Func(m_CameraHandle, Command, &ISposInc, uiSize);
-            if (ret != 0)
+            if (ret != Status.Success)
                 return ret;
 
             // The ranges are filled only after all three calls succeeded, never partly.
@@ -174,25 +174,25 @@ namespace uEye
 
 
             Interface.Types.IS_SIZE_2D ISsizeMin = new Interface.Types.IS_SIZE_2D();
-            Command = 23;
+            Command = (uint)Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ZONE_SIZE_MIN;
             uiSize = (uint)Marshal.SizeOf(ISsizeMin);
             ret = (Status)Interface.Focus.Func(m_CameraHandle, Command, &ISsizeMin, uiSize);
-            if (ret != 0)
+            if (ret != Status.Success)
                 return ret;
 
             Interface.Types.IS_SIZE_2D ISsizeMax = new Interface.Types.IS_SIZE_2D();
-            Command = 24;
+            Command = (uint)Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ZONE_SIZE_MAX;
             uiSize = (uint)Marshal.SizeOf(ISsizeMax);
             ret = (Status)Interface.Focus.Func(m_CameraHandle, Command, &ISsizeMax, uiSize);
-            if (ret != 0)
+            if (ret != Status.Success)
                 return ret;
 
             Interface.Types.IS_SIZE_2D ISsizeInc;
             ISsizeInc = new Interface.Types.IS_SIZE_2D();
-            Command = 25;
+            Command = (uint)Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ZONE_SIZE_INC;
             uiSize = (uint)Marshal.SizeOf(ISsizeInc);
             ret = (Status)Interface.Focus.Func(m_CameraHandle, Command, &ISsizeInc, uiSize);
-            if (ret != 0)
+            if (ret != Status.Success)
                 return ret;
 
             rangeWidth.Minimum = ISsizeMin.s32Width;
@@ -214,13 +214,13 @@ namespace uEye
             Status ret = Status.Success;
 
             uint Count = 0;
-            uint Command = 28;
+            uint Command = (uint)Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ZONE_WEIGHT_COUNT;
             uint uiSize = (uint)Marshal.SizeOf(Count);
             ret = (Status)Interface.Focus.Func(m_CameraHandle, Command, &Count, uiSize);
             // Count() here is the LINQ extension and equals the array length; a null array throws.
             if (ret == Status.Success && Count == weight.Count())
             {
-                Command = 26;
+                Command = (uint)Interface.Focus.Command.FOC_CMD_SET_AUTOFOCUS_ZONE_WEIGHT;
                 // The byte size is the count times the size of a uint, which equals the size of an
                 // int, so 9 weights give 36 bytes.
                 uiSize = (uint)Marshal.SizeOf(Count) * Count;
@@ -251,7 +251,7 @@ namespace uEye
             weight = null;
 
             uint Count = 0;
-            uint Command = 28;
+            uint Command = (uint)Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ZONE_WEIGHT_COUNT;
             uint uiSize = (uint)Marshal.SizeOf(Count);
             ret = (Status)Interface.Focus.Func(m_CameraHandle, Command, &Count, uiSize);
             if (ret == Status.Success)
@@ -259,7 +259,7 @@ namespace uEye
                 // The array is sized from the reported count so the driver never writes past its
                 // end.
                 weight = new int[Count];
-                Command = 27;
+                Command = (uint)Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ZONE_WEIGHT;
                 uiSize = (uint)Marshal.SizeOf(Count) * Count;
 
                 // this is a work around for this issue: https://github.com/dotnet/runtime/issues/16522
@@ -287,13 +287,13 @@ namespace uEye
             weight = null;
 
             uint Count = 0;
-            uint Command = 28;
+            uint Command = (uint)Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ZONE_WEIGHT_COUNT;
             uint uiSize = (uint)Marshal.SizeOf(Count);
             ret = (Status)Interface.Focus.Func(m_CameraHandle, Command, &Count, uiSize);
             if (ret == Status.Success)
             {
                 weight = new int[Count];
-                Command = 29;
+                Command = (uint)Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ZONE_WEIGHT_DEFAULT;
                 uiSize = (uint)Marshal.SizeOf(Count) * Count;
 
                 // this is a work around for this issue: https://github.com/dotnet/runtime/issues/16522
@@ -316,14 +316,14 @@ namespace uEye
         {
             Status nRet = Status.Success;
 
-            uint sFunction = 0;
-            uint uiCommand = 0;
+            uint uiCaps = 0;
+            uint uiCommand = (uint)Interface.Focus.Command.FOC_CMD_GET_CAPABILITIES;
 
-            uint MinSize = (uint)Marshal.SizeOf(sFunction);
-            nRet = (Status)Interface.Focus.Func(m_CameraHandle, uiCommand, &sFunction, MinSize);
+            uint uiSize = (uint)Marshal.SizeOf(uiCaps);
+            nRet = (Status)Interface.Focus.Func(m_CameraHandle, uiCommand, &uiCaps, uiSize);
 
             supported = (nRet == Status.Success);
-            supported &= ((sFunction & 0x20) == 0x20);
+            supported &= ((uiCaps & (uint)Interface.Focus.Caps.FOC_CAP_AUTOFOCUS_ZONE) == (uint)Interface.Focus.Caps.FOC_CAP_AUTOFOCUS_ZONE);
 
             return nRet;
         }
@@ -335,14 +335,14 @@ namespace uEye
         {
             Status nRet = Status.Success;
 
-            uint sFunction = 0;
-            uint uiCommand = 33;
+            uint uiSupported = 0;
+            uint uiCommand = (uint)Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ZONE_ARBITRARY_AOI_SUPPORTED;
 
-            uint MinSize = (uint)Marshal.SizeOf(sFunction);
-            nRet = (Status)Interface.Focus.Func(m_CameraHandle, uiCommand, &sFunction, MinSize);
+            uint uiSize = (uint)Marshal.SizeOf(uiSupported);
+            nRet = (Status)Interface.Focus.Func(m_CameraHandle, uiCommand, &uiSupported, uiSize);
 
             supported = (nRet == Status.Success);
-            supported &= (sFunction != 0);
+            supported &= (uiSupported != 0);
 
             return nRet;
         }
@@ -354,7 +354,7 @@ namespace uEye
         public unsafe Status GetCount(out int count)
         {
             uint WeightCount = 0;
-            uint Command = 28;
+            uint Command = (uint)Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ZONE_WEIGHT_COUNT;
             uint uiSize = (uint)Marshal.SizeOf(WeightCount);
             int StatusRet = Interface.Focus.Func(m_CameraHandle, Command, &WeightCount, uiSize);
             // Convert.ToInt32 throws an overflow exception if the driver reports a count above

@@ -30,7 +30,7 @@ namespace uEye
             // driver expects.
             uint uiPresetNum = (uint)preset;
 
-            uint uiCommand = 30;
+            uint uiCommand = (uint)Interface.Focus.Command.FOC_CMD_SET_AUTOFOCUS_ZONE_AOI_PRESET;
             uint uiSize = (uint)Marshal.SizeOf(uiPresetNum);
 
             return (Status)Interface.Focus.Func(m_CameraHandle, uiCommand, &uiPresetNum, uiSize);
@@ -42,7 +42,7 @@ namespace uEye
 
             uint uiPresetNum = 0;
 
-            uint uiCommand = 31;
+            uint uiCommand = (uint)Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ZONE_AOI_PRESET;
             uint uiSize = (uint)Marshal.SizeOf(uiPresetNum);
             nRet = (Status)Interface.Focus.Func(m_CameraHandle, uiCommand, &uiPresetNum, uiSize);
 
@@ -59,7 +59,7 @@ namespace uEye
 
             uint uiPresetNum = 0;
 
-            uint uiCommand = 32;
+            uint uiCommand = (uint)Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_ZONE_AOI_PRESET_DEFAULT;
             uint uiSize = (uint)Marshal.SizeOf(uiPresetNum);
             nRet = (Status)Interface.Focus.Func(m_CameraHandle, uiCommand, &uiPresetNum, uiSize);
           

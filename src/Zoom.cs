@@ -115,18 +115,18 @@ namespace uEye
         {
             bSupported = false;
 
-            uint c = 0;
+            uint caps = 0;
 
             uint command = (uint)ApiWrapper.Command.ZOOM_CMD_GET_CAPABILITIES;
-            uint size = (uint)Marshal.SizeOf( c );
+            uint size = (uint)Marshal.SizeOf( caps );
 
-            Status ret = (Status)(ApiWrapper.Func( m_CameraHandle, command, &c, size ));
+            Status ret = (Status)(ApiWrapper.Func( m_CameraHandle, command, &caps, size ));
 
             if (ret == Status.Success)
             {
                 // Only bit 0x01 is tested. Any other capability bits the camera reports are
                 // ignored here.
-                if( (c & (uint)ApiWrapper.Caps.ZOOM_CAP_DIGITAL_ZOOM) == (uint)ApiWrapper.Caps.ZOOM_CAP_DIGITAL_ZOOM )
+                if( (caps & (uint)ApiWrapper.Caps.ZOOM_CAP_DIGITAL_ZOOM) == (uint)ApiWrapper.Caps.ZOOM_CAP_DIGITAL_ZOOM )
                 {
                     bSupported = true;
                 }
