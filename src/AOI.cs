@@ -736,8 +736,7 @@ namespace uEye
                     &sAOIRect,
                     sizeOfParam);
 
-                // Compares against 0 directly, where the other getters use Status.Success.
-                if ( s32Ret == 0 )
+                if ( s32Ret == (int)uEye.Defines.Status.Success )
                 {
                     s32PosX     = sAOIRect.s32X;
                     s32PosY     = sAOIRect.s32Y;

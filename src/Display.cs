@@ -204,15 +204,15 @@ namespace uEye
 
         {
 
-            int tmp;
+            int lastMemID;
 
             // The return codes of GetLast and Lock are not checked, so Render goes ahead with
             // whatever ID comes back.
-            this.m_CamParent.Memory.GetLast(out tmp);
+            this.m_CamParent.Memory.GetLast(out lastMemID);
 
             // The memory is locked so the driver does not overwrite it while it is drawn, and it
             // is unlocked again after rendering.
-            this.m_CamParent.Memory.Lock(tmp);
+            this.m_CamParent.Memory.Lock(lastMemID);
 
 
 
@@ -227,9 +227,9 @@ namespace uEye
 
 
             // The render status is discarded; this overload always returns Success.
-            this.m_CamParent.Display.Render(tmp, windowHandle, mode);
+            this.m_CamParent.Display.Render(lastMemID, windowHandle, mode);
 
-            this.m_CamParent.Memory.Unlock(tmp);
+            this.m_CamParent.Memory.Unlock(lastMemID);
 
             return Defines.Status.Success;
 
@@ -345,19 +345,19 @@ namespace uEye
 
         {
 
-            int tmp;
+            int lastMemID;
 
-            this.m_CamParent.Memory.GetLast(out tmp);
+            this.m_CamParent.Memory.GetLast(out lastMemID);
 
-            this.m_CamParent.Memory.Lock(tmp);
+            this.m_CamParent.Memory.Lock(lastMemID);
 
 
 
-            this.m_CamParent.Display.Render(tmp, windowHandle, mode);
+            this.m_CamParent.Display.Render(lastMemID, windowHandle, mode);
 
             // Here the unlock status is returned, not the render status, so a render failure is
             // not reported.
-            return this.m_CamParent.Memory.Unlock(tmp);
+            return this.m_CamParent.Memory.Unlock(lastMemID);
 
         }
 
@@ -377,11 +377,11 @@ namespace uEye
 
         {
 
-            int tmp;
+            int lastMemID;
 
-            this.m_CamParent.Memory.GetLast(out tmp);
+            this.m_CamParent.Memory.GetLast(out lastMemID);
 
-            this.m_CamParent.Memory.Lock(tmp);
+            this.m_CamParent.Memory.Lock(lastMemID);
 
 
 
@@ -391,9 +391,9 @@ namespace uEye
 
 
 
-            this.m_CamParent.Display.Render(tmp, windowHandle, mode);
+            this.m_CamParent.Display.Render(lastMemID, windowHandle, mode);
 
-            return this.m_CamParent.Memory.Unlock(tmp);
+            return this.m_CamParent.Memory.Unlock(lastMemID);
 
         }
 
@@ -413,11 +413,11 @@ namespace uEye
 
         {
 
-            int tmp;
+            int lastMemID;
 
-            this.m_CamParent.Memory.GetLast(out tmp);
+            this.m_CamParent.Memory.GetLast(out lastMemID);
 
-            this.m_CamParent.Memory.Lock(tmp);
+            this.m_CamParent.Memory.Lock(lastMemID);
 
             IntPtr windowHandle;
 
@@ -431,9 +431,9 @@ namespace uEye
 
             // As in the parameterless overload, the render status is ignored and Success is always
             // returned.
-            this.m_CamParent.Display.Render(tmp, windowHandle, mode);
+            this.m_CamParent.Display.Render(lastMemID, windowHandle, mode);
 
-            this.m_CamParent.Memory.Unlock(tmp);
+            this.m_CamParent.Memory.Unlock(lastMemID);
 
             return Defines.Status.Success;
 

@@ -516,7 +516,7 @@ namespace uEye
             {
                 uEye.Interface.Convert.Types.BUFFER_CONVERSION_PARAMS param = new uEye.Interface.Convert.Types.BUFFER_CONVERSION_PARAMS();
 
-                uint u32Command = 1;
+                uint u32Command = (uint)uEye.Interface.Convert.Command.IS_CONVERT_CMD_APPLY_PARAMS_AND_CONVERT_BUFFER;
                 uint u32SizeOfParam = (uint)Marshal.SizeOf(param);
 
                 // Both IDs must resolve before the native call. The first one that fails ends the

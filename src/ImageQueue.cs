@@ -56,7 +56,7 @@ namespace uEye
         }
 
         /// <summary>
-        /// Blocks until the driver hands back a filled buffer or the timeout elapses. Both pelrimex
+        /// Blocks until the driver hands back a filled buffer or the timeout elapses. Both IDs
         /// stay 0 unless a buffer was returned and looked up.
         /// </summary>
         public Status Wait(out int s32MemId, out int s32SeqId, uint timeout) 
@@ -92,7 +92,7 @@ namespace uEye
 
                         // Reports success only if both lookups found the buffer. The sequence id
                         // is locked in either case.
-                        suc = (Status)(((suc0 == Status.Success) && (suc1 == Status.Success)) ? Status.Success : Status.NoSuccess);
+                        suc = (((suc0 == Status.Success) && (suc1 == Status.Success)) ? Status.Success : Status.NoSuccess);
 
                         m_CamParent.m_MemoryManager.LockSequenceID(s32SeqId);
                     }

@@ -1077,8 +1077,8 @@ namespace uEye
                                 for (int i = 0; i < pixels; i++)
                                 {
                                     *p32 = (value & 0x3ff);
-                                    *p32 |= (Int32)((value & 0x3ff) << 10);
-                                    *p32 |= (Int32)((value & 0x3ff) << 20);
+                                    *p32 |= (value & 0x3ff) << 10;
+                                    *p32 |= (value & 0x3ff) << 20;
                                     p32++;
                                 }
                                 break;
@@ -1124,17 +1124,17 @@ namespace uEye
 
             if (m_CamParent != null)
             {
-                bool b1, b2;
-                statusRet = m_CamParent.Size.AOI.GetAbsX(out b1);
+                bool bAbsX, bAbsY;
+                statusRet = m_CamParent.Size.AOI.GetAbsX(out bAbsX);
                 if (statusRet != Defines.Status.Success) return statusRet;
-                statusRet = m_CamParent.Size.AOI.GetAbsY(out b2);
+                statusRet = m_CamParent.Size.AOI.GetAbsY(out bAbsY);
                 if (statusRet != Defines.Status.Success) return statusRet;
 
                 Rectangle rectAOI;
                 int s32ColorDepth;
                 // If absolute X or Y positioning is on, the buffer is sized to the full sensor
                 // instead of the current AOI, so that it can hold any AOI position.
-                if (b1 || b2) // Will AOI be changed at subsampling, binning, scaling? 
+                if (bAbsX || bAbsY) // Will AOI be changed at subsampling, binning, scaling? 
                 {
                     Types.SensorInfo sensorInfo;
                     statusRet = m_CamParent.Information.GetSensorInfo(out sensorInfo);

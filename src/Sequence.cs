@@ -72,9 +72,9 @@ namespace uEye
 			{
 				// The loop stops at the first failure and returns it. Buffers added before that
 				// stay in the sequence. A null or empty array returns Success.
-				foreach (int u32MemId in s32MemIdList)
+				foreach (int s32MemId in s32MemIdList)
 				{
-					status = Add(u32MemId);
+					status = Add(s32MemId);
 					if (status != Status.Success)
 						break;
 				}

@@ -35,11 +35,9 @@ namespace uEye
         /// <returns></returns>
         public unsafe Status GetSupported(out bool supported)
         {
-            // Command numbers below are passed as raw literals to the shared sequencer interface.
             Status ret;
             int s32Supported = 0;
-            // Command 5 queries support.
-            uint nCommand = 5;
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_MODE_SUPPORTED_GET;
             uint SizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(s32Supported);
             ret = uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &s32Supported, SizeOfParam);
             // If the call fails, the result reads as unsupported regardless of what the buffer
@@ -56,8 +54,8 @@ namespace uEye
         public unsafe Status SetEnable(bool enable)
         {
             int enableValue = enable ? 1 : 0;
-            // Command 1 sets the sequencer enable state; 1 means on and 0 means off.
-            uint nCommand = 1;
+            // 1 means on and 0 means off.
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_MODE_ENABLED_SET;
             uint SizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(enableValue);
             return uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &enableValue, SizeOfParam);
         }
@@ -70,12 +68,11 @@ namespace uEye
         public unsafe Status GetEnable(out bool enable)
         {
             Status ret;
-            int get = 0;
-            // Command 2 reads the enable state.
-            uint nCommand = 2;
-            uint SizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(get);
-            ret = uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &get, SizeOfParam);
-            enable = ret == Status.Success ? System.Convert.ToBoolean(get) : false;
+            int enableValue = 0;
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_MODE_ENABLED_GET;
+            uint SizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(enableValue);
+            ret = uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &enableValue, SizeOfParam);
+            enable = ret == Status.Success ? System.Convert.ToBoolean(enableValue) : false;
             return ret;
         }
 
@@ -85,8 +82,8 @@ namespace uEye
         /// <returns></returns>
         public unsafe Status Reset()
         {
-            // Command 6 takes no parameter, so it passes a null pointer with size 0.
-            uint nCommand = 6;
+            // Reset takes no parameter, so it passes a null pointer with size 0.
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_RESET;
             return uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, null, 0);
         }
 
@@ -101,19 +98,19 @@ namespace uEye
             Status ret = Status.NoSuccess;
             supportedTriggerSources = new List<SequencerTriggerSource>();
 
-            int Temp = 0;
-            uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(Temp);
-            // Command 31 returns a bitmask of supported trigger sources.
-            uint nCommand = 31;
-            ret = uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &Temp, nSizeOfParam);
+            int triggerSourceMask = 0;
+            uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(triggerSourceMask);
+            // The query returns a bitmask of supported trigger sources.
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_TRIGGER_SOURCE_SUPPORTED_GET;
+            ret = uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &triggerSourceMask, nSizeOfParam);
             // On failure the returned list is empty, not null.
-            if ((int)ret != 0) return ret;
+            if (ret != Status.Success) return ret;
 
             foreach (SequencerTriggerSource t in EnumTriggerSources)
             {
                 // A source counts as supported only when all of its bits are set. An enum member
                 // with value 0 would therefore always match.
-                if ((Temp & (int)t) == (int)t)
+                if ((triggerSourceMask & (int)t) == (int)t)
                 {
                     supportedTriggerSources.Add(t);
                 }

@@ -45,8 +45,7 @@ namespace uEye
         {
             int nEnable = enabled ? 1 : 0;
             uint Size = (uint)System.Runtime.InteropServices.Marshal.SizeOf(nEnable);
-            // Command 3 sets the configuration mode; command 4 reads it.
-            uint nCommand = 3;
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_CONFIGURATION_ENABLED_SET;
             return uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &nEnable, Size);
         }
 
@@ -58,7 +57,7 @@ namespace uEye
         {
             int nEnable = 0;
             uint Size = (uint)System.Runtime.InteropServices.Marshal.SizeOf(nEnable);
-            uint nCommand = 4;
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_CONFIGURATION_ENABLED_GET;
             uEye.Defines.Status status = uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &nEnable, Size);
             // Only exactly 1 counts as enabled. The value is read even when the call fails, and
             // then it stays 0.
@@ -77,14 +76,13 @@ namespace uEye
             if (path.Length > 0)
             {
                 // fixed pins the UTF-16 string so the driver can read it in place.
-                fixed (char* pbuttonValue = path)
+                fixed (char* pPath = path)
                 {
                     // The size is in bytes, at 2 per char, and excludes the terminator. For
                     // example, "a.ini" gives 10.
                     uint Size = (uint)path.Length * 2;
-                    // Command 7 loads a configuration; command 8 saves one.
-                    uint nCommand = 7;
-                    return uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, pbuttonValue, Size);
+                    uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_LOAD_CONFIGURATION;
+                    return uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, pPath, Size);
                 }
             }
             return uEye.Defines.Status.InvalidParameter;
@@ -98,11 +96,11 @@ namespace uEye
         {
             if (path.Length > 0)
             {
-                fixed (char* pbuttonValue = path)
+                fixed (char* pPath = path)
                 {
                     uint Size = (uint)path.Length * 2;
-                    uint nCommand = 8;
-                    return uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, pbuttonValue, Size);
+                    uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_SAVE_CONFIGURATION;
+                    return uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, pPath, Size);
                 }
             }
             return uEye.Defines.Status.InvalidParameter;

@@ -33,8 +33,8 @@ namespace uEye
             // The value is widened to a 64-bit long, so the driver receives an 8-byte parameter.
             long nFeature = (int)feature;
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(nFeature);
-            // Command 20 selects a feature. Later value and enable calls act on this selection.
-            uint nCommand = 20;
+            // Later value and enable calls act on this selection.
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_FEATURE_SELECT_SET;
             return uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &nFeature, nSizeOfParam);
         }
 
@@ -46,7 +46,7 @@ namespace uEye
         {
             long nFeature = 0;
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(nFeature);
-            uint nCommand = 21;
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_FEATURE_SELECT_GET;
 
             uEye.Defines.Status status = uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &nFeature, nSizeOfParam);
             // The feature is copied out even when the call fails.
@@ -81,8 +81,7 @@ namespace uEye
         {
             int nEnabled = enabled ? 1 : 0;
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(nEnabled);
-            // Command 22 enables or disables the selected feature; command 23 reads it.
-            uint nCommand = 22;
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_FEATURE_ENABLED_SET;
             return uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &nEnabled, nSizeOfParam);
         }
 
@@ -111,7 +110,7 @@ namespace uEye
         {
             int nEnabled = 0;
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(nEnabled);
-            uint nCommand = 23;
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_FEATURE_ENABLED_GET;
             uEye.Defines.Status status = uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &nEnabled, nSizeOfParam);
             enabled = nEnabled == 1;
             return status;
@@ -126,14 +125,14 @@ namespace uEye
         {
             long nSupported = 0;
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(nSupported);
-            uint nCommand = 24;
-            // Command 24 returns an 8-byte support mask for all features. The feature argument is
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_FEATURE_SUPPORTED_GET;
+            // The query returns an 8-byte support mask for all features. The feature argument is
             // only used to test the bits.
             uEye.Defines.Status status = uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &nSupported, nSizeOfParam);
 
-            int uFeature = (int)feature;
+            int nFeature = (int)feature;
             // The mask is tested even when the call fails, and it stays 0 then.
-            supported = (nSupported & uFeature) == uFeature;
+            supported = (nSupported & nFeature) == nFeature;
             return status;
         }
 
@@ -144,7 +143,7 @@ namespace uEye
         public Status GetSupportedAll(out System.Collections.Generic.List<uEye.Defines.SequencerFeature> supportedFeatures)
         {
             var arrFeatures = Enum.GetValues(typeof(uEye.Defines.SequencerFeature));
-            bool chanSupported;
+            bool featureSupported;
             Status status = Status.NoSuccess;
 
             supportedFeatures = new System.Collections.Generic.List<uEye.Defines.SequencerFeature>();
@@ -153,9 +152,9 @@ namespace uEye
             // failure and returns that status along with any partial list.
             foreach (uEye.Defines.SequencerFeature t in arrFeatures)
             {
-                status = GetSupported(t, out chanSupported);
+                status = GetSupported(t, out featureSupported);
                 if (status != Status.Success) break;
-                if (chanSupported) supportedFeatures.Add(t);
+                if (featureSupported) supportedFeatures.Add(t);
             }
             return status;
         }
@@ -185,11 +184,11 @@ namespace uEye
             // Marshal.SizeOf requires T to be a blittable or marshalable type. The buffer is sized
             // to T and filled by the driver.
             uint nSizeOfParam = (uint) System.Runtime.InteropServices.Marshal.SizeOf(typeof(T));
-            uint nCommand = 25;
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_FEATURE_VALUE_GET;
 
             IntPtr ptrParam = System.Runtime.InteropServices.Marshal.AllocHGlobal((int)nSizeOfParam);
-            // Command 25 reads the value of the selected feature into unmanaged memory.
-            uEye.Defines.Status nRet = uEye.Interface.Sequencer.Func(m_CameraHandle, (uint)nCommand, ptrParam.ToPointer(), nSizeOfParam);
+            // The value of the selected feature is read into unmanaged memory.
+            uEye.Defines.Status nRet = uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, ptrParam.ToPointer(), nSizeOfParam);
 
             // The value is unpacked even when the call failed, so it may be read from memory the
             // driver never wrote. An exception here would skip FreeHGlobal.

@@ -27,8 +27,8 @@ namespace uEye
         /// </summary>
         public unsafe uEye.Defines.Status SaveSelected()
         {
-            // Command 10 takes no parameter.
-            uint nCommand = 10;
+            // Saving takes no parameter.
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_SET_SAVE;
             return uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, null, 0);
         }
 
@@ -41,7 +41,7 @@ namespace uEye
             uint SizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(Id);
             // Id is a by-value parameter on the stack, so it can be passed by address without
             // fixed.
-            uint nCommand = 11;
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_SET_START_SET;
             return uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &Id, SizeOfParam);
         }
 
@@ -53,7 +53,7 @@ namespace uEye
         {
             int nId = 0;
             uint SizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(nId);
-            uint nCommand = 12;
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_SET_START_GET;
             uEye.Defines.Status nRet = uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &nId, SizeOfParam);
             Id = nId;
             return nRet;
@@ -66,8 +66,7 @@ namespace uEye
         public unsafe uEye.Defines.Status SetSelected(int selectedSet)
         {
             uint SizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(selectedSet);
-            // Command 13 selects the working set; command 14 reads it.
-            uint nCommand = 13;
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_SET_SELECT_SET;
             return uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &selectedSet, SizeOfParam);
         }
 
@@ -79,7 +78,7 @@ namespace uEye
         {
             int nSelected = 0;
             uint SizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(nSelected);
-            uint nCommand = 14;
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_SET_SELECT_GET;
             uEye.Defines.Status nRet = uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &nSelected, SizeOfParam);
             selectedSet = nSelected;
             return nRet;
@@ -100,8 +99,8 @@ namespace uEye
             sequencerPath.u32TriggerSource = (uint)path.TriggerSource;
 
             uint SizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(sequencerPath);
-            // Command 15 stores a path; pathIndex identifies it within the selected set.
-            uint nCommand = 15;
+            // pathIndex identifies the path within the selected set.
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_SET_PATH_SET;
             return uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &sequencerPath, SizeOfParam);
         }
 
@@ -145,7 +144,7 @@ namespace uEye
             // input.
             sequencerPath.u32PathIndex = pathIndex;
             uint SizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(sequencerPath);
-            uint nCommand = 16;
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_SET_PATH_GET;
             Status ret = uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &sequencerPath, SizeOfParam);
             if (ret == Status.Success)
             {
@@ -166,9 +165,7 @@ namespace uEye
             uint nMax = 0;
             // A fixed 4 bytes, the size of a uint.
             uint SizeOfParam = 4;
-            // Command 17 queries the maximum number of sets; command 30 below queries the maximum
-            // number of paths.
-            uint nCommand = 17;
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_SET_MAX_COUNT_GET;
             Status nRet = uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &nMax, SizeOfParam);
             max = nMax;
             return nRet;
@@ -182,7 +179,7 @@ namespace uEye
         {
             uint nMax = 0;
             uint SizeOfParam = 4;
-            uint nCommand = 30;
+            uint nCommand = (uint)uEye.Interface.Sequencer.Command.IS_SEQUENCER_PATH_MAX_COUNT_GET;
             Status nRet = uEye.Interface.Sequencer.Func(m_CameraHandle, nCommand, &nMax, SizeOfParam);
             max = nMax;
             return nRet;

@@ -75,7 +75,7 @@ namespace uEye
                             command = (uint)ApiWrapper.Command.SHARPNESS_CMD_GET_MIN_VALUE;
                             size = (uint)Marshal.SizeOf(min);
                             retVal = (Status)ApiWrapper.Func(m_CameraHandle, command, pMin, size);
-                            if (retVal != 0)
+                            if (retVal != Status.SUCCESS)
                             {
                                 return retVal;
                             }
@@ -83,7 +83,7 @@ namespace uEye
                             command = (uint)ApiWrapper.Command.SHARPNESS_CMD_GET_MAX_VALUE;
                             size = (uint)Marshal.SizeOf(max);
                             retVal = (Status)ApiWrapper.Func(m_CameraHandle, command, pMax, size);
-                            if (retVal != 0)
+                            if (retVal != Status.SUCCESS)
                             {
                                 return retVal;
                             }
@@ -91,7 +91,7 @@ namespace uEye
                             command = (uint)ApiWrapper.Command.SHARPNESS_CMD_GET_INCREMENT;
                             size = (uint)Marshal.SizeOf(inc);
                             retVal = (Status)ApiWrapper.Func(m_CameraHandle, command, pInc, size);
-                            if (retVal != 0)
+                            if (retVal != Status.SUCCESS)
                             {
                                 return retVal;
                             }

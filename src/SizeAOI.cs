@@ -395,21 +395,21 @@ namespace uEye
             u32Command = ApiWrapper.Command.IS_AOI_IMAGE_GET_SIZE_MIN;
             // The results of the minimum and maximum queries are not returned; if either fails,
             // its values stay zero while the method can still report Success.
-            if (ApiWrapper.Func((int)m_CameraHandle, (uint)u32Command, &size, u32SizeOfParam) == (int)Status.Success)
+            if (ApiWrapper.Func(m_CameraHandle, (uint)u32Command, &size, u32SizeOfParam) == (int)Status.Success)
             {
                 s32MinWidth = size.s32Width;
                 s32MinHeight = size.s32Height;
             }
 
             u32Command = ApiWrapper.Command.IS_AOI_IMAGE_GET_SIZE_MAX;
-            if (ApiWrapper.Func((int)m_CameraHandle, (uint)u32Command, &size, u32SizeOfParam) == (int)Status.Success)
+            if (ApiWrapper.Func(m_CameraHandle, (uint)u32Command, &size, u32SizeOfParam) == (int)Status.Success)
             {
                 s32MaxWidth = size.s32Width;
                 s32MaxHeight = size.s32Height;
             }
 
             u32Command = ApiWrapper.Command.IS_AOI_IMAGE_GET_SIZE_INC;
-            tmpret = ApiWrapper.Func((int)m_CameraHandle, (uint)u32Command, &size, u32SizeOfParam);
+            tmpret = ApiWrapper.Func(m_CameraHandle, (uint)u32Command, &size, u32SizeOfParam);
             if (tmpret == (int)Status.Success)
             {
                 s32IncWidth = size.s32Width;
@@ -498,7 +498,7 @@ namespace uEye
 
             var retVal = Get(out s32PosX, out s32PosY, out s32Width, out s32Height);
 
-            if ((Status)retVal == Status.Success)
+            if (retVal == Status.Success)
             {
                 rect.X = s32PosX;
                 rect.Y = s32PosY;
@@ -527,44 +527,44 @@ namespace uEye
             ApiWrapper.Command u32Command;
 
             // One point struct is reused for the minimum, maximum and step queries in turn.
-            var size = new ApiWrapper.Types.IS_POINT_2D();
+            var pos = new ApiWrapper.Types.IS_POINT_2D();
             s32MinPosX = s32MinPosY = s32MaxPosX = s32MaxPosY = s32IncPosX = s32IncPosY = 0;
 
             // Convert.ToUInt32 would throw on a negative size; a struct size is never negative, so
             // this gives the same result as a cast.
-            var u32SizeOfParam = System.Convert.ToUInt32(Marshal.SizeOf(size));
+            var u32SizeOfParam = System.Convert.ToUInt32(Marshal.SizeOf(pos));
 
             // The queries run in order and stop at the first failure; all outputs are then reset
             // to zero, so no partial range is returned.
             u32Command = ApiWrapper.Command.IS_AOI_IMAGE_GET_POS_MIN;
-            tmpret = ApiWrapper.Func((int)m_CameraHandle, (uint)u32Command, &size, u32SizeOfParam);
+            tmpret = ApiWrapper.Func(m_CameraHandle, (uint)u32Command, &pos, u32SizeOfParam);
             if (tmpret != (int)Status.Success)
             {
                 s32MinPosX = s32MinPosY = s32MaxPosX = s32MaxPosY = s32IncPosX = s32IncPosY = 0;
                 return (Status)tmpret;
             }
-            s32MinPosX = size.s32X;
-            s32MinPosY = size.s32Y;
+            s32MinPosX = pos.s32X;
+            s32MinPosY = pos.s32Y;
 
             u32Command = ApiWrapper.Command.IS_AOI_IMAGE_GET_POS_MAX;
-            tmpret = ApiWrapper.Func((int)m_CameraHandle, (uint)u32Command, &size, u32SizeOfParam);
+            tmpret = ApiWrapper.Func(m_CameraHandle, (uint)u32Command, &pos, u32SizeOfParam);
             if (tmpret != (int)Status.Success)
             {
                 s32MinPosX = s32MinPosY = s32MaxPosX = s32MaxPosY = s32IncPosX = s32IncPosY = 0;
                 return (Status)tmpret;
             }
-            s32MaxPosX = size.s32X;
-            s32MaxPosY = size.s32Y;
+            s32MaxPosX = pos.s32X;
+            s32MaxPosY = pos.s32Y;
 
             u32Command = ApiWrapper.Command.IS_AOI_IMAGE_GET_POS_INC;
-            tmpret = ApiWrapper.Func((int)m_CameraHandle, (uint)u32Command, &size, u32SizeOfParam);
+            tmpret = ApiWrapper.Func(m_CameraHandle, (uint)u32Command, &pos, u32SizeOfParam);
             if (tmpret != (int)Status.Success)
             {
                 s32MinPosX = s32MinPosY = s32MaxPosX = s32MaxPosY = s32IncPosX = s32IncPosY = 0;
                 return (Status)tmpret;
             }
-            s32IncPosX = size.s32X;
-            s32IncPosY = size.s32Y;
+            s32IncPosX = pos.s32X;
+            s32IncPosY = pos.s32Y;
 
             // Every query has succeeded by this point, so this always returns Success.
             return (Status)tmpret;
@@ -605,20 +605,20 @@ namespace uEye
         /// <returns>Status code.</returns>
         unsafe public Status GetPosFastSupported(out Boolean bSupported)
         {
-            int tmp = 0;
+            int s32Supported = 0;
             bSupported = false;
 
             var u32Command = ApiWrapper.Command.IS_AOI_IMAGE_SET_POS_FAST_SUPPORTED;
 
-            var size = Marshal.SizeOf(tmp);
+            var size = Marshal.SizeOf(s32Supported);
             var u32SizeOfParam = (uint)size;
 
-            var ret = ApiWrapper.Func(m_CameraHandle, (uint)u32Command, &tmp, u32SizeOfParam);
+            var ret = ApiWrapper.Func(m_CameraHandle, (uint)u32Command, &s32Supported, u32SizeOfParam);
             if (ret == (int)Status.Success)
             {
                 // Only exactly 1 counts as supported; any other value, including other non-zero
                 // values, gives false.
-                bSupported = (tmp == 1 ? 1 : 0) == 0 ? false : true;
+                bSupported = (s32Supported == 1 ? 1 : 0) == 0 ? false : true;
             }
 
             return (Status)ret;
@@ -647,20 +647,20 @@ namespace uEye
         {
             // The camera writes a flag word here; the method checks only whether it equals the
             // absolute-position flag.
-            uint passed = 0;
+            uint posFlags = 0;
             bAbsPosX = false;
 
             var u32Command = ApiWrapper.Command.IS_AOI_IMAGE_GET_POS_X_ABS;
 
-            var size = Marshal.SizeOf(passed);
+            var size = Marshal.SizeOf(posFlags);
             var u32SizeOfParam = (uint)size;
 
-            var ret = ApiWrapper.Func(m_CameraHandle, (uint)u32Command, &passed, u32SizeOfParam);
+            var ret = ApiWrapper.Func(m_CameraHandle, (uint)u32Command, &posFlags, u32SizeOfParam);
             if (ret == (int)Status.Success)
             {
                 // Equality, not a bit test: a value that has the absolute bit set along with other
                 // bits reads as false.
-                if ((ApiWrapper.Command)passed == ApiWrapper.Command.IS_AOI_IMAGE_POS_ABSOLUTE)
+                if ((ApiWrapper.Command)posFlags == ApiWrapper.Command.IS_AOI_IMAGE_POS_ABSOLUTE)
                 { bAbsPosX = true; }
             }
 
@@ -676,20 +676,20 @@ namespace uEye
         /// <returns>Status code.</returns>
         unsafe public Status GetAbsY(out Boolean bAbsPosY)
         {
-            uint passed = 0;
+            uint posFlags = 0;
             bAbsPosY = false;
 
             var u32Command = ApiWrapper.Command.IS_AOI_IMAGE_GET_POS_Y_ABS;
 
-            var size = Marshal.SizeOf(passed);
+            var size = Marshal.SizeOf(posFlags);
             var u32SizeOfParam = (uint)size;
 
-            var ret = ApiWrapper.Func(m_CameraHandle, (uint)u32Command, &passed, u32SizeOfParam);
+            var ret = ApiWrapper.Func(m_CameraHandle, (uint)u32Command, &posFlags, u32SizeOfParam);
             if (ret == (int)Status.Success)
             {
                 // The same equality rule as GetAbsX: any extra bit set in the reported value reads
                 // as false.
-                if ((ApiWrapper.Command)passed == ApiWrapper.Command.IS_AOI_IMAGE_POS_ABSOLUTE)
+                if ((ApiWrapper.Command)posFlags == ApiWrapper.Command.IS_AOI_IMAGE_POS_ABSOLUTE)
                 { bAbsPosY = true; }
             }
 
@@ -743,7 +743,7 @@ namespace uEye
 
             var retVal = GetOriginal(out s32PosX, out s32PosY, out s32Width, out s32Height);
 
-            if ((Status)retVal == Status.Success)
+            if (retVal == Status.Success)
             {
                 rect.X = s32PosX;
                 rect.Y = s32PosY;
@@ -800,7 +800,7 @@ namespace uEye
 
             var retVal = GetAutoBrightness(out s32PosX, out s32PosY, out s32Width, out s32Height);
 
-            if ((Status)retVal == Status.Success)
+            if (retVal == Status.Success)
             {
                 rect.X = s32PosX;
                 rect.Y = s32PosY;
@@ -856,7 +856,7 @@ namespace uEye
 
             var retVal = GetWhiteBalance(out s32PosX, out s32PosY, out s32Width, out s32Height);
 
-            if ((Status)retVal == Status.Success)
+            if (retVal == Status.Success)
             {
                 rect.X = s32PosX;
                 rect.Y = s32PosY;

@@ -232,7 +232,7 @@ namespace uEye
             var size = Marshal.SizeOf(aoiSeq);
             var u32SizeOfParam = (uint)size;
 
-            var ret = ApiWrapper.Func((int)m_CameraHandle, (uint)u32Command, &aoiSeq, u32SizeOfParam);
+            var ret = ApiWrapper.Func(m_CameraHandle, (uint)u32Command, &aoiSeq, u32SizeOfParam);
             if (ret == (int)Defines.Status.Success)
             {
                 parameter.Exposure = aoiSeq.f64Exposure;
@@ -263,14 +263,14 @@ namespace uEye
 
             // The mode is copied into a local int so that its address can be passed; the native
             // side takes a pointer to a 4-byte value.
-            var tmp = (int)mode;
+            var s32Mode = (int)mode;
 
             u32Command = ApiWrapper.Command.IS_AOI_SEQUENCE_SET_ENABLE;
 
-            var size = Marshal.SizeOf(tmp);
+            var size = Marshal.SizeOf(s32Mode);
             var u32SizeOfParam = (uint)size;
 
-            return (Status)ApiWrapper.Func((int)m_CameraHandle, (uint)u32Command, &tmp, u32SizeOfParam);
+            return (Status)ApiWrapper.Func(m_CameraHandle, (uint)u32Command, &s32Mode, u32SizeOfParam);
         }
 
         /// <summary>
@@ -287,18 +287,18 @@ namespace uEye
             // index, value 0, so it cannot be told apart from a real answer without checking the
             // status.
             mode = AOISequenceMode.IndexAoi_1;
-            var tmp = 0;
+            var s32Supported = 0;
 
             u32Command = ApiWrapper.Command.IS_AOI_SEQUENCE_GET_SUPPORTED;
 
-            var size = Marshal.SizeOf(tmp);
+            var size = Marshal.SizeOf(s32Supported);
             var u32SizeOfParam = (uint)size;
-            var retval = ApiWrapper.Func((int)m_CameraHandle, (uint)u32Command, &tmp, u32SizeOfParam);
+            var retval = ApiWrapper.Func(m_CameraHandle, (uint)u32Command, &s32Supported, u32SizeOfParam);
             if(retval == (int)Defines.Status.Success)
             {
                 // The returned value can combine several index bits, so it is cast as it stands
                 // and not checked against a single named mode.
-                mode = (AOISequenceMode)tmp;
+                mode = (AOISequenceMode)s32Supported;
             }
 
             return (Status)retval;
@@ -317,17 +317,17 @@ namespace uEye
             // This default is also returned on failure and matches the first index, so callers
             // must check the returned status.
             mode = AOISequenceMode.IndexAoi_1;
-            var tmp = 0;
+            var s32Enabled = 0;
 
             u32Command = ApiWrapper.Command.IS_AOI_SEQUENCE_GET_ENABLE;
 
-            var size = Marshal.SizeOf(tmp);
+            var size = Marshal.SizeOf(s32Enabled);
             var u32SizeOfParam = (uint)size;
-            var retval = ApiWrapper.Func((int)m_CameraHandle, (uint)u32Command, &tmp, u32SizeOfParam);
+            var retval = ApiWrapper.Func(m_CameraHandle, (uint)u32Command, &s32Enabled, u32SizeOfParam);
 
             if(retval == (int)Defines.Status.Success)
             {
-                mode = (AOISequenceMode)tmp;
+                mode = (AOISequenceMode)s32Enabled;
             }
 
             return (Status)retval;

@@ -70,7 +70,7 @@ namespace uEye
                     // and 88 reserved bytes: 28 + 64 + 8 + 88 = 188, leaving the stride read here
                     // short of 192 by 4 bytes.
                     const int nFormatInfoStructSize = 192;
-                    uint nCommand = (int)ApiWrapper.Command.IMGFRMT_CMD_GET_LIST;
+                    uint nCommand = (uint)ApiWrapper.Command.IMGFRMT_CMD_GET_LIST;
                     // For example, 3 formats need 24 + 3 * 192 = 600 bytes.
                     uint nSizeOfParam = System.Convert.ToUInt32(nHeaderSize + System.Convert.ToInt32(nNumFormats * nFormatInfoStructSize));
 
@@ -179,17 +179,16 @@ namespace uEye
         /// <returns></returns>
         public unsafe Defines.Status GetArbitraryAOISupported(out bool bSupported)
         {
-            UInt32 pSupported = 0;
+            UInt32 u32Supported = 0;
             uint u32Size = 4;
-            // Matches IMGFRMT_CMD_GET_ARBITRARY_AOI_SUPPORTED in the command enum.
-            uint u32Command = 4;                  // GET_ARBITRARY_AOI_SUPPORTED
+            uint u32Command = (uint)ApiWrapper.Command.IMGFRMT_CMD_GET_ARBITRARY_AOI_SUPPORTED;
 
             // Calling the unmanaged code with the given variable (wiould be set by the API call)
             bSupported = false;
-            int nRet = ApiWrapper.ImageFormat(m_CameraHandle, u32Command, &pSupported, u32Size);
+            int nRet = ApiWrapper.ImageFormat(m_CameraHandle, u32Command, &u32Supported, u32Size);
 
             // No error and value of "1" the arbitray aoi is supported...
-            if ((nRet == 0) && (pSupported == 1))
+            if ((nRet == 0) && (u32Supported == 1))
             {
                 bSupported = true;
             }

@@ -119,7 +119,7 @@ namespace uEye
                 mem.GetSize( s32ImageID, out rectImage);
 
                 // Clears bit 0x4000 of the colour mode before passing the size and format.
-                ret = m_VideoHandle.SetImageSize( s32VideoID, cm & ~(ColorMode)0x4000, rectImage.Width, rectImage.Height );
+                ret = m_VideoHandle.SetImageSize( s32VideoID, cm & ~ColorMode.PreferPackedSourceFormat, rectImage.Width, rectImage.Height );
                 
                 // Quality 0 means not set, so Start falls back to 75.
                 int s32CurQuality = ( m_s32VideoQuality != 0 ) ? m_s32VideoQuality : 75;
