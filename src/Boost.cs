@@ -30,9 +30,8 @@ namespace uEye
     public Defines.Status SetEnable(bool bEnable)
     {
       Int32 statRet = 0;
-      Int32 nEnable = bEnable ? 1 : 0;
+      Int32 nEnable = bEnable ? (Int32)ApiWrapper.Command.IS_SET_GAINBOOST_ON : (Int32)ApiWrapper.Command.IS_SET_GAINBOOST_OFF;
 
-      // The driver receives 1 for on and 0 for off, matching the on and off command values.
       statRet = ApiWrapper.GainBoost( m_CameraHandle, nEnable );
 
       return (Defines.Status)statRet;

@@ -37,7 +37,7 @@ namespace uEye
             // ORing in IS_CCOR_FACTOR (0x100) tells the driver to read the factor through the
             // pointer as well. For example, normal mode 0x1 is sent as 0x101. f64Factor is a value
             // parameter on the stack, so its address can be taken without fixed.
-            return (Defines.Status)(ApiWrapper.SetColorCorrection(m_CameraHandle, System.Convert.ToInt32(correctionMode) | (int)ApiWrapper.Command.IS_CCOR_FACTOR, (double*)&f64Factor));
+            return (Defines.Status)(ApiWrapper.SetColorCorrection(m_CameraHandle, System.Convert.ToInt32(correctionMode) | (int)ApiWrapper.Command.IS_CCOR_FACTOR, &f64Factor));
         }
 
         /// <summary>

@@ -65,19 +65,19 @@ namespace uEye
             unsafe public static int GetColorDepth(int s32CamHandle, out int s32Color, out int s32ColorMode)
             {
                 int retVal = 0;
-                int pS32Mode;
+                int pS32Color;
                 int pS32ColorMode;
                 bool isX64 = (IntPtr.Size == 8);       // determine if process is x64
                 if (isX64)                             // Check the process (64bit or 32bit)
                 {
-                    retVal = GetColorDepth_64(s32CamHandle, &pS32Mode, &pS32ColorMode);
+                    retVal = GetColorDepth_64(s32CamHandle, &pS32Color, &pS32ColorMode);
                 }
                 else
                 {
-                    retVal = GetColorDepth_32(s32CamHandle, &pS32Mode, &pS32ColorMode);
+                    retVal = GetColorDepth_32(s32CamHandle, &pS32Color, &pS32ColorMode);
                 }
 
-                s32Color = pS32Mode;
+                s32Color = pS32Color;
                 s32ColorMode = pS32ColorMode;
 
                 return retVal;

@@ -353,9 +353,9 @@ namespace uEye
             Defines.Status retVal = Defines.Status.Success;
             // temp starts at 0 and is read only when the driver reports success.
             var temp = (UInt32)0;
-            var retC = (int)ApiWrapper.Command.COLOR_TEMPERATURE_CMD_GET_LENS_SHADING_MODEL;
+            var cmd = (int)ApiWrapper.Command.COLOR_TEMPERATURE_CMD_GET_LENS_SHADING_MODEL;
             var size = (uint)(Marshal.SizeOf(temp));
-            retVal = (Defines.Status)(ApiWrapper.ColorTemperature(this.m_CameraHandle, (uint)retC, &temp, size));
+            retVal = (Defines.Status)(ApiWrapper.ColorTemperature(this.m_CameraHandle, (uint)cmd, &temp, size));
             // On failure the model is reported as 0, which matches none of the LSC model bits.
             modelMode = retVal == Defines.Status.Success ? (Defines.ColorTemperatureLscMode)temp : 0;
 
@@ -373,9 +373,9 @@ namespace uEye
             // Assigned before the call so that the out parameter is set on every path.
             modelMode = 0;
             var temp = (UInt32)0;
-            var retC = (int)ApiWrapper.Command.COLOR_TEMPERATURE_CMD_GET_LENS_SHADING_MODEL_SUPPORTED;
+            var cmd = (int)ApiWrapper.Command.COLOR_TEMPERATURE_CMD_GET_LENS_SHADING_MODEL_SUPPORTED;
             var size = (uint)(Marshal.SizeOf(temp));
-            retVal = (Defines.Status)(ApiWrapper.ColorTemperature(this.m_CameraHandle, (uint)retC, &temp, size));
+            retVal = (Defines.Status)(ApiWrapper.ColorTemperature(this.m_CameraHandle, (uint)cmd, &temp, size));
             // The supported value is a bit mask and may name several models. For example, 0x3
             // means AGL and TL84 (0x1 | 0x2).
             modelMode = retVal == Defines.Status.Success ? (Defines.ColorTemperatureLscMode)temp : 0;
@@ -393,9 +393,9 @@ namespace uEye
             Defines.Status retVal = Defines.Status.Success;
             modelMode = 0;
             var temp = (UInt32)0;
-            var retC = (int)ApiWrapper.Command.COLOR_TEMPERATURE_CMD_GET_LENS_SHADING_MODEL_DEFAULT;
+            var cmd = (int)ApiWrapper.Command.COLOR_TEMPERATURE_CMD_GET_LENS_SHADING_MODEL_DEFAULT;
             var size = (uint)(Marshal.SizeOf(temp));
-            retVal = (Defines.Status)(ApiWrapper.ColorTemperature(this.m_CameraHandle, (uint)retC, &temp, size));
+            retVal = (Defines.Status)(ApiWrapper.ColorTemperature(this.m_CameraHandle, (uint)cmd, &temp, size));
             // On failure the default is reported as 0, which matches none of the LSC model bits.
             modelMode = retVal == Defines.Status.Success ? (Defines.ColorTemperatureLscMode)temp : 0;
 
@@ -543,9 +543,9 @@ namespace uEye
             // none of the RGB model bits.
             modelMode = 0;
             var temp = (UInt32)0;
-            var retC = (int)ApiWrapper.Command.COLOR_TEMPERATURE_CMD_GET_RGB_COLOR_MODEL;
+            var cmd = (int)ApiWrapper.Command.COLOR_TEMPERATURE_CMD_GET_RGB_COLOR_MODEL;
             var size = (uint)(Marshal.SizeOf(temp));
-            int retVal = ApiWrapper.ColorTemperature(this.m_CameraHandle, (uint)retC, &temp, size);
+            int retVal = ApiWrapper.ColorTemperature(this.m_CameraHandle, (uint)cmd, &temp, size);
             if (retVal == (int)Defines.Status.Success)
             {
                 modelMode = (Defines.ColorTemperatureRgbMode)temp;
@@ -563,11 +563,11 @@ namespace uEye
         {
             modelMode = 0;
             var temp = (UInt32)0;
-            var retC = (int)ApiWrapper.Command.COLOR_TEMPERATURE_CMD_GET_SUPPORTED_RGB_COLOR_MODELS;
+            var cmd = (int)ApiWrapper.Command.COLOR_TEMPERATURE_CMD_GET_SUPPORTED_RGB_COLOR_MODELS;
             var size = (uint)(Marshal.SizeOf(temp));
             // The result is a bit mask. For example, 0x12 means SRGB_D65 and ADOBE_RGB_D65 (0x2 |
             // 0x10).
-            int retVal = ApiWrapper.ColorTemperature(this.m_CameraHandle, (uint)retC, &temp, size);
+            int retVal = ApiWrapper.ColorTemperature(this.m_CameraHandle, (uint)cmd, &temp, size);
             if (retVal == (int)Defines.Status.Success)
             {
                 modelMode = (Defines.ColorTemperatureRgbMode)temp;
@@ -585,10 +585,10 @@ namespace uEye
         {
             modelMode = 0;
             var temp = (UInt32)0;
-            var retC = (int)ApiWrapper.Command.COLOR_TEMPERATURE_CMD_GET_RGB_COLOR_MODEL_DEFAULT;
+            var cmd = (int)ApiWrapper.Command.COLOR_TEMPERATURE_CMD_GET_RGB_COLOR_MODEL_DEFAULT;
             var size = (uint)(Marshal.SizeOf(temp));
             // Only a successful call overwrites the 0 written into modelMode above.
-            int retVal = ApiWrapper.ColorTemperature(this.m_CameraHandle, (uint)retC, &temp, size);
+            int retVal = ApiWrapper.ColorTemperature(this.m_CameraHandle, (uint)cmd, &temp, size);
             if (retVal == (int)Defines.Status.Success)
             {
                 modelMode = (Defines.ColorTemperatureRgbMode)temp;

@@ -77,7 +77,7 @@ namespace uEye
                 s32Ret = ApiWrapper.EdgeEnhancement(m_CameraHandle, u32Command, pBuffer, u32Size);
             }
             // Parse only on success; on failure the buffer contents are not used.
-            if (s32Ret == 0)
+            if (s32Ret == (int)Defines.Status.Success)
             {
                 // Layout: minimum at byte 0, maximum at byte 4, increment at byte 8, in the byte
                 // order of the host.

@@ -51,9 +51,8 @@ namespace uEye
 		public unsafe Status Set(Double f64Value)
 		{
 			int s32Ret = 0;
-			// The number is the native exposure command code. f64Value is a by-value parameter, so
-			// its address can be taken without pinning.
-			UInt32 Command = 12;
+			// f64Value is a by-value parameter, so its address can be taken without pinning.
+			UInt32 Command = (UInt32)Interface.Exposure.Command.IS_EXPOSURE_CMD_SET_EXPOSURE;
 			UInt32 Size = (UInt32)Marshal.SizeOf(f64Value);
 			s32Ret = Interface.Exposure.Func(this.m_CameraHandle, Command, &f64Value, Size);
 			return (Status)s32Ret;
@@ -68,7 +67,7 @@ namespace uEye
 		{
 			int s32Ret = 0;
 			f64Value = 0.0;
-			UInt32 Command = 7;
+			UInt32 Command = (UInt32)Interface.Exposure.Command.IS_EXPOSURE_CMD_GET_EXPOSURE;
 			UInt32 Size = (UInt32)Marshal.SizeOf(f64Value);
 			// The out parameter may live in a heap object, so it must be pinned while the driver
 			// writes through the pointer.
@@ -113,7 +112,7 @@ namespace uEye
 			Status Status = Status.Success;
 			fixed (Double* pf64Value = &f64Value) 
 			{
-				UInt32 Command = 2;
+				UInt32 Command = (UInt32)Interface.Exposure.Command.IS_EXPOSURE_CMD_GET_EXPOSURE_DEFAULT;
 				UInt32 Size = (UInt32)Marshal.SizeOf(f64Value);
 				Status = (Status)Interface.Exposure.Func(this.m_CameraHandle, Command, pf64Value, Size);
 
@@ -141,11 +140,11 @@ namespace uEye
 			UInt32 Supported = 0;
 			UInt32* pu32Supported = &Supported;
 			bSupported = false;
-			UInt32 Command = 1;
+			UInt32 Command = (UInt32)Interface.Exposure.Command.IS_EXPOSURE_CMD_GET_CAPS;
 			UInt32 Size = (UInt32)Marshal.SizeOf(Supported);
 			s32Ret = Interface.Exposure.Func(this.m_CameraHandle, Command, pu32Supported, Size);
-			// Only bit 0 of the returned flags decides support.
-			if (Convert.ToBoolean(Supported & 1u))
+			// Only the exposure capability bit of the returned flags decides support.
+			if (Convert.ToBoolean(Supported & (UInt32)Interface.Exposure.Caps.IS_EXPOSURE_CAP_EXPOSURE))
 			{
 				bSupported = true;
 			}

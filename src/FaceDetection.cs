@@ -49,7 +49,7 @@ namespace uEye
             UInt32 u32Size = (UInt32)Marshal.SizeOf(typeof(Int32));
             // s32Caps is a local, so its address needs no pinning.
             Int32 s32Ret = ApiWrapper.Func(m_CameraHandle, u32Command, &s32Caps, u32Size);
-            if (s32Ret == 0)
+            if (s32Ret == (int)Defines.Status.Success)
             {
                 // The capability bits are cast straight to the public enum, so its values must
                 // match the driver's FDT_CAP flags.
@@ -83,7 +83,7 @@ namespace uEye
             UInt32 u32Command = (UInt32)ApiWrapper.Command.FDT_CMD_GET_ENABLE;
             UInt32 u32Size = (UInt32)Marshal.SizeOf(typeof(UInt32));
             Int32 s32Ret = ApiWrapper.Func(m_CameraHandle, u32Command, &u32Value, u32Size);
-            if (s32Ret == 0)
+            if (s32Ret == (int)Defines.Status.Success)
             {
                 // Only the value 1 counts as enabled; any other value reads as false.
                 bEnable = u32Value == 1;
@@ -133,7 +133,7 @@ namespace uEye
             UInt32 u32Command = (UInt32)ApiWrapper.Command.FDT_CMD_GET_SUSPEND;
             UInt32 u32Size = (UInt32)Marshal.SizeOf(typeof(UInt32));
             Int32 s32Ret = ApiWrapper.Func(m_CameraHandle, u32Command, &u32Value, u32Size);
-            if (s32Ret == 0)
+            if (s32Ret == (int)Defines.Status.Success)
             {
                 // Only the value 1 counts as suspended.
                 bSuspend = u32Value == 1;
@@ -197,7 +197,7 @@ namespace uEye
             UInt32 u32Command = (UInt32)ApiWrapper.Command.FDT_CMD_GET_SEARCH_ANGLE_ENABLE;
             UInt32 u32Size = (UInt32)Marshal.SizeOf(typeof(UInt32));
             Int32 s32Ret = ApiWrapper.Func(m_CameraHandle, u32Command, &u32Value, u32Size);
-            if (s32Ret == 0)
+            if (s32Ret == (int)Defines.Status.Success)
             {
                 bEnable = u32Value == 1;
             }

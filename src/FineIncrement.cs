@@ -55,15 +55,15 @@ namespace uEye
         uint supported = 0;
         uint* pSupported = &supported;
         bSupported = false;
-        uint u32Command = 1;
+        uint u32Command = (uint)uEye.Interface.Exposure.Command.IS_EXPOSURE_CMD_GET_CAPS;
 
         uint cbSizeOf = (uint)System.Runtime.InteropServices.Marshal.SizeOf(supported);
 
         status = uEye.Interface.Exposure.Func(m_CameraHandle, u32Command, pSupported, cbSizeOf);
 
-        // Only bit 2 of the returned capability word marks fine exposure increment support; other
-        // bits are ignored.
-        if (System.Convert.ToBoolean(supported & 2u))
+        // Only the fine increment bit of the returned capability word is tested; other bits are
+        // ignored.
+        if (System.Convert.ToBoolean(supported & (uint)uEye.Interface.Exposure.Caps.IS_EXPOSURE_CAP_FINE_INCREMENT))
         {
             bSupported = true;
         }

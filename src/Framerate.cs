@@ -135,7 +135,7 @@ namespace uEye
 
       statRet = ApiWrapper.GetFrameTimeRange(m_CameraHandle, out minFrameTime, out maxFrameTime, out stepFrameTime);
 
-      if (statRet == 0)
+      if (statRet == (int)Defines.Status.Success)
       {
         if (maxFrameTime > 0)
         {

@@ -104,7 +104,7 @@ namespace uEye
 			// With several flags, High is reported only when every selected pin is high. For
 			// example, gpio 0b0011 against state 0b0001 gives Low. A zero mask always compares
 			// equal and reports High.
-			state = (IO.State)((GpioState & (uint)gpio) == (uint)gpio ? IO.State.High : IO.State.Low);
+			state = ((GpioState & (uint)gpio) == (uint)gpio ? IO.State.High : IO.State.Low);
 
 			return status;
 		}
@@ -132,28 +132,28 @@ namespace uEye
 			Status status = Status.Success;
 			// Same read-modify-write as SetState. A set bit means output and a cleared bit means
 			// input, so unselected pins keep their direction.
-			uint GpioState = default(uint);
+			uint GpioDirection = default(uint);
 
 			//Get current state
-			status = (Status)ApiWrapper.IO(this.m_CameraHandle, (uint)ApiWrapper.Command.IS_IO_CMD_GPIOS_GET_DIRECTION, &GpioState,
-												  (uint)Marshal.SizeOf(GpioState));
+			status = (Status)ApiWrapper.IO(this.m_CameraHandle, (uint)ApiWrapper.Command.IS_IO_CMD_GPIOS_GET_DIRECTION, &GpioDirection,
+												  (uint)Marshal.SizeOf(GpioDirection));
 			if (status != Status.Success)
 				return status;
 
 			// Set the direction of the selected GPIo(s)
 			if ((gpio & IO.GPIO.One) == IO.GPIO.One)
-				GpioState = (direction == IO.Direction.Out) ? (GpioState | 0b0001u) : (GpioState & ~0b0001u);
+				GpioDirection = (direction == IO.Direction.Out) ? (GpioDirection | 0b0001u) : (GpioDirection & ~0b0001u);
 			// The bit literals 1, 2, 4 and 8 must line up with IO.GPIO One to Four and with
 			// ApiWrapper.Gpio.
 			if ((gpio & IO.GPIO.Two) == IO.GPIO.Two)
-				GpioState = (direction == IO.Direction.Out) ? (GpioState | 0b0010u) : (GpioState & ~0b0010u);
+				GpioDirection = (direction == IO.Direction.Out) ? (GpioDirection | 0b0010u) : (GpioDirection & ~0b0010u);
 			if ((gpio & IO.GPIO.Three) == IO.GPIO.Three)
-				GpioState = (direction == IO.Direction.Out) ? (GpioState | 0b0100u) : (GpioState & ~0b0100u);
+				GpioDirection = (direction == IO.Direction.Out) ? (GpioDirection | 0b0100u) : (GpioDirection & ~0b0100u);
 			if ((gpio & IO.GPIO.Four) == IO.GPIO.Four)
-				GpioState = (direction == IO.Direction.Out) ? (GpioState | 0b1000u) : (GpioState & ~0b1000u);
+				GpioDirection = (direction == IO.Direction.Out) ? (GpioDirection | 0b1000u) : (GpioDirection & ~0b1000u);
 
 			// Write back
-			status = (Status)ApiWrapper.IO(this.m_CameraHandle, (uint)ApiWrapper.Command.IS_IO_CMD_GPIOS_SET_DIRECTION, &GpioState, (uint)Marshal.SizeOf(GpioState));
+			status = (Status)ApiWrapper.IO(this.m_CameraHandle, (uint)ApiWrapper.Command.IS_IO_CMD_GPIOS_SET_DIRECTION, &GpioDirection, (uint)Marshal.SizeOf(GpioDirection));
 
 			// Only the status of the write is returned to the caller.
 			return status;
@@ -193,7 +193,7 @@ namespace uEye
 									(uint)Marshal.SizeOf(GpioDirection));
 			// A pin is reported Out only when all selected bits are set. For example, gpio 0b0110
 			// against direction 0b0100 gives In.
-			direction = (IO.Direction)((GpioDirection & (uint)gpio) == (uint)gpio ? IO.Direction.Out : IO.Direction.In);
+			direction = ((GpioDirection & (uint)gpio) == (uint)gpio ? IO.Direction.Out : IO.Direction.In);
 
 			return status;
 		}

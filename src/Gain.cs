@@ -134,8 +134,7 @@ namespace uEye
 
         public Status SetEnable(bool bEnable)
         {
-            // 1 and 0 equal SET_GAINBOOST_ON and SET_GAINBOOST_OFF.
-            int Mode = bEnable ? 1 : 0;
+            int Mode = bEnable ? (int)ApiWrapper.Command.SET_GAINBOOST_ON : (int)ApiWrapper.Command.SET_GAINBOOST_OFF;
 
             return (Status)ApiWrapper.GainBoost(m_CameraHandle, Mode);
         }

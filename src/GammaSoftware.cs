@@ -34,7 +34,7 @@ namespace uEye
         public unsafe Status Set( int value )
         {
             Status ret = Status.Success;
-            UInt32 u32Command = 1;
+            UInt32 u32Command = (UInt32)uEye.Interface.Gamma.Command.IS_GAMMA_CMD_SET;
 
             UInt32 u32SizeOfParam = (UInt32)System.Runtime.InteropServices.Marshal.SizeOf( value );
             ret = (Status)uEye.Interface.Gamma.Func( m_CameraHandle, u32Command, &value, u32SizeOfParam );
@@ -45,7 +45,7 @@ namespace uEye
         public unsafe Status Get( out int value )
         {
             Status ret = Status.Success;
-            UInt32 u32Command = 3;
+            UInt32 u32Command = (UInt32)uEye.Interface.Gamma.Command.IS_GAMMA_CMD_GET;
 
             int s32value = 0;
             UInt32 u32SizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf( s32value );
@@ -63,8 +63,8 @@ namespace uEye
         /// </summary>
         public Status GetRange( out int s32Min, out int s32Max, out int s32Inc )
         {
-            s32Min = 1;
-            s32Max = 1000;
+            s32Min = (int)uEye.Interface.Gamma.Values.IS_GAMMA_VALUE_MIN;
+            s32Max = (int)uEye.Interface.Gamma.Values.IS_GAMMA_VALUE_MAX;
             s32Inc = 1;
 
             return Status.Success;
@@ -93,7 +93,7 @@ namespace uEye
         public unsafe Status GetDefault( out int value )
         {
             Status ret = Status.Success;
-            UInt32 u32Command = 2;
+            UInt32 u32Command = (UInt32)uEye.Interface.Gamma.Command.IS_GAMMA_CMD_GET_DEFAULT;
 
             int s32value = 0;
             UInt32 u32SizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf( s32value );

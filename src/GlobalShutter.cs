@@ -85,8 +85,7 @@ namespace uEye
         #region SetEnable
         public Status SetEnable(bool bEnable)
         {
-            // 1 and 0 are the values of IS_SET_GLOBAL_SHUTTER_ON and IS_SET_GLOBAL_SHUTTER_OFF.
-            int _s32Command = bEnable ? 1 : 0;
+            int _s32Command = bEnable ? (int)GlobalShutter.ApiWrapper.Command.IS_SET_GLOBAL_SHUTTER_ON : (int)GlobalShutter.ApiWrapper.Command.IS_SET_GLOBAL_SHUTTER_OFF;
             return (Status)GlobalShutter.ApiWrapper.GlobalShutter(m_CameraHandle, _s32Command);
         }
         #endregion
@@ -133,18 +132,18 @@ namespace uEye
         {
             get
             {
-                bool dummy;
-                GetSupported(out dummy);
-                return dummy;
+                bool supported;
+                GetSupported(out supported);
+                return supported;
             }
         }
         public bool Enabled
         {
             get
             {
-                bool vr;
-                GetEnable(out vr);
-                return vr;
+                bool enabled;
+                GetEnable(out enabled);
+                return enabled;
             }
             // The status from SetEnable is discarded, so a failed switch is silent here.
             set

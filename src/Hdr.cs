@@ -41,12 +41,9 @@ namespace uEye
 
         #region Methods ( 2 )
 
-        /// <summary>
-        /// Sends 1 to enable and 0 to disable, matching the Command values.
-        /// </summary>
         public Defines.Status SetEnable( bool bEnable )
         {
-            return (Defines.Status)ApiWrapper.EnableHDR( m_CameraHandle, bEnable ? 1 : 0 );
+            return (Defines.Status)ApiWrapper.EnableHDR( m_CameraHandle, bEnable ? (int)ApiWrapper.Command.IS_ENABLE_HDR : (int)ApiWrapper.Command.IS_DISABLE_HDR );
         }
 
         /// <summary>
@@ -132,12 +129,12 @@ namespace uEye
             [System.Runtime.InteropServices.DllImport( "ueye_api_64", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "is_GetHdrMode" )]
             unsafe static extern Int32 GetHDRMode_64(
                 Int32 s32Cam,
-                Int32* m_hadc );
+                Int32* ps32Mode );
 
             [System.Runtime.InteropServices.DllImport( "ueye_api", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint = "is_GetHdrMode" )]
             unsafe static extern Int32 GetHDRMode_32(
                 Int32 s32Cam,
-                Int32* m_hadc );
+                Int32* ps32Mode );
 
             #endregion
 
@@ -172,7 +169,7 @@ namespace uEye
             {
                 Int32 ret = (int)Defines.Status.NoSuccess;
 
-                fixed( Int32* p_m_hadc = &s32Mode )
+                fixed( Int32* p_s32Mode = &s32Mode )
                 {
                     // Chooses the library by pointer size inside the pinned block, so the pointer
                     // stays valid for either call.
@@ -180,13 +177,13 @@ namespace uEye
                     {
                         ret = GetHDRMode_64(
                             s32Cam,
-                            p_m_hadc );
+                            p_s32Mode );
                     }
                     else
                     {
                         ret = GetHDRMode_32(
                             s32Cam,
-                            p_m_hadc );
+                            p_s32Mode );
                     }
                 }
 

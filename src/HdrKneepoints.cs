@@ -116,8 +116,8 @@ namespace uEye
                         KneePointList[i] = new Point<double>();
                         // The offsets mirror Set: X at 8 + 16*i and Y at 16 + 16*i. A count above
                         // ten would read past the 168-byte buffer.
-                        KneePointList[i].X = (double)BitConverter.ToDouble(buffer, 8 + 2*i * sizeof(double));
-                        KneePointList[i].Y = (double)BitConverter.ToDouble(buffer, (16 + 2*i*sizeof(double)));
+                        KneePointList[i].X = BitConverter.ToDouble(buffer, 8 + 2*i * sizeof(double));
+                        KneePointList[i].Y = BitConverter.ToDouble(buffer, (16 + 2*i*sizeof(double)));
                     }
 
                 }

@@ -18,7 +18,7 @@ namespace uEye
         /// </summary>
         HotpixelFactoryList m_HotPixelFactory;
         HotpixelCameraList m_HotpixelCamera;
-        HotpixelSoftwareList m_CameraCorrection;
+        HotpixelSoftwareList m_HotpixelSoftware;
         HotpixelAdaptiveCorrection m_adaptiveCorrection;
         #endregion
         #region Constructor
@@ -30,7 +30,7 @@ namespace uEye
         public Hotpixel(Camera camParent)
             : base(camParent)
         {
-            m_CameraCorrection = new HotpixelSoftwareList(camParent);
+            m_HotpixelSoftware = new HotpixelSoftwareList(camParent);
             m_HotpixelCamera = new HotpixelCameraList(camParent);
             m_HotPixelFactory = new HotpixelFactoryList(camParent);
             m_adaptiveCorrection = new HotpixelAdaptiveCorrection(camParent);
@@ -44,7 +44,7 @@ namespace uEye
         internal Hotpixel()
             : base()
         {
-            m_CameraCorrection = new HotpixelSoftwareList();
+            m_HotpixelSoftware = new HotpixelSoftwareList();
             m_HotpixelCamera = new HotpixelCameraList();
             m_HotPixelFactory = new HotpixelFactoryList();
             m_adaptiveCorrection = new HotpixelAdaptiveCorrection();
@@ -73,7 +73,7 @@ namespace uEye
         /// </summary>
         public HotpixelSoftwareList Software
         {
-            get { return m_CameraCorrection; }
+            get { return m_HotpixelSoftware; }
         }
 
         /// <summary>

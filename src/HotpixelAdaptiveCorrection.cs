@@ -33,7 +33,7 @@ namespace uEye
 
             // The out value is assigned even when the call fails. In that case it reflects the
             // local's initial 0, or whatever the native side wrote before failing.
-            enabled = (curEnabled == 1);
+            enabled = (curEnabled == (Int32)CorrectionState.IS_HOTPIXEL_ADAPTIVE_CORRECTION_ENABLE);
 
             return retVal;
 
@@ -47,7 +47,7 @@ namespace uEye
 
             Status retVal = Func(m_CameraHandle, (UInt32)command, &curEnabled, sizeOfParam);
 
-            enabled = (curEnabled == 1);
+            enabled = (curEnabled == (Int32)CorrectionState.IS_HOTPIXEL_ADAPTIVE_CORRECTION_ENABLE);
 
             return retVal;
 
@@ -59,9 +59,9 @@ namespace uEye
             // must not be passed through here.
             Int32 curEnabled = 0;
             if (enabled)
-                curEnabled = 1;
+                curEnabled = (Int32)CorrectionState.IS_HOTPIXEL_ADAPTIVE_CORRECTION_ENABLE;
             else
-                curEnabled = 0;
+                curEnabled = (Int32)CorrectionState.IS_HOTPIXEL_ADAPTIVE_CORRECTION_DISABLE;
 
             Command command = Command.IS_HOTPIXEL_ADAPTIVE_CORRECTION_SET_ENABLE;
             UInt32 sizeOfParam = (uint)Marshal.SizeOf(curEnabled);

@@ -161,7 +161,7 @@ namespace uEye
             {
                 ApiWrapper.Command u32Command = ApiWrapper.Command.IS_HOTPIXEL_GET_CAMERA_USER_LIST;
                 Int32 s32Return = ApiWrapper.Func(m_CameraHandle, (UInt32)u32Command, ptrList, (UInt32)((1 + (2 * s32Num)) * 2));
-                if (s32Return == 0)
+                if (s32Return == (int)Defines.Status.Success)
                 {
                     Int16[] s16Packed = s16List;
                     // This drops the leading element so the caller receives only the X,Y pairs.

@@ -22,7 +22,7 @@ namespace uEye
 		public Defines.Status SetMode(Defines.IO.FlashMode mode)
 		{
 			uint command = (uint)ApiWrapper.Command.IS_IO_CMD_FLASH_SET_MODE;
-			uint p = (uint)mode;
+			uint nMode = (uint)mode;
 
 			unsafe
 			{
@@ -30,8 +30,8 @@ namespace uEye
 					ApiWrapper.IO(
 						m_CameraHandle,
 						command,
-						(void*)&p,
-						(uint)Marshal.SizeOf<uint>(p)
+						(void*)&nMode,
+						(uint)Marshal.SizeOf<uint>(nMode)
 					);
 			}
 		}
@@ -53,7 +53,7 @@ namespace uEye
 					);
 				// The caller's mode is only overwritten when the driver returns 0; otherwise it
 				// stays Off.
-				if (ret == 0)
+				if (ret == (int)Defines.Status.Success)
 				{
 					mode = (Defines.IO.FlashMode)nMode;
 				}
@@ -583,7 +583,7 @@ namespace uEye
 					);
 				// The raw bit value from the driver is cast to the GPIO enum, so several supported
 				// pins can be combined in one value.
-				if (ret == 0)
+				if (ret == (int)Defines.Status.Success)
 				{
 					supported = (Defines.IO.GPIO)nSupported;
 				}
@@ -689,7 +689,7 @@ namespace uEye
 					);
 				// The flag is true only if the call succeeded and the driver returned exactly 1;
 				// any other value counts as false.
-				freerun = (ret == 0 && nFreerun == 1);
+				freerun = (ret == (int)Defines.Status.Success && nFreerun == 1);
 				return (Defines.Status)ret;
 			}
 		}

@@ -194,7 +194,7 @@ namespace uEye
             {
                 // Chooses the import by pointer size at run time, so one assembly works in both
                 // 32-bit and 64-bit processes.
-                return (int) IntPtr.Size == 8 ? IO_64(s32CamHandle, u32Command, pParam, u32SizeOfParam) : IO_32(s32CamHandle, u32Command, pParam, u32SizeOfParam);
+                return IntPtr.Size == 8 ? IO_64(s32CamHandle, u32Command, pParam, u32SizeOfParam) : IO_32(s32CamHandle, u32Command, pParam, u32SizeOfParam);
             }
 
             /// <summary>

@@ -30,11 +30,11 @@ namespace uEye
             // the LED on.
             if (state == LedState.Two)
             {
-                val = 1U;
+                val = (uint) ApiWrapper.Types.LedState.IO_LED_STATE_2;
                 status = (Status) ApiWrapper.IO(m_CameraHandle, (uint)ApiWrapper.Command.SetState_Led, (void*) &val, sizeOfParam);
                 if (status == Status.NOT_SUPPORTED)
                 {
-                    val = 2U;
+                    val = (uint) ApiWrapper.Types.LedState.IO_LED_ENABLE;
                     status = (Status) ApiWrapper.IO(m_CameraHandle, (uint)ApiWrapper.Command.SetState_Led, (void*) &val, sizeOfParam);
                 }
             }
@@ -51,8 +51,7 @@ namespace uEye
         public unsafe Status Get(out LedState state)
         {
             state = LedState.One;
-            // 8 is GetState_Led.
-            uint command = 8;
+            uint command = (uint)ApiWrapper.Command.GetState_Led;
             uint val = 0;
             uint sizeOfParam = (uint) Marshal.SizeOf(val);
             int status = ApiWrapper.IO(m_CameraHandle, command, (void*) &val, sizeOfParam);
@@ -75,8 +74,8 @@ namespace uEye
 
         public unsafe Status Toggle()
         {
-            // 10 is ToggleState_Led; the command takes no parameter, hence null and size 0.
-            uint command = 10;
+            // The command takes no parameter, hence null and size 0.
+            uint command = (uint)ApiWrapper.Command.ToggleState_Led;
             return (Status) ApiWrapper.IO(m_CameraHandle, command, (void*) null, 0U);
         }
 
@@ -102,7 +101,7 @@ namespace uEye
               void* pParam,
               uint u32SizeOfParam)
             {
-                return (int) IntPtr.Size == 8 ? IO_64(s32CamHandle, u32Command, pParam, u32SizeOfParam) : IO_32(s32CamHandle, u32Command, pParam, u32SizeOfParam);
+                return IntPtr.Size == 8 ? IO_64(s32CamHandle, u32Command, pParam, u32SizeOfParam) : IO_32(s32CamHandle, u32Command, pParam, u32SizeOfParam);
             }
 
             public enum Command

@@ -22,8 +22,7 @@ namespace uEye
 
         public unsafe Status SetMode(PwmMode mode)
         {
-            // 28 is SetMode in this file's command list.
-            uint command = 28;
+            uint command = (uint)ApiWrapper.Command.SetMode;
             uint val = (uint) mode;
             uint u32SizeOfParam = (uint) Marshal.SizeOf(val);
             return (Status) ApiWrapper.IO(m_CameraHandle, command, (void*) &val, u32SizeOfParam);
@@ -33,7 +32,7 @@ namespace uEye
         {
             // mode stays default unless the driver call succeeds.
             mode = default(PwmMode);
-            uint command = 27;
+            uint command = (uint)ApiWrapper.Command.GetMode;
             uint val = 0;
             uint u32SizeOfParam = (uint) Marshal.SizeOf(val);
             int status = ApiWrapper.IO(m_CameraHandle, command, (void*) &val, u32SizeOfParam);
@@ -79,38 +78,38 @@ namespace uEye
           out double f64Max,
           out double f64Inc)
         {
-            int num = 0;
+            int status = 0;
             // The same struct is reused for all three calls; each successful call overwrites it.
             ApiWrapper.Types.IO_PWM_PARAMS val = new ApiWrapper.Types.IO_PWM_PARAMS();
             f64Min = f64Max = f64Inc = 0.0;
-            num = ApiWrapper.IO(m_CameraHandle, (uint)ApiWrapper.Command.GetParamsMin, (void*) &val, (uint) Marshal.SizeOf<ApiWrapper.Types.IO_PWM_PARAMS>(val));
-            if (num == 0)
+            status = ApiWrapper.IO(m_CameraHandle, (uint)ApiWrapper.Command.GetParamsMin, (void*) &val, (uint) Marshal.SizeOf<ApiWrapper.Types.IO_PWM_PARAMS>(val));
+            if (status == 0)
             {
                 f64Min = val.f64Frequency_Hz;
             }
             else
             {
-                return (Status) num;
+                return (Status) status;
             }
-            num = ApiWrapper.IO(m_CameraHandle, (uint)ApiWrapper.Command.GetParamsMax, (void*) &val, (uint) Marshal.SizeOf<ApiWrapper.Types.IO_PWM_PARAMS>(val));
-            if (num == 0)
+            status = ApiWrapper.IO(m_CameraHandle, (uint)ApiWrapper.Command.GetParamsMax, (void*) &val, (uint) Marshal.SizeOf<ApiWrapper.Types.IO_PWM_PARAMS>(val));
+            if (status == 0)
             {
                 f64Max = val.f64Frequency_Hz;
             }
             else
             {
-                return (Status) num;
+                return (Status) status;
             }
-            num = ApiWrapper.IO(m_CameraHandle, (uint)ApiWrapper.Command.GetParamsInc, (void*) &val, (uint) Marshal.SizeOf<ApiWrapper.Types.IO_PWM_PARAMS>(val));
-            if (num == 0)
+            status = ApiWrapper.IO(m_CameraHandle, (uint)ApiWrapper.Command.GetParamsInc, (void*) &val, (uint) Marshal.SizeOf<ApiWrapper.Types.IO_PWM_PARAMS>(val));
+            if (status == 0)
             {
                 f64Inc = val.f64Frequency_Hz;
             }
             else
             {
-                return (Status) num;
+                return (Status) status;
             }
-            return (Status) num;
+            return (Status) status;
         }
 
         /// <summary>
@@ -122,14 +121,14 @@ namespace uEye
             double f64Min;
             double f64Max;
             double f64Inc;
-            Status frequencyRange = GetFrequencyRange(out f64Min, out f64Max, out f64Inc);
-            if (frequencyRange == Status.Success)
+            Status status = GetFrequencyRange(out f64Min, out f64Max, out f64Inc);
+            if (status == Status.Success)
             {
                 range.Minimum = f64Min;
                 range.Maximum = f64Max;
                 range.Increment = f64Inc;
             }
-            return frequencyRange;
+            return status;
         }
 
         /// <summary>
@@ -141,37 +140,37 @@ namespace uEye
           out double f64Max,
           out double f64Inc)
         {
-            int num = 0;
+            int status = 0;
             ApiWrapper.Types.IO_PWM_PARAMS val = new ApiWrapper.Types.IO_PWM_PARAMS();
             f64Min = f64Max = f64Inc = 0.0;
-            num = ApiWrapper.IO(m_CameraHandle, (uint)ApiWrapper.Command.GetParamsMin, (void*) &val, (uint) Marshal.SizeOf<ApiWrapper.Types.IO_PWM_PARAMS>(val));
-            if (num == 0)
+            status = ApiWrapper.IO(m_CameraHandle, (uint)ApiWrapper.Command.GetParamsMin, (void*) &val, (uint) Marshal.SizeOf<ApiWrapper.Types.IO_PWM_PARAMS>(val));
+            if (status == 0)
             {
                 f64Min = val.f64DutyCycle;
             }
             else
             {
-                return (Status) num;
+                return (Status) status;
             }
-            num = ApiWrapper.IO(m_CameraHandle, (uint)ApiWrapper.Command.GetParamsMax, (void*) &val, (uint) Marshal.SizeOf<ApiWrapper.Types.IO_PWM_PARAMS>(val));
-            if (num == 0)
+            status = ApiWrapper.IO(m_CameraHandle, (uint)ApiWrapper.Command.GetParamsMax, (void*) &val, (uint) Marshal.SizeOf<ApiWrapper.Types.IO_PWM_PARAMS>(val));
+            if (status == 0)
             {
                 f64Max = val.f64DutyCycle;
             }
             else
             {
-                return (Status) num;
+                return (Status) status;
             }
-            num = ApiWrapper.IO(m_CameraHandle, (uint)ApiWrapper.Command.GetParamsInc, (void*) &val, (uint) Marshal.SizeOf<ApiWrapper.Types.IO_PWM_PARAMS>(val));
-            if (num == 0)
+            status = ApiWrapper.IO(m_CameraHandle, (uint)ApiWrapper.Command.GetParamsInc, (void*) &val, (uint) Marshal.SizeOf<ApiWrapper.Types.IO_PWM_PARAMS>(val));
+            if (status == 0)
             {
                 f64Inc = val.f64DutyCycle;
             }
             else
             {
-                return (Status) num;
+                return (Status) status;
             }
-            return (Status) num;
+            return (Status) status;
         }
 
         public Status GetDutyCycleRange(out Range<double> range)
@@ -180,23 +179,23 @@ namespace uEye
             double f64Min;
             double f64Max;
             double f64Inc;
-            Status dutyCycleRange = GetDutyCycleRange(out f64Min, out f64Max, out f64Inc);
-            if (dutyCycleRange == Status.Success)
+            Status status = GetDutyCycleRange(out f64Min, out f64Max, out f64Inc);
+            if (status == Status.Success)
             {
                 range.Minimum = f64Min;
                 range.Maximum = f64Max;
                 range.Increment = f64Inc;
             }
-            return dutyCycleRange;
+            return status;
         }
 
         /// <summary>
-        /// 21 is GetSupportedGpios; the result is a pin mask using the same bits as GPIO.
+        /// The result is a pin mask using the same bits as GPIO.
         /// </summary>
         public unsafe Status GetSupported(out GPIO supported)
         {
             supported = default(GPIO);
-            uint command = 21;
+            uint command = (uint)ApiWrapper.Command.GetSupportedGpios;
             uint val = 0;
             uint u32SizeOfParam = (uint) Marshal.SizeOf(val);
             int status = ApiWrapper.IO(m_CameraHandle, command, (void*) &val, u32SizeOfParam);
@@ -227,7 +226,7 @@ namespace uEye
               void* pParam,
               uint u32SizeOfParam)
             {
-                return (int) IntPtr.Size == 8 ? IO_64(s32CamHandle, u32Command, pParam, u32SizeOfParam) : IO_32(s32CamHandle, u32Command, pParam, u32SizeOfParam);
+                return IntPtr.Size == 8 ? IO_64(s32CamHandle, u32Command, pParam, u32SizeOfParam) : IO_32(s32CamHandle, u32Command, pParam, u32SizeOfParam);
             }
 
             public enum Command

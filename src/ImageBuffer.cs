@@ -141,7 +141,7 @@ namespace uEye
       UInt32 u32Size = Convert.ToUInt32(Marshal.SizeOf(item));
       statRet = (Defines.Status)uEye.Interface.ImageBuffer.Func(m_CameraHandle, u32Cmd, &item, u32Size);
 
-      return (Defines.Status)statRet;
+      return statRet;
     }
 
     /// <summary>

@@ -29,9 +29,9 @@ namespace uEye
         {
             // Enabling and disabling are separate commands, and neither takes a parameter block,
             // so a null pointer and size 0 are passed.
-            uint u32Enable = bEnable ? (uint)ApiWrapper.Command.IMGSTAB_CMD_SET_ENABLE : (uint)ApiWrapper.Command.IMGSTAB_CMD_SET_DISABLE;
+            uint u32Command = bEnable ? (uint)ApiWrapper.Command.IMGSTAB_CMD_SET_ENABLE : (uint)ApiWrapper.Command.IMGSTAB_CMD_SET_DISABLE;
 
-            return (Status)ApiWrapper.Func(m_CameraHandle, (uint)u32Enable, null, 0);
+            return (Status)ApiWrapper.Func(m_CameraHandle, u32Command, null, 0);
         }
 
         /// <summary>

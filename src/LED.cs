@@ -125,12 +125,12 @@ namespace uEye
         public unsafe Status ToggleState()
         {
             Int32 s32Return = 0;
-            // res is a local on the stack, so taking its address is allowed without pinning. The
-            // toggle command still sends this 4-byte value.
-            UInt32 res = 3; // IS_LED_TOGGLE
-            UInt32* pVal = &res;            
+            // u32Value is a local on the stack, so taking its address is allowed without pinning.
+            // The toggle command still sends this 4-byte value.
+            UInt32 u32Value = 3; // IS_LED_TOGGLE
+            UInt32* pVal = &u32Value;            
 
-            s32Return = ApiWrapper.IO(m_CameraHandle, (UInt32)ApiWrapper.Command.IS_IO_CMD_LED_TOGGLE_STATE, pVal, (UInt32)Marshal.SizeOf(res));
+            s32Return = ApiWrapper.IO(m_CameraHandle, (UInt32)ApiWrapper.Command.IS_IO_CMD_LED_TOGGLE_STATE, pVal, (UInt32)Marshal.SizeOf(u32Value));
             return (Status)s32Return;
         }
     }

@@ -31,12 +31,12 @@ namespace uEye
         {
             int iRet = 0;
             // A local copy is needed so the enum value has an address to pass to the driver.
-            uint u = (uint)mode;
+            uint u32Mode = (uint)mode;
 
             // execute command
             iRet = ApiWrapper.DeviceFeature(m_CameraHandle,
                                             (uint)ApiWrapper.Command.IS_DEVICE_FEATURE_CMD_SET_LINESCAN_MODE,
-                                            &u, sizeof(uint));
+                                            &u32Mode, sizeof(uint));
             return (uEye.Defines.Status)iRet;
         }
 

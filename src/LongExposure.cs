@@ -110,17 +110,17 @@ namespace uEye
         public unsafe Status GetSupported(out Boolean bSupported)
         {
             Int32 s32Return = 0;
-            UInt32 s32Caps = 0;
+            UInt32 u32Caps = 0;
             bSupported = false;
 
             UInt32 nCommand = (UInt32)Interface.Types.Command.IS_EXPOSURE_CMD_GET_EXPOSURE_CAPS;
-            UInt32 nSizeOfParam = (UInt32)Marshal.SizeOf(s32Caps);
+            UInt32 nSizeOfParam = (UInt32)Marshal.SizeOf(u32Caps);
 
-            s32Return = uEye.Interface.Exposure.Func(m_CameraHandle, nCommand, &s32Caps, nSizeOfParam);
+            s32Return = uEye.Interface.Exposure.Func(m_CameraHandle, nCommand, &u32Caps, nSizeOfParam);
 
             // The capability is a single bit in the caps mask. This test ignores s32Return, so a
-            // failed call is seen through the initial value 0 of s32Caps.
-            if (Convert.ToBoolean(s32Caps & (UInt32)Interface.Types.Caps.IS_EXPOSURE_CAP_LONG_EXPOSURE))
+            // failed call is seen through the initial value 0 of u32Caps.
+            if (Convert.ToBoolean(u32Caps & (UInt32)Interface.Types.Caps.IS_EXPOSURE_CAP_LONG_EXPOSURE))
             {
                 bSupported = true;
             }

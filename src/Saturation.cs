@@ -352,7 +352,7 @@ namespace uEye
                     ret = (Status)ApiWrapper.Saturation(m_CameraHandle, (uint)ApiWrapper.Command.SATURATION_CMD_GET_DEFAULT_VALUE, &nDefault, nSizeOfParam);
                     // The default is copied out even when the call fails, so a failure yields
                     // whatever nDefault held, which starts at 0.
-                    s32Default = (int)nDefault;
+                    s32Default = nDefault;
                 }
                 else
                 {

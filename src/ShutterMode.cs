@@ -218,9 +218,9 @@ namespace uEye
         SensorInfo sensorInfo;
         m_CamParent.Information.GetSensorInfo( out sensorInfo );
 
-        // Sensor IDs 12 and 11 select the global shutter path; any other ID uses the device
+        // The UI148x sensors select the global shutter path; any other sensor uses the device
         // feature command.
-        if( 12 == sensorInfo.SensorID || 11 == sensorInfo.SensorID )
+        if( Defines.Sensor.UI148X_C == sensorInfo.SensorID || Defines.Sensor.UI148X_M == sensorInfo.SensorID )
         {
           return true;
         }

@@ -36,8 +36,8 @@ namespace uEye
         {
             // The timeout kind is not taken from the argument; mode 0 (IS_TRIGGER_TIMEOUT) is
             // always sent.
-            UInt32 to = 0; //defined by enum Timeout;
-            return (Defines.Status)ApiWrapper.SetTimeout(m_CameraHandle, to, u32Timeout);
+            UInt32 mode = (UInt32)ApiWrapper.Command.IS_TRIGGER_TIMEOUT;
+            return (Defines.Status)ApiWrapper.SetTimeout(m_CameraHandle, mode, u32Timeout);
         }
 
         /// <summary>
@@ -49,8 +49,8 @@ namespace uEye
         public Defines.Status Get(Defines.TimeoutMode timeout, out UInt32 u32Timeout)
         {
             // As in Set, the mode argument is not used and 0 is always passed.
-            UInt32 to = 0; //defined by enum TimeoutMode;
-            return (Defines.Status)ApiWrapper.GetTimeout(m_CameraHandle, to, out u32Timeout);
+            UInt32 mode = (UInt32)ApiWrapper.Command.IS_TRIGGER_TIMEOUT;
+            return (Defines.Status)ApiWrapper.GetTimeout(m_CameraHandle, mode, out u32Timeout);
         }
         #endregion
 

@@ -125,8 +125,7 @@ namespace uEye
         /// <returns></returns>
         public Status Optimal(Int32 s32Timeout, out Int32 s32MaxPclk, out double f64MaxFramerate)
         {
-            // Mode 0 matches IS_BEST_PCLK_RUN_ONCE in the command enum.
-            Int32 s32Mode = 0;
+            Int32 s32Mode = (Int32)ApiWrapper.Command.IS_BEST_PCLK_RUN_ONCE;
             return (Status)ApiWrapper.SetOptimalCameraTiming(m_CameraHandle, 
                                                          s32Mode,
                                                          s32Timeout,

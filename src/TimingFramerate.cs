@@ -211,19 +211,19 @@ namespace uEye
             {
                 int returnInt = 0;
 
-                fixed (double* l_pvoid = &f64Min)
+                fixed (double* l_pf64Min = &f64Min)
                 {
-                    fixed (double* l_pCtypes_double = &f64Max)
+                    fixed (double* l_pf64Max = &f64Max)
                     {
-                        fixed (double* l_pNETtypes_double = &f64Intervall)
+                        fixed (double* l_pf64Intervall = &f64Intervall)
                         {
                             if (IntPtr.Size == 8)
                             {
-                                returnInt = GetFrameTimeRange_64(s32Cam, l_pvoid, l_pCtypes_double, l_pNETtypes_double);
+                                returnInt = GetFrameTimeRange_64(s32Cam, l_pf64Min, l_pf64Max, l_pf64Intervall);
                             }
                             else
                             {
-                                returnInt = GetFrameTimeRange_32(s32Cam, l_pvoid, l_pCtypes_double, l_pNETtypes_double);
+                                returnInt = GetFrameTimeRange_32(s32Cam, l_pf64Min, l_pf64Max, l_pf64Intervall);
                             }
                         }
                     }

@@ -33,33 +33,33 @@ namespace uEye
         private class ApiWrapper
         {
             [DllImport("ueye_api_64", CallingConvention = CallingConvention.Cdecl, EntryPoint = "is_GetVsyncCount")]
-            private static extern unsafe int GetVsyncCount_64(int s32CamHandle, long* s32Value1, long* s32Value2);
+            private static extern unsafe int GetVsyncCount_64(int s32CamHandle, long* s64Vsync, long* s64Fsync);
 
 
             [DllImport("ueye_api", CallingConvention = CallingConvention.Cdecl, EntryPoint = "is_GetVsyncCount")]
-            private static extern unsafe int GetVsyncCount_32(int s32CamHandle, long* s32Value1, long* s32Value2);
+            private static extern unsafe int GetVsyncCount_32(int s32CamHandle, long* s64Vsync, long* s64Fsync);
 
-            public static unsafe int GetVsyncCount(int s32CamHandle, out long s32Value1, out long s32Value2)
+            public static unsafe int GetVsyncCount(int s32CamHandle, out long s64Vsync, out long s64Fsync)
             {
                 int ret = 0;
 
-                long l_s32Value1;
-                long l_s32Value2 = 0;
+                long l_s64Vsync;
+                long l_s64Fsync = 0;
 
                 // The 64-bit library is used when pointers are 8 bytes, otherwise the 32-bit one.
                 if (System.IntPtr.Size == 8)
                 {
-                    ret = GetVsyncCount_64(s32CamHandle, &l_s32Value1, &l_s32Value2);
+                    ret = GetVsyncCount_64(s32CamHandle, &l_s64Vsync, &l_s64Fsync);
                 }
                 else
                 {
-                    ret = GetVsyncCount_32(s32CamHandle, &l_s32Value1, &l_s32Value2);
+                    ret = GetVsyncCount_32(s32CamHandle, &l_s64Vsync, &l_s64Fsync);
                 }
 
                 // The counters are copied out whatever the status, so check the return before
                 // trusting them.
-                s32Value1 = (long)l_s32Value1;
-                s32Value2 = (long)l_s32Value2;
+                s64Vsync = l_s64Vsync;
+                s64Fsync = l_s64Fsync;
 
                 return ret;
             }

@@ -153,7 +153,7 @@ namespace uEye
             int ret = 0;
             // The native function returns the mode itself, not a status, so the status here is
             // always Success even if the driver reported an error.
-            mode = (Defines.TriggerMode)Interface.Trigger.SetExternalTrigger(m_CameraHandle, 0x8000);
+            mode = (Defines.TriggerMode)Interface.Trigger.SetExternalTrigger(m_CameraHandle, (int)Interface.Trigger.Command.IS_GET_EXTERNALTRIGGER);
 
             return (Defines.Status)ret;
         }
@@ -167,7 +167,7 @@ namespace uEye
             int ret = 0;
             // As with Get, the native return is the trigger status value, and the returned status
             // is always Success.
-            s32Value = Interface.Trigger.SetExternalTrigger(m_CameraHandle, 0x8001);
+            s32Value = Interface.Trigger.SetExternalTrigger(m_CameraHandle, (int)Interface.Trigger.Command.IS_GET_TRIGGER_STATUS);
 
             return (Defines.Status)ret;
         }

@@ -49,7 +49,7 @@ namespace uEye
                                     (void *)&u32, sizeOfParam );
 
             // Zero on failure, so a failed read looks like a burst size of zero.
-            u32BurstSize = (uint)((status == Status.Success) ? u32 : 0);
+            u32BurstSize = (status == Status.Success) ? u32 : 0;
 
             return status;
         }
@@ -142,7 +142,7 @@ namespace uEye
 									sizeOfParam );
 
             // Takes the default out of the full range structure and gives zero if the query fails.
-            u32Value = (uint)((status == Status.Success) ? rangeOfValues.u32Default : 0);
+            u32Value = (status == Status.Success) ? rangeOfValues.u32Default : 0;
 
             return status;
         }

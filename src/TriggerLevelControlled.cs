@@ -26,8 +26,7 @@ namespace uEye
         public unsafe Status Set( TriggerLevelControlledInputMode mode )
         {
             uint nMode              = (uint)mode;
-            // Raw device feature command numbers; set, get and default use 82, 83 and 84.
-            uint nCommand           = 82;
+            uint nCommand           = (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_SET_LEVEL_CONTROLLED_TRIGGER_INPUT_MODE;
             uint sizeOfInputMode    = (uint)Marshal.SizeOf( nMode );
 
             return (Status)Interface.DeviceFeature.Func(	m_CameraHandle, 
@@ -40,7 +39,7 @@ namespace uEye
             Status status     = Status.Success;
             uint  input_mode    = 0;
 
-            uint nCommand           = 83;
+            uint nCommand           = (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_LEVEL_CONTROLLED_TRIGGER_INPUT_MODE;
             uint sizeOfInputMode    = (uint)Marshal.SizeOf( input_mode );
 
             status = (Status)Interface.DeviceFeature.Func(m_CameraHandle, nCommand, (void *)&input_mode, sizeOfInputMode);
@@ -56,7 +55,7 @@ namespace uEye
             Status status     = Status.Success;
             uint  input_mode    = 0;
 
-            uint nCommand           = 84;
+            uint nCommand           = (uint)Interface.DeviceFeature.Command.IS_DEVICE_FEATURE_CMD_GET_LEVEL_CONTROLLED_TRIGGER_INPUT_MODE_DEFAULT;
             uint sizeOfInputMode    = (uint)Marshal.SizeOf( input_mode );
 
             status = (Status)Interface.DeviceFeature.Func( m_CameraHandle, nCommand, (void *)&input_mode, sizeOfInputMode );
@@ -81,7 +80,7 @@ namespace uEye
 
             // Supported only when the call succeeds and that single bit is set; other bits are
             // ignored.
-            supported = (status == Status.Success) && ((u32Value & 0x00200000) == 0x00200000);
+            supported = (status == Status.Success) && ((u32Value & (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_LEVEL_CONTROLLED_TRIGGER) == (uint)Interface.DeviceFeature.Caps.IS_DEVICE_FEATURE_CAP_LEVEL_CONTROLLED_TRIGGER);
 
             return status;
         }

@@ -55,7 +55,7 @@ namespace uEye
 
             // On failure the out value is zero, never whatever the native call may have partly
             // written.
-            count = (uint)((status == Status.Success) ? u32Count : 0);
+            count = (status == Status.Success) ? u32Count : 0;
 
             return status;
         }
@@ -159,7 +159,7 @@ namespace uEye
             status = Interface.Trigger.Func(	m_CameraHandle, command, 
 								    (void *)&rangeOfValues, sizeOfRangeOfValues );
 
-            u32Value = (uint)((status == Status.Success) ? rangeOfValues.u32Default : 0);
+            u32Value = (status == Status.Success) ? rangeOfValues.u32Default : 0;
 
             return status;
         }

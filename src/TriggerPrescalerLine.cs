@@ -50,7 +50,7 @@ namespace uEye
                                     (void*)&u32Count, sizeOfParam );
 
             // A failed read gives zero, matching the frame prescaler's behaviour.
-            count = (uint)((status == Status.Success) ? u32Count : 0);
+            count = (status == Status.Success) ? u32Count : 0;
 
             return status;
         }
@@ -150,7 +150,7 @@ namespace uEye
 									(void *)&rangeOfValues, 
 									sizeOfRangeOfValues );
 
-            u32Value = (uint)((status == Status.Success) ? rangeOfValues.u32Default : 0);
+            u32Value = (status == Status.Success) ? rangeOfValues.u32Default : 0;
 
             return status;
         }

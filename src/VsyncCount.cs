@@ -29,15 +29,15 @@ namespace uEye
             /// Both counters are 64-bit and are written by native code through the two pointers.
             /// </summary>
             [DllImport("ueye_api_64.dll", EntryPoint = "is_GetVsyncCount")]
-            private static extern unsafe Int32 GetVsyncCount_64(Int32 s32CamHandle, Int64* s32Value1, Int64* s32Value2);
+            private static extern unsafe Int32 GetVsyncCount_64(Int32 s32CamHandle, Int64* s64Vsync, Int64* s64Fsync);
             [DllImport("ueye_api.dll", EntryPoint = "is_GetVsyncCount", CallingConvention = CallingConvention.Cdecl)]
-            private static extern unsafe Int32 GetVsyncCount_32(Int32 s32CamHandle, Int64* s32Value1, Int64* s32Value2);
+            private static extern unsafe Int32 GetVsyncCount_32(Int32 s32CamHandle, Int64* s64Vsync, Int64* s64Fsync);
 
             /// <summary>
             /// Native code writes into locals whose addresses are taken. Their values are then
             /// copied to the out parameters.
             /// </summary>
-            public static unsafe Int32 GetVsyncCount(Int32 s32CamHandle, out Int64 s32Value1, out Int64 s32Value2)
+            public static unsafe Int32 GetVsyncCount(Int32 s32CamHandle, out Int64 s64Vsync, out Int64 s64Fsync)
             {
                 Int32 lRet = 0;
                 Int64 val1, val2 = 0;
@@ -47,8 +47,8 @@ namespace uEye
                 else
                     lRet = GetVsyncCount_32(s32CamHandle, &val1, &val2);
 
-                s32Value1 = val1;
-                s32Value2 = val2;
+                s64Vsync = val1;
+                s64Fsync = val2;
 
                 return lRet;
             }

@@ -131,7 +131,7 @@ namespace uEye
                                             (uint)ApiWrapper.Command.IS_DEVICE_FEATURE_CMD_GET_SUPPORTED_FEATURES,
                                             &features, sizeof(uint));
             // Supported features stay zero when the driver call fails.
-            if (iRet == 0)
+            if (iRet == (int)Defines.Status.Success)
             {
                 // Removes the linescan bits so only shutter, XS/HS and other non-linescan
                 // capabilities are reported. For example, 0x1C becomes 0x10.
