@@ -2,9 +2,9 @@
  * Stand-in for the camera driver: a simulated camera, NOT the real driver.
  *
  * feat_auto.c - auto features: is_SetAutoParameter (software side 0x8000-0x803C,
- * 0x8800-0x8807; sensor side 0x801E-0x8038, 0x8808-0x8817), is_GetAutoInfo (108 bytes)
- * and is_AutoParameter (auto white balance 1-8, AES peak 10/11/14-17, the library's struct layouts), and
- * the is_AOI commands of the auto-brightness (48 set / 49 get) and auto-white-balance (50 / 51)
+ * 0x8800-0x8807; sensor side 0x801E-0x8038, 0x8808-0x8817), is_GetAutoInfo (108 bytes) and
+ * is_AutoParameter (auto white balance 1-8, AES peak 10/11/14-17, the library's struct layouts),
+ * and the is_AOI commands of the auto-brightness (48 set / 49 get) and auto-white-balance (50 / 51)
  * rectangles (IS_RECT, sensor coordinates; not set = the whole sensor).
  *
  * What each simulated camera offers comes from auto_desc[] below (the auto-feature columns of the
