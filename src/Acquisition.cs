@@ -142,8 +142,8 @@ namespace uEye
         /// <returns>Returns the result of the command.</returns>
         public Status Freeze()
         {
-            // Uses a wait of 0, which the parameter notes describe as non-blocking.
-            return Freeze(0);
+            // Waits until the frame is captured, so the image memory holds it on return.
+            return Freeze(DeviceParameter.Wait);
         }
 
         /// <summary>

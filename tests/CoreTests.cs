@@ -260,6 +260,9 @@ namespace uEye.Tests
             cam.Size.AOI.Set(0, 0, 64, 16);
             Frame(ColorMode.Mono8, out _);
             Assert.True(frame.Wait(5000));
+            Assert.Equal(Status.Success, cam.Acquisition.Freeze());
+            cam.Acquisition.IsFinished(out bool finished);
+            Assert.True(finished);
         }
 
         [Fact]
