@@ -101,15 +101,15 @@ namespace uEye
         /// <param name="rect">Area rectangle.</param>
         /// <param name="weight">The weight of the specified auto focus AOI.</param>
         /// <returns>The status of sensor focus: <see cref="Defines.Status"/>.</returns>
-        public unsafe uEye.Defines.Status Get(out uint number, out System.Drawing.Rectangle rect, out uEye.Defines.AutoFocusAoiWeight weight)
+        public unsafe uEye.Defines.Status Get(uint number, out System.Drawing.Rectangle rect, out uEye.Defines.AutoFocusAoiWeight weight)
         {
             // The outputs are set first so they hold defined values when the native call fails:
-            // number 0, an empty rectangle and Middle weight.
-            number = 0;
+            // an empty rectangle and Middle weight.
             rect = new System.Drawing.Rectangle();
             weight = uEye.Defines.AutoFocusAoiWeight.Middle;
 
             uEye.Interface.Focus.Types.AUTOFOCUS_AOI sAutoFocusAoi = new uEye.Interface.Focus.Types.AUTOFOCUS_AOI();
+            sAutoFocusAoi.uNumberAOI = number;
 
             uint nCommand = (uint)uEye.Interface.Focus.Command.FOC_CMD_GET_AUTOFOCUS_AOI;
             uint nSizeOfParam = (uint)System.Runtime.InteropServices.Marshal.SizeOf(sAutoFocusAoi);
@@ -119,7 +119,6 @@ namespace uEye
             // defaults above.
             if (ret == (int)uEye.Defines.Status.Success)
             {
-                number = sAutoFocusAoi.uNumberAOI;
                 rect.X = sAutoFocusAoi.rcAOI.s32X;
                 rect.Y = sAutoFocusAoi.rcAOI.s32Y;
                 rect.Width = sAutoFocusAoi.rcAOI.s32Width;
@@ -140,12 +139,12 @@ namespace uEye
         /// <param name="s32Height">Height.</param>
         /// <param name="weight">Weight.</param>
         /// <returns>The status of sensor focus: <see cref="Defines.Status"/>.</returns>
-        public uEye.Defines.Status Get(out uint number, out int s32PosX, out int s32PosY, out int s32Width, out int s32Height, out uEye.Defines.AutoFocusAoiWeight weight)
+        public uEye.Defines.Status Get(uint number, out int s32PosX, out int s32PosY, out int s32Width, out int s32Height, out uEye.Defines.AutoFocusAoiWeight weight)
         {
             // The four integers stay 0 unless the inner Get succeeds.
             s32PosX = s32PosY = s32Width = s32Height = 0;
             System.Drawing.Rectangle rect;
-            uEye.Defines.Status status = Get(out number, out rect, out weight);
+            uEye.Defines.Status status = Get(number, out rect, out weight);
             if (status == uEye.Defines.Status.Success)
             {
                 s32PosX = rect.X;

@@ -97,11 +97,14 @@ namespace uEye.Tests
             f.Zone.GetWeight(out int[] back);
             Assert.Equal(weights, back);
             Assert.Equal(Status.Success, f.Aoi.Set(0, new Rectangle(40, 40, 200, 100), AutoFocusAoiWeight.Middle));
-            Assert.Equal(Status.Success, f.Aoi.Get(out uint aoi, out Rectangle aoiRect, out AutoFocusAoiWeight aoiWeight));
-            Assert.Equal((0u, new Rectangle(40, 40, 200, 100), AutoFocusAoiWeight.Middle), (aoi, aoiRect, aoiWeight));
+            Assert.Equal(Status.Success, f.Aoi.Set(1, new Rectangle(300, 200, 100, 80), AutoFocusAoiWeight.Middle));
+            Assert.Equal(Status.Success, f.Aoi.Get(0, out Rectangle aoiRect, out AutoFocusAoiWeight aoiWeight));
+            Assert.Equal((new Rectangle(40, 40, 200, 100), AutoFocusAoiWeight.Middle), (aoiRect, aoiWeight));
+            Assert.Equal(Status.Success, f.Aoi.Get(1, out aoiRect, out _));
+            Assert.Equal(new Rectangle(300, 200, 100, 80), aoiRect);
             Assert.Equal(Status.InvalidParameter, f.Aoi.Set(5, new Rectangle(40, 40, 200, 100), AutoFocusAoiWeight.Middle));
             Assert.Equal(Status.Success, f.Aoi.SetPreset(AutoFocusAoiPreset.Center));
-            f.Aoi.Get(out aoi, out aoiRect, out aoiWeight);
+            f.Aoi.Get(0, out aoiRect, out aoiWeight);
             Assert.Equal(new Rectangle(424, 336, 424, 336), aoiRect);   // the centre zone of the 3 x 3 grid
             Assert.Equal(Status.Success, f.SharpnessAlgorithm.Set(AutoFocusSharpnessAlgorithm.MeanScore));
             Assert.Equal(Status.Success, f.PeakSearchAlgorithm.Set(AutoFocusPeakSearchAlgorithm.FullScan));
