@@ -69,12 +69,14 @@ namespace uEye
         /// <summary>
         /// Gets the parameters of one single AOI sequence image.
         /// </summary>
+        /// <param name="index">The AOI of the sequence whose parameters are read.</param>
         /// <param name="parameter"></param>
         /// <returns></returns>
-        public unsafe Defines.Status GetParams (out Types.AoiSequenceParameter parameter)
+        public unsafe Defines.Status GetParams (Defines.AOISequenceMode index, out Types.AoiSequenceParameter parameter)
         {
             Int32 nRet = (Int32)Defines.Status.NoSuccess;
             ApiWrapper.Types.AOI_SEQUENCE_PARAMS structParam = new ApiWrapper.Types.AOI_SEQUENCE_PARAMS();
+            structParam.s32AOIIndex = (Int32)index;
 
             // parameter is always assigned, even on failure. A caller that ignores the status gets
             // a default-constructed object, not stale data.
@@ -83,8 +85,7 @@ namespace uEye
             UInt32 nCommand = (UInt32)ApiWrapper.Command.IS_AOI_SEQUENCE_GET_PARAMS;
             UInt32 nSizeParam = (UInt32)Marshal.SizeOf(structParam);
 
-            // The driver fills the whole struct. The outgoing buffer is not prepared with an AOI
-            // index here, so this code does not select which sequence image is read.
+            // The driver reads the AOI index from the struct and fills the rest.
             nRet = ApiWrapper.Func(m_CameraHandle, nCommand, (void*)&structParam, nSizeParam);
             // Fields are copied out only on Success. On any other status, parameter stays default.
             if (nRet == (Int32)Defines.Status.Success)

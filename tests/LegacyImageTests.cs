@@ -74,8 +74,11 @@ namespace uEye.Tests
             cam.Size.AOI.Set(0, 0, 64, 16);
             var p = new AoiSequenceParameter { Index = 0, Position = new Point<int>(100, 50), NumberOfCycleRepetitions = 2, Exposure = 5.0 };
             Assert.Equal(Status.Success, seq.SetParams(p));
-            Assert.Equal(Status.Success, seq.GetParams(out AoiSequenceParameter back));   // reads the first AOI
+            Assert.Equal(Status.Success, seq.SetParams(new AoiSequenceParameter { Index = 1, Position = new Point<int>(200, 60), NumberOfCycleRepetitions = 3, Exposure = 5.0 }));
+            Assert.Equal(Status.Success, seq.GetParams(AOISequenceMode.IndexAoi_1, out AoiSequenceParameter back));
             Assert.Equal((100, 50, 2, 5.0), (back.Position.X, back.Position.Y, back.NumberOfCycleRepetitions, back.Exposure));
+            Assert.Equal(Status.Success, seq.GetParams(AOISequenceMode.IndexAoi_2, out back));
+            Assert.Equal((200, 60, 3), (back.Position.X, back.Position.Y, back.NumberOfCycleRepetitions));
             Assert.Equal(Status.Success, seq.SetEnable(AOISequenceMode.IndexAoi_2));
             seq.GetEnable(out AOISequenceMode enabled);
             Assert.Equal(AOISequenceMode.IndexAoi_2, enabled);
