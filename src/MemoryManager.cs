@@ -104,12 +104,12 @@ namespace uEye
             {
                 if (m_MemoryList.ContainsKey(s32MemID))
                 {
-                    // The buffer's sequence id and flags are updated before the duplicate check. A
-                    // clash returns NoSuccess but leaves the buffer pointing at the taken id.
-                    m_MemoryList[s32MemID].SeqID = s32SeqID;
-                    m_MemoryList[s32MemID].Flags |= (int)Flags.MemInSequence;
+                    // The buffer's sequence id and flags change only when the id is free; a clash
+                    // returns NoSuccess and leaves the buffer as it was.
                     if (!m_SequenceList.ContainsKey(s32SeqID))
                     {
+                        m_MemoryList[s32MemID].SeqID = s32SeqID;
+                        m_MemoryList[s32MemID].Flags |= (int)Flags.MemInSequence;
                         m_SequenceList.Add(s32SeqID, s32MemID);
                     }
                     else

@@ -109,6 +109,10 @@ namespace uEye.Tests
             Assert.Equal(ids[2], mem3);
             Assert.Equal(Status.NoSuccess, seq.Lock(9));
             Assert.Equal(Status.InvalidParameter, seq.Add(12345));
+            Assert.Equal(Status.Success, cam.Memory.Allocate(out int other, false));
+            cam.Memory.Sequence.Add(other);   // its own first sequence ID, 1, is held by ids[0]
+            for (int i = 0; i < 3; i++) cam.Acquisition.Freeze(DeviceParameter.Wait);
+            Assert.Equal(Status.NoSuccess, seq.GetLast(out _));
             Assert.Equal(Status.Success, seq.Clear());
             Assert.Equal(Status.SEQUENCE_LIST_EMPTY, seq.GetActive(out _));
         }
